@@ -1,0 +1,12 @@
+public enum AchiClassify
+{
+	/// <summary>
+	/// Values start at 1, so 0 names no member.
+	/// </summary>
+	Travel = 1,
+	Clothing,
+	Grow,
+	Fashion,
+	Design,
+	Loving
+}

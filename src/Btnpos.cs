@@ -1,0 +1,8 @@
+/// <summary>
+/// Top is 0, so an unset value means Top.
+/// </summary>
+public enum Btnpos
+{
+	Top,
+	Left
+}

@@ -1,0 +1,10 @@
+using Common.Base;
+
+/// <summary>
+/// DrawAccConsumeCallBack is 0 and DrawAccConsume is 1.
+/// </summary>
+public enum ConsumeMsgs
+{
+	DrawAccConsumeCallBack,
+	DrawAccConsume
+}

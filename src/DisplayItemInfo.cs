@@ -1,0 +1,16 @@
+using System;
+using Protocols;
+using LitJson;
+
+/// <summary>
+/// A default value has RewardType 0, itemId 0 and Count 0.
+/// </summary>
+[Serializable]
+public struct DisplayItemInfo
+{
+    public RewardType RewardType;
+
+    public int itemId;
+
+    public int Count;
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// One dye colour entry, keyed by its index.
+/// </summary>
+[Serializable]
+public class DyeColor
+{
+	public int index;
+	public string colorbg;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class UIMapDifficultySwitchView : MonoBehaviour
+{
+
+
+	private void Start ()
+	{
+
+	}
+	
+	private void Update ()
+	{
+	
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using RedDot;
+
+/// <summary>
+/// Empty placeholder component.
+/// </summary>
+public class UI_BagSourceItem : MonoBehaviour 
+{
+	
+}
