@@ -95,7 +95,7 @@ public class AchievementNetDatas
     /// <param name="id"></param>
     /// <param name="prev">true为上一个，false为下一个</param>
     /// <returns>返回-1则未找到当前成就的信息</returns>
-    public int GetActiveAchievement(int id, bool prev)
+    public int GetActiveAchievement(int id, bool prev = true)
     {
         // Walks PreId or NextId through series achievements that are not yet unlocked, until an
         // unlocked one is found; an id of 0 ends the walk. For a chain A→B→C where only C is

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;
-using Logger = Logger;
 
 [Serializable]
 public class ActionDB : AbsDatabase

@@ -91,8 +91,8 @@ public class ActivityLevelRewardDetailData : IActivityDetailDataInfo
         List<LevelRewardItem> levelDatas = null;
         if (LevelRewardInfo != null)
         {
-            // First pass maps to rewardsA; every other pass type maps to rewardsB.
-            levelDatas = passType == ActivityLevelRewardCtrl.PassLevelType.First ? LevelRewardInfo.rewardsA : LevelRewardInfo.rewardsB;
+            // The Girls pass maps to rewardsA; every other pass type maps to rewardsB.
+            levelDatas = passType == ActivityLevelRewardCtrl.PassLevelType.Girls ? LevelRewardInfo.rewardsA : LevelRewardInfo.rewardsB;
 
         }
         return levelDatas;

@@ -197,7 +197,7 @@ public class ActivityLocalDB : SingletonVirtualDataBase<ActivityLocalDB>
     }
 
     /// <summary>
-    /// DailyTask rows and rows with no button sprite are excluded; the rest are sorted by Order.
+    /// DailyQuest rows and rows with no button sprite are excluded; the rest are sorted by Order.
     /// </summary>
     public List<ActivityLocalData> GetAllHasBtnsActivityDatas()
     {
@@ -205,7 +205,7 @@ public class ActivityLocalDB : SingletonVirtualDataBase<ActivityLocalDB>
 
         foreach (var localData in localActivityDatas)
         {
-            if (localData.Type == Protocols.ActivityType.DailyTask
+            if (localData.Type == Protocols.ActivityType.DailyQuest
                 || string.IsNullOrEmpty(localData.BtnSpriteName))
             {
                 continue;

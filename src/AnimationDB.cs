@@ -2,12 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
 
-public enum AnimType
-{
-    BodyAnim = 0,
-    FaceAnim,
-}
-
 public class AnimationDB : SingletonMonoBehaviour<AnimationDB> {
 
     string folderName = "AnimClip";

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Logger.Product;
 
 /// <summary>
 /// Holds per-platform import configs and the name fragments used to drop assets from iOS or Android

@@ -1,7 +1,6 @@
 using Protocols;
 using System;
 using ErrorID = Protocols.Error.ErrorID;
-using Xml;
 
 [System.Serializable]
 public class AwardData : RewardItem

@@ -88,7 +88,7 @@ public class AwardItemController : NetworkBehaviour, ITask
 
     public float duration;
 
-    public static void Show(IList<RewardItem> rewards, System.Action onFinish
+    public static void Show(IList<RewardItem> rewards, System.Action onFinish = null
         , bool isShowBg = true, int camDepth = 6, bool isShowDouble = false)
     {
         // One shared instance is loaded from the prefab on first use and reused by every later

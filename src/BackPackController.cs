@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using Protocols;
-using Logic;
 using ProtoBuf;
 using RoleCreation;
 using Otome;

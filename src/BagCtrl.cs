@@ -1,3 +1,4 @@
+using Library.Share;
 using Otome.SocialDatas;
 using Protocols;
 using System;
@@ -804,7 +805,7 @@ public class BagCtrl : UiLogicBase
             if (rsp.errCode == Protocols.ErrorCode.EnumErrorCode.SUCCESS)
             {
                 this.SaveSystemInfo(true);
-                if (this.manufactureMenuCtrl.EnterSystem != GameScene.Unknown)
+                if (this.manufactureMenuCtrl.EnterSystem != GameScene.None)
                 {
                     SceneManager.Instance.ShowScene(this.manufactureMenuCtrl.EnterSystem, new object[0]);
                 }

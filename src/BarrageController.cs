@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Protocols;
-using Logic;
 /// <summary>
 /// 弹幕系统Controller
 /// </summary>

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Scs.Logic_Village7;
 using UnityEngine;
 using Protocols;
 

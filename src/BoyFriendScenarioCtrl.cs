@@ -11,7 +11,7 @@ public class BoyFriendScenarioCtrl
     public UnityEngine.MonoBehaviour CoroutineHolder;
     private ScenarioController scenarioCtrl;
 
-    public BoyFriendScenarioCtrl(ScenarioController scenarioPrefab, UnityEngine.MonoBehaviour coroutineHolder, UIFavorTipsCtrlVertical favorTipsCtrl)
+    public BoyFriendScenarioCtrl(ScenarioController scenarioPrefab, UnityEngine.MonoBehaviour coroutineHolder, UIFavorTipsCtrlVertical favorTipsCtrl = null)
     {
         FavorTipsCtrl = favorTipsCtrl;
         CoroutineHolder = coroutineHolder;
@@ -35,7 +35,7 @@ public class BoyFriendScenarioCtrl
     public ScenarioController ScenarioCtrl { get { return scenarioCtrl; } }
 
 
-    public void StartScenarioPlay(string csvPath, System.Action initFinishedHandler,int partId=0)
+    public void StartScenarioPlay(string csvPath, System.Action initFinishedHandler = null,int partId=0)
     {
         if (!GlobalFunc.CheckField("BoyFriendScenarioCtrl.StartScenarioPlay", scenarioCtrl, csvPath))
         {

@@ -29,7 +29,7 @@ public class BuyGoldCostDB : MonoBehaviour
     int _GetMaxInfo(RewardType rewardType)
     {
         int maxValue = 0;
-        if (rewardType == RewardType.CommonItem)
+        if (rewardType == RewardType.Gold)
         {
             maxValue = ConstValueDB.Instance.GetConstByKey("NormalBuyGoldTimes");
         }
@@ -44,7 +44,7 @@ public class BuyGoldCostDB : MonoBehaviour
         // When no privilege row is found, the base limit is used unchanged.
         if (privilege != null)
         {
-            int otherValues =  (rewardType != RewardType.CommonItem ? privilege.AddBuyStaminaTimes : privilege.AddBuyGoldTimes);
+            int otherValues =  (rewardType != RewardType.Gold ? privilege.AddBuyStaminaTimes : privilege.AddBuyGoldTimes);
             maxValue += otherValues;
         }
 

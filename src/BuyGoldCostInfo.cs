@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 
 /// <summary>
 /// Serialized data matches these fields by name, so renaming one loses existing values.

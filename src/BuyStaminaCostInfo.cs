@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 
 /// <summary>
 /// Three int fields, and default(BuyStaminaCostInfo) sets each to zero.

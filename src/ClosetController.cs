@@ -148,8 +148,8 @@ public class ClosetController : MonoBehaviour
         int total = 0;
         foreach (ItemData data in ItemDB.Instance.items)
         {
-            // Item types at or above Magic are left out of wardrobe totals and name search.
-            if (data.type >= ItemType.Magic)
+            // Item types at or above ItemPartBegin are left out of wardrobe totals and name search.
+            if (data.type >= ItemType.ItemPartBegin)
                 continue;
             if (data.isInCloset)
             {
@@ -263,9 +263,9 @@ public class ClosetController : MonoBehaviour
     {
         if (selectedFilter != null)
         {
-            // A filter of type Not never becomes selected, but progress and items still update for
+            // A filter of type None never becomes selected, but progress and items still update for
             // it.
-            if (selectedFilter.ShowType == ItemShowType.Not)
+            if (selectedFilter.ShowType == ItemShowType.None)
                 return;
             if (curShowFilter != null)
                 curShowFilter.SelectState(false);
@@ -277,7 +277,7 @@ public class ClosetController : MonoBehaviour
     void ShowItems(ItemShowType showType)
     {
         // Uses curShowFilter rather than showType; the two match after UpdateFilterState, except
-        // for a Not filter.
+        // for a None filter.
         ShowTypeData showData = ItemShowTypeDB.Instance.GetShowTypeData(curShowFilter.ShowType);
         if (showData != null)
         {
@@ -433,9 +433,9 @@ public class ClosetController : MonoBehaviour
         List<ItemData> items = new List<ItemData>();
         foreach (ItemData item in ItemDB.Instance.items)
         {
-            // Name matching is a case-sensitive substring check over all items below Magic, not
+            // Name matching is a case-sensitive substring check over all items below ItemPartBegin, not
             // limited to closet or the current tab.
-            if (item.type < ItemType.Magic && item.name.Contains(nameCond))
+            if (item.type < ItemType.ItemPartBegin && item.name.Contains(nameCond))
             {
                 items.Add(item);
             }

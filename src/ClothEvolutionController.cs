@@ -75,7 +75,7 @@ public class ClothEvolutionController : UiLogicBase
         EvolutionRuntimeSceneData rsd = null;
         // Restores the previous state when returning to this screen; otherwise, unless opened from
         // an item source, the first filter is shown.
-        if (SceneManager.Instance.GetRuntimeSceneData<EvolutionRuntimeSceneData>(GameScene.Evolution, out rsd) && rsd != null)
+        if (SceneManager.Instance.GetRuntimeSceneData<EvolutionRuntimeSceneData>(GameScene.Evolution, ref rsd) && rsd != null)
         {
             Utility.ShowSpecialItem(rsd.ShowType, rsd.ShowItem);
             curShowLevel = rsd.CurShowLevel;

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Protocols;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +45,7 @@ public class ClothManufactureCtrl : UiLogicBase
         // Restoring the last viewed item takes priority; the first filter is shown only when there
         // is no saved state and the screen was not opened from a source link, since the source
         // decorator picks the item itself.
-        if (SceneManager.Instance.GetRuntimeSceneData(GameScene.ClothManufacture, out rsd) && rsd != null)
+        if (SceneManager.Instance.GetRuntimeSceneData(GameScene.ClothManufacture, ref rsd) && rsd != null)
         {
             mUtility.ShowSpecialItem(rsd.ShowType, rsd.ShowItem);
         }
@@ -109,7 +108,7 @@ public class ClothManufactureCtrl : UiLogicBase
         mItemData = showDat;
         mUtility.ItemShow.ShowItem(showDat);
         if (mUtility.GridItemShow != null)
-            mUtility.GridItemShow.UpdateItemSign(showId: itemID);
+            mUtility.GridItemShow.UpdateItemSign(null, itemID);
 
         uiCtrl.ShowMaterial(showDat);
         // The craft button is enabled only when blueprint, material and gold are all sufficient.
@@ -214,7 +213,7 @@ public class ClothManufactureCtrl : UiLogicBase
         if (rawards.Count > 0)
             AwardItemController.Show(rawards, () =>
             {
-                mUtility.UpdateItemSign(showId: mItemData.id);
+                mUtility.UpdateItemSign(null, mItemData.id);
                 uiCtrl.ShowMaterial(mItemData);
                 // This refresh checks gold and material only, unlike ShowManufactureDetails, which
                 // also requires the blueprint.

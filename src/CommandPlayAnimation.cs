@@ -20,7 +20,7 @@ public class CommandPlayAnimation : CommandBase
 	public int replayTime;
 	public CommandPlayAnimation()
 	{
-		type = Otome.CommandType.PlayAnimation;
+		type = CommandType.PlayAnimation;
 	}
 
 	public override void Execute()

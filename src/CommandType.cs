@@ -1,4 +1,3 @@
-using LitJson;
 
 public enum CommandType
 {

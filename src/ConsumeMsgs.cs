@@ -1,4 +1,3 @@
-using Common.Base;
 
 /// <summary>
 /// DrawAccConsumeCallBack is 0 and DrawAccConsume is 1.

@@ -136,10 +136,10 @@ public class DailyPayActivityCtrl : ActivityItem
         {
             return;
         }
-        // States other than NotEnable and Enable, such as already drawn, are ignored here.
+        // States other than Disable and Enable, such as already drawn, are ignored here.
         switch (data.DrawState)
         {
-            case EDrawState.NotEnable:
+            case EDrawState.Disable:
                 GlobalFunc.StaticSmallTips("DailyPayCanntDraw");
                 break;
             case EDrawState.Enable:

@@ -49,7 +49,7 @@ public static class DatabaseMgr
         var dbType = (GameDB) Enum.Parse(typeof(GameDB), typeof(T).Name);
         return GetGameDB<T>(dbType, isGlobal);
     }
-    public static T GetGameDB<T>(GameDB dbType, bool isGlobal) where T : MonoBehaviour
+    public static T GetGameDB<T>(GameDB dbType, bool isGlobal = false) where T : MonoBehaviour
     {
         T result = null;
 

@@ -5,7 +5,7 @@ public class DateAreaNetData
     public int AreaId { get; set; }
     public EObjectLockState CurAreaState { get; set; }
 	
-    public void Serialize(MapData areaData)
+    public void Serialize(Protocols.MapData areaData)
     {
         // A null map leaves the previous AreaId and state unchanged and only logs an error.
         if (areaData!=null)

@@ -1,6 +1,5 @@
 using System;
 using Protocols;
-using LitJson;
 
 /// <summary>
 /// A default value has RewardType 0, itemId 0 and Count 0.

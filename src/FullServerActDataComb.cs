@@ -44,7 +44,7 @@ public class FullServerActDataComb
 
     /// <summary>
     /// Write-only. Each set shifts the old value into PrevCount and caps the new one at
-    /// TargetCount. Reaching the target moves NotEnable to Enable, so TargetCount must be set
+    /// TargetCount. Reaching the target moves Disable to Enable, so TargetCount must be set
     /// before this.
     /// </summary>
     public int CurCount
@@ -53,7 +53,7 @@ public class FullServerActDataComb
         {
             PrevCount = curCount;
             curCount = Mathf.Min(TargetCount, value);
-            if (curCount >= TargetCount && DrawState == EDrawState.NotEnable)
+            if (curCount >= TargetCount && DrawState == EDrawState.Disable)
             {
                 DrawState = EDrawState.Enable;
             }
@@ -67,7 +67,7 @@ public class FullServerActDataComb
     {
         // Only goals not yet reached animate; reached or drawn goals show a full bar. For example
         // prev 10, cur 20 and rate 0.5 give 15.
-        if (DrawState == EDrawState.NotEnable)
+        if (DrawState == EDrawState.Disable)
         {
             lerpRate = Mathf.Clamp(lerpRate, 0f, 1f);
             return Mathf.FloorToInt(Mathf.Lerp(prevCount, curCount, lerpRate));

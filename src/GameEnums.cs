@@ -54,6 +54,7 @@ public enum ModelResType
     Skin = 2,
     Model = 3,
     Texture = 4,
+    Body = Skin,
 }
 
 public enum MoveStyle

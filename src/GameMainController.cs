@@ -5,8 +5,6 @@ using RoleCreation;
 using Protocols;
 using System.Net.NetworkInformation;
 using System;
-using Protocols.Map;
-using Scenario;
 using OtomeVipData;
 using System.Text.RegularExpressions;
 using System.Linq;
@@ -820,7 +818,7 @@ public class GameMainController : NetworkBehaviour
             return;
         }
         int id = reachAchievements[0];
-        AchievementData data = Scenario.AchievementDB.Instance.GetAchievement(id);
+        AchievementData data = AchievementDB.Instance.GetAchievement(id);
         AchievementNetDatas netDataManager = NetDataMgr.GetNetData<AchievementNetDatas>();
         if (data == null)
         {
@@ -841,7 +839,7 @@ public class GameMainController : NetworkBehaviour
     /// <summary>
     /// 跳到成就界面
     /// </summary>
-    void JumpToAchievement(Scenario.AchievementData data)
+    void JumpToAchievement(AchievementData data)
     {
         // Dequeues the shown id before leaving for the achievement scene, so it is not shown again
         // on return.

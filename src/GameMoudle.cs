@@ -33,5 +33,7 @@ public enum GameMoudle
 	GuildBoard,
 	GuildMall,
 	Recharge,
-	Share
+	Share,
+	MoudleNull = None,
+	Null = None
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Logger = Exceed.Logger;
 using System.Collections.Generic;
 
 /// <summary>

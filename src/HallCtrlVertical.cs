@@ -1,7 +1,6 @@
 using UnityEngine;
 using Protocols;
 using System.Collections.Generic;
-using Logger = Exceed.Logger;
 using System;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using LitJson;
-using Google.Protobuf;
 using Protocols;
 
 /// <summary>

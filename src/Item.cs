@@ -2,10 +2,8 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using ProtoBuf;
-using Otome.XTable;
 using Protocols;
 using UnityEngine;
-using DataBase;
 
 /// <summary>
 /// 物品信息。数据库添加未知字段必须publice让其具有可序列化能力

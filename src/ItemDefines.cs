@@ -33,15 +33,6 @@ public enum ItemFocusPart
     Bottom = 3,
 }
 
-public struct ItemParams
-{
-    public int FacePartId;
-    public CustomPartType PartType;
-    public CustomAxes Axes;
-    public string SliderName;
-    public NewCustomFaceCtrl Controller;
-}
-
 /// <summary>
 /// The order runs from best, SS at 0, to F, so a lower value is a higher grade. NULL sits last, not
 /// first.
@@ -75,6 +66,8 @@ public enum ItemShowType
     Accessory = 9,
     Makeup = 10,
     Property = 11,
+    Clothes = 12,
+    All = 13,
     AccessoryBegin = 20,
     Headwear = 21,
     Face = 22,
@@ -150,6 +143,8 @@ public enum ItemType
     Waist = 25,
     Head = 50,
     Hand = 51,
+    ItemPartCount = 52,
+    ItemPartEnd = 99,
     ItemPartBegin = 100,
     Material = 101,
     Drawing = 102,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AssetManage;
-using Logger;
 using UnityEngine;
 
 

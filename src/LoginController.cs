@@ -4,11 +4,8 @@ using System.Collections;
 using System.IO;
 using System.Security.Cryptography;
 using UnityEngine;
-using ProtoTable;
 using Protocols;
-using Protocols.Error;
-using GameUtility;
-using Utility;
+using static Protocols.Error;
 
 
 

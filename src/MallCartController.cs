@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime;
 using UnityEngine;
-using Logger = FFLogger.Logger;
 
 /// <summary>
 /// 商城购物车控制器

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using Protocols;
-using Logger = FFLogger.Logger;
 
 /// <summary>
 /// 商城购物车逻辑控制器类

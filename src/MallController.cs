@@ -297,7 +297,7 @@ public class MallController : UiLogicBase, IMallCtrl
             var req = new PlayerBuyMerchandiseReq()
             {
                 items = buyItems,
-                SettlementType = isImmediately ? ESettlementType.ImmediatelyBuy : ESettlementType.ShoppingCartBuy
+                SettlementType = isImmediately ? ESettlementType.Instant : ESettlementType.ShoppingCart
             };
             NetworkLogic.SendProto(req, true);
         }

@@ -1,5 +1,3 @@
-using Clash.ServiceGame.Entity;
-using Clash.ServiceGame.MessageEnum;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
@@ -30,6 +28,26 @@ public class MallBaseNetworkDb : IItemNetworkDb<MallItemData>
     {
         List<MallItemData> retList = null;
         mallDataDict.TryGetValue(showType, out retList);
+        return retList;
+    }
+
+    /// <summary>
+    /// The goods whose item is of the given type, from every show type list, each once.
+    /// </summary>
+    public virtual IList<MallItemData> GetItemDatas(ItemType itemType)
+    {
+        List<MallItemData> retList = new List<MallItemData>();
+        foreach (var curMallDataList in mallDataDict.Values)
+        {
+            foreach (var item in curMallDataList)
+            {
+                ItemData data = item.AssociateItem;
+                if (data != null && data.type == itemType && !retList.Contains(item))
+                {
+                    retList.Add(item);
+                }
+            }
+        }
         return retList;
     }
 
@@ -221,7 +239,7 @@ public class MallNetworkDB : MallBaseNetworkDb
             retData.Name = data.name;
             retData.MallItemId = itemMallData.Id;                               
             retData.ItemId = data.id;
-            retData.Token = itemMallData.PayType == 0 ? RewardType.Money : RewardType.Diamond;
+            retData.Token = itemMallData.PayType == 0 ? RewardType.Gold : RewardType.Diamond;
             retData.Price = itemMallData.Price;
             // One order value is used for both arrangement and recommend sorting; two values split
             // them; none leaves both at their defaults.

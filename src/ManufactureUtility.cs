@@ -309,8 +309,8 @@ public class ManufactureUtility : MonoBehaviour
     {
         if (selectedFilter != null)
         {
-            // ST_Default never shows a selected state and does not become curShowFilter here.
-            if (selectedFilter.ShowType == ItemShowType.ST_Default)
+            // A None filter never shows a selected state and does not become curShowFilter here.
+            if (selectedFilter.ShowType == ItemShowType.None)
             {
                 return;
             }

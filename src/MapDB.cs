@@ -161,11 +161,11 @@ public class MapDB : AbsDatabase
 			{
 				int categoryId = level.ChapterId;
 				//分离个各个难度的关卡。
-				if (level.Difficulties == EDifficulty.Normal)
+				if (level.Difficulties == (int)EDifficulty.Normal)
 				{
 					MapCategoricalLevel[categoryId].otomeList.Add(level);
 				}
-				else if (level.Difficulties == EDifficulty.High)
+				else if (level.Difficulties == (int)EDifficulty.High)
 				{
 					MapCategoricalLevel[categoryId].princessList.Add(level);
 				}
@@ -238,7 +238,7 @@ public class MapData
 
     /// <summary>
     /// Reads the server state for whichever difficulty is current. With the special check, only
-    /// passed counts; otherwise any state at or above supported does. With no server data the map
+    /// passed counts; otherwise any state at or above passedlevels does. With no server data the map
     /// counts as not passed.
     /// </summary>
     public bool IsMapPassed(bool isCheckSpecialCondition = false)
@@ -251,7 +251,7 @@ public class MapData
         state = GameMainController.Instance.CurScenarioDifficulty != EDifficulty.Normal ? data.PrincessState : data.MaidenState;
         if (isCheckSpecialCondition)
             return state == Protocols.State.passed;
-        return (int) state >= (int) Protocols.State.supported;
+        return (int) state >= (int) Protocols.State.passedlevels;
     }
 
     public List<ChapterData> GetAllChapterItems()

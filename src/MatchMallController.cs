@@ -269,7 +269,7 @@ public class MatchMallController : UiLogicBase, IMallCtrl
         }
         else
         {
-            ESettlementType type = isImmediately ? ESettlementType.SettleImmediately : ESettlementType.NotSettle;
+            ESettlementType type = isImmediately ? ESettlementType.Instant : ESettlementType.ShoppingCart;
             CompetitionExchangeReq ntf = new CompetitionExchangeReq
             {
                 goods = buyItems,

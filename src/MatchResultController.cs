@@ -1,3 +1,4 @@
+using Library.Share;
 using Protocols;
 using UnityEngine;
 

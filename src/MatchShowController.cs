@@ -72,7 +72,7 @@ public class MatchShowController : MonoBehaviour
 
 		BackgroundManager.SetBackground(BackgroundName);
 		MatchController.Instance.SpecialBG.ShowSlab(SlabType.Double);
-		// Queues every style except EINS_None. The order is that of the dictionary keys.
+		// Queues every style except All (the total). The order is that of the dictionary keys.
 		SaveStyles();
 
 		gameObject.SetActive(true);
@@ -117,7 +117,7 @@ public class MatchShowController : MonoBehaviour
 		styles.Clear();
 		foreach (var style in mPKData.selfScores.Keys)
 		{
-			if (style == EItemNomarlStyle.EINS_None)
+			if (style == EItemNomarlStyle.All)
 			{
 				continue;
 			}

@@ -103,7 +103,7 @@ public class MatchTitleController : MonoBehaviour
                                 PKPoint.text = item.value.ToString();
                             }
                         }
-                        else if (item.type == Protocols.RewardType.GOLD)
+                        else if (item.type == Protocols.RewardType.Gold)
                         {
                             if (Gold)
                             {

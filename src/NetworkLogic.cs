@@ -258,7 +258,7 @@ public class NetworkLogic : NetworkBehaviour
         // At most one queued message is sent per frame.
         networkSender.TrySendProtocol();
     }
-    public static void SendProto(ProtoBody body, bool isShowWaiting = false)
+    public static void SendProto(ProtoBody body, bool needRsp = false)
     {
         if (GameMainController.Instance != null && GameMainController.Instance.StandaloneMode)
             return;
@@ -266,7 +266,7 @@ public class NetworkLogic : NetworkBehaviour
         if (networkLogic != null && networkLogic.networkSender != null)
         {
             networkLogic.networkSender.SendProtocol(body);
-            if (isShowWaiting)
+            if (needRsp)
             {
                 LoadingManager.Instance.Show(LoadingType.Waiting, LoadingPos.General);
             }

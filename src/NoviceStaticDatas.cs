@@ -1,4 +1,3 @@
-using Clash.ServiceGame.MessageEnum;
 using Protocols;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Clash.ServiceGame.MessageEnum;
 using Protocols;
 using UnityEngine;
 

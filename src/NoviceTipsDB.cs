@@ -1,7 +1,6 @@
 #region using
 
 using UnityEngine;
-using Boomlagoon.JSON;
 using Protocols;
 
 #endregion

@@ -879,7 +879,7 @@ public class OtomeTrack : ISerializationCallbackReceiver
 
         // Camera effects go on their own layer, and all other effects on "Effect".
         var layertype = "Effect";
-        if (effectType == EffectType.CamerFX)
+        if (effectType == EffectType.CameraFX)
         {
             layertype = "Effect_Cam";
         }
@@ -887,7 +887,7 @@ public class OtomeTrack : ISerializationCallbackReceiver
         effect.SetActive(true);
 
         //屏幕效果
-        if (effectType == EffectType.CamerFX)
+        if (effectType == EffectType.CameraFX)
         {
             var oldtaget = GameObject.Find("/" + cameraeffectname);
             if (!oldtaget)

@@ -63,7 +63,7 @@ public class PCommonLogic
 	/// 退出游戏，如果退出提示，则cb为空
 	/// </summary>
 	/// <param name="cb"></param>
-	public static void SendLoginOutMessage(PCallback cb){
+	public static void SendLoginOutMessage(PCallback cb = null){
 		bool bHasThirdExit = false;
 		bHasThirdExit = PAndroidInterface.CallStaticMethod<bool> (SDK_MGR, "hasThirdExit");
 		

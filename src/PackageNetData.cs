@@ -330,8 +330,8 @@ public class PackageNetData : NetDataBase
         List<Item> searchRes = new List<Item>();
         foreach (var item in Items)
         {
-            // The invalid show type always yields an empty list.
-            if (ItemShowTypeDB.Instance.GetItemShowType(item.ItemType) == showType && showType != ItemShowType.invalid)
+            // The None show type (no tab) always yields an empty list.
+            if (ItemShowTypeDB.Instance.GetItemShowType(item.ItemType) == showType && showType != ItemShowType.None)
             {
                 searchRes.Add(item);
             }

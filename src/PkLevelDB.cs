@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Protocols;
 using System;
-using User;
 
 #endregion
 

@@ -258,7 +258,7 @@ public class PlayerDisplay : MonoBehaviour
         motionCtrl.StopIdle();
     }
 
-    public IEnumerator SimpleShow(string modelObjectName, List<int> clothes, MotionData motion)
+    public IEnumerator SimpleShow(string modelObjectName, List<int> clothes, MotionData motion = null)
     {
         // The first call creates the role; later calls only redress it, and modelObjectName is
         // then ignored.

@@ -37,7 +37,7 @@ public class PopupMgr
         return popup as TCtrl;
     }
 
-    public static void HidePopup(string popupName, bool isDestroy)
+    public static void HidePopup(string popupName, bool isDestroy = false)
     {
         mgr.Hide(popupName, isDestroy);
     }

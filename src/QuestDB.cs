@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using Protocols;
 using UnityEngine;
-using User;
 
 
 #endregion

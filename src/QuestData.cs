@@ -1,6 +1,5 @@
 using Protocols;
 using UnityEngine;
-using User;
 
 /// <summary>
 ///  限时任务的数据

@@ -26,7 +26,7 @@ public class RaycastInput : MonoBehaviour
 			m_RayCamera = value;
 		}
 	}
-	public static RaycastInput GetInstance(GameObject backupObj)
+	public static RaycastInput GetInstance(GameObject backupObj = null)
 	{
 		if (s_Instance != null) {
 			return s_Instance;

@@ -1,5 +1,4 @@
 using Otome;
-using UniRx;
 using UnityEngine;
 
 /// <summary>

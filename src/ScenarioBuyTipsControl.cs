@@ -1,7 +1,6 @@
 using UnityEngine;
 using Protocols;
 using System;
-using Guild;
 /// <summary>
 /// Level tips panel: three outfit tips, the first bought with gold and the other two with diamonds,
 /// with "GO" or "Puton" buttons per tip.

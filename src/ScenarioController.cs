@@ -3,11 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Otome;
 using Protocols;
-using XmlParser;
-using CaptureCtrl;
 using AssetManage;
-using UI.Common;
-using EquipmentSystem;
 using RoleCreation;
 using System;
 
@@ -1255,14 +1251,14 @@ public class ScenarioController : UiLogicBase {
 		}
 
 		string layer = "Effect";
-		if(type == EffectType.UIEffect)
+		if(type == EffectType.CameraFX)
 			layer = "Effect_Cam";
 
 		GlobalFunc.SetLayerRecursion(effect, layer);
 
 		effect.SetActive(true);
 		effects.Add(effect);
-		if(type == EffectType.UIEffect)
+		if(type == EffectType.CameraFX)
 			CreateEffectCamera();
     }	
     
@@ -1509,7 +1505,7 @@ public class ScenarioController : UiLogicBase {
         partId = 0;
         passageId = 0;
         executeCommands.Clear();
-	    GameMainController.Instance.MainActor.SetDressUpMode(Protocols.PlayerEquipMode.Free);
+	    GameMainController.Instance.MainActor.SetDressUpMode(PlayerEquipMode.Free);
 		GameMainController.Instance.StartCoroutine(GameMainController.Instance.MainActor.DressOrigialCloths(null));
         // Date mode keeps the scene objects and sends no leave request.
         if (IsDateMode)
@@ -1566,14 +1562,14 @@ public class ScenarioController : UiLogicBase {
 		}
 
 		string layer = "Effect";
-		if(type == EffectType.UIEffect)
+		if(type == EffectType.CameraFX)
 			layer = "Effect_Cam";
 
 		GlobalFunc.SetLayerRecursion(effect, layer);
 
 		effect.SetActive(true);
 		effects.Add(effect);
-		if(type == EffectType.UIEffect)
+		if(type == EffectType.CameraFX)
 			CreateEffectCamera();
     }
 	// start passage from outside. 

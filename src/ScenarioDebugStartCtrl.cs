@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GameResource;
 
 
 public class ScenarioDebugStartCtrl : MonoBehaviour

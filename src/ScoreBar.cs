@@ -51,7 +51,7 @@ public class ScoreBar : MonoBehaviour
         }
     }
 
-    public void ShowScore(int score, Action onFinished)
+    public void ShowScore(int score, Action onFinished = null)
     {
         this.onFinished = onFinished;
         // deltaPoints holds the points before the add, but nothing here reads it.

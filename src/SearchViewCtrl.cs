@@ -68,7 +68,7 @@ public class SearchViewCtrl : MonoBehaviour
 		StyleType mutexType = ItemDB.Instance.GetMutexType(type);
 		// The check for an existing type runs only when type has a mutex partner; without one, a
 		// duplicate can be added.
-		if (mutexType != StyleType.NONE)
+		if (mutexType != StyleType.Props)
 		{
 			for (int i = 0; i < curCond.Count; i++)
 			{

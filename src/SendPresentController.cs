@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Protocols;
-using DG.Tweening;
-using Data;
 
 // 送礼面板控制器
 public class SendPresentController : NetworkBehaviour {

@@ -29,8 +29,8 @@ public class SettingCtrl : MonoBehaviour {
         settingView.SetSettingInfo(settingView.MusicBgInfo, GameMainConfig.Instance.MusicBgState);
         AllStatisticsReq req = new AllStatisticsReq();
         // The statistic reports the state after the flip, for example music turned off sends
-        // BgmOff.
-        req.request = !GameMainConfig.Instance.MusicBgState ? AllStatistics.BgmOff : AllStatistics.BgmOn;
+        // CloseBackgroundMusic.
+        req.request = !GameMainConfig.Instance.MusicBgState ? AllStatistics.CloseBackgroundMusic : AllStatistics.OpenBackgroundMusic;
         NetworkLogic.SendProto(req, false);
     }
     
@@ -42,7 +42,7 @@ public class SettingCtrl : MonoBehaviour {
         GameMainConfig.Instance.MusicSoundState = !GameMainConfig.Instance.MusicSoundState;
         settingView.SetSettingInfo(settingView.MusicSoundInfo, GameMainConfig.Instance.MusicSoundState);
         AllStatisticsReq req = new AllStatisticsReq();
-        req.request = !GameMainConfig.Instance.MusicSoundState ? AllStatistics.SoundOff : AllStatistics.SoundOn;
+        req.request = !GameMainConfig.Instance.MusicSoundState ? AllStatistics.CloseGameSoundEffect : AllStatistics.OpenGameSoundEffect;
         NetworkLogic.SendProto(req, false);
     }
     
@@ -54,7 +54,7 @@ public class SettingCtrl : MonoBehaviour {
         GameMainConfig.Instance.EnableOutline = !GameMainConfig.Instance.EnableOutline;
         settingView.SetSettingInfo(settingView.OutlineInfo, GameMainConfig.Instance.EnableOutline);
         AllStatisticsReq req = new AllStatisticsReq();
-        req.request = !GameMainConfig.Instance.EnableOutline ? AllStatistics.OutlineOff : AllStatistics.OutlineOn;
+        req.request = !GameMainConfig.Instance.EnableOutline ? AllStatistics.CloseRoleStroke : AllStatistics.OpenRoleStroke;
         NetworkLogic.SendProto(req, false);
     }
 

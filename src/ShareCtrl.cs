@@ -1,3 +1,4 @@
+using Library.Share;
 using UnityEngine;
 using System;
 using System.Collections.Generic;

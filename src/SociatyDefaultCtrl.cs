@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Protocols;
-using Protocols.Error;
+using static Protocols.Error;
 using UnityEngine;
 
 public class SociatyDefaultCtrl : NetworkBehaviour

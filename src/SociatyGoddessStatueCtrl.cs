@@ -3,7 +3,7 @@ using Otome.SocialDatas;
 using UnityEngine;
 
 using Protocols;
-using Protocols.Error;
+using static Protocols.Error;
 
 /// <summary>
 /// 女神雕像功能

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Logic;
-using Data;
 using Protocols;
-using Utility;
 using System.Collections.Generic;
 
 /// <summary>

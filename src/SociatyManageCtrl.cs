@@ -1,9 +1,7 @@
-using Logic;
 using Protocols;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Utility;
 
 /// <summary>
 /// Member management screen: switches between the member list and the join-request list, caches

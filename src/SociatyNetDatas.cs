@@ -655,7 +655,7 @@ public class SociatyNetDatas : AspectBase
         bool isUpdateReward = false;
         for (int i = 0; i < buildingInfos.Count; i++)
         {
-            if (buildingInfos[i].type == BuildingType.Goddess)
+            if (buildingInfos[i].type == BuildingType.Statue)
             {
                 if (!isUpdateReward)
                 {

@@ -103,7 +103,7 @@ public class SpaceTransform
 
     public static float CalcAxialDistance(AxialComponent axial, Transform pos1, Transform pos2)
     {
-        if (null == pos1 || null == pos2 || AxialComponent.NONE == axial)
+        if (null == pos1 || null == pos2 || AxialComponent.None == axial)
         {
             return -1.0f;
         }

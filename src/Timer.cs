@@ -378,9 +378,9 @@ public class Timer : MonoBehaviour
         int repeatTimes, 
         float interval, 
         Action callback, 
-        Action<object> callbackWithParam, 
-        object param, 
-        bool ignoreTimeScale)
+        Action<object> callbackWithParam = null, 
+        object param = null, 
+        bool ignoreTimeScale = false)
     {
         return RegSchedule(delay, repeatTimes, interval, callback, callbackWithParam, param, null, ignoreTimeScale);
     }
@@ -426,7 +426,7 @@ public class Timer : MonoBehaviour
         return RegSchedule(0, repeatTimes, interval, callback, callbackWithParam, param, ignoreTimeScale);
     }
 
-    public static TimerHandler RegFixedSchedule(float delay, int repeatTimes, float interval, Action callback, Action<object> callbackWithParam, object param, Action callbackFinish)
+    public static TimerHandler RegFixedSchedule(float delay, int repeatTimes, float interval, Action callback, Action<object> callbackWithParam = null, object param = null, Action callbackFinish = null)
     {
         delay = delay >= 0 ? delay : 0;
         interval = interval >= 0 ? interval : 0;

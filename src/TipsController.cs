@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using EventSystem;
 
 /// <summary>
 /// Modal prompt that has either one OK button or Yes/No buttons. The chosen callback runs only

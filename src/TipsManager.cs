@@ -105,7 +105,7 @@ public class TipsManager : MonoBehaviour
         return tips.gameObject;
     }
 
-    public GameObject ShowTips(TipsType type, string info, Action okHandler, Action cancelHandler, bool useScale = true)
+    public GameObject ShowTips(TipsType type, string info, Action okHandler = null, Action cancelHandler = null, bool useScale = true)
     {
         return ShowTips(type, info, okHandler, cancelHandler, useScale, string.Empty, string.Empty);
     }
@@ -271,7 +271,7 @@ public class TipsManager : MonoBehaviour
     /// Static so it can be called without holding the instance; does nothing until TipsManager has
     /// woken.
     /// </summary>
-    public static void ShowTopmostTips(TopmostTipsType tipsType, string tips, System.Action sureAction, System.Action cacelAction)
+    public static void ShowTopmostTips(TopmostTipsType tipsType, string tips, System.Action sureAction, System.Action cacelAction = null)
     {
         if (null == TipsManager.Instance) { return; }
 

@@ -2,12 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 
-public enum EDifficulty
-{
-    Normal,
-    High,
-}
-
 
 public class ToggleDifficultyControl : MonoBehaviour
 {

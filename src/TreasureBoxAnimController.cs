@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using EventSystem;
 
 /// <summary>
 /// Plays NGUI tween groups in the order of m_PlayOrderlist. Each step starts when the first tweener

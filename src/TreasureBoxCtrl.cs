@@ -137,7 +137,7 @@ public class TreasureBoxCtrl : UiLogicBase
     public override IEnumerator InitAsync(params System.Object[] args)
     {
         TreasureBoxRuntimeSceneData rsd = null;
-        if (SceneManager.Instance.GetRuntimeSceneData<TreasureBoxRuntimeSceneData>(GameScene.TreasureBox, out rsd) && rsd != null)
+        if (SceneManager.Instance.GetRuntimeSceneData<TreasureBoxRuntimeSceneData>(GameScene.TreasureBox, ref rsd) && rsd != null)
         {
             defaultWishType = rsd.WishType;
             needToFree = false;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Module.Log;
 using Protocols;
 using UnityEngine;
 

@@ -80,7 +80,7 @@ public class UIFriendAddView : MonoBehaviour
     /// The first cached item with a matching role id gets the same click path as a tap. Null slots
     /// are skipped, and if no id matches nothing happens.
     /// </summary>
-    public void SelectItem(FriendsView view, ulong roleId, bool isCenterItem)
+    public void SelectItem(FriendsView view, ulong roleId, bool isCenterItem = false)
     {
         if (view == FriendsView.Apply)
         {

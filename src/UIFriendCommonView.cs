@@ -30,7 +30,7 @@ public class UIFriendCommonView : MonoBehaviour
     /// When the VIP module is shielded, the hint is always hidden; otherwise it is shown only when
     /// a next VIP level exists.
     /// </summary>
-    public void SetVipExpandInfo(int nextVipLevel,int augmentel)
+    public void SetVipExpandInfo(int nextVipLevel = 0,int augmentel = 0)
     {         
         if (SystemShield.CheckMoudleIsShield(GameMoudle.Vip))
         {

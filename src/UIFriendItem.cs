@@ -3,7 +3,7 @@ using UnityEngine;
 using Protocols;
 
 [System.Serializable]
-public class UIFriendDrawGrid : UIWrapGridInfo<UIFriendStaminaItem, GiftInfo>
+public class UIFriendDrawGrid : UIWrapGridInfo<UIFriendStaminaItem, Protocols.GiftInfo>
 {
     /// <summary>
     /// The grid starts with no prefab or layout and a fixed value of 5.

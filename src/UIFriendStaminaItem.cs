@@ -8,9 +8,9 @@ using UnityEngine;
 /// <summary>
 /// Gift list row that shows how long ago the stamina was sent, such as minutes, hours or a date.
 /// </summary>
-public class UIFriendStaminaItem : MonoBehaviour, IWrapGridItem<GiftInfo>
+public class UIFriendStaminaItem : MonoBehaviour, IWrapGridItem<Protocols.GiftInfo>
 {
-    public GiftInfo InitData { get; private set; }
+    public Protocols.GiftInfo InitData { get; private set; }
 
     [SerializeField]
     private UILabel playerName;
@@ -25,7 +25,7 @@ public class UIFriendStaminaItem : MonoBehaviour, IWrapGridItem<GiftInfo>
 
     private WaitForSeconds interval = new WaitForSeconds(60);
 
-    public void Show(GiftInfo info)
+    public void Show(Protocols.GiftInfo info)
     {
         InitData = info;
 
@@ -36,7 +36,7 @@ public class UIFriendStaminaItem : MonoBehaviour, IWrapGridItem<GiftInfo>
 
     public void OnClickDrawBtn()
     {
-		Messenger<MsgFriends>.Broadcast<GiftInfo, bool>(MsgFriends.DrawStamina, InitData, this.Feedback);
+		Messenger<MsgFriends>.Broadcast<Protocols.GiftInfo, bool>(MsgFriends.DrawStamina, InitData, this.Feedback);
     }
 
     /// <summary>

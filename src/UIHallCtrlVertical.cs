@@ -1,4 +1,3 @@
-using Logger = Utils.Logger;
 using UnityEngine;
 using Protocols;
 using System;
@@ -230,7 +229,7 @@ public class UIHallCtrlVertical : MonoBehaviour
             }
             return t2;
         }
-        Utils.Logger.LogError(string.Format("Cannot Load Resrource  ,type is  {0} ,Res name is {1}", resType, resName));
+        Logger.LogError(string.Format("Cannot Load Resrource  ,type is  {0} ,Res name is {1}", resType, resName));
         return null;
     }
 

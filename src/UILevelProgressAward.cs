@@ -1,4 +1,3 @@
-using CClient;
 using Protocols;
 using System;
 using System.Collections.Generic;

@@ -640,9 +640,9 @@ public class UIMapCtrl : UiLogicBase
             return;
         //播放点击音效
         AudioController.Instance.PlayUISoundEffect(SoundEffect.Click2);
-        // Items whose category is BeforeChapterTip or higher are chapter-navigation tiles, not
+        // Items whose category is Finish or higher (Finish, Before) are chapter-navigation tiles, not
         // playable levels.
-        if (mapLevelItem.Levelcategory >= LevelCategory.BeforeChapterTip)
+        if (mapLevelItem.Levelcategory >= LevelCategory.Finish)
         {
             GoNearbyChapter(mapLevelItem.Levelcategory);           
         }

@@ -2,11 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Protocols;
-using GameLogic;
-using Utils;
-using UI.Tips;
-using Utility;
-using EventSystem;
 using RoleCreation;
 using OtomeVipData;
 /// <summary>
@@ -225,7 +220,7 @@ public class UIMapToPlayView : MonoBehaviour {
       {
          if (levelDetailData == null || GameMainController.Instance.MainActor.RoleAttribute.Stamina < levelDetailData.CostStaminaCount)
          {
-            TipsManager.Instance.ShowTips(Utils.TipsType.YesNo, GameConstDB.Instance.GetConstByKey("NotEnoughStaminabuy"), () => { TipsManager.Instance.ShowBugGoldTips(RewardType.Stamina); }, null, true);
+            TipsManager.Instance.ShowTips(TipsType.YesNo, GameConstDB.Instance.GetConstByKey("NotEnoughStaminabuy"), () => { TipsManager.Instance.ShowBugGoldTips(RewardType.Stamina); }, null, true);
 
             return false;
          }
@@ -375,7 +370,7 @@ public class UIMapToPlayView : MonoBehaviour {
 
       if (!isCanBuy)
       {
-         TipsManager.Instance.ShowTips(Utils.TipsType.Sure, strTips, null, null, true);
+         TipsManager.Instance.ShowTips(TipsType.Sure, strTips, null, null, true);
       }
    }
 

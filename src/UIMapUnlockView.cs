@@ -1,7 +1,5 @@
 using System;
-using GameLogic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// 展示关卡解锁条件的选项

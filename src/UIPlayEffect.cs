@@ -1,13 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-public enum UIEffectType
-{
-    None,
-    Normal,
-    Main
-}
-
 [RequireComponent(typeof(UIButton))]
 public class UIPlayEffect : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using AssetManage;
 
-using UI;
 /// <summary>
 /// 章节UI地图显示界面的奖励信息提示
 /// </summary>

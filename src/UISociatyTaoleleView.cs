@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Otome.Mall;
 using Protocols;
 using UnityEngine;
 ///淘乐乐界面逻辑

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RedDot;
 
 public class UI_BackPackDetail :UI_ItemDetail
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RedDot;
 public class UI_BackpackItem : UI_ItemShow 
 {
     [SerializeField]

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using MiniJSON;
 using UnityEngine;
 using Common;
-using Common.ProtoData;
 
-using NetWorkClass;
-using NetWorkNamespace;
-using ManufactureConfigNameSpace;
 using UnityEngine.UI;
 
 using System.Linq;

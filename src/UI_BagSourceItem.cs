@@ -1,5 +1,4 @@
 using UnityEngine;
-using RedDot;
 
 /// <summary>
 /// Empty placeholder component.

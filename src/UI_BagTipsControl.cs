@@ -1,5 +1,4 @@
 using UnityEngine;
-using RedDot;
 using System;
 
 public class UI_BagTipsControl : MonoBehaviour 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RedDot;
 
 public class UI_CustonSuit : MonoBehaviour
 {

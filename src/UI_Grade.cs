@@ -1,15 +1,11 @@
+using Library.Share;
 using System.Collections.Generic;
 using System.Threading;
-using com.u9.otome.protocol.nano;
-using Logger = Logger;
 
 using AssetManage;
 
-using Otome.Restaurant;
 using Otome.SocialDatas;
 using Protocols;
-using StoryNovice;
-using Vexe.Runtime.Extensions;
 using UnityEngine;
 
 /// <summary>

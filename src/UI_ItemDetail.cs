@@ -1,5 +1,4 @@
 using UnityEngine;
-using RedDot;
 using System.Collections.Generic;
 
 public class UI_ItemDetail : MonoBehaviour

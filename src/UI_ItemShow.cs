@@ -107,7 +107,7 @@ public class UI_ItemShow : MonoBehaviour, IWrapGridItem<ItemData>
 		}
 	}
 
-	public void InitItemInfo(iData itemData, BagCtrl bagCtrl, RoleCreation.Actor fitting, bool isSuit)
+	public void InitItemInfo(iData itemData, BagCtrl bagCtrl, RoleCreation.Actor fitting, bool isSuit = false)
 	{
 		m_IsSuit = isSuit;
 		ItemData itemData2 = itemData as ItemData;

@@ -38,7 +38,7 @@ public class UI_RewardShow : MonoBehaviour
     /// Copies state from the given reward rather than from data, so pass a fully set-up
     /// UI_RewardShow; reward must not be null even when data is.
     /// </summary>
-    public void DrawItemShow(ItemData data, UI_RewardShow reward, bool isShow)
+    public void DrawItemShow(ItemData data, UI_RewardShow reward, bool isShow = true)
     {
         if(RewardIcon && data != null)
         {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Priveza;
 
 /// <summary>
 /// Single shared agreement panel; Show loads the prefab only on the first call and reuses it after.

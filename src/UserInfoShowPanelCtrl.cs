@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utils;
-using Logger = Utils.Logger;
 using Protocols;
 
 /// <summary>

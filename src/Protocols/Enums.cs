@@ -727,7 +727,8 @@ namespace Protocols
         StarStone,
         GuildStone,
         FashionMedal,
-        Crown
+        Crown,
+        None = -1
     }
 
     /// <summary>

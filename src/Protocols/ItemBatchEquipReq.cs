@@ -1,6 +1,4 @@
-using Cfg;
 using System.Collections.Generic;
-using Cambrian.Serializer;
 using ProtoBuf;
 
 

@@ -1,6 +1,6 @@
 using System;
 using ProtoBuf;
-using Protocols.Error;
+using static Protocols.Error;
 
 namespace Protocols
 {

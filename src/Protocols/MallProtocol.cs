@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using PDR;
 using ProtoBuf;
 using Protocols;
-using Protocols.Error;
+using static Protocols.Error;
 
 namespace Protocols
 {

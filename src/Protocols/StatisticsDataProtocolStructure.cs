@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using ProtoBuf;
-using Protocols.Error;
-using Logger;
+using static Protocols.Error;
 
 namespace Protocols
 {

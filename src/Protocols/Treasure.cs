@@ -1,6 +1,6 @@
 using ProtoBuf;
 using System.Collections.Generic;
-using Protocols.Error;
+using static Protocols.Error;
 using System;
 
 namespace Protocols

@@ -1,5 +1,5 @@
 using ProtoBuf;
-using Protocols.Error;
+using static Protocols.Error;
 
 namespace Protocols
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-using Protocols.Error;
+using static Protocols.Error;
 
 
 namespace Protocols

@@ -409,7 +409,7 @@ namespace RoleCreation
             return itemInfo.resName;
         }
 
-        public IEnumerator DressDefaultCloths(System.Action onFinished)
+        public IEnumerator DressDefaultCloths(System.Action onFinished = null)
         {
             var itor = DressTargetCloths(defaultCloths);
             while (itor.MoveNext())
@@ -432,7 +432,7 @@ namespace RoleCreation
             
             return freeCloths;
         }
-        public IEnumerator DressOrigialCloths(System.Action onFinished)
+        public IEnumerator DressOrigialCloths(System.Action onFinished = null)
         {
             Dictionary<ItemType, FittingItemInfo> dic = GetOrigialCloths();
             if (dic != null)

@@ -148,7 +148,7 @@ namespace RoleCreation
             string modelPath = GameFileUtil.GetWWWLoadPath(GameFileType.AssetBundles, "Materials/" + MakeUpModelName + ".clh", GameFileUseType.Read);
             if (string.IsNullOrEmpty(modelPath))
                 yield break;
-            System.Collections.IEnumerator itor = RoleCreation.ResourceMgr.LoadModelAsset(ModelResType.Model, modelPath,
+            System.Collections.IEnumerator itor = ResourceMgr.LoadModelAsset(ModelResType.Model, modelPath,
                 (extractor) =>
                 {
                     ModelExtractor modelExtractor = extractor as ModelExtractor;
@@ -251,7 +251,7 @@ namespace RoleCreation
             {
                 // Extra types load as standalone models attached to a configured bone; all others
                 // load as skinned meshes on the shared skeleton.
-                ModelResType resType = modelConfig.IsExtraType(itemType) ? ModelResType.ExtraModel : ModelResType.Skin;
+                ModelResType resType = modelConfig.IsExtraType(itemType) ? ModelResType.Model : ModelResType.Skin;
                 System.Collections.IEnumerator itor = ResourceMgr.LoadModelAsset(resType, resPath, 
                     (extor)=>
                     {
@@ -311,9 +311,9 @@ namespace RoleCreation
             {
                 DisplayMakeup(GetFstRenderer(skinRenderList));
             }
-            else if(curDisplayItemType == ItemType.Hairstyle)
+            else if(curDisplayItemType == ItemType.Hair)
             {
-                // Hairstyle previews only show the head model; the item's own parts are hidden
+                // Hair previews only show the head model; the item's own parts are hidden
                 // below unless their names match the type.
                 headGameObject.SetActive(true);
             }

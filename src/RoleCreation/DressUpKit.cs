@@ -1,5 +1,4 @@
 using AssetManage;
-using Otome.Character;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -527,7 +526,7 @@ namespace RoleCreation
 			}
 			else
 			{
-				ModelResType type2 = (!this.modelConfig.IsExtraType(type)) ? ModelResType.Body : ModelResType.Extra;
+				ModelResType type2 = (!this.modelConfig.IsExtraType(type)) ? ModelResType.Body : ModelResType.Model;
 				IEnumerator iEnumerator = ResourceMgr.LoadModelAsset(type2, resPath, delegate(MakeUpExtractor extor)
 				{
 					if (extor == null)

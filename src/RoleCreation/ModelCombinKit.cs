@@ -58,7 +58,7 @@ namespace RoleCreation
             }
             // The callback only adds non-null extractors, so a failed load leaves nothing for
             // CombinPart to find.
-            System.Collections.IEnumerator itor = RoleCreation.ResourceMgr.LoadModelAsset(modelType, urlPath, (extractor) =>
+            System.Collections.IEnumerator itor = ResourceMgr.LoadModelAsset(modelType, urlPath, (extractor) =>
                 {
                     if (extractor == null)
                         return;

@@ -1,0 +1,13 @@
+/// <summary>
+/// Who sent a mail.
+/// </summary>
+public class SenderInfo
+{
+    public ulong RoleId;
+    public string Name;
+
+    public override string ToString()
+    {
+        return Name ?? string.Empty;
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The activities' entrance list; an activity opens over it in the item root, after the list has
+/// faded out.
+/// </summary>
+public class UIActivityView : MonoBehaviour
+{
+    public GameObject EntranceRoot;
+    public Transform ItemRoot;
+    public UILabel EntrancePrefab;
+    public UIGrid EntranceGrid;
+    private List<UILabel> m_Rows = new List<UILabel>();
+
+    public void ShowEntranceView(List<ActivityLocalData> activities)
+    {
+        List<string> texts = new List<string>();
+        foreach (ActivityLocalData data in activities)
+        {
+            texts.Add(string.Format("{0} {1}", data.ActivityName, data.DislayTime));
+        }
+        ShowEntranceViewObject();
+        UILabelRows.Show(EntrancePrefab, EntranceGrid, m_Rows, texts, index =>
+            ActivityCtrl.Instance.ShowActivity(ShowActivityType.Entrance, activities[index].Id));
+    }
+
+    public void ShowEntranceViewObject()
+    {
+        TweenControlTips.ShowTweenControl(EntranceRoot);
+    }
+
+    public void HideCommonView(Action onHidden)
+    {
+        TweenControlTips.HideTweenControl(EntranceRoot, onHidden);
+    }
+
+    public void SetActivityItemTrans(Transform item)
+    {
+        item.parent = ItemRoot;
+        GlobalFunc.ResetTransform(item);
+    }
+
+    public void OnClickClose()
+    {
+        HideCommonView(() => ActivityCtrl.Instance.gameObject.SetActive(false));
+    }
+}
