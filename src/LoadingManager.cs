@@ -2,10 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The loading screens, on the "Tmp_LoadingManager" prefab and kept across scenes. LoadingViews holds
-/// one view per LoadingType (index = the type's value); PosViews one background of the general view
-/// per LoadingPos. The general view shows a tip of LoadingTipsDB for the scene being entered and the
-/// progress in LoadingPercent. A delayed hide waits HideDelay seconds, and a Show in between keeps it.
+/// The loading screens, on the "Tmp_LoadingManager" prefab and kept across scenes. There are two:
+/// the waiting mark (LoadingType.Waiting) and the full loading screen, shown as General, Scenario or
+/// ScenarioInternal - showing one of these replaces the other, hiding any of them hides the screen.
+/// LoadingViews holds one view per LoadingType (index = the type's value); PosViews one background
+/// of the general view per LoadingPos. The general view shows a tip of LoadingTipsDB for the scene
+/// being entered and the progress in LoadingPercent. A delayed hide waits HideDelay seconds, and a
+/// Show in between keeps the screen.
 /// </summary>
 public class LoadingManager : MonoBehaviour
 {
@@ -17,13 +20,15 @@ public class LoadingManager : MonoBehaviour
     public UIProgressBar ProgressBar;
     public float HideDelay = 0.3f;
 
-    List<LoadingType> shownTypes = new List<LoadingType>();
-    Dictionary<LoadingType, float> hideTimes = new Dictionary<LoadingType, float>();
+    LoadingType screenType = LoadingType.None;
+    bool isWaiting;
+    float screenHideTime = -1f;
+    float waitingHideTime = -1f;
     float loadingPercent;
 
     public LoadingType CurLoadingType
     {
-        get { return shownTypes.Count > 0 ? shownTypes[shownTypes.Count - 1] : LoadingType.None; }
+        get { return screenType != LoadingType.None ? screenType : (isWaiting ? LoadingType.Waiting : LoadingType.None); }
     }
 
     public float LoadingPercent
@@ -43,13 +48,7 @@ public class LoadingManager : MonoBehaviour
     {
         Instance = this;
         DontDestroyOnLoad(gameObject);
-        foreach (GameObject view in LoadingViews)
-        {
-            if (null != view)
-            {
-                view.SetActive(false);
-            }
-        }
+        UpdateViews();
     }
 
     void OnDestroy()
@@ -62,26 +61,34 @@ public class LoadingManager : MonoBehaviour
 
     void Update()
     {
-        foreach (KeyValuePair<LoadingType, float> pair in new List<KeyValuePair<LoadingType, float>>(hideTimes))
+        if (screenHideTime >= 0f && Time.unscaledTime >= screenHideTime)
         {
-            if (Time.unscaledTime >= pair.Value)
-            {
-                ForceHide(pair.Key);
-            }
+            ForceHide(LoadingType.General);
+        }
+        if (waitingHideTime >= 0f && Time.unscaledTime >= waitingHideTime)
+        {
+            ForceHide(LoadingType.Waiting);
         }
     }
 
     public bool IsLoading()
     {
-        return shownTypes.Count > 0;
+        return CurLoadingType != LoadingType.None;
     }
 
     public void Show(LoadingType type, LoadingPos pos = LoadingPos.General)
     {
-        hideTimes.Remove(type);
-        shownTypes.Remove(type);
-        shownTypes.Add(type);
-        SetViewActive(type, true);
+        if (type == LoadingType.Waiting)
+        {
+            isWaiting = true;
+            waitingHideTime = -1f;
+        }
+        else
+        {
+            screenType = type;
+            screenHideTime = -1f;
+        }
+        UpdateViews();
         if (type == LoadingType.General)
         {
             for (int i = 0; i < PosViews.Count; i++)
@@ -101,33 +108,46 @@ public class LoadingManager : MonoBehaviour
 
     public void Hide(LoadingType type, bool isDelay = false)
     {
-        if (!shownTypes.Contains(type))
-        {
-            return;
-        }
-        if (isDelay)
-        {
-            hideTimes[type] = Time.unscaledTime + HideDelay;
-        }
-        else
+        if (!isDelay)
         {
             ForceHide(type);
+        }
+        else if (type == LoadingType.Waiting)
+        {
+            if (isWaiting)
+            {
+                waitingHideTime = Time.unscaledTime + HideDelay;
+            }
+        }
+        else if (screenType != LoadingType.None)
+        {
+            screenHideTime = Time.unscaledTime + HideDelay;
         }
     }
 
     public void ForceHide(LoadingType type)
     {
-        hideTimes.Remove(type);
-        shownTypes.Remove(type);
-        SetViewActive(type, false);
+        if (type == LoadingType.Waiting)
+        {
+            isWaiting = false;
+            waitingHideTime = -1f;
+        }
+        else
+        {
+            screenType = LoadingType.None;
+            screenHideTime = -1f;
+        }
+        UpdateViews();
     }
 
-    void SetViewActive(LoadingType type, bool active)
+    void UpdateViews()
     {
-        int index = (int)type;
-        if (index < LoadingViews.Count && null != LoadingViews[index])
+        for (int i = 0; i < LoadingViews.Count; i++)
         {
-            LoadingViews[index].SetActive(active);
+            if (null != LoadingViews[i])
+            {
+                LoadingViews[i].SetActive((screenType != LoadingType.None && i == (int)screenType) || (isWaiting && i == (int)LoadingType.Waiting));
+            }
         }
     }
 }

@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Where the client connects and how it logs in. The address is read once from config/Server.ini
-/// (section [Server], keys IP and Port); Platform 0 is the built-in account login. The first-run
-/// flag is kept in PlayerPrefs: "1" until ChangeFirstState, "0" after.
+/// Where the client connects and how it logs in. The address is read from config/Server.ini at
+/// each use (section [Server], keys IP and Port; a copy in storage comes first, see GameFileUtil);
+/// Platform 0 is the built-in account login. The first-run flag is kept in PlayerPrefs: "1" until
+/// ChangeFirstState, "0" after.
 /// </summary>
 public static class ServerConfig
 {
@@ -13,26 +14,14 @@ public static class ServerConfig
 
     public static int Platform = 0;
 
-    private static bool s_Loaded;
-    private static string s_ServerIP;
-    private static int s_ServerPort;
-
     public static string ServerIP
     {
-        get
-        {
-            Load();
-            return s_ServerIP;
-        }
+        get { return Load().GetString(Section, "IP", string.Empty); }
     }
 
     public static int ServerPort
     {
-        get
-        {
-            Load();
-            return s_ServerPort;
-        }
+        get { return Load().GetInt(Section, "Port", 0); }
     }
 
     public static string FirstEnteer
@@ -46,16 +35,10 @@ public static class ServerConfig
         PlayerPrefs.Save();
     }
 
-    private static void Load()
+    private static IniFile Load()
     {
-        if (s_Loaded)
-        {
-            return;
-        }
-        s_Loaded = true;
         IniFile ini = new IniFile(GameFileUtil.GetFilePath(GameFileType.Config, ConfigFile), false);
         ini.ParseIni();
-        s_ServerIP = ini.GetString(Section, "IP", string.Empty);
-        s_ServerPort = ini.GetInt(Section, "Port", 0);
+        return ini;
     }
 }

@@ -18,7 +18,7 @@ namespace GameServerStandIn
         public Role Role;
     }
 
-    public class Role
+    public partial class Role
     {
         public ulong Id;
         public string Name = "";
@@ -89,7 +89,7 @@ namespace GameServerStandIn
         public ActivityType Type;
     }
 
-    public class World
+    public partial class World
     {
         public int ZoneId = 1;
         public int HeartbeatMs = 10000;

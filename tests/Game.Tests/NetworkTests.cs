@@ -30,13 +30,8 @@ public class NetworkTests
 
     static void InitHost()
     {
-        string root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "Game.csproj")))
-        {
-            root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-        }
         EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests-" + Guid.NewGuid().ToString("N"));
-        EngineHost.Init(root);
+        EngineHost.Init(TestProject.RepoRoot);
         EngineHost.Reset();
     }
 

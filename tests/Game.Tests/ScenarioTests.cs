@@ -52,9 +52,9 @@ public class ScenarioTests
 
         branch.ChoiceButtons[1].SendMessage("OnClick");
         EngineHost.RunFor(1f);
-        Assert.Equal(1, sc.BranchAnswerID);
         Assert.False(branch.gameObject.activeSelf);
-        // The right passage's command switched to the part tagged "end".
+        // The right passage's command switched to the part tagged "end" (a new part clears the
+        // answer); the left passage has no command and would have stayed in part 0.
         Assert.Equal(1, sc.PartId);
         Assert.Equal(0, sc.PassageId);
     }

@@ -11,7 +11,7 @@ public class TableTests
     {
         TestProject.Init(new string[0]);
         SuitdataDB suits = new GameObject("SuitdataDB").AddComponent<SuitdataDB>();
-        suits.ImportData(new CSVReader("#|#|#|#\n|Id|Name|SuitIds\n|7|Spring|101;102\n|8|\"Night|Sky\"|201\n"));
+        suits.ImportData(new CSVReader("#|#|#|#\n|Id|Name|Items\n|7|Spring|101;102\n|8|\"Night|Sky\"|201\n"));
 
         Assert.Equal("Spring", suits.GetSuitData(7).SuitName);
         Assert.Equal(new List<int> { 101, 102 }, suits.GetSuitData(7).SuitIds);

@@ -1,0 +1,184 @@
+// The start of the game: does Unity's part as host. Points the engine stand-in at Assets/ and config/, registers the
+// platform SDK stand-in, loads the scene GameStart, runs the frames by real time and reads one command a line from
+// standard input (console or piped file): show | click PATH | type PATH TEXT | wait SECONDS | quit.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    static readonly Queue<string> s_Lines = new Queue<string>();
+    static bool s_InputEnded;
+    static TextWriter s_Out;
+
+    public static int Main(string[] args)
+    {
+        string root = null, data = null;
+        bool quiet = false;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--root" && i + 1 < args.Length) root = args[++i];
+            else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+            else if (args[i] == "--quiet") quiet = true;
+        }
+        root = root ?? FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
+        if (root == null)
+        {
+            Console.Error.WriteLine("no project root (a folder holding Assets/ and config/); pass --root DIR");
+            return 1;
+        }
+        s_Out = Console.Out;
+        if (quiet)
+        {
+            Console.SetOut(new ErrorsOnly(s_Out));
+        }
+
+        EngineHost.PersistentDataPath = data != null ? Path.GetFullPath(data) : null;
+        EngineHost.Init(root);
+        PlatformSdk.SdkManager.Register();
+        EngineHost.RegisterScene("GameStart", () => new GameObject("GameStartController").AddComponent<GameStartController>());
+        EngineHost.LoadScene("GameStart");
+
+        Thread reader = new Thread(ReadInput);
+        reader.IsBackground = true;
+        reader.Start();
+
+        Stopwatch clock = Stopwatch.StartNew();
+        double last = 0, waitUntil = 0;
+        while (!EngineHost.QuitRequested)
+        {
+            Thread.Sleep(33);
+            double now = clock.Elapsed.TotalSeconds;
+            EngineHost.Step((float)(now - last));
+            last = now;
+            while (now >= waitUntil && !EngineHost.QuitRequested)
+            {
+                string line;
+                lock (s_Lines)
+                {
+                    if (s_Lines.Count == 0)
+                    {
+                        if (s_InputEnded) Environment.Exit(0);
+                        break;
+                    }
+                    line = s_Lines.Dequeue();
+                }
+                double wait = Run(line.Trim());
+                if (wait < 0) Environment.Exit(0);
+                waitUntil = now + wait;
+            }
+        }
+        return 0;
+    }
+
+    static void ReadInput()
+    {
+        string line;
+        while ((line = Console.In.ReadLine()) != null)
+        {
+            lock (s_Lines) s_Lines.Enqueue(line);
+        }
+        lock (s_Lines) s_InputEnded = true;
+    }
+
+    /// <summary>Runs one command; answers the seconds to wait before the next one, or -1 to quit.</summary>
+    static double Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#")) return 0;
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string rest = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0])
+        {
+            case "quit":
+                return -1;
+            case "wait":
+                double seconds;
+                if (double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) return seconds;
+                Say("wait needs seconds: " + line);
+                return 0;
+            case "show":
+                Show();
+                return 0;
+            case "click":
+                GameObject target = Find(rest);
+                if (target != null && !UICamera.SimulateClick(target)) Say("click not taken: " + rest);
+                return 0;
+            case "type":
+                int space = rest.IndexOf(' ');
+                string path = space < 0 ? rest : rest.Substring(0, space);
+                GameObject input = Find(path);
+                if (input != null && !UICamera.SimulateSubmit(input, space < 0 ? "" : rest.Substring(space + 1))) Say("no input at " + path);
+                return 0;
+            default:
+                Say("unknown command: " + line + " (show | click PATH | type PATH TEXT | wait SECONDS | quit)");
+                return 0;
+        }
+    }
+
+    static void Show()
+    {
+        StringBuilder sb = new StringBuilder("--- screen\n");
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            if (!go.activeInHierarchy) continue;
+            string text = NGUIDebugText.Describe(go);
+            if (text.Length > 0) sb.Append(PathOf(go)).Append(": ").Append(text).Append('\n');
+        }
+        Say(sb.Append("---").ToString());
+    }
+
+    /// <summary>The active object at this path from a root object, else the only one whose path ends with it.</summary>
+    static GameObject Find(string path)
+    {
+        List<GameObject> tail = new List<GameObject>();
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            if (!go.activeInHierarchy) continue;
+            string p = PathOf(go);
+            if (p == path) return go;
+            if (p.EndsWith("/" + path)) tail.Add(go);
+        }
+        if (tail.Count == 1) return tail[0];
+        Say(tail.Count == 0 ? "no such object: " + path : "more than one object ends with " + path + ": " + PathOf(tail[0]) + ", " + PathOf(tail[1]));
+        return null;
+    }
+
+    static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
+    }
+
+    static string FindRoot(string start)
+    {
+        for (string dir = Path.GetFullPath(start); dir != null; dir = Path.GetDirectoryName(dir))
+        {
+            if (Directory.Exists(Path.Combine(dir, "Assets")) && Directory.Exists(Path.Combine(dir, "config"))) return dir;
+        }
+        return null;
+    }
+
+    static void Say(string text)
+    {
+        lock (s_Out) s_Out.WriteLine(text);
+    }
+
+    /// <summary>--quiet: of the engine's and game's log lines only the errors reach the console.</summary>
+    class ErrorsOnly : TextWriter
+    {
+        readonly TextWriter m_Out;
+        public ErrorsOnly(TextWriter output) { m_Out = output; }
+        public override Encoding Encoding { get { return m_Out.Encoding; } }
+        public override void Write(char value) { }
+        public override void Write(string value) { }
+        public override void WriteLine(string value)
+        {
+            if (value != null && value.StartsWith("[Error]")) lock (m_Out) m_Out.WriteLine(value);
+        }
+    }
+}

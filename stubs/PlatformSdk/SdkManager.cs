@@ -1,0 +1,73 @@
+// Stand-in for the Java side of the Android platform SDK (class com.ixlefen.common.inface.SDKManager) that the game
+// calls through AndroidJavaClass. No patch is ever offered, analytics and user info are only logged, the push channel
+// id is empty and a payment is never made. Answers go back as Java's SDK sends them: UnityPlayer.UnitySendMessage to
+// the game's "PT_ThirdNoticer" object, method "OnThirdNotice", payload "<callback name>&@&<argument>".
+using UnityEngine;
+
+namespace PlatformSdk
+{
+    public static class SdkManager
+    {
+        public const string ClassName = "com.ixlefen.common.inface.SDKManager";
+
+        /// <summary>Makes the class known to AndroidJavaClass (call once after EngineHost.Init).</summary>
+        public static void Register()
+        {
+            AndroidJavaHost.Register(ClassName, Call);
+        }
+
+        static object Call(string method, object[] args)
+        {
+            switch (method)
+            {
+                case "invoke":
+                    Invoke(args.Length > 0 ? args[0] as string[] : null);
+                    return null;
+                case "SendUnityMessage":
+                    Log("SendUnityMessage " + (args.Length > 0 ? args[0] : ""));
+                    return null;
+                case "hasThirdExit":
+                    return false;
+                default:
+                    Log(method + " is not part of this SDK");
+                    return null;
+            }
+        }
+
+        static void Invoke(string[] call)
+        {
+            if (call == null || call.Length == 0)
+            {
+                Log("invoke without a method");
+                return;
+            }
+            string args = string.Join(", ", call, 1, call.Length - 1);
+            switch (call[0])
+            {
+                case "startPatch":
+                    Log("startPatch: no patch");
+                    Answer("OnUpdateEndCallback", "");
+                    break;
+                case "getPushChannelid":
+                    Answer("SendPushChannelid", "");
+                    break;
+                case "startPay":
+                    Log("startPay(" + args + "): nothing was paid");
+                    break;
+                default:
+                    Log(call[0] + "(" + args + ")");
+                    break;
+            }
+        }
+
+        static void Answer(string callback, string arg)
+        {
+            AndroidJavaHost.UnitySendMessage("PT_ThirdNoticer", "OnThirdNotice", callback + "&@&" + arg);
+        }
+
+        static void Log(string text)
+        {
+            Debug.Log("[SDK] " + text);
+        }
+    }
+}
