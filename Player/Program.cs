@@ -72,6 +72,7 @@ public static class Program
                 waitUntil = now + wait;
             }
         }
+        Environment.Exit(0);
         return 0;
     }
 
@@ -105,6 +106,15 @@ public static class Program
                 return 0;
             case "click":
                 GameObject target = Find(rest);
+                // As UICamera's ray does, a click lands on the nearest object with a collider (a button's label hits the button).
+                for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+                {
+                    if (t.GetComponent<Collider>() != null)
+                    {
+                        target = t.gameObject;
+                        break;
+                    }
+                }
                 if (target != null && !UICamera.SimulateClick(target)) Say("click not taken: " + rest);
                 return 0;
             case "type":
@@ -126,9 +136,15 @@ public static class Program
         {
             if (!go.activeInHierarchy) continue;
             string text = NGUIDebugText.Describe(go);
+            if (Clickable(go) && !text.Contains("button")) text = text.Length > 0 ? text + ", button" : "button";
             if (text.Length > 0) sb.Append(PathOf(go)).Append(": ").Append(text).Append('\n');
         }
         Say(sb.Append("---").ToString());
+    }
+
+    static bool Clickable(GameObject go)
+    {
+        return go.GetComponent<Collider>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null;
     }
 
     /// <summary>The active object at this path from a root object, else the only one whose path ends with it.</summary>
