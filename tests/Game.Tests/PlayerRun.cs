@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using GameServerStandIn;
+
+/// <summary>
+/// Runs the game as a user does: the server stand-in on a loopback port with the repository's seed, the Player (a
+/// process) fed commands; returns what the Player printed.
+/// </summary>
+public static class PlayerRun
+{
+    public const string ToLoginForm = "wait 5\nclick UserAgreementPanel/Sure\nwait 0.5\nclick Template_NoticeTips/Close\nwait 1.5\nclick ThirdLogin/Start\nwait 0.5\n";
+
+    /// <summary>The commands that log in with a seed account and wait for the Hall.</summary>
+    public static string LoginAs(string account, string password)
+    {
+        return ToLoginForm + "type Login/Account " + account + "\ntype Login/Password " + password + "\nclick Login/LoginBtn\nwait 6\n";
+    }
+
+    public static string Run(string commands)
+    {
+        string root = TestProject.RepoRoot;
+        string data = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N"));
+        GameServer server = GameServer.Run(0, Path.Combine(root, "stubs", "GameServer", "seed.json"));
+        try
+        {
+            Directory.CreateDirectory(Path.Combine(data, "config"));
+            File.WriteAllText(Path.Combine(data, "config", "Server.ini"), "[Server]\nIP=127.0.0.1\nPort=" + server.Port + "\n");
+            // The Player built beside this test, in the same configuration.
+            string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
+            string player = Path.Combine(root, "Player", "bin", config, "net10.0", "Player.dll");
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --root \"" + root + "\" --data \"" + data + "\"");
+            info.RedirectStandardInput = true;
+            info.RedirectStandardOutput = true;
+            info.UseShellExecute = false;
+            using (Process p = Process.Start(info))
+            {
+                p.StandardInput.Write(commands);
+                p.StandardInput.Close();
+                System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+                if (!output.Wait(60000))
+                {
+                    p.Kill(true);
+                    throw new TimeoutException("the Player did not quit");
+                }
+                return output.Result;
+            }
+        }
+        finally
+        {
+            server.Stop();
+            Directory.Delete(data, true);
+        }
+    }
+}
