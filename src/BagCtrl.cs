@@ -1230,7 +1230,7 @@ public class BagCtrl : UiLogicBase
         curShowSuitId = nextSuitId;
         this.ShowSuit(GetCustomSuitData(nextSuitId));
     }
-    public RoleCreation.Actor CurFitting { get; private set; }
+    public new RoleCreation.Actor CurFitting { get { return base.CurFitting; } private set { base.CurFitting = value; } }
     public ItemShowType CurShowType
     {
         get

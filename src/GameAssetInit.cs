@@ -40,6 +40,7 @@ public static class GameAssetInit
         GameDB.ActivitySuitExchangeDB,
         GameDB.LevelFallCandyDB,
         GameDB.LevelTimesRewardDB,
+        GameDB.QuestDB,
     };
 
     public static IEnumerator TryLoadStartAssets()

@@ -104,9 +104,11 @@ public class MallCartData
         get { return SinglePrice * BuyCount; }
     }
 
+    /// <summary>
+    /// The goods stay until the entry is reused: MallCartLogic reads Token after clearing.
+    /// </summary>
     public void ClearData()
     {
-        MallData = null;
         BuyCount = 0;
         IsSelected = false;
     }

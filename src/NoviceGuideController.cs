@@ -20,6 +20,12 @@ public class NoviceGuideController : MonoBehaviour
     public System.Action MaskClicked;
     private bool m_BlockEvents;
 
+    // The guide's steps span scene changes; NoviceMgr.Destroy removes the overlay.
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+
     public bool BlockEvents
     {
         get { return m_BlockEvents; }

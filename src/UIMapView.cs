@@ -34,6 +34,7 @@ public class UIMapView : MonoBehaviour
             if (i >= m_AreaItems.Count)
             {
                 UI_AreaShow area = Instantiate(AreaPrefab) as UI_AreaShow;
+                area.name = AreaPrefab.name + "_" + i;
                 AreaGrid.AddChild(area.transform);
                 area.transform.localScale = Vector3.one;
                 UIEventListener.Get(area.gameObject).onClick = OnChapterClick;
@@ -54,6 +55,7 @@ public class UIMapView : MonoBehaviour
             if (i >= m_LevelItems.Count)
             {
                 UI_ChapterShow item = Instantiate(LevelItemPrefab) as UI_ChapterShow;
+                item.name = LevelItemPrefab.name + "_" + i;
                 item.transform.parent = LevelRoot;
                 item.transform.localScale = Vector3.one;
                 UIEventListener.Get(item.gameObject).onClick = OnLevelClick;

@@ -148,6 +148,11 @@ public class UIPayCtrl : NetworkBehaviour
     public static void ShowPayInfoPanel(System.Action callBack)
     {
         PCommonLogic.SendPaymentMessage();
+        if (instance == null)
+        {
+            instance = ResourceMgr.LoadAsset<UIPayCtrl>(AssetManage.AssetType.Prefab, "RechargePanel");
+        }
+        instance.showPayInfoPanel(callBack);
     }
 
     void OnDestroy()

@@ -30,6 +30,7 @@ namespace Protocols
             HasDrawed = 205,
             LevelLimitationReached = 206,
             Filter_CheckFailed = 207,
+            PkPointNotEnough = 208,
 
             RedeemCodeIsused = 301,
             RedeemCodeTypeIsused = 302,

@@ -15,7 +15,7 @@ namespace GameServerStandIn
             server.OnRole<UpdateGuideProcessReq>(OnUpdateGuideProcess);
             server.OnRole<RecordNoviceStepReq>((c, role, req) => role.LastNoviceStep = req.StepId);
             server.OnRole<GetNoviceSystemStateReq>((c, role, req) => c.Send(new GetNoviceSystemStateRsp { SystemStates = new Dictionary<ESystemType, bool>(role.SystemWarns) }));
-            server.OnRole<SuitListReq>((c, role, req) => c.Send(new SuitListRsp { suits = c.World.CompletedSuits(role) }));
+            server.OnRole<SuitListReq>((c, role, req) => c.Send(new SuitListRsp { suits = role.KnownSuits = c.World.CompletedSuits(role) }));
             server.OnRole<MapListReq>((c, role, req) => c.Send(new MapListRsp { mapDatas = role.Maps, MapUnlockConditions = c.World.MapUnlockConditions }));
             server.OnRole<CompetitionMallListReq>((c, role, req) => c.Send(new CompetitionMallListRsp { mallGoods = c.World.PkMall }));
             server.OnRole<GetVersionDataReq>(OnGetVersionData);
@@ -25,7 +25,7 @@ namespace GameServerStandIn
             server.OnRole<ActivityDetailReq>(OnActivityDetail);
             server.OnRole<GetSignInRewardInfoReq>(OnGetSignInRewardInfo);
             server.OnRole<SystemEnableReq>((c, role, req) => c.Send(new SystemEnableRsp()));
-            server.OnRole<TreasureBoxMallListReq>((c, role, req) => c.Send(new TreasureBoxMallListRsp { MallType = req.MallType }));
+            server.OnRole<TreasureBoxMallListReq>((c, role, req) => c.Send(TreasureBoxHandlers.MallList(c.World, req.MallType)));
         }
 
         static void OnUpdateGuideProcess(Connection c, Role role, UpdateGuideProcessReq req)
@@ -57,6 +57,11 @@ namespace GameServerStandIn
             {
                 rsp.version = c.World.Version(role.BoyfriendVersion);
                 info = new BoyfriendInfo { boyFriendDatas = new Dictionary<int, BoyFriend>(role.Boyfriends) };
+            }
+            else if (req.tag == NetDataType.Match.ToString())
+            {
+                rsp.version = c.World.Version(c.World.PkRankVersion);
+                info = PkHandlers.Leaderboard(c.World, role);
             }
             else
             {
@@ -100,6 +105,9 @@ namespace GameServerStandIn
                     break;
                 case ActivityType.MonthCard:
                     detail = new ActivityMonthCardInfoRsp { id = req.id };
+                    break;
+                case ActivityType.VipGiftBag:
+                    detail = MallPayHandlers.VipDetail(role, req.id);
                     break;
             }
             if (detail == null)

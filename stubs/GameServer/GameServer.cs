@@ -49,6 +49,10 @@ namespace GameServerStandIn
                     GameServer.Log("send failed: " + e.Message);
                 }
             }
+            if (body is ItemUpdateNtf)
+            {
+                DressHandlers.BagChanged(this);
+            }
         }
 
         public Protocol Read()
@@ -80,6 +84,14 @@ namespace GameServerStandIn
             LoginHandlers.Register(this);
             EnterGameHandlers.Register(this);
             HallHandlers.Register(this);
+            ProfileHandlers.Register(this);
+            TreasureBoxHandlers.Register(this);
+            MallPayHandlers.Register(this);
+            MailQuestAchievementHandlers.Register(this);
+            PkHandlers.Register(this);
+            ManufactureHandlers.Register(this);
+            LevelHandlers.Register(this);
+            DressHandlers.Register(this);
         }
 
         /// <summary>
@@ -116,6 +128,17 @@ namespace GameServerStandIn
                 }
                 handler(c, c.Role, req);
             });
+        }
+
+        /// <summary>
+        /// The connection that holds the role, or null.
+        /// </summary>
+        public Connection ConnectionOf(Role role)
+        {
+            lock (m_Connections)
+            {
+                return m_Connections.Find(c => c.Role == role);
+            }
         }
 
         public void Start(int port)

@@ -52,7 +52,11 @@ namespace GameServerStandIn
                 mails.Add(body);
             }
             GetRoleMailListRsp rsp = new GetRoleMailListRsp { mailMaxCount = c.World.MailMaxCount };
-            rsp.mails[c.World.ZoneId] = mails;
+            // An empty list would reach the client as a null entry.
+            if (mails.Count > 0)
+            {
+                rsp.mails[c.World.ZoneId] = mails;
+            }
             c.Send(rsp);
         }
 
@@ -70,12 +74,7 @@ namespace GameServerStandIn
 
         static void OnTreasureBoxInfo(Connection c, Role role, TreasureBoxInfoReq req)
         {
-            TreasureBoxInfoRsp rsp = new TreasureBoxInfoRsp();
-            foreach (var box in role.TreasureFreeTimes)
-            {
-                rsp.treasureBoxInfos[box.Key] = new TreasureBoxInfoCustomer { RemainFreeTimes = box.Value };
-            }
-            c.Send(rsp);
+            c.Send(TreasureBoxHandlers.Info(c.World, role));
         }
     }
 }

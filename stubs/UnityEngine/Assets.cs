@@ -289,16 +289,23 @@ namespace UnityEngine
     }
 
     // A bundle here is a folder under Assets/Resources (its path given relative to that folder, or as a
-    // file path inside it, with any extension dropped); its assets load as Resources.Load does.
+    // file path inside it, with any extension dropped); its assets load as Resources.Load does. A bundle
+    // file without such a folder is art the project lacks: its main asset is a blank model.
     public class AssetBundle : Object
     {
         string m_Folder;
+        GameObject m_Blank;
 
         public static AssetBundle LoadFromFile(string path)
         {
             string p = (path ?? "").Replace('\\', '/');
             string root = Path.GetFullPath(Resources.s_Root).Replace('\\', '/');
             string full = Path.GetFullPath(Path.IsPathRooted(p) ? p : Path.Combine(Resources.s_Root, p)).Replace('\\', '/');
+            if (File.Exists(full) && !Directory.Exists(Path.ChangeExtension(full, null)))
+            {
+                string blank = Path.GetFileNameWithoutExtension(full);
+                return new AssetBundle { name = blank, m_Blank = new GameObject(blank, false) };
+            }
             if (!full.StartsWith(root)) { Debug.LogError("AssetBundle: no bundle at " + path); return null; }
             string rel = full.Substring(root.Length).Trim('/');
             string dir = Path.Combine(Resources.s_Root, rel);
@@ -317,7 +324,7 @@ namespace UnityEngine
         public Object Load(string name, Type type) { return LoadAsset(name, type); }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-        public Object LoadAsset(string name, Type type) { return Resources.Load(Sub(name), type); }
+        public Object LoadAsset(string name, Type type) { return m_Blank != null ? (type.IsInstanceOfType(m_Blank) ? m_Blank : null) : Resources.Load(Sub(name), type); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { m_Asset = LoadAsset(name, type) }; }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }

@@ -17,7 +17,11 @@ public static class PlayerRun
         return ToLoginForm + "type Login/Account " + account + "\ntype Login/Password " + password + "\nclick Login/LoginBtn\nwait 6\n";
     }
 
-    public static string Run(string commands)
+    /// <summary>
+    /// Several sessions run one after another against the same server and data folder (the Player restarted); their
+    /// outputs are joined by a "--- restart" line.
+    /// </summary>
+    public static string Run(params string[] sessions)
     {
         string root = TestProject.RepoRoot;
         string data = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N"));
@@ -33,18 +37,23 @@ public static class PlayerRun
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.UseShellExecute = false;
-            using (Process p = Process.Start(info))
+            string all = "";
+            foreach (string commands in sessions)
             {
-                p.StandardInput.Write(commands);
-                p.StandardInput.Close();
-                System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
-                if (!output.Wait(60000))
+                using (Process p = Process.Start(info))
                 {
-                    p.Kill(true);
-                    throw new TimeoutException("the Player did not quit");
+                    p.StandardInput.Write(commands);
+                    p.StandardInput.Close();
+                    System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
+                    if (!output.Wait(60000))
+                    {
+                        p.Kill(true);
+                        throw new TimeoutException("the Player did not quit");
+                    }
+                    all += (all.Length > 0 ? "--- restart\n" : "") + output.Result;
                 }
-                return output.Result;
             }
+            return all;
         }
         finally
         {

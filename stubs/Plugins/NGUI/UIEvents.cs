@@ -632,7 +632,7 @@ public static class NGUIDebugText
         foreach (Component c in go.GetComponents<Component>())
         {
             Behaviour b = c as Behaviour;
-            if (b != null && !b.enabled && !(c is UIButton)) continue;
+            if (b != null && !b.enabled && !(c is UIButton || c is TweenPosition)) continue;
             string part = null;
             if (c is UILabel) part = "label \"" + Escape(((UILabel)c).text) + "\"";
             else if (c is UIInput) part = "input \"" + Escape(((UIInput)c).value) + "\"";
@@ -641,6 +641,8 @@ public static class NGUIDebugText
             else if (c is UIToggle) part = "toggle " + (((UIToggle)c).value ? "on" : "off");
             else if (c is UIProgressBar) part = c.GetType().Name.Substring(2).ToLowerInvariant() + " " + ((UIProgressBar)c).value.ToString("0.##");
             else if (c is UIButton && !((UIButton)c).isEnabled) part = "button disabled";
+            // A widget slid in or out of view by a position tween: where it is now.
+            else if (c is TweenPosition) part = "at " + go.transform.localPosition.x.ToString("0.##") + "," + go.transform.localPosition.y.ToString("0.##");
             if (part == null) continue;
             if (sb.Length > 0) sb.Append(", ");
             sb.Append(part);

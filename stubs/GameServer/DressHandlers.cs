@@ -1,0 +1,232 @@
+// Stand-in for the game's server: the dressing room (saving an outfit, custom suits), the stage's score and the suits a
+// changed bag completes. Outfit points come from World.OutfitScores (the client's ItemDB grades), the level's wanted
+// styles from the client's LevelDB, the grade limits from its LevelGradeDB, the player levels from its LevelExpDB.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Serialization;
+using Protocols;
+using static Protocols.Error;
+
+namespace GameServerStandIn
+{
+    public partial class Role
+    {
+        // Custom suits by slot (101...).
+        public Dictionary<int, CustomSuit> CustomSuits = new Dictionary<int, CustomSuit>();
+        // The completed suits the client was told of (set when it asks for the suit list on entering).
+        [JsonIgnore]
+        public List<int> KnownSuits;
+    }
+
+    public partial class World
+    {
+        // Custom suit slot -> the VIP grade that opens it.
+        public Dictionary<int, int> CustomSuitSlots = new Dictionary<int, int>();
+    }
+
+    public static class DressHandlers
+    {
+        static readonly string[] Unworn = { "Skin", "Head", "Hand" };
+
+        public static void Register(GameServer server)
+        {
+            server.OnRole<ItemBatchEquipReq>(OnBatchEquip);
+            server.OnRole<CustomSuitListReq>(OnCustomSuitList);
+            server.OnRole<SaveCustomSuitReq>(OnSaveCustomSuit);
+            server.OnRole<EquipBestScoreReq>((c, role, req) => c.Send(new EquipBestScoreRsp()));
+            server.OnRole<CalculateScoreReq>(OnCalculateScore);
+        }
+
+        /// <summary>
+        /// Null when every id is a wearable item of ItemDB the role may wear (owned, a default cloth or its skin), one
+        /// per slot; the items by slot name otherwise. Skin, head and hands are the body, not equipment.
+        /// </summary>
+        static Dictionary<string, int> Outfit(Connection c, Role role, IEnumerable<int> ids)
+        {
+            List<ItemData> items = MallPayHandlers.Rows<ItemData>("ItemDB", "items");
+            List<DefaultDressData> defaults = MallPayHandlers.Rows<DefaultDressData>("DefaultEquipDB", "DefaultCloths");
+            Dictionary<string, int> outfit = new Dictionary<string, int>();
+            foreach (int id in ids)
+            {
+                ItemData item = items.Find(i => i.id == id);
+                if (item == null || item.type >= ItemType.ItemPartCount)
+                {
+                    return null;
+                }
+                string slot = item.type.ToString();
+                bool allowed = role.CountOf(id) > 0 || defaults.Exists(d => d.ItemId == id) || item.type == ItemType.Skin && role.Attr("Skin") == id;
+                if (!allowed || outfit.ContainsKey(slot))
+                {
+                    return null;
+                }
+                if (Array.IndexOf(Unworn, slot) < 0)
+                {
+                    outfit[slot] = id;
+                }
+            }
+            return outfit;
+        }
+
+        /// <summary>
+        /// The outfit of the mode (0 free: keys by slot name, 1 stage: "Scenario" + slot name) becomes the request's;
+        /// the changed equipment attributes go to the client.
+        /// </summary>
+        static void OnBatchEquip(Connection c, Role role, ItemBatchEquipReq req)
+        {
+            Dictionary<string, int> outfit = req.type == (int)PlayerEquipMode.Free || req.type == (int)PlayerEquipMode.Scenario ? Outfit(c, role, req.items.Select(i => i.itemId)) : null;
+            if (outfit == null)
+            {
+                c.Send(new ItemBatchEquipRsp { errCode = ErrorID.Failed });
+                return;
+            }
+            string prefix = req.type == (int)PlayerEquipMode.Scenario ? PlayerEquipMode.Scenario.ToString() : "";
+            PlayerAttrClientNtf ntf = new PlayerAttrClientNtf();
+            foreach (ItemType type in Enum.GetValues(typeof(ItemType)))
+            {
+                string slot = type.ToString();
+                if (type >= ItemType.ItemPartCount || Array.IndexOf(Unworn, slot) >= 0)
+                {
+                    continue;
+                }
+                int now, was;
+                outfit.TryGetValue(slot, out now);
+                role.Equips.TryGetValue(prefix + slot, out was);
+                if (now != was)
+                {
+                    ntf.SetAttr(prefix + slot, now);
+                }
+                if (now > 0)
+                {
+                    role.Equips[prefix + slot] = now;
+                }
+                else
+                {
+                    role.Equips.Remove(prefix + slot);
+                }
+            }
+            ntf.Encode();
+            c.Send(ntf);
+            c.Send(new ItemBatchEquipRsp { errCode = ErrorID.Success });
+        }
+
+        static void OnCustomSuitList(Connection c, Role role, CustomSuitListReq req)
+        {
+            CustomSuitListRsp rsp = new CustomSuitListRsp { ErrCode = ErrorID.Success };
+            foreach (var suit in role.CustomSuits)
+            {
+                rsp.suits[suit.Key] = suit.Value;
+            }
+            c.Send(rsp);
+        }
+
+        /// <summary>
+        /// A named outfit into an open slot (the role's VIP grade reaches the slot's).
+        /// </summary>
+        static void OnSaveCustomSuit(Connection c, Role role, SaveCustomSuitReq req)
+        {
+            int vip;
+            bool open = c.World.CustomSuitSlots.TryGetValue(req.pos, out vip) && role.Attr("VIPGrade") >= vip;
+            if (!open || req.suit == null || string.IsNullOrWhiteSpace(req.suit.name) || req.suit.equips.Count == 0 || Outfit(c, role, req.suit.equips) == null)
+            {
+                c.Send(new SaveCustomSuitRsp { error = ErrorID.Failed });
+                return;
+            }
+            role.CustomSuits[req.pos] = new CustomSuit { name = req.suit.name.Trim(), equips = new List<int>(req.suit.equips), UnlockVipGrade = vip };
+            c.Send(new SaveCustomSuitRsp { error = ErrorID.Success });
+        }
+
+        /// <summary>
+        /// The stage outfit of the level being played, scored in the level's main and secondary style; the grade is the
+        /// first LevelGradeDB limit (S, A, B, C) it reaches, else F. Gold = the score, experience = 10 per grade step; an
+        /// S also gives the level's SR reward items. A score above the role's best on the level gets its new rank.
+        /// </summary>
+        static void OnCalculateScore(Connection c, Role role, CalculateScoreReq req)
+        {
+            LevelData level = MallPayHandlers.Rows<LevelData>("LevelDB", "levels").Find(l => l.Id == role.PlayingLevel);
+            if (level == null)
+            {
+                c.Send(new CalculateScoreRsp { ErrCode = ErrorID.Failed });
+                return;
+            }
+            string prefix = PlayerEquipMode.Scenario.ToString();
+            Dictionary<EItemNomarlStyle, int> points = c.World.OutfitScores(role.Equips.Where(e => e.Key.StartsWith(prefix)).Select(e => e.Value));
+            CalculateScoreRsp rsp = new CalculateScoreRsp { ErrCode = ErrorID.Success };
+            int total = 0;
+            foreach (StyleType style in new[] { level.MainStyle, level.SecondaryStyle }.Distinct())
+            {
+                int v;
+                points.TryGetValue((EItemNomarlStyle)style, out v);
+                rsp.Scores[(EItemNomarlStyle)style] = v;
+                total += v;
+            }
+            rsp.Scores[EItemNomarlStyle.All] = total;
+            LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == level.Id);
+            int reached = limits != null ? Array.FindIndex(limits.MinScores, min => total >= min) : -1;
+            rsp.Grade = reached >= 0 ? (ScoreGrade)(5 - reached) : ScoreGrade.F;
+            rsp.Gold = total;
+            rsp.Exp = 10 * (int)rsp.Grade;
+            rsp.Rewards.Add(0);
+            Dictionary<int, int> items = new Dictionary<int, int>();
+            LevelRow row = c.World.Levels.Find(l => l.Id == level.Id);
+            if (rsp.Grade == ScoreGrade.S && row != null)
+            {
+                foreach (int id in row.SRrewardItems)
+                {
+                    rsp.Rewards.Add(id);
+                    items[id] = 1;
+                }
+            }
+            int best;
+            role.LevelScores.TryGetValue(level.Id, out best);
+            LevelRankUpdateNtf rank = new LevelRankUpdateNtf { rank = -1, percent = -1, score = total };
+            if (total > best && total > role.PlayingScore)
+            {
+                List<int> others = c.World.Accounts.Where(a => a.Role != null && a.Role != role).Select(a => a.Role.LevelScores.ContainsKey(level.Id) ? a.Role.LevelScores[level.Id] : 0).ToList();
+                rank.rank = 1 + others.Count(s => s > total);
+                rank.percent = others.Count == 0 ? 100 : 100 * others.Count(s => s < total) / others.Count;
+                rsp.Ranking = rank.rank;
+            }
+            role.PlayingScore = Math.Max(role.PlayingScore, total);
+            if (rsp.Grade > role.PlayingGrade)
+            {
+                role.PlayingGrade = rsp.Grade;
+            }
+            Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", rsp.Gold }, { "Experience", rsp.Exp } };
+            int exp = role.Attr("Experience") + rsp.Exp;
+            int reachedLevel = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= exp).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
+            if (reachedLevel > role.Attr("Level"))
+            {
+                attrs["Level"] = reachedLevel - role.Attr("Level");
+            }
+            MallPayHandlers.Apply(c, role, attrs, items);
+            c.Send(rsp);
+            c.Send(rank);
+        }
+
+        /// <summary>
+        /// After any bag change: suits completed since the client was last told go to it (SuitUpdateNtf with every
+        /// completed suit, a SuitStateUpdateNtf per new one, which the Hall shows as the suit-complete tip).
+        /// </summary>
+        public static void BagChanged(Connection c)
+        {
+            Role role = c.Role;
+            if (role == null || role.KnownSuits == null)
+            {
+                return;
+            }
+            List<int> completed = c.World.CompletedSuits(role);
+            if (completed.SequenceEqual(role.KnownSuits))
+            {
+                return;
+            }
+            List<int> added = completed.Except(role.KnownSuits).ToList();
+            role.KnownSuits = completed;
+            c.Send(new SuitUpdateNtf { suits = completed });
+            foreach (int suit in added)
+            {
+                c.Send(new SuitStateUpdateNtf { suit = suit, state = (int)SuitStatus.COMPLETED });
+            }
+        }
+    }
+}

@@ -1,0 +1,190 @@
+// Stand-in for the game's server: drawing mail attachments, claiming daily quests and achievements, and the
+// progress of the quests and achievements that these actions count towards.
+using System;
+using System.Collections.Generic;
+using Protocols;
+using static Protocols.Error;
+
+namespace GameServerStandIn
+{
+    public partial class Role
+    {
+        // Mails whose attachments were drawn (and which are gone from the role's mails).
+        public List<long> DrawnMails = new List<long>();
+    }
+
+    // A daily quest or achievement as the server knows it: what counts towards it and what it gives.
+    public class GoalRow
+    {
+        public int Id;
+        // The action that counts (the client tables' ReachItem / ReachCondition).
+        public string Condition = "";
+        public int Count;
+        // Achievements: the next tier of a series (0 = none) and the level its page opens at.
+        public int Next;
+        public int Grade;
+        public RewardItem Reward;
+    }
+
+    public partial class World
+    {
+        public List<GoalRow> QuestRows = new List<GoalRow>();
+        public List<GoalRow> AchievementRows = new List<GoalRow>();
+    }
+
+    public static class MailQuestAchievementHandlers
+    {
+        public static void Register(GameServer server)
+        {
+            server.OnRole<DrawMailAttacherReq>(OnDrawMailAttacher);
+            server.OnRole<QuestPutRewardReq>(OnQuestPutReward);
+            server.OnRole<GetAchievementRewardReq>(OnGetAchievementReward);
+        }
+
+        /// <summary>
+        /// Moves the mail's items into the bag and its resources onto the role, then drops the mail.
+        /// </summary>
+        static void OnDrawMailAttacher(Connection c, Role role, DrawMailAttacherReq req)
+        {
+            Mail mail = role.Mails.Find(m => m.Id == req.mailItemId);
+            if (mail == null)
+            {
+                c.Send(new DrawMailAttacherRsp { error = role.DrawnMails.Contains(req.mailItemId) ? ErrorID.HasDrawed : ErrorID.Failed });
+                return;
+            }
+            foreach (MailAttacherGameItemBody item in mail.Items)
+            {
+                Give(c, role, new RewardItem { type = RewardType.Item, value = item.gameItemId, count = item.amount });
+            }
+            foreach (MailAttacherResourceBody res in mail.Resources)
+            {
+                RewardType type;
+                if (Enum.TryParse(res.type, out type))
+                {
+                    Give(c, role, new RewardItem { type = type, value = res.amount, count = 1 });
+                }
+            }
+            role.Mails.Remove(mail);
+            role.DrawnMails.Add(mail.Id);
+            c.Send(new DrawMailAttacherRsp { error = ErrorID.Success });
+        }
+
+        static void OnQuestPutReward(Connection c, Role role, QuestPutRewardReq req)
+        {
+            QuestInfo quest = role.Quests.Find(q => q.Id == req.questId);
+            GoalRow row = c.World.QuestRows.Find(r => r.Id == req.questId);
+            if (quest == null || row == null || quest.State != QuestState.Reach)
+            {
+                c.Send(new QuestPutRewardRsp { error = quest != null && quest.State == QuestState.Finish ? ErrorID.HasDrawed : ErrorID.Failed });
+                return;
+            }
+            quest.State = QuestState.Finish;
+            Give(c, role, row.Reward);
+            QuestUpdateNtf ntf = new QuestUpdateNtf();
+            ntf.quests.Add(quest);
+            c.Send(ntf);
+            c.Send(new QuestPutRewardRsp { error = ErrorID.Success });
+            Advance(c, role, "DailyQuest");
+        }
+
+        /// <summary>
+        /// Gives a reached achievement's reward; a series moves on to its next tier with the progress it has.
+        /// </summary>
+        static void OnGetAchievementReward(Connection c, Role role, GetAchievementRewardReq req)
+        {
+            AchievementInfo info = role.Achievements.Find(a => a.Id == req.AchievementId);
+            GoalRow row = c.World.AchievementRows.Find(r => r.Id == req.AchievementId);
+            GetAchievementRewardRsp rsp = new GetAchievementRewardRsp { AchievementId = req.AchievementId };
+            if (info == null || row == null || info.State != AchieveState.Reached)
+            {
+                rsp.ErrCode = info != null && info.State == AchieveState.Finished ? ErrorID.HasDrawed : ErrorID.Failed;
+                c.Send(rsp);
+                return;
+            }
+            GoalRow next = c.World.AchievementRows.Find(r => r.Id == row.Next);
+            if (next != null)
+            {
+                info.Id = next.Id;
+                info.Boundary = next.Count;
+                info.UnlockGrade = next.Grade;
+                info.State = info.Progress < next.Count ? AchieveState.Running : AchieveState.Reached;
+            }
+            else
+            {
+                info.State = AchieveState.Finished;
+            }
+            Give(c, role, row.Reward);
+            rsp.rewardItem = row.Reward;
+            c.Send(rsp);
+            Advance(c, role, "Achievement");
+        }
+
+        /// <summary>
+        /// One more of the action for every running quest and achievement it counts towards; the client is told
+        /// of the changed ones.
+        /// </summary>
+        static void Advance(Connection c, Role role, string condition)
+        {
+            QuestUpdateNtf quests = new QuestUpdateNtf();
+            foreach (QuestInfo quest in role.Quests)
+            {
+                GoalRow row = c.World.QuestRows.Find(r => r.Id == quest.Id);
+                if (row != null && row.Condition == condition && quest.State == QuestState.Running)
+                {
+                    quest.Progress++;
+                    quest.State = quest.Progress >= quest.Boundary ? QuestState.Reach : QuestState.Running;
+                    quests.quests.Add(quest);
+                }
+            }
+            if (quests.quests.Count > 0)
+            {
+                c.Send(quests);
+            }
+            AchievementUpdateNtf achievements = new AchievementUpdateNtf();
+            foreach (AchievementInfo info in role.Achievements)
+            {
+                GoalRow row = c.World.AchievementRows.Find(r => r.Id == info.Id);
+                if (row != null && row.Condition == condition && info.State == AchieveState.Running)
+                {
+                    info.Progress++;
+                    info.State = info.Progress >= info.Boundary ? AchieveState.Reached : AchieveState.Running;
+                    achievements.MyAchievementInfo.Add(info);
+                }
+            }
+            if (achievements.MyAchievementInfo.Count > 0)
+            {
+                c.Send(achievements);
+            }
+        }
+
+        /// <summary>
+        /// An item goes into the bag (the client gets the new count); a token adds value x count to the role's
+        /// attribute of that name.
+        /// </summary>
+        static void Give(Connection c, Role role, RewardItem reward)
+        {
+            if (reward.type == RewardType.Item)
+            {
+                GridItem item = role.Items.Find(i => i.ItemId == reward.value);
+                if (item == null)
+                {
+                    item = new GridItem { ItemId = reward.value };
+                    role.Items.Add(item);
+                }
+                item.Count += reward.count;
+                item.UpdateTime = DateTime.Now;
+                role.BagVersion++;
+                ItemUpdateNtf ntf = new ItemUpdateNtf { version = c.World.Version(role.BagVersion) };
+                ntf.updateData.Add(item);
+                c.Send(ntf);
+                return;
+            }
+            string key = reward.type == RewardType.Exp ? "Experience" : reward.type == RewardType.PKPoint ? "PkPoint" : reward.type.ToString();
+            role.Attrs[key] = role.Attr(key) + reward.value * reward.count;
+            PlayerAttrClientNtf attr = new PlayerAttrClientNtf();
+            attr.SetAttr(key, role.Attrs[key]);
+            attr.Encode();
+            c.Send(attr);
+        }
+    }
+}

@@ -1,0 +1,338 @@
+// Stand-in for the game's server: the PK duel (enter, opponent, start, end, buying attempts), the PK mall exchange and
+// the PK leaderboard, computed from the roles' PK state, the server's rows in seed.json ("pk", "gradePoints") and the
+// client's ItemDB (the style grades of each item).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Serialization;
+using Protocols;
+using static Protocols.Error;
+
+namespace GameServerStandIn
+{
+    public class PkTheme
+    {
+        public string Name = "";
+        public string Desc = "";
+        // The weight of each style in this theme's score.
+        public Dictionary<EItemNomarlStyle, int> Styles = new Dictionary<EItemNomarlStyle, int>();
+    }
+
+    public class PkResultRow
+    {
+        public int Grade;
+        public int PkPoint;
+        public int Gold;
+    }
+
+    public class PkRows
+    {
+        public int MaxTimes = 5;
+        public int BuyMaxTimes = 3;
+        public int BuyPrice = 20;
+        // Extra attempts a VIP grade may buy (index = VIPGrade), as VipInfoDB's AddBuyPkTimes.
+        public List<int> VipAddBuyTimes = new List<int>();
+        public PkResultRow Win = new PkResultRow();
+        public PkResultRow Lose = new PkResultRow();
+        public List<PkTheme> Themes = new List<PkTheme>();
+        // Title id -> the season points it starts at, as MatchTitleDB's Id/Grade.
+        public Dictionary<int, int> Titles = new Dictionary<int, int>();
+    }
+
+    public partial class Role
+    {
+        // Season points, win streak, today's attempts left and bought, the outfit and theme of the last duel.
+        public int PkGrade;
+        public int PkCombo;
+        public int PkTimes;
+        public int PkBuyTimes;
+        public DateTime PkDay;
+        public List<int> PkEquips = new List<int>();
+        public string PkTheme = "";
+        [JsonIgnore] public int PkPicks;
+        [JsonIgnore] public Role PkOpponent;
+        [JsonIgnore] public int[] PkDuel;
+    }
+
+    public partial class World
+    {
+        public PkRows Pk = new PkRows();
+        // The points of an item's grade (ItemScoreGrade name) in one of its styles.
+        public Dictionary<string, int> GradePoints = new Dictionary<string, int>();
+        [JsonIgnore] public int PkRankVersion = 1;
+
+        /// <summary>
+        /// Each item adds the points of its grade in each of its styles (ItemDB styles/styleGrades; StyleType and
+        /// EItemNomarlStyle share their numbers); items without grades add nothing.
+        /// </summary>
+        public Dictionary<EItemNomarlStyle, int> OutfitScores(IEnumerable<int> itemIds)
+        {
+            List<ItemData> rows = MallPayHandlers.Rows<ItemData>("ItemDB", "items");
+            Dictionary<EItemNomarlStyle, int> sum = new Dictionary<EItemNomarlStyle, int>();
+            foreach (ItemData item in itemIds.Select(id => rows.Find(r => r.id == id)).Where(r => r != null))
+            {
+                List<StyleType> styles = item.AllStyles;
+                for (int i = 0; i < item.styleGrades.Count && i < styles.Count; i++)
+                {
+                    int v, points;
+                    GradePoints.TryGetValue(item.styleGrades[i].ToString(), out points);
+                    sum.TryGetValue((EItemNomarlStyle)styles[i], out v);
+                    sum[(EItemNomarlStyle)styles[i]] = v + points;
+                }
+            }
+            return sum;
+        }
+
+        public IEnumerable<Role> Roles
+        {
+            get { return Accounts.Where(a => a.Role != null && !a.Disabled).Select(a => a.Role); }
+        }
+
+        /// <summary>
+        /// Roles with season points, best first (ties by id).
+        /// </summary>
+        public List<Role> PkRanking()
+        {
+            return Roles.Where(r => r.PkGrade > 0).OrderByDescending(r => r.PkGrade).ThenBy(r => r.Id).ToList();
+        }
+    }
+
+    public static class PkHandlers
+    {
+        public static void Register(GameServer server)
+        {
+            server.OnRole<EnterPkReq>((c, role, req) => c.Send(Enter(c.World, role)));
+            server.OnRole<BuyPkTimesReq>(OnBuyTimes);
+            server.OnRole<SelectOppoReq>(OnSelectOppo);
+            server.OnRole<StartPkReq>(OnStart);
+            server.OnRole<EndPkReq>(OnEnd);
+            server.OnRole<CompetitionExchangeReq>(OnExchange);
+        }
+
+        static void NewDay(World w, Role role)
+        {
+            if (role.PkDay != DateTime.Today)
+            {
+                role.PkDay = DateTime.Today;
+                role.PkTimes = w.Pk.MaxTimes;
+                role.PkBuyTimes = 0;
+            }
+        }
+
+        // A season is a week from Monday; the theme changes with it.
+        static DateTime SeasonBegin()
+        {
+            return DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
+        }
+
+        static PkTheme Theme(World w)
+        {
+            int week = ISOWeek.GetWeekOfYear(DateTime.Today);
+            return w.Pk.Themes.Count > 0 ? w.Pk.Themes[week % w.Pk.Themes.Count] : new PkTheme();
+        }
+
+        static int Title(World w, int grade)
+        {
+            return w.Pk.Titles.Where(t => t.Value <= grade).OrderByDescending(t => t.Value).Select(t => t.Key).FirstOrDefault();
+        }
+
+        // Rank 0 = not ranked; percent = the share of ranked roles at or above it.
+        static void Rank(World w, Role role, out int rank, out int percent)
+        {
+            List<Role> ranking = w.PkRanking();
+            rank = ranking.IndexOf(role) + 1;
+            percent = rank > 0 ? (rank * 100 + ranking.Count - 1) / ranking.Count : 0;
+        }
+
+        static int Vip(World w, Role role)
+        {
+            int vip = role.Attr("VIPGrade");
+            return vip < w.Pk.VipAddBuyTimes.Count ? w.Pk.VipAddBuyTimes[vip] : 0;
+        }
+
+        static List<int> Outfit(Role role)
+        {
+            return role.PkEquips.Count > 0 ? role.PkEquips : role.Equips.Values.ToList();
+        }
+
+        // The share of the clothes (items with style grades) that the role holds.
+        static int ItemPercent(World w, Role role)
+        {
+            List<ItemData> clothes = MallPayHandlers.Rows<ItemData>("ItemDB", "items").Where(r => r.styleGrades.Count > 0).ToList();
+            return clothes.Count == 0 ? 0 : clothes.Count(r => role.CountOf(r.id) > 0) * 100 / clothes.Count;
+        }
+
+        // The theme's styles, each the outfit's points in it times its weight.
+        static Dictionary<EItemNomarlStyle, int> ThemeScores(World w, PkTheme theme, IEnumerable<int> equips)
+        {
+            Dictionary<EItemNomarlStyle, int> all = w.OutfitScores(equips);
+            Dictionary<EItemNomarlStyle, int> scores = new Dictionary<EItemNomarlStyle, int>();
+            foreach (var s in theme.Styles.Where(s => s.Value > 0))
+            {
+                int v;
+                all.TryGetValue(s.Key, out v);
+                scores[s.Key] = v * s.Value;
+            }
+            return scores;
+        }
+
+        static EnterPkRsp Enter(World w, Role role)
+        {
+            NewDay(w, role);
+            PkTheme theme = Theme(w);
+            EnterPkRsp rsp = new EnterPkRsp
+            {
+                theme = theme.Name,
+                themeDesc = theme.Desc,
+                seasonBegin = SeasonBegin(),
+                seasonEnd = SeasonBegin().AddDays(6),
+                title = Title(w, role.PkGrade),
+                grade = role.PkGrade,
+                itemPercent = ItemPercent(w, role),
+                combo = role.PkCombo,
+                pkTimes = role.PkTimes,
+                pkMaxTimes = w.Pk.MaxTimes,
+                buyTimes = role.PkBuyTimes,
+                buyMaxTimes = w.Pk.BuyMaxTimes,
+                buyPrice = w.Pk.BuyPrice,
+                equips = new List<int>(role.PkEquips),
+            };
+            Rank(w, role, out rsp.rank, out rsp.percent);
+            return rsp;
+        }
+
+        /// <summary>
+        /// One more attempt for the price in diamonds, within the day's buying limit (plus the VIP's).
+        /// </summary>
+        static void OnBuyTimes(Connection c, Role role, BuyPkTimesReq req)
+        {
+            World w = c.World;
+            NewDay(w, role);
+            ErrorID error = role.PkBuyTimes >= w.Pk.BuyMaxTimes + Vip(w, role) ? ErrorID.LevelLimitationReached
+                : role.Attr("Diamond") < w.Pk.BuyPrice ? ErrorID.DiamondNotEnough : ErrorID.Success;
+            if (error == ErrorID.Success)
+            {
+                role.PkBuyTimes++;
+                role.PkTimes++;
+                AddAttrs(c, role, new Dictionary<string, int> { { "Diamond", -w.Pk.BuyPrice } });
+                c.Send(new PkTimesUpdateNtf { times = role.PkTimes, buyTimes = role.PkBuyTimes });
+            }
+            c.Send(new BuyPkTimesRsp { error = error });
+        }
+
+        /// <summary>
+        /// The next of the other roles, nearest in season points first; each call moves on to the next.
+        /// </summary>
+        static void OnSelectOppo(Connection c, Role role, SelectOppoReq req)
+        {
+            List<Role> others = c.World.Roles.Where(r => r != role).OrderBy(r => Math.Abs(r.PkGrade - role.PkGrade)).ThenBy(r => r.Id).ToList();
+            if (others.Count == 0)
+            {
+                c.Send(new SelectOppoRsp { error = ErrorID.Failed });
+                return;
+            }
+            Role oppo = others[role.PkPicks++ % others.Count];
+            role.PkOpponent = oppo;
+            c.Send(new SelectOppoRsp { error = ErrorID.Success, opponent = oppo.Name, equips = Outfit(oppo), grade = oppo.PkGrade, percent = ItemPercent(c.World, oppo) });
+        }
+
+        /// <summary>
+        /// Takes an attempt and scores both outfits in the theme's styles; only the clothes the role holds count.
+        /// </summary>
+        static void OnStart(Connection c, Role role, StartPkReq req)
+        {
+            World w = c.World;
+            NewDay(w, role);
+            if (role.PkOpponent == null || role.PkTimes <= 0)
+            {
+                c.Send(new StartPkRsp { error = ErrorID.Failed });
+                return;
+            }
+            PkTheme theme = Theme(w);
+            List<int> equips = req.equips.Where(id => role.CountOf(id) > 0).ToList();
+            StartPkRsp rsp = new StartPkRsp
+            {
+                error = ErrorID.Success,
+                opponent = role.PkOpponent.Name,
+                selfScores = ThemeScores(w, theme, equips),
+                opponentScores = ThemeScores(w, theme, Outfit(role.PkOpponent)),
+                // The show may be skipped once the role has a duel behind it.
+                canSkip = role.PkEquips.Count > 0,
+            };
+            role.PkTimes--;
+            role.PkEquips = new List<int>(req.equips);
+            role.PkTheme = theme.Name;
+            role.PkDuel = new[] { rsp.selfScores.Values.Sum(), rsp.opponentScores.Values.Sum() };
+            c.Send(new PkTimesUpdateNtf { times = role.PkTimes, buyTimes = role.PkBuyTimes });
+            c.Send(rsp);
+        }
+
+        /// <summary>
+        /// The started duel's result: a tie or better wins. Season points, streak and the rewards change by it.
+        /// </summary>
+        static void OnEnd(Connection c, Role role, EndPkReq req)
+        {
+            World w = c.World;
+            if (role.PkDuel == null)
+            {
+                GameServer.Log("EndPkReq without a started duel");
+                return;
+            }
+            int[] duel = role.PkDuel;
+            role.PkDuel = null;
+            role.PkOpponent = null;
+            bool win = duel[0] >= duel[1];
+            PkResultRow row = win ? w.Pk.Win : w.Pk.Lose;
+            role.PkGrade = Math.Max(0, role.PkGrade + row.Grade);
+            role.PkCombo = win ? role.PkCombo + 1 : 0;
+            w.PkRankVersion++;
+            AddAttrs(c, role, new Dictionary<string, int> { { "PkPoint", row.PkPoint }, { "Gold", row.Gold } });
+            EndPkRsp rsp = new EndPkRsp { selfScore = duel[0], score = duel[1], title = Title(w, role.PkGrade), grade = role.PkGrade };
+            rsp.rewards.Add(new RewardItem { type = RewardType.PKPoint, value = row.PkPoint, count = 1 });
+            rsp.rewards.Add(new RewardItem { type = RewardType.Gold, value = row.Gold, count = 1 });
+            Rank(w, role, out rsp.rank, out rsp.percent);
+            c.Send(rsp);
+        }
+
+        /// <summary>
+        /// The goods for PK points, all or nothing: unknown goods, clothes held already or bought twice refuse it,
+        /// so do too few points.
+        /// </summary>
+        static void OnExchange(Connection c, Role role, CompetitionExchangeReq req)
+        {
+            List<ItemData> rows = MallPayHandlers.Rows<ItemData>("ItemDB", "items");
+            List<PKGoods> goods = req.goods.Keys.Select(id => c.World.PkMall.Find(g => g.Id == id)).ToList();
+            Func<PKGoods, bool> once = g => rows.Any(r => r.id == g.ItemId && r.type < ItemType.ItemPartBegin);
+            ErrorID error = req.goods.Count == 0 || goods.Contains(null) || req.goods.Values.Any(n => n <= 0)
+                || goods.Any(g => once(g) && (req.goods[g.Id] > 1 || role.CountOf(g.ItemId) > 0)) ? ErrorID.Failed
+                : role.Attr("PkPoint") < goods.Sum(g => g.Price * req.goods[g.Id]) ? ErrorID.PkPointNotEnough : ErrorID.Success;
+            if (error == ErrorID.Success)
+            {
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PkPoint", -goods.Sum(g => g.Price * req.goods[g.Id]) } },
+                    goods.ToDictionary(g => g.ItemId, g => req.goods[g.Id]));
+            }
+            c.Send(new CompetitionExchangeRsp { error = error });
+        }
+
+        static void AddAttrs(Connection c, Role role, Dictionary<string, int> add)
+        {
+            MallPayHandlers.Apply(c, role, add, new Dictionary<int, int>());
+        }
+
+        /// <summary>
+        /// The GetVersionDataReq "Match" data: the ranked roles with the outfit and theme of their last duel.
+        /// </summary>
+        public static PkLeaderboardInfo Leaderboard(World w, Role role)
+        {
+            PkLeaderboardInfo info = new PkLeaderboardInfo();
+            List<Role> ranking = w.PkRanking();
+            for (int i = 0; i < ranking.Count && i < 50; i++)
+            {
+                Role r = ranking[i];
+                info.ranks.Add(new RankEx { rank = i + 1, name = r.Name, grade = r.PkGrade, theme = r.PkTheme, equips = Outfit(r) });
+            }
+            return info;
+        }
+    }
+}

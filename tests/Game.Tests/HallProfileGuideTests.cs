@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using GameServerStandIn;
+using Protocols;
+using Xunit;
+using static Protocols.Error;
+
+/// <summary>
+/// The Hall, the player bar and profile, the settings and gift codes, and the forced guide, as a user runs them.
+/// </summary>
+public class HallProfileGuideTests
+{
+    [Fact]
+    public void HallShowsTheMailTipAndItsButtonsReachTheirScreens()
+    {
+        string output = PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123")
+            + "show\nclick Hall/UI/BoyFriend\nwait 0.5\nshow\nclick Hall/UI/Scenario\nwait 3\nshow\nquit\n");
+        string[] shows = output.Split("--- screen");
+        // Alice has mail: the Hall slides the mail tip in.
+        Assert.Contains("Hall/UI/Mail/Tips: sprite mail_new, at 0,0", shows[1]);
+        Assert.Contains("Template_SmallTips/Info: label \"Coming soon.\"", shows[2]);
+        Assert.DoesNotContain("Hall/UI/", shows[3]);
+        Assert.Contains("\nMap/", shows[3]);
+    }
+
+    [Fact]
+    public void ProfileSettingsAndGiftCodes()
+    {
+        string open = "click PanelPlayerInfo/Avatar\nwait 1\n";
+        string settings = "click UI_UserInfoPanel/Panel/Settings\nwait 1\n";
+        string redeem = "click Setting/Redeem/Send\nwait 1\nshow\nwait 2\n";
+        string[] runs = PlayerRun.Run(
+            PlayerRun.LoginAs("alice", "alice123") + open + "show\n" + settings + "click Setting/Content/Music\nwait 0.5\nclick Setting/Content/Exchange\nwait 1\n"
+                + "type Setting/Redeem/Input 123\n" + redeem + "type Setting/Redeem/Input 88880000000000000001\n" + redeem
+                + "type Setting/Redeem/Input 88880000000000000001\n" + redeem + "quit\n",
+            PlayerRun.LoginAs("alice", "alice123") + open + settings + "show\nquit\n").Split("--- restart");
+        string[] shows = runs[0].Split("--- screen");
+        Assert.Contains("UI_UserInfoPanel/Panel/Name: label \"Alice\"", shows[1]);
+        Assert.Contains("UI_UserInfoPanel/Panel/ID: label \"110001\"", shows[1]);
+        Assert.Contains("UI_UserInfoPanel/Panel/Level: label \"12\"", shows[1]);
+        Assert.Contains("Template_SmallTips/Info: label \"A gift code has 20 digits.\"", shows[2]);
+        Assert.Contains("Template_SmallTips/Info: label \"Gift code redeemed.\"", shows[3]);
+        Assert.Contains("PanelPlayerInfo/Diamond: label \"420\"", shows[3]);
+        Assert.Contains("Template_SmallTips/Info: label \"This gift code has been used.\"", shows[4]);
+        Assert.Contains("PanelPlayerInfo/Diamond: label \"420\"", shows[4]);
+        // The switch turned off in the first run is still off after the restart.
+        Assert.Contains("Setting/Content/Music/Knob: sprite off", runs[1]);
+        Assert.Contains("Setting/Content/Sound/Knob: sprite on", runs[1]);
+    }
+
+    [Fact]
+    public void NewAccountRunsTheForcedGuideOnce()
+    {
+        string login = "type Login/Account nora\ntype Login/Password nora123\nclick Login/LoginBtn\nwait 6\n";
+        string[] runs = PlayerRun.Run(
+            PlayerRun.ToLoginForm + "click Login/RegisterBtn\nwait 0.5\ntype Register/Account nora\ntype Register/Password nora123\n"
+                + "type Register/Confirm nora123\nclick Register/OkBtn\nwait 1.5\nclick Template_Tips/OK\nwait 0.5\n" + login
+                + "show\nclick UI_NoviceGuide/Mask\nwait 1\nclick NamedView/Ok\nwait 1\nshow\nclick Template_Tips/OK\nwait 0.5\n"
+                + "click NamedView/Random\nwait 1\nshow\ntype NamedView/Input Bella\nclick NamedView/Ok\nwait 1.5\nshow\n"
+                + "click Hall/UI/RightMenu/Pendant\nwait 1\nclick UI_NoviceGuide/Mask\nwait 1\nshow\nquit\n",
+            PlayerRun.ToLoginForm + login + "show\nquit\n").Split("--- restart");
+        string[] shows = runs[0].Split("--- screen");
+        Assert.Contains("UI_NoviceGuide/Tips1/Label: label \"Welcome to the studio! First, tell us your name.\"", shows[1]);
+        Assert.Contains("Template_Tips/Content: label \"Please enter a name.\"", shows[2]);
+        Assert.Matches("NamedView/Input: label \"[^\"]*\", input \"(Lily|Rose|Daisy|Iris|Violet|Camellia)\"", shows[3]);
+        Assert.Contains("Hall/UI/PlayerInfo/PanelPlayerInfo/Name: label \"Bella\"", shows[4]);
+        Assert.Contains("UI_NoviceGuide/Tips2/Label: label \"Tap here to open the menu.\"", shows[4]);
+        Assert.DoesNotContain("UI_NoviceGuide", shows[5]);
+        Assert.Contains("Hall/UI/Mail/Tips: sprite mail_new, at 0,80", shows[5]);
+        Assert.Contains("Hall/UI/PlayerInfo/PanelPlayerInfo/Name: label \"Bella\"", runs[1]);
+        Assert.DoesNotContain("UI_NoviceGuide", runs[1]);
+    }
+
+    [Fact]
+    public void ServerChecksNamesChargesRenamesAndGivesEachGiftCodeOnce()
+    {
+        string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(seed, "{\"newRole\":{\"attrs\":{\"Diamond\":150}},\"renameCost\":100,"
+            + "\"accounts\":[{\"account\":\"ann\",\"password\":\"pw\"},{\"account\":\"dot\",\"password\":\"pw\",\"role\":{\"id\":5,\"name\":\"Dora\"}}],"
+            + "\"redeemCodes\":[{\"code\":\"1\",\"type\":1,\"rewards\":[{\"type\":\"Diamond\",\"value\":30,\"count\":1}]},{\"code\":\"2\",\"type\":1}]}");
+        GameServer server = GameServer.Run(0, seed);
+        try
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" });
+                Assert.Equal(ErrorID.Filter_CheckFailed, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = " ", IsIntroduction = true }).errorCode);
+                Assert.Equal(ErrorID.Filter_CheckFailed, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Dora", IsIntroduction = true }).errorCode);
+                Assert.Equal(ErrorID.Success, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cara", IsIntroduction = true }).errorCode);
+                // The first rename is free, the next costs 100 diamonds, one more is refused.
+                Assert.Equal(ErrorID.Success, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cora" }).errorCode);
+                Assert.Equal(150, s_Attrs.intDic["Diamond"]);
+                Assert.Equal(ErrorID.Success, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Coco" }).errorCode);
+                Assert.Equal(50, s_Attrs.intDic["Diamond"]);
+                Assert.Equal(ErrorID.DiamondNotEnough, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cici" }).errorCode);
+
+                Assert.Equal(ErrorID.Failed, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "3" }).error);
+                Assert.Equal(ErrorID.Success, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "1" }).error);
+                Assert.Equal(80, s_Attrs.intDic["Diamond"]);
+                Assert.Equal(ErrorID.RedeemCodeIsused, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "1" }).error);
+                Assert.Equal(ErrorID.RedeemCodeTypeIsused, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "2" }).error);
+            }
+        }
+        finally
+        {
+            server.Stop();
+            File.Delete(seed);
+        }
+    }
+
+    static PlayerAttrClientNtf s_Attrs;
+
+    /// <summary>Sends the request and reads until a T comes; the attribute notice on the way is kept in s_Attrs.</summary>
+    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
+    {
+        new Protocol(request).Write(stream);
+        s_Attrs = null;
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (body is PlayerAttrClientNtf)
+            {
+                s_Attrs = (PlayerAttrClientNtf)body;
+            }
+            if (body is T)
+            {
+                return (T)body;
+            }
+        }
+    }
+}

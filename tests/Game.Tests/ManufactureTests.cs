@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using GameServerStandIn;
+using Protocols;
+using Xunit;
+using static Protocols.Error;
+
+/// <summary>
+/// The workshop (J17-J19) as a user runs it, from the Hall's workshop menu; and the server's rules for it.
+/// </summary>
+public class ManufactureTests
+{
+    const string Workshop = "click Hall/UI/Workshop\nwait 1\n";
+
+    static string[] Screens(string commands)
+    {
+        return PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Workshop + commands + "quit\n")
+            .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+    }
+
+    [Fact]
+    public void MakingADressTakesItsMaterialsAndGoldAndAShortRecipeSendsNothing()
+    {
+        string[] s = Screens("click Manufacture/Manufacture\nwait 4\nshow\nclick MakeShow/Make\nwait 2\nshow\n"
+            + "click AwardItem/Popup\nwait 1\nclick MakeShow/Make\nwait 1\nshow\n");
+        Assert.Contains("ClothManufacture/UI/MakeShow/Material1/Number: label \"5/3\"", s[0]);
+        Assert.Contains("ClothManufacture/UI/MakeShow/Material2/Number: label \"2/2\"", s[0]);
+        Assert.Contains("ClothManufacture/UI/MakeShow/CostGold: label \"500\"", s[0]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Lilac Dress\"", s[1]);
+        Assert.Contains("ClothManufacture/UI/Gold: label \"8300\"", s[2]);
+        Assert.Contains("ClothManufacture/UI/ItemShow/Number: label \"1\"", s[2]);
+        Assert.Contains("ClothManufacture/UI/MakeShow/Material1/Number: label \"2/3\"", s[2]);
+        Assert.Contains("ClothManufacture/UI/MakeShow/Material2/Number: label \"0/2\"", s[2]);
+        Assert.Contains("Template_SmallTips/Info: label \"Not enough materials.\"", s[2]);
+        Assert.DoesNotContain("AwardItem/Popup", s[2]);
+    }
+
+    [Fact]
+    public void DyeingTakesTheDyeTheGoldAndTheRawDress()
+    {
+        string[] s = Screens("click Manufacture/Coloration\nwait 4\nshow\nclick MakeShow/Dye it\nwait 0.5\nshow\n"
+            + "click Template_Tips/Yes\nwait 2\nshow\nclick AwardItem/Popup\nwait 1\nshow\n");
+        Assert.Contains("ClothColouration/UI/MakeShow/Dye/Number: label \"2/2\"", s[0]);
+        Assert.Contains("ClothColouration/UI/MakeShow/Cloth1/Pick: sprite picked", s[0]);
+        Assert.Contains("Template_Tips/Content: label \"This is your only Sky Gown. Dye it anyway?\"", s[1]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Rose Gown\"", s[2]);
+        Assert.Contains("ClothColouration/UI/Gold: label \"8500\"", s[3]);
+        Assert.Contains("ClothColouration/UI/ItemShow/Number: label \"1\"", s[3]);
+        Assert.Contains("ClothColouration/UI/MakeShow/Dye/Number: label \"0/2\"", s[3]);
+        Assert.Contains("ClothColouration/UI/MakeShow/Cloth1/Number: label \"0\"", s[3]);
+    }
+
+    [Fact]
+    public void EvolvingTakesTheMaterialsAndABoughtWishRaisesTheChance()
+    {
+        string[] s = Screens("click Manufacture/Evolution\nwait 4\nshow\nclick EvolutionShow/Evolve\nwait 3\nshow\n"
+            + "click Evolution/UI/Result\nwait 1\nclick AwardItem/Popup\nwait 1\nshow\n"
+            + "click Evolution/UI/Next\nwait 0.5\nclick EvolutionShow/WishSlot\nwait 1\nclick Wish1/Buy/BuyBtn\nwait 1\n"
+            + "click Wish/Sure/Yes\nwait 1.5\nclick Wish1/Use/UseBtn\nwait 0.3\nclick Wish/List/Close\nwait 1\nshow\n"
+            + "click EvolutionShow/UsedItem\nwait 0.5\nclick Template_Tips/Yes\nwait 1\nshow\n");
+        Assert.Contains("Evolution/UI/EvolutionShow/Cloth/Count: label \"1/1\"", s[0]);
+        Assert.Contains("Evolution/UI/EvolutionShow/Chance/Low: label \"100%\"", s[0]);
+        Assert.Contains("Evolution/UI/Result/Success/ItemName: label \"Star Skirt II\"", s[1]);
+        Assert.Contains("Evolution/UI/Gold: label \"8400\"", s[2]);
+        Assert.Contains("Evolution/UI/ItemShow/Number: label \"1\"", s[2]);
+        Assert.Contains("Evolution/UI/EvolutionShow/Material1/Count: label \"3/2\"", s[2]);
+        Assert.Contains("Evolution/UI/EvolutionShow/Cloth/Count: label \"0/1\"", s[2]);
+        // Level 3 with a bought wish: 40% and the wish's half of it.
+        Assert.Contains("Evolution/UI/EvolutionShow/Chance/Base: label \"40%\"", s[3]);
+        Assert.Contains("Evolution/UI/EvolutionShow/Chance/Wish: label \"20%\"", s[3]);
+        Assert.Contains("Evolution/UI/Diamond: label \"300\"", s[3]);
+        // The charm, missing, bought in place.
+        Assert.Contains("Evolution/UI/EvolutionShow/UsedItem/Count: label \"x 1\"", s[4]);
+        Assert.Contains("Evolution/UI/Diamond: label \"270\"", s[4]);
+    }
+
+    const string Seed = @"{""accounts"":[{""account"":""ann"",""password"":""pw"",""role"":{""id"":1,""name"":""Ann"",
+        ""attrs"":{""Gold"":1000,""Diamond"":10},""items"":[{""itemId"":1,""count"":1},{""itemId"":2,""count"":5},{""itemId"":10,""count"":1},
+        {""itemId"":11,""count"":1},{""itemId"":20,""count"":1},{""itemId"":30,""count"":2},{""itemId"":40,""count"":1}]}}],
+      ""manufacture"":{
+        ""make"":[{""productId"":100,""drawingPaperId"":1,""consumeGold"":2000,""materials"":[{""itemId"":2,""count"":1}]},
+                  {""productId"":101,""drawingPaperId"":3,""consumeGold"":10,""materials"":[{""itemId"":2,""count"":1}]}],
+        ""coloration"":[{""id"":1,""productId"":10,""productDyeId"":2,""costGold"":10,""dyeCount"":1,""material1Id"":11,""material1DyeId"":2,""material2Id"":12,""material2DyeId"":2}],
+        ""evolution"":[{""id"":21,""costGold"":100,""percent"":0,""evolveLevel"":2,""evolveItem1"":20,""evolveItem2"":22,
+                        ""materials"":[{""itemId"":30,""count"":2},{""itemId"":20,""count"":1}]}],
+        ""wishes"":[{""id"":40,""evolveLevel"":1,""percent"":50,""diamond"":20},{""id"":41,""evolveLevel"":2,""percent"":50,""diamond"":5}]}}";
+
+    [Fact]
+    public void TheServerRefusesWhatTheRoleCannotAffordAndAFailedEvolutionKeepsTheRawDress()
+    {
+        string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(seed, Seed);
+        GameServer server = GameServer.Run(0, seed);
+        try
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                List<GridItem> bag = new List<GridItem>();
+                Assert.Equal(ErrorID.Success, Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" }, bag).errorCode);
+                Assert.Equal(ErrorID.GoldNotEnough, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 100 }, bag).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 101 }, bag).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<ManufactureDyeDressRsp>(stream, new ManufactureDyeDressReq { Id = 1, productDressId = 10, rawDressId = 10 }, bag).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21, supplicationId = 41 }, bag).errCode);
+                Assert.Equal(ErrorID.DiamondNotEnough, Ask<ManufactureBuyWishingRsp>(stream, new ManufactureBuyWishingReq { itemId = 40, itemCount = 1 }, bag).errorCode);
+                Assert.Empty(bag);
+                // A failed roll takes the gold, the wish and the stones; the raw dress stays and nothing is added.
+                ManufactureEvolveDressRsp evolve = Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21, supplicationId = 40 }, bag);
+                Assert.Equal(ErrorID.Success, evolve.errCode);
+                Assert.Equal(EEvolveResult.failed, evolve.result);
+                Assert.Equal(0, evolve.productDressId);
+                Assert.Equal(new[] { "30:0", "40:0" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
+            }
+        }
+        finally
+        {
+            server.Stop();
+            File.Delete(seed);
+        }
+    }
+
+    /// <summary>Sends the request and reads up to its answer, keeping the bag updates on the way.</summary>
+    static T Ask<T>(NetworkStream stream, ProtoBody request, List<GridItem> bag) where T : ProtoBody
+    {
+        new Protocol(request).Write(stream);
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (body is ItemUpdateNtf)
+            {
+                bag.AddRange(((ItemUpdateNtf)body).updateData);
+            }
+            if (body is T)
+            {
+                return (T)body;
+            }
+        }
+    }
+}
