@@ -147,16 +147,28 @@ public static class Program
         return go.GetComponent<Collider>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIEventListener>() != null;
     }
 
-    /// <summary>The active object at this path from a root object, else the only one whose path ends with it.</summary>
+    /// <summary>The active object at this path from a root object, else the only one whose path ends with it;
+    /// PATH#N takes the N-th active object at or ending with that path, in the order `show` prints (list items share a name).</summary>
     static GameObject Find(string path)
     {
+        int nth = 0;
+        int hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
         List<GameObject> tail = new List<GameObject>();
+        List<GameObject> all = new List<GameObject>();
         foreach (GameObject go in EngineHost.AllObjects)
         {
             if (!go.activeInHierarchy) continue;
             string p = PathOf(go);
-            if (p == path) return go;
+            if (p == path && nth == 0) return go;
+            if (p == path || p.EndsWith("/" + path)) all.Add(go);
             if (p.EndsWith("/" + path)) tail.Add(go);
+        }
+        if (nth > 0)
+        {
+            if (nth <= all.Count) return all[nth - 1];
+            Say("no object " + path + "#" + nth + " (" + all.Count + " found)");
+            return null;
         }
         if (tail.Count == 1) return tail[0];
         Say(tail.Count == 0 ? "no such object: " + path : "more than one object ends with " + path + ": " + PathOf(tail[0]) + ", " + PathOf(tail[1]));

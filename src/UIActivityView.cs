@@ -31,8 +31,12 @@ public class UIActivityView : MonoBehaviour
         TweenControlTips.ShowTweenControl(EntranceRoot);
     }
 
+    /// <summary>
+    /// The panel comes back first: an item asked for by another screen's button may open after the panel was closed.
+    /// </summary>
     public void HideCommonView(Action onHidden)
     {
+        ActivityCtrl.Instance.gameObject.SetActive(true);
         TweenControlTips.HideTweenControl(EntranceRoot, onHidden);
     }
 

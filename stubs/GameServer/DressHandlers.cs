@@ -137,9 +137,10 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The stage outfit of the level being played, scored in the level's main and secondary style; the grade is the
-        /// first LevelGradeDB limit (S, A, B, C) it reaches, else F. Gold = the score, experience = 10 per grade step; an
-        /// S also gives the level's SR reward items. A score above the role's best on the level gets its new rank.
+        /// The stage outfit of the level being played, scored in the level's main and secondary style (ten per point of
+        /// World.OutfitScores); the grade is the first LevelGradeDB limit (S, A, B, C) it reaches, else F. Gold = a tenth
+        /// of the score, experience = 10 per grade step; an S also gives the level's SR reward items. A score above the
+        /// role's best on the level gets its new rank.
         /// </summary>
         static void OnCalculateScore(Connection c, Role role, CalculateScoreReq req)
         {
@@ -157,21 +158,20 @@ namespace GameServerStandIn
             {
                 int v;
                 points.TryGetValue((EItemNomarlStyle)style, out v);
-                rsp.Scores[(EItemNomarlStyle)style] = v;
-                total += v;
+                rsp.Scores[(EItemNomarlStyle)style] = 10 * v;
+                total += 10 * v;
             }
             rsp.Scores[EItemNomarlStyle.All] = total;
             LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == level.Id);
             int reached = limits != null ? Array.FindIndex(limits.MinScores, min => total >= min) : -1;
             rsp.Grade = reached >= 0 ? (ScoreGrade)(5 - reached) : ScoreGrade.F;
-            rsp.Gold = total;
+            rsp.Gold = total / 10;
             rsp.Exp = 10 * (int)rsp.Grade;
             rsp.Rewards.Add(0);
             Dictionary<int, int> items = new Dictionary<int, int>();
-            LevelRow row = c.World.Levels.Find(l => l.Id == level.Id);
-            if (rsp.Grade == ScoreGrade.S && row != null)
+            if (rsp.Grade == ScoreGrade.S)
             {
-                foreach (int id in row.SRrewardItems)
+                foreach (int id in level.SRrewardItems.Where(id => id != 0))
                 {
                     rsp.Rewards.Add(id);
                     items[id] = 1;
@@ -205,8 +205,34 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// After any bag change: suits completed since the client was last told go to it (SuitUpdateNtf with every
-        /// completed suit, a SuitStateUpdateNtf per new one, which the Hall shows as the suit-complete tip).
+        /// The completed suits (asked on entering the game); from now on the client hears of newly completed ones.
+        /// </summary>
+        public static void OnSuitList(Connection c, Role role, SuitListReq req)
+        {
+            role.KnownSuits = c.World.CompletedSuits(role);
+            c.Send(new SuitListRsp { suits = role.KnownSuits });
+            CountClothes(c, role);
+        }
+
+        /// <summary>
+        /// The ClothesCount attribute: how many of the wardrobe's clothes (ItemDB isInCloset) the role owns.
+        /// </summary>
+        static void CountClothes(Connection c, Role role)
+        {
+            int count = MallPayHandlers.Rows<ItemData>("ItemDB", "items").Count(i => i.isInCloset && i.type < ItemType.ItemPartBegin && role.CountOf(i.id) > 0);
+            if (count != role.Attr("ClothesCount"))
+            {
+                role.Attrs["ClothesCount"] = count;
+                PlayerAttrClientNtf ntf = new PlayerAttrClientNtf();
+                ntf.SetAttr("ClothesCount", count);
+                ntf.Encode();
+                c.Send(ntf);
+            }
+        }
+
+        /// <summary>
+        /// After any bag change: the clothes count, and the suits completed since the client was last told (SuitUpdateNtf
+        /// with every completed suit, a SuitStateUpdateNtf per new one, which the Hall shows as the suit-complete tip).
         /// </summary>
         public static void BagChanged(Connection c)
         {
@@ -215,6 +241,7 @@ namespace GameServerStandIn
             {
                 return;
             }
+            CountClothes(c, role);
             List<int> completed = c.World.CompletedSuits(role);
             if (completed.SequenceEqual(role.KnownSuits))
             {

@@ -15,7 +15,7 @@ namespace GameServerStandIn
             server.OnRole<UpdateGuideProcessReq>(OnUpdateGuideProcess);
             server.OnRole<RecordNoviceStepReq>((c, role, req) => role.LastNoviceStep = req.StepId);
             server.OnRole<GetNoviceSystemStateReq>((c, role, req) => c.Send(new GetNoviceSystemStateRsp { SystemStates = new Dictionary<ESystemType, bool>(role.SystemWarns) }));
-            server.OnRole<SuitListReq>((c, role, req) => c.Send(new SuitListRsp { suits = role.KnownSuits = c.World.CompletedSuits(role) }));
+            server.OnRole<SuitListReq>(DressHandlers.OnSuitList);
             server.OnRole<MapListReq>((c, role, req) => c.Send(new MapListRsp { mapDatas = role.Maps, MapUnlockConditions = c.World.MapUnlockConditions }));
             server.OnRole<CompetitionMallListReq>((c, role, req) => c.Send(new CompetitionMallListRsp { mallGoods = c.World.PkMall }));
             server.OnRole<GetVersionDataReq>(OnGetVersionData);
@@ -56,11 +56,11 @@ namespace GameServerStandIn
             else if (req.tag == NetDataType.BoyFriend.ToString())
             {
                 rsp.version = c.World.Version(role.BoyfriendVersion);
-                info = new BoyfriendInfo { boyFriendDatas = new Dictionary<int, BoyFriend>(role.Boyfriends) };
+                info = new BoyfriendInfo { boyFriendDatas = new Dictionary<int, BoyFriend>(role.Boyfriends), highestMiniGameScores = new Dictionary<MiniGameType, int>(role.MiniGameScores) };
             }
             else if (req.tag == NetDataType.Match.ToString())
             {
-                rsp.version = c.World.Version(c.World.PkRankVersion);
+                rsp.version = PkHandlers.LeaderboardVersion(c.World, role);
                 info = PkHandlers.Leaderboard(c.World, role);
             }
             else

@@ -92,6 +92,7 @@ namespace GameServerStandIn
             ManufactureHandlers.Register(this);
             LevelHandlers.Register(this);
             DressHandlers.Register(this);
+            FriendShareHandlers.Register(this);
         }
 
         /// <summary>

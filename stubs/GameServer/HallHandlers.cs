@@ -16,7 +16,6 @@ namespace GameServerStandIn
             server.OnRole<SuitStateListReq>(OnSuitStateList);
             server.OnRole<TreasureBoxInfoReq>(OnTreasureBoxInfo);
             server.OnRole<GiftPackHasNewSateReq>((c, role, req) => c.Send(new GiftPackHasNewSateRsp { bNewGift = c.World.GiftPacks.Any(id => role.CountOf(id) > 0) }));
-            server.OnRole<GetShareRewardInfoReq>((c, role, req) => c.Send(new GetShareRewardInfoRsp { bDraw = role.ShareRewardDrawn, reward = c.World.ShareReward }));
         }
 
         /// <summary>

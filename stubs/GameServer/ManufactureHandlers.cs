@@ -43,9 +43,7 @@ namespace GameServerStandIn
             MakeData row = c.World.Manufacture.Make.Find(m => m.ProductId == req.productDressId);
             ManufactureMakeDressRsp rsp = new ManufactureMakeDressRsp { productDressId = req.productDressId };
             Dictionary<int, int> take = row != null ? Needs(row.Materials) : null;
-            rsp.errCode = row == null ? ErrorID.Failed
-                : role.CountOf(row.DrawingPaperId) < 1 ? ErrorID.Failed
-                : Shortage(role, row.ConsumeGold, 0, take);
+            rsp.errCode = row == null || role.CountOf(row.DrawingPaperId) < 1 ? ErrorID.Failed : Shortage(role, row.ConsumeGold, 0, take);
             if (rsp.errCode == ErrorID.Success)
             {
                 Apply(c, role, -row.ConsumeGold, 0, take, new Dictionary<int, int> { { row.ProductId, 1 } });
@@ -97,7 +95,7 @@ namespace GameServerStandIn
             EvolutionWishData wish = req.supplicationId != 0 ? c.World.Manufacture.Wishes.Find(w => w.Id == req.supplicationId) : null;
             ManufactureEvolveDressRsp rsp = new ManufactureEvolveDressRsp();
             Dictionary<int, int> take = row != null ? Needs(row.Materials) : null;
-            if (wish != null)
+            if (wish != null && take != null)
             {
                 take[wish.Id] = take.ContainsKey(wish.Id) ? take[wish.Id] + 1 : 1;
             }

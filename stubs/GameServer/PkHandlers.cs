@@ -1,6 +1,6 @@
-// Stand-in for the game's server: the PK duel (enter, opponent, start, end, buying attempts), the PK mall exchange and
-// the PK leaderboard, computed from the roles' PK state, the server's rows in seed.json ("pk", "gradePoints") and the
-// client's ItemDB (the style grades of each item).
+// Stand-in for the game's server: the PK duel (enter, opponent, start, end, buying attempts), the PK mall exchange, the
+// PK and mini-game leaderboards, computed from the roles' PK state, the server's rows in seed.json ("pk", "gradePoints",
+// "pkMall") and the client's ItemDB (the style grades of each item) and VipInfoDB.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,8 +31,6 @@ namespace GameServerStandIn
         public int MaxTimes = 5;
         public int BuyMaxTimes = 3;
         public int BuyPrice = 20;
-        // Extra attempts a VIP grade may buy (index = VIPGrade), as VipInfoDB's AddBuyPkTimes.
-        public List<int> VipAddBuyTimes = new List<int>();
         public PkResultRow Win = new PkResultRow();
         public PkResultRow Lose = new PkResultRow();
         public List<PkTheme> Themes = new List<PkTheme>();
@@ -50,6 +48,8 @@ namespace GameServerStandIn
         public DateTime PkDay;
         public List<int> PkEquips = new List<int>();
         public string PkTheme = "";
+        // The best score per mini-game.
+        public Dictionary<MiniGameType, int> MiniGameScores = new Dictionary<MiniGameType, int>();
         [JsonIgnore] public int PkPicks;
         [JsonIgnore] public Role PkOpponent;
         [JsonIgnore] public int[] PkDuel;
@@ -90,11 +90,12 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// Roles with season points, best first (ties by id).
+        /// Roles with season points, best first (ties by id); with a role given, only it and its friends.
         /// </summary>
-        public List<Role> PkRanking()
+        public List<Role> PkRanking(Role friendsOf = null)
         {
-            return Roles.Where(r => r.PkGrade > 0).OrderByDescending(r => r.PkGrade).ThenBy(r => r.Id).ToList();
+            return Roles.Where(r => r.PkGrade > 0 && (friendsOf == null || r == friendsOf || friendsOf.Friends.Contains(r.Id)))
+                .OrderByDescending(r => r.PkGrade).ThenBy(r => r.Id).ToList();
         }
     }
 
@@ -108,6 +109,7 @@ namespace GameServerStandIn
             server.OnRole<StartPkReq>(OnStart);
             server.OnRole<EndPkReq>(OnEnd);
             server.OnRole<CompetitionExchangeReq>(OnExchange);
+            server.OnRole<GetMiniLeaderboardReq>(OnMiniLeaderboard);
         }
 
         static void NewDay(World w, Role role)
@@ -145,10 +147,12 @@ namespace GameServerStandIn
             percent = rank > 0 ? (rank * 100 + ranking.Count - 1) / ranking.Count : 0;
         }
 
-        static int Vip(World w, Role role)
+        // The attempts the role's VIP grade may buy on top (the client's VipInfoDB).
+        static int Vip(Role role)
         {
-            int vip = role.Attr("VIPGrade");
-            return vip < w.Pk.VipAddBuyTimes.Count ? w.Pk.VipAddBuyTimes[vip] : 0;
+            OtomeVipData.VipPrivilegeData vip = MallPayHandlers.Rows<OtomeVipData.VipPrivilegeData>("VipInfoDB", "VipDatas")
+                .Find(v => v.VipGrade == role.Attr("VIPGrade"));
+            return vip != null ? vip.AddBuyPkTimes : 0;
         }
 
         static List<int> Outfit(Role role)
@@ -209,13 +213,13 @@ namespace GameServerStandIn
         {
             World w = c.World;
             NewDay(w, role);
-            ErrorID error = role.PkBuyTimes >= w.Pk.BuyMaxTimes + Vip(w, role) ? ErrorID.LevelLimitationReached
+            ErrorID error = role.PkBuyTimes >= w.Pk.BuyMaxTimes + Vip(role) ? ErrorID.LevelLimitationReached
                 : role.Attr("Diamond") < w.Pk.BuyPrice ? ErrorID.DiamondNotEnough : ErrorID.Success;
             if (error == ErrorID.Success)
             {
                 role.PkBuyTimes++;
                 role.PkTimes++;
-                AddAttrs(c, role, new Dictionary<string, int> { { "Diamond", -w.Pk.BuyPrice } });
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "Diamond", -w.Pk.BuyPrice } }, new Dictionary<int, int>());
                 c.Send(new PkTimesUpdateNtf { times = role.PkTimes, buyTimes = role.PkBuyTimes });
             }
             c.Send(new BuyPkTimesRsp { error = error });
@@ -234,7 +238,8 @@ namespace GameServerStandIn
             }
             Role oppo = others[role.PkPicks++ % others.Count];
             role.PkOpponent = oppo;
-            c.Send(new SelectOppoRsp { error = ErrorID.Success, opponent = oppo.Name, equips = Outfit(oppo), grade = oppo.PkGrade, percent = ItemPercent(c.World, oppo) });
+            c.Send(new SelectOppoRsp { error = ErrorID.Success, opponent = oppo.Name, equips = Outfit(oppo), grade = oppo.PkGrade,
+                percent = ItemPercent(c.World, oppo) });
         }
 
         /// <summary>
@@ -284,13 +289,23 @@ namespace GameServerStandIn
             role.PkOpponent = null;
             bool win = duel[0] >= duel[1];
             PkResultRow row = win ? w.Pk.Win : w.Pk.Lose;
+            List<Role> friends = w.PkRanking(role);
+            int old = role.PkGrade;
             role.PkGrade = Math.Max(0, role.PkGrade + row.Grade);
             role.PkCombo = win ? role.PkCombo + 1 : 0;
             w.PkRankVersion++;
-            AddAttrs(c, role, new Dictionary<string, int> { { "PkPoint", row.PkPoint }, { "Gold", row.Gold } });
+            MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PkPoint", row.PkPoint }, { "Gold", row.Gold } }, new Dictionary<int, int>());
             EndPkRsp rsp = new EndPkRsp { selfScore = duel[0], score = duel[1], title = Title(w, role.PkGrade), grade = role.PkGrade };
             rsp.rewards.Add(new RewardItem { type = RewardType.PKPoint, value = row.PkPoint, count = 1 });
             rsp.rewards.Add(new RewardItem { type = RewardType.Gold, value = row.Gold, count = 1 });
+            // The friends just passed, best first, with the place each held.
+            for (int i = 0; i < friends.Count; i++)
+            {
+                if (friends[i] != role && friends[i].PkGrade >= old && friends[i].PkGrade < role.PkGrade)
+                {
+                    rsp.friends.Add(new FriendRankInfo { rank = i + 1, name = friends[i].Name, score = friends[i].PkGrade });
+                }
+            }
             Rank(w, role, out rsp.rank, out rsp.percent);
             c.Send(rsp);
         }
@@ -305,23 +320,28 @@ namespace GameServerStandIn
             List<PKGoods> goods = req.goods.Keys.Select(id => c.World.PkMall.Find(g => g.Id == id)).ToList();
             Func<PKGoods, bool> once = g => rows.Any(r => r.id == g.ItemId && r.type < ItemType.ItemPartBegin);
             ErrorID error = req.goods.Count == 0 || goods.Contains(null) || req.goods.Values.Any(n => n <= 0)
-                || goods.Any(g => once(g) && (req.goods[g.Id] > 1 || role.CountOf(g.ItemId) > 0)) ? ErrorID.Failed
-                : role.Attr("PkPoint") < goods.Sum(g => g.Price * req.goods[g.Id]) ? ErrorID.PkPointNotEnough : ErrorID.Success;
+                || goods.Any(g => once(g) && (req.goods[g.Id] > 1 || role.CountOf(g.ItemId) > 0)) ? ErrorID.Failed : ErrorID.Success;
+            int price = error == ErrorID.Success ? goods.Sum(g => g.Price * req.goods[g.Id]) : 0;
+            if (error == ErrorID.Success && role.Attr("PkPoint") < price)
+            {
+                error = ErrorID.PkPointNotEnough;
+            }
             if (error == ErrorID.Success)
             {
-                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PkPoint", -goods.Sum(g => g.Price * req.goods[g.Id]) } },
-                    goods.ToDictionary(g => g.ItemId, g => req.goods[g.Id]));
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PkPoint", -price } }, goods.ToDictionary(g => g.ItemId, g => req.goods[g.Id]));
             }
             c.Send(new CompetitionExchangeRsp { error = error });
         }
 
-        static void AddAttrs(Connection c, Role role, Dictionary<string, int> add)
+        // The leaderboard's version changes with any season points and with the role's friends.
+        public static string LeaderboardVersion(World w, Role role)
         {
-            MallPayHandlers.Apply(c, role, add, new Dictionary<int, int>());
+            return w.Version(w.PkRankVersion) + "." + string.Join("-", role.Friends);
         }
 
         /// <summary>
-        /// The GetVersionDataReq "Match" data: the ranked roles with the outfit and theme of their last duel.
+        /// The GetVersionDataReq "Match" data: the ranked roles, and the role with its friends, with the outfit and theme
+        /// of their last duel.
         /// </summary>
         public static PkLeaderboardInfo Leaderboard(World w, Role role)
         {
@@ -332,7 +352,32 @@ namespace GameServerStandIn
                 Role r = ranking[i];
                 info.ranks.Add(new RankEx { rank = i + 1, name = r.Name, grade = r.PkGrade, theme = r.PkTheme, equips = Outfit(r) });
             }
+            List<Role> friends = w.PkRanking(role);
+            for (int i = 0; i < friends.Count; i++)
+            {
+                Role r = friends[i];
+                info.friendRanks.Add(new RankEx { rank = i + 1, name = r.Name, grade = r.PkGrade, theme = r.PkTheme, equips = Outfit(r) });
+            }
             return info;
+        }
+
+        /// <summary>
+        /// The roles with a score in the mini-game, best first; a role without one is not ranked (100%).
+        /// </summary>
+        static void OnMiniLeaderboard(Connection c, Role role, GetMiniLeaderboardReq req)
+        {
+            MiniGameType type = (MiniGameType)req.type;
+            List<Role> ranking = c.World.Roles.Where(r => r.MiniGameScores.ContainsKey(type))
+                .OrderByDescending(r => r.MiniGameScores[type]).ThenBy(r => r.Id).ToList();
+            GetMiniLeaderboardRsp rsp = new GetMiniLeaderboardRsp();
+            for (int i = 0; i < ranking.Count && i < 50; i++)
+            {
+                rsp.ranks.Add(new MiniRank { rank = i + 1, name = ranking[i].Name, score = ranking[i].MiniGameScores[type] });
+            }
+            int place = ranking.IndexOf(role) + 1;
+            rsp.selfRank = place > 0 && place <= 50 ? place : 0;
+            rsp.percent = place > 0 ? (place * 100 + ranking.Count - 1) / ranking.Count : 100;
+            c.Send(rsp);
         }
     }
 }

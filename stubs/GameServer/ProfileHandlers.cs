@@ -56,6 +56,10 @@ namespace GameServerStandIn
             {
                 rsp.states[suit.Id] = (int)(role.RewardedSuits.Contains(suit.Id) ? SuitStatus.REWARDED : completed.Contains(suit.Id) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED);
             }
+            foreach (var suit in role.CustomSuits)
+            {
+                rsp.suits[suit.Key] = suit.Value;
+            }
             c.Send(rsp);
         }
 

@@ -1,7 +1,8 @@
-// Stand-in for the Java side of the Android platform SDK (class com.ixlefen.common.inface.SDKManager) that the game
-// calls through AndroidJavaClass. No patch is ever offered, analytics and user info are only logged, the push channel
-// id is empty and a payment is never made. Answers go back as Java's SDK sends them: UnityPlayer.UnitySendMessage to
-// the game's "PT_ThirdNoticer" object, method "OnThirdNotice", payload "<callback name>&@&<argument>".
+// Stand-in for the Java side of the Android platform SDK (class com.ixlefen.common.inface.SDKManager, and its share class
+// com.ixlefen.share.IxlefenShareWeiBoInterface) that the game calls through AndroidJavaClass/AndroidJavaObject. No patch is
+// ever offered, analytics and user info are only logged, the push channel id is empty, a payment is never made, a share is
+// logged and reported done. Answers go back as Java's SDK sends them: UnityPlayer.UnitySendMessage to the game's
+// "PT_ThirdNoticer" object, method "OnThirdNotice", payload "<callback name>&@&<argument>".
 using UnityEngine;
 
 namespace PlatformSdk
@@ -14,6 +15,7 @@ namespace PlatformSdk
         public static void Register()
         {
             AndroidJavaHost.Register(ClassName, Call);
+            AndroidJavaHost.RegisterObject(ShareInterface.ClassName, args => new ShareInterface());
         }
 
         static object Call(string method, object[] args)
@@ -60,14 +62,45 @@ namespace PlatformSdk
             }
         }
 
-        static void Answer(string callback, string arg)
+        internal static void Answer(string callback, string arg)
         {
             AndroidJavaHost.UnitySendMessage("PT_ThirdNoticer", "OnThirdNotice", callback + "&@&" + arg);
         }
 
-        static void Log(string text)
+        internal static void Log(string text)
         {
             Debug.Log("[SDK] " + text);
+        }
+    }
+
+    /// <summary>
+    /// The SDK's share (com.ixlefen.share.IxlefenShareWeiBoInterface): sharePhoto(file, text, target, ...) is logged and
+    /// reported done through the game's "OnShareCompleted" callback, with the target.
+    /// </summary>
+    public class ShareInterface : IAndroidJavaObjectImpl
+    {
+        public const string ClassName = "com.ixlefen.share.IxlefenShareWeiBoInterface";
+
+        public object Call(string method, object[] args)
+        {
+            string text = string.Join(", ", args ?? new object[0]);
+            if (method != "sharePhoto")
+            {
+                SdkManager.Log(method + "(" + text + ") is not part of this SDK");
+                return null;
+            }
+            SdkManager.Log("sharePhoto(" + text + "): shared");
+            SdkManager.Answer("OnShareCompleted", args != null && args.Length > 2 ? args[2] + "" : "");
+            return null;
+        }
+
+        public object Get(string field)
+        {
+            return null;
+        }
+
+        public void Set(string field, object value)
+        {
         }
     }
 }

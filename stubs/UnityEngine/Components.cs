@@ -244,7 +244,13 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             KeyValuePair<string, float> s;
-            if (!m_Layers.TryGetValue(layer, out s)) return new AnimatorStateInfo();
+            if (!m_Layers.TryGetValue(layer, out s))
+            {
+                // A layer never played runs the controller's default state (timed from this first look).
+                if (runtimeAnimatorController == null) return new AnimatorStateInfo();
+                Play("Default", layer, 0f);
+                s = m_Layers[layer];
+            }
             return new AnimatorStateInfo { m_Name = s.Key, m_NormalizedTime = (Now - s.Value) * speed };
         }
         public bool IsInTransition(int layer) { return false; }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using GameServerStandIn;
 
 /// <summary>
@@ -23,6 +24,15 @@ public static class PlayerRun
     /// </summary>
     public static string Run(params string[] sessions)
     {
+        return Run(null, sessions);
+    }
+
+    /// <summary>
+    /// As Run; a session's line "#pause" holds the rest of its commands until the Player has printed the screens asked
+    /// for before it, then atPause acts on the server (a test's own call) and the rest follows.
+    /// </summary>
+    public static string Run(Action<GameServer> atPause, params string[] sessions)
+    {
         string root = TestProject.RepoRoot;
         string data = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N"));
         GameServer server = GameServer.Run(0, Path.Combine(root, "stubs", "GameServer", "seed.json"));
@@ -42,7 +52,32 @@ public static class PlayerRun
             {
                 using (Process p = Process.Start(info))
                 {
-                    p.StandardInput.Write(commands);
+                    int pause = atPause != null ? commands.IndexOf("#pause\n") : -1;
+                    string held = "";
+                    if (pause >= 0)
+                    {
+                        p.StandardInput.Write(commands.Substring(0, pause));
+                        p.StandardInput.Flush();
+                        int screens = commands.Substring(0, pause).Split('\n').Count(l => l.Trim() == "show");
+                        System.Threading.Tasks.Task<string> shown = System.Threading.Tasks.Task.Run(() =>
+                        {
+                            string text = "", line;
+                            while (screens > 0 && (line = p.StandardOutput.ReadLine()) != null)
+                            {
+                                text += line + "\n";
+                                screens -= line == "---" ? 1 : 0;
+                            }
+                            return text;
+                        });
+                        if (!shown.Wait(60000))
+                        {
+                            p.Kill(true);
+                            throw new TimeoutException("the Player did not reach the pause");
+                        }
+                        held = shown.Result;
+                        atPause(server);
+                    }
+                    p.StandardInput.Write(pause >= 0 ? commands.Substring(pause) : commands);
                     p.StandardInput.Close();
                     System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
                     if (!output.Wait(60000))
@@ -50,7 +85,7 @@ public static class PlayerRun
                         p.Kill(true);
                         throw new TimeoutException("the Player did not quit");
                     }
-                    all += (all.Length > 0 ? "--- restart\n" : "") + output.Result;
+                    all += (all.Length > 0 ? "--- restart\n" : "") + held + output.Result;
                 }
             }
             return all;

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using GameServerStandIn;
+using Protocols;
+using Xunit;
+using static Protocols.Error;
+
+/// <summary>
+/// The story map and its levels (J13) and the story played from it (J14), as a user runs them from the Hall's story
+/// button; and the server's rules for them.
+/// </summary>
+public class MapStoryTests
+{
+    const string Map = "click Hall/UI/Scenario\nwait 3\n";
+    const string Levels = "Map/MapView/Levels/";
+
+    static string[] Screens(string account, string commands)
+    {
+        return PlayerRun.Run(PlayerRun.LoginAs(account, account + "123") + Map + commands + "quit\n")
+            .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+    }
+
+    [Fact]
+    public void TheMapShowsTheLevelsAndSweepingOrBuyingAttemptsTakesStaminaAndDiamonds()
+    {
+        string[] s = Screens("alice", "show\nclick " + Levels + "LevelItem_0\nwait 1.5\nshow\n"
+            + "click PlayView/Sweep/Once\nwait 4\nshow\nclick Map/QuickPass\nwait 1.5\nclick PlayView/Sweep/Ten\nwait 0.5\nshow\n"
+            + "click Map/MapView/Princess\nwait 1\nclick " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Sweep/Once\nwait 4\n"
+            + "click Map/QuickPass\nwait 1.5\nshow\nclick PlayView/Sweep/Once\nwait 1\nclick BuyTimes/Yes\nwait 1.5\nshow\n");
+        Assert.Contains(Levels + "LevelItem_0/Name: label \"First Day\"", s[0]);
+        Assert.Contains(Levels + "LevelItem_0/State: sprite passed", s[0]);
+        Assert.Contains(Levels + "LevelItem_0/Grade: label \"A\"", s[0]);
+        Assert.Contains(Levels + "LevelItem_1/State: sprite unlocked", s[0]);
+        Assert.Contains(Levels + "LevelItem_2/State: sprite locked", s[0]);
+        Assert.Contains("Map/PlayView/Name: label \"1-1  First Day\"", s[1]);
+        Assert.Contains("Map/PlayView/Cost: label \"Stamina: 6\"", s[1]);
+        Assert.Contains("Map/PlayView/Rewards/AwardItem_0/Name: label \"Silk Thread\"", s[1]);
+        // The leaderboard: best grade first.
+        int carol = s[1].IndexOf("Template_LeveTotalItem/Name: label \"Carol\"");
+        int alice = s[1].IndexOf("Template_LeveTotalItem/Name: label \"Alice\"");
+        Assert.True(carol >= 0 && alice > carol);
+        // One sweep: the stamina taken, the drop rolled from the level's one drop added to the bag.
+        Assert.Contains("PlayerInfoUI/Stamina: label \"54\"", s[2]);
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_0/Items/AwardItem_0/Owned: label \"Owned: 6\"", s[2]);
+        Assert.Contains("Template_SmallTips/Info: label \"Sweeping several times needs VIP 2.\"", s[3]);
+        // The princess level: its last attempt today swept, then three bought back for 20 diamonds.
+        Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 0/3\"", s[4]);
+        Assert.Contains("PlayerInfoUI/Stamina: label \"42\"", s[4]);
+        Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 3/3\"", s[5]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[5]);
+    }
+
+    [Fact]
+    public void LockedLevelsTellTheirConditionTenSweepsStopAtTheStaminaAndShortDiamondsBuyNothing()
+    {
+        string[] s = Screens("mia", "click " + Levels + "LevelItem_3\nwait 1\nshow\nclick Unlock/Close\nclick " + Levels + "LevelItem_2\nwait 0.5\nshow\n"
+            + "click " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Sweep/Ten\nwait 10\nshow\nclick Map/QuickPass\nwait 1.5\n"
+            + "click Map/MapView/Princess\nwait 1\nclick " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Times/Add\nwait 1\nclick BuyTimes/Yes\nwait 1\nshow\n");
+        Assert.Contains("Map/Unlock/Title: label \"Reach player level 15\"", s[0]);
+        Assert.Contains("Map/Unlock/Progress: label \"8  /  15\"", s[0]);
+        Assert.Contains("Template_SmallTips/Info: label \"Pass the level before this one first.\"", s[1]);
+        // 40 stamina, 6 a run: six runs.
+        Assert.Contains("PlayerInfoUI/Stamina: label \"4\"", s[2]);
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_5/Items/AwardItem_0/Owned: label \"Owned: 6\"", s[2]);
+        Assert.DoesNotContain("QuickItem_6", s[2]);
+        // The game's not-enough-diamonds tip (offering a recharge) instead of the purchase.
+        Assert.Contains("Template_Tips/Content: label", s[3]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"10\"", s[3]);
+    }
+
+    [Fact]
+    public void TheServerKeepsTheLevelRulesAndAPassedStageUnlocksTheNextLevel()
+    {
+        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+        try
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                List<ProtoBody> seen = new List<ProtoBody>();
+                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" }, seen);
+                // Sweeping needs the level passed with A; ten at once needs the VIP grade VipInfoDB names (2).
+                Assert.Equal(ErrorID.Failed, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 1002 }, seen).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<PassLevelTenTimeRsp>(stream, new PassLevelTenTimeReq { levelId = 1001 }, seen).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1003 }, seen).errCode);
+                // The princess level: one attempt left, then none; a normal level has no attempts to buy; two resets a day.
+                Assert.Equal(ErrorID.Success, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).errCode);
+                Assert.Equal(ErrorID.LevelLimitationReached, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 1001, PurchaseAmount = 1 }, seen).errState);
+                Assert.Equal(3, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).AddedAmount);
+                Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen);
+                Assert.Equal(ErrorID.Failed, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).errState);
+                // A stage graded B in 1002 passes it and unlocks 1003, whose story is new.
+                Assert.Equal(ErrorID.Success, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }, seen).errCode);
+                lock (server.World)
+                {
+                    server.World.FindAccount("alice").Role.PlayingGrade = ScoreGrade.B;
+                }
+                UnlockLevelNtf unlock = Ask<UnlockLevelNtf>(stream, new LeaveLevelReq(), seen);
+                Assert.Equal(new[] { 1003 }, unlock.LevelIds);
+                OtomeMapData map = seen.OfType<MapListUpdataNtf>().Last().mapDatas[1];
+                Assert.Equal(State.passed, map.Levels[1002].LevelState);
+                Assert.Equal(ScoreGrade.B, map.Levels[1002].Grade);
+                Assert.Equal(State.unlocked, map.Levels[1003].LevelState);
+                Assert.True(map.Levels[1003].IsFirstTimeScenario);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    /// <summary>Sends the request and reads up to the answer of type T, keeping what came on the way.</summary>
+    static T Ask<T>(NetworkStream stream, ProtoBody request, List<ProtoBody> seen) where T : ProtoBody
+    {
+        new Protocol(request).Write(stream);
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            seen.Add(body);
+            if (body is T)
+            {
+                return (T)body;
+            }
+        }
+    }
+}

@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using GameServerStandIn;
+using Protocols;
+using Xunit;
+using static Protocols.Error;
+
+/// <summary>
+/// The PK duel (J28), the PK mall (J29) and the leaderboards (J30) as a user runs them from the Hall's PK button; and
+/// the server's rules for them.
+/// </summary>
+public class PkRankTests
+{
+    const string Match = "click Hall/UI/PkMatch\nwait 4\n";
+
+    static string[] Screens(string commands)
+    {
+        return PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Match + commands + "quit\n")
+            .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+    }
+
+    [Fact]
+    public void ADuelAgainstAnOpponentOfTheServersChoiceIsScoredByTheServerAndABoughtAttemptTakesDiamonds()
+    {
+        string[] s = Screens("show\nclick Main/Start\nwait 5\nshow\nclick Completion/Dressing\nwait 5\nshow\nclick Bag/UI/Save\nwait 9\nshow\n"
+            + "click Show/Result\nwait 2\nshow\nclick Show/Result\nwait 1\nclick AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\n"
+            + "click Show/Result\nwait 4\nshow\nclick Main/BuyTimes\nwait 1\nshow\nclick Template_Tips/Yes\nwait 2\nshow\n");
+        Assert.Contains("Match/Main/Rank: label \"2\"", s[0]);
+        Assert.Contains("Match/Main/Points: label \"120\"", s[0]);
+        Assert.Contains("Match/Main/Times: label \"5/5\"", s[0]);
+        Assert.Contains("Match/Main/Theme: label \"Garden Party\"", s[0]);
+        Assert.DoesNotContain("Match/Main/BuyTimes", s[0]);
+        // The nearest in season points of the seed's other roles.
+        Assert.Contains("Match/Main/Matching/Opponent/Infos/Name: label \"Dora\"", s[1]);
+        Assert.Contains("Match/Main/Matching/Opponent/Infos/Points: label \"90\"", s[1]);
+        Assert.Contains("Bag/UI/LevelFunction/Theme: label \"Garden Party\"", s[2]);
+        // Alice's outfit (hair 1001, dress 2001, shoes 6001) against Dora's (1001, 2003, 6001) in the theme's styles.
+        Assert.Contains("Match/Show/Result/Score: label \"110\"", s[3]);
+        Assert.Contains("Match/Show/Result/Fail: label \"You lose.\"", s[3]);
+        Assert.Contains("Match/Show/Result/Title/TitleObj/Points: label \"110\"", s[4]);
+        Assert.Contains("Match/Show/Result/Title/TitleObj/PkPoint: label \"75\"", s[4]);
+        Assert.Contains("Match/Main/Points: label \"110\"", s[5]);
+        Assert.Contains("Match/Main/Times: label \"4/5\"", s[5]);
+        Assert.Contains("Template_Tips/Content: label \"Buy 1 more match for 20 diamonds? Purchases left today: 3/3\"", s[6]);
+        Assert.Contains("Match/Main/Times: label \"5/5\"", s[7]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[7]);
+    }
+
+    [Fact]
+    public void ThePkMallTakesPkPointsForItsGoodsAndShowsTheTipWhenTheyAreShort()
+    {
+        string[] s = Screens("click Main/MallBtn\nwait 5\nshow\nclick Detail/BuyNow\nwait 1\nclick BuyNow/Content/Sure\nwait 1\nshow\n"
+            + "click Types/Grid/Shoes\nwait 1\nclick Detail/BuyNow\nwait 1\nshow\n");
+        Assert.Contains("MatchMall/UI/PkPoint: label \"150\"", s[0]);
+        Assert.Contains("MatchMall/UI/Items/Grid/Pink Dress/Token/Price: label \"120\"", s[0]);
+        Assert.Contains("Template_SmallTips/Info: label \"Exchanged.\"", s[1]);
+        Assert.Contains("MatchMall/UI/PkPoint: label \"30\"", s[1]);
+        Assert.DoesNotContain("Grid/Pink Dress", s[1]);
+        Assert.Contains("Template_SmallTips/Info: label \"Not enough PK points.\"", s[2]);
+        Assert.DoesNotContain("MatchMall/UI/BuyNow/Content", s[2]);
+        Assert.Contains("MatchMall/UI/PkPoint: label \"30\"", s[2]);
+    }
+
+    [Fact]
+    public void ThePkLeaderboardRanksTheRolesBySeasonPointsWithTheRolesOwnPlaceAndItsFriends()
+    {
+        string[] s = Screens("click Main/RankBtn\nwait 3\nshow\nclick Rank/Friends\nwait 1\nshow\n");
+        string ranks = string.Join("|", s[0].Split('\n').Where(l => l.Contains("Template_Rank/Name") || l.Contains("Template_Rank/Score")));
+        Assert.Equal("Carol|260|Alice|120|Dora|90|Erin|40", Regex.Replace(ranks, "[^|]*label \"([^\"]*)\"", "$1"));
+        Assert.Contains("Match/Rank/Self/Rank: label \"2\"", s[0]);
+        Assert.Contains("Match/Rank/Self/Score: label \"120\"", s[0]);
+        // The first row is shown: its theme and outfit.
+        Assert.Contains("Match/Rank/Selected/Theme: label \"Garden Party\"", s[0]);
+        Assert.Contains("Template_MatchDressItem/Name: label \"Pink Dress\"", s[0]);
+        ranks = string.Join("|", s[1].Split('\n').Where(l => l.Contains("Template_Rank/Name")));
+        Assert.Equal("Carol|Alice|Erin", Regex.Replace(ranks, "[^|]*label \"([^\"]*)\"", "$1"));
+    }
+
+    const string Seed = @"{""accounts"":[
+        {""account"":""ann"",""password"":""pw"",""role"":{""id"":1,""name"":""Ann"",""pkGrade"":50,""friends"":[2],""attrs"":{""Diamond"":30,""PkPoint"":150},
+          ""items"":[{""itemId"":1001,""count"":1},{""itemId"":2003,""count"":1}],""miniGameScores"":{""MallPicky"":700}}},
+        {""account"":""bea"",""password"":""pw"",""role"":{""id"":2,""name"":""Bea"",""pkGrade"":60,""equips"":{""Dress"":2001},""miniGameScores"":{""MallPicky"":900}}},
+        {""account"":""cat"",""password"":""pw"",""role"":{""id"":3,""name"":""Cat"",""attrs"":{""Diamond"":5}}}],
+      ""pkMall"":[{""id"":2004,""itemId"":2004,""assItemId"":2004,""price"":100},{""id"":6002,""itemId"":6002,""assItemId"":6002,""price"":60}],
+      ""pk"":{""maxTimes"":1,""buyMaxTimes"":1,""buyPrice"":20,""win"":{""grade"":20,""pkPoint"":100,""gold"":200},""lose"":{""grade"":-10,""pkPoint"":75,""gold"":100},
+        ""themes"":[{""name"":""Pure"",""styles"":{""Purity"":1}}],""titles"":{""1"":0,""2"":100}},
+      ""gradePoints"":{""S"":50,""A"":40,""B"":30}}";
+
+    [Fact]
+    public void TheServerScoresDuelsRanksRolesAndRefusesWhatTheRuleDoesNotAllow()
+    {
+        string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(seed, Seed);
+        GameServer server = GameServer.Run(0, seed);
+        try
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            using (TcpClient other = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream ann = client.GetStream(), cat = other.GetStream();
+                Ask<UserLoginRsp>(ann, new UserLoginReq { account = "ann", password = "pw" });
+                Ask<UserLoginRsp>(cat, new UserLoginReq { account = "cat", password = "pw" });
+                EnterPkRsp enter = Ask<EnterPkRsp>(ann, new EnterPkReq());
+                Assert.Equal(new[] { 2, 100, 1 }, new[] { enter.rank, enter.percent, enter.pkTimes });
+                Assert.Equal(ErrorID.Failed, Ask<StartPkRsp>(ann, new StartPkReq()).error);
+                Assert.Equal("Bea", Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+                Assert.Equal("Cat", Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+                Assert.Equal("Bea", Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+                // Only the clothes Ann holds count: hair 1001 (Pure B) and dress 2003 (Pure S) against Bea's 2001 (Pure A).
+                StartPkRsp start = Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001, 2003, 6002 } });
+                Assert.Equal(80, start.selfScores[EItemNomarlStyle.Purity]);
+                Assert.Equal(40, start.opponentScores[EItemNomarlStyle.Purity]);
+                EndPkRsp end = Ask<EndPkRsp>(ann, new EndPkReq());
+                Assert.Equal(new[] { 80, 40, 70, 1, 50 }, new[] { end.selfScore, end.score, end.grade, end.rank, end.percent });
+                Assert.Equal(100, end.rewards.Single(r => r.type == RewardType.PKPoint).value);
+                // The friend just passed, at the place she held.
+                Assert.Equal(new[] { "1 Bea 60" }, end.friends.Select(f => f.rank + " " + f.name + " " + f.score));
+                Assert.Equal(ErrorID.Failed, Ask<StartPkRsp>(ann, new StartPkReq()).error);
+                Ask<SelectOppoRsp>(ann, new SelectOppoReq());
+                Assert.Equal(ErrorID.Failed, Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001 } }).error);
+                Assert.Equal(ErrorID.Success, Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
+                Assert.Equal(ErrorID.LevelLimitationReached, Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
+                Assert.Equal(ErrorID.DiamondNotEnough, Ask<BuyPkTimesRsp>(cat, new BuyPkTimesReq()).error);
+                enter = Ask<EnterPkRsp>(ann, new EnterPkReq());
+                Assert.Equal(new[] { 1, 1 }, new[] { enter.pkTimes, enter.buyTimes });
+                // 250 PK points: the dress and the shoes together (160) are taken, the dress again is refused.
+                Assert.Equal(ErrorID.Failed, Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 9, 1 } } }).error);
+                Assert.Equal(ErrorID.Success, Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 }, { 6002, 1 } } }).error);
+                Assert.Equal(ErrorID.Failed, Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 } } }).error);
+                Assert.Equal(ErrorID.PkPointNotEnough, Ask<CompetitionExchangeRsp>(cat, new CompetitionExchangeReq { goods = { { 6002, 1 } } }).error);
+                GetMiniLeaderboardRsp mini = Ask<GetMiniLeaderboardRsp>(ann, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
+                Assert.Equal(new[] { "1 Bea 900", "2 Ann 700" }, mini.ranks.Select(r => r.rank + " " + r.name + " " + r.score));
+                Assert.Equal(2, mini.selfRank);
+                mini = Ask<GetMiniLeaderboardRsp>(cat, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
+                Assert.Equal(new[] { 0, 100 }, new[] { mini.selfRank, mini.percent });
+            }
+        }
+        finally
+        {
+            server.Stop();
+            File.Delete(seed);
+        }
+    }
+
+    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
+    {
+        new Protocol(request).Write(stream);
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (body is T)
+            {
+                return (T)body;
+            }
+        }
+    }
+}
