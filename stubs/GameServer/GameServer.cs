@@ -93,6 +93,7 @@ namespace GameServerStandIn
             LevelHandlers.Register(this);
             DressHandlers.Register(this);
             FriendShareHandlers.Register(this);
+            GuildHandlers.Register(this);
         }
 
         /// <summary>

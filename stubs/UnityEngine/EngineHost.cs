@@ -68,6 +68,10 @@ namespace UnityEngine
 
         /// <summary>Presses a key for the next frame (GetKeyDown/GetKey true), releasing it the frame after (GetKeyUp).</summary>
         public static void PressKey(KeyCode key) { Input.s_Queued.Add(key); }
+        /// <summary>A one-finger tap at a screen point: Input.touchCount 1 with TouchPhase.Began next frame, Ended the frame after.</summary>
+        public static void Tap(Vector2 screenPoint) { Input.s_Taps.Add(screenPoint); }
+        /// <summary>Names a layer as the project's layer table does (LayerMask.NameToLayer/LayerToName).</summary>
+        public static void SetLayerName(int layer, string name) { LayerMask.SetName(layer, name); }
         /// <summary>What Input.mousePosition answers.</summary>
         public static Vector3 MousePosition { get { return Input.s_MousePosition; } set { Input.s_MousePosition = value; } }
 

@@ -429,15 +429,22 @@ namespace UnityEngine
         public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
         public static implicit operator LayerMask(int v) { LayerMask m; m.m_Mask = v; return m; }
-        // There is no layer table here: a user layer name gets the next free number (8..31) on first use.
+        // The host may name user layers (EngineHost.SetLayerName); another user layer name gets the next free number (8..31) on first use.
         public static int NameToLayer(string name)
         {
             if (string.IsNullOrEmpty(name)) return -1;
             int i = s_Names.IndexOf(name);
             if (i >= 0) return i;
-            if (s_Names.Count >= 32) return -1;
-            s_Names.Add(name);
-            return s_Names.Count - 1;
+            i = s_Names.FindIndex(8, n => n == "");
+            if (i < 0 && s_Names.Count >= 32) return -1;
+            if (i < 0) { s_Names.Add(name); return s_Names.Count - 1; }
+            s_Names[i] = name;
+            return i;
+        }
+        internal static void SetName(int layer, string name)
+        {
+            while (s_Names.Count <= layer) s_Names.Add("");
+            s_Names[layer] = name;
         }
         public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
     }

@@ -50,8 +50,15 @@ namespace UnityEngine
         internal static readonly List<KeyCode> s_Up = new List<KeyCode>();
         internal static Vector3 s_MousePosition;
 
+        internal static readonly List<Touch> s_Touches = new List<Touch>();
+        internal static readonly List<Vector2> s_Taps = new List<Vector2>();
+
         internal static void NextFrame()
         {
+            // A tap is one finger: Began for a frame, Ended the next, then lifted.
+            s_Touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+            for (int i = 0; i < s_Touches.Count; i++) s_Touches[i] = new Touch { position = s_Touches[i].position, phase = TouchPhase.Ended };
+            if (s_Touches.Count == 0 && s_Taps.Count > 0) { s_Touches.Add(new Touch { position = s_Taps[0], phase = TouchPhase.Began }); s_Taps.RemoveAt(0); }
             s_Up.Clear();
             s_Up.AddRange(s_Down);
             s_Down.Clear();
@@ -63,8 +70,12 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+        public static int touchCount { get { return s_Touches.Count; } }
+        public static Touch GetTouch(int index)
+        {
+            if (index < 0 || index >= s_Touches.Count) throw new ArgumentException("Index out of bounds.");
+            return s_Touches[index];
+        }
     }
 
     public static class Screen
@@ -151,12 +162,40 @@ namespace UnityEngine
         }
     }
 
-    // No physics scene here: rays hit nothing.
+    // No physics scene here: rays hit the box colliders of active objects (other colliders are not hit).
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            float best = maxDistance;
+            foreach (GameObject go in EngineHost.AllObjects)
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+                foreach (BoxCollider box in go.GetComponents<BoxCollider>())
+                {
+                    // The ray in the box's own space, against the box there (slab test).
+                    Transform t = box.transform;
+                    Vector3 o = t.InverseTransformPoint(ray.origin), d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
+                    Vector3 min = box.center - box.size * 0.5f, max = box.center + box.size * 0.5f;
+                    float near = 0f, far = float.MaxValue;
+                    for (int i = 0; i < 3 && near <= far; i++)
+                    {
+                        if (Math.Abs(d[i]) < 1e-6f) { if (o[i] < min[i] || o[i] > max[i]) far = -1f; continue; }
+                        float a = (min[i] - o[i]) / d[i], b = (max[i] - o[i]) / d[i];
+                        near = Math.Max(near, Math.Min(a, b));
+                        far = Math.Min(far, Math.Max(a, b));
+                    }
+                    if (!box.enabled || near > far) continue;
+                    Vector3 point = t.TransformPoint(o + d * near);
+                    float dist = Vector3.Distance(ray.origin, point);
+                    if (dist <= best) { best = dist; hitInfo = new RaycastHit { point = point, distance = dist, collider = box }; }
+                }
+            }
+            return hitInfo.collider != null;
+        }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, ~(1 << 2)); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.MaxValue, ~(1 << 2)); }
     }
 
     // Nothing is drawn here.

@@ -72,6 +72,28 @@ public class MapStoryTests
     }
 
     [Fact]
+    public void AnotherChoiceSkipsItsLinesAndADeclinedOrQuitStageLeavesTheLevelUnpassed()
+    {
+        string[] s = Screens("alice", "click " + Levels + "LevelItem_1\nwait 1\nclick PlayView/Play\nwait 5\nclick Scenario/Next\nwait 3\n"
+            + "click Scenario/Branch/Choice1\nwait 3\nshow\nclick Template_Tips/No\nwait 4\nshow\n"
+            + "click " + Levels + "LevelItem_1\nwait 1\nclick PlayView/Play\nwait 5\nclick Scenario/Buttons/Skip\nwait 0.5\nshow\n"
+            + "click Template_Tips/Yes\nwait 4\nshow\nclick Bag/UI/Back\nwait 4\nshow\n");
+        Assert.Contains("Scenario/Dialog/Content: label \"Show them a look that stands out!\\n\"", s[0]);
+        Assert.DoesNotContain("Alice stretches", s[0]);
+        Assert.Contains("Template_Tips/Content: label \"Accept the styling challenge?\"", s[0]);
+        // Declined: back on the map, the level not passed, its stamina spent.
+        Assert.Contains(Levels + "LevelItem_1/State: sprite unlocked", s[1]);
+        Assert.Contains(Levels + "LevelItem_2/State: sprite locked", s[1]);
+        Assert.Contains("PlayerInfoUI/Stamina: label \"54\"", s[1]);
+        // Skipping asks, then ends the story at the dressing stage; leaving the stage passes nothing.
+        Assert.Contains("Template_Tips/Content: label \"Skip to the next choice?\"", s[2]);
+        Assert.Contains("Bag/UI/LevelFunction/Theme: label \"The Audition\"", s[3]);
+        Assert.DoesNotContain("Scenario/", s[3]);
+        Assert.Contains(Levels + "LevelItem_1/State: sprite unlocked", s[4]);
+        Assert.Contains("PlayerInfoUI/Stamina: label \"48\"", s[4]);
+    }
+
+    [Fact]
     public void TheServerKeepsTheLevelRulesAndAPassedStageUnlocksTheNextLevel()
     {
         GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));

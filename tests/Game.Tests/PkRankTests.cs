@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text.RegularExpressions;
 using GameServerStandIn;
 using Protocols;
 using Xunit;
@@ -68,15 +67,20 @@ public class PkRankTests
     public void ThePkLeaderboardRanksTheRolesBySeasonPointsWithTheRolesOwnPlaceAndItsFriends()
     {
         string[] s = Screens("click Main/RankBtn\nwait 3\nshow\nclick Rank/Friends\nwait 1\nshow\n");
-        string ranks = string.Join("|", s[0].Split('\n').Where(l => l.Contains("Template_Rank/Name") || l.Contains("Template_Rank/Score")));
-        Assert.Equal("Carol|260|Alice|120|Dora|90|Erin|40", Regex.Replace(ranks, "[^|]*label \"([^\"]*)\"", "$1"));
+        Assert.Equal("Carol 260 Alice 120 Dora 90 Erin 40", Labels(s[0], "Template_Rank/Name", "Template_Rank/Score"));
         Assert.Contains("Match/Rank/Self/Rank: label \"2\"", s[0]);
         Assert.Contains("Match/Rank/Self/Score: label \"120\"", s[0]);
         // The first row is shown: its theme and outfit.
         Assert.Contains("Match/Rank/Selected/Theme: label \"Garden Party\"", s[0]);
         Assert.Contains("Template_MatchDressItem/Name: label \"Pink Dress\"", s[0]);
-        ranks = string.Join("|", s[1].Split('\n').Where(l => l.Contains("Template_Rank/Name")));
-        Assert.Equal("Carol|Alice|Erin", Regex.Replace(ranks, "[^|]*label \"([^\"]*)\"", "$1"));
+        Assert.Equal("Carol Alice Erin", Labels(s[1], "Template_Rank/Name"));
+    }
+
+    // The texts of the labels whose paths end so, in screen order.
+    static string Labels(string screen, params string[] paths)
+    {
+        return string.Join(" ", screen.Split('\n').Where(l => paths.Any(p => l.Contains(p + ": label \"")))
+            .Select(l => l.Substring(l.IndexOf("label \"") + 7).TrimEnd('"')));
     }
 
     const string Seed = @"{""accounts"":[
