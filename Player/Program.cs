@@ -40,6 +40,8 @@ public static class Program
         EngineHost.PersistentDataPath = data != null ? Path.GetFullPath(data) : null;
         EngineHost.Init(root);
         PlatformSdk.SdkManager.Register();
+        // The project's layer table (Unity's project settings): the game names its layers in EGameLayer.
+        foreach (EGameLayer layer in Enum.GetValues(typeof(EGameLayer))) EngineHost.SetLayerName((int)layer, layer.ToString());
         EngineHost.RegisterScene("GameStart", () => new GameObject("GameStartController").AddComponent<GameStartController>());
         EngineHost.LoadScene("GameStart");
 
@@ -115,7 +117,9 @@ public static class Program
                         break;
                     }
                 }
-                if (target != null && !UICamera.SimulateClick(target)) Say("click not taken: " + rest);
+                Vector3 screen;
+                if (target != null && Viewer(target, out screen) != null) EngineHost.Tap(screen);
+                else if (target != null && !UICamera.SimulateClick(target)) Say("click not taken: " + rest);
                 return 0;
             case "type":
                 int space = rest.IndexOf(' ');
@@ -127,6 +131,31 @@ public static class Program
                 Say("unknown command: " + line + " (show | click PATH | type PATH TEXT | wait SECONDS | quit)");
                 return 0;
         }
+    }
+
+    /// <summary>
+    /// A 3D object (a collider with renderers at or below it, drawn by a perspective camera that is not a UI camera): the
+    /// camera in front and where the collider shows on screen; a click on it is a finger's tap there.
+    /// </summary>
+    static Camera Viewer(GameObject go, out Vector3 screen)
+    {
+        screen = Vector3.zero;
+        Collider col = go.GetComponent<Collider>();
+        int mask = 0;
+        foreach (Renderer r in go.GetComponentsInChildren<Renderer>()) mask |= 1 << r.gameObject.layer;
+        if (col == null || mask == 0) return null;
+        BoxCollider box = col as BoxCollider;
+        Vector3 center = box != null ? go.transform.TransformPoint(box.center) : go.transform.position;
+        Camera best = null;
+        foreach (Camera c in UnityEngine.Object.FindObjectsOfType<Camera>())
+        {
+            if (!c.enabled || !c.gameObject.activeInHierarchy || c.orthographic || c.GetComponent<UICamera>() != null || (c.cullingMask & mask) == 0) continue;
+            Vector3 v = c.WorldToViewportPoint(center);
+            if (v.z < c.nearClipPlane || v.x < 0 || v.x > 1 || v.y < 0 || v.y > 1 || (best != null && c.depth <= best.depth)) continue;
+            best = c;
+            screen = c.ViewportToScreenPoint(v);
+        }
+        return best;
     }
 
     static void Show()

@@ -40,4 +40,9 @@ public class UISociatyManageView : MonoBehaviour
     {
         Messenger<MsgSociaty>.Broadcast<bool>(MsgSociaty.ShowCollocation, false);
     }
+
+    public void OnClickBack()
+    {
+        Messenger<MsgSociaty>.Broadcast(MsgSociaty.QuitModule);
+    }
 }

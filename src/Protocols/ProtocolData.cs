@@ -4,8 +4,8 @@ using ProtoBuf;
 
 namespace Protocols
 {
-    // 奖励: type says what it is, value the item id or the token amount, count how many
-    [ProtoContract]
+    // 奖励: type says what it is, value the item id or the token amount, count how many (also a table row field)
+    [ProtoContract, Serializable]
     public class RewardItem
     {
         [ProtoMember(1)] public RewardType type;

@@ -36,6 +36,7 @@ namespace GameServerStandIn
             server.OnRole<SaveCustomSuitReq>(OnSaveCustomSuit);
             server.OnRole<EquipBestScoreReq>((c, role, req) => c.Send(new EquipBestScoreRsp()));
             server.OnRole<CalculateScoreReq>(OnCalculateScore);
+            server.OnRole<BuyDressTipsReq>(OnBuyDressTips);
         }
 
         /// <summary>
@@ -202,6 +203,37 @@ namespace GameServerStandIn
             MallPayHandlers.Apply(c, role, attrs, items);
             c.Send(rsp);
             c.Send(rank);
+        }
+
+        /// <summary>
+        /// A tip of the level being played, once: the hint for the level's FuzzyTipsCostGold gold, the other two for their
+        /// diamonds (nothing taken when short).
+        /// </summary>
+        static void OnBuyDressTips(Connection c, Role role, BuyDressTipsReq req)
+        {
+            LevelData level = MallPayHandlers.Rows<LevelData>("LevelDB", "levels").Find(l => l.Id == role.PlayingLevel);
+            OtomeLevel state = role.Level(role.PlayingLevel);
+            BuyDressTipsRsp rsp = new BuyDressTipsRsp { tipsType = req.tipsType, errCode = ErrorID.Failed };
+            if (level != null && state != null)
+            {
+                bool fuzzy = req.tipsType == EDressTipsType.Fuzzy, primary = req.tipsType == EDressTipsType.Primary;
+                bool bought = fuzzy ? state.HasBuyFuzzyTips : primary ? state.HasBuyPrimaryTips : state.HasBuyAdvancedTips;
+                string token = fuzzy ? "Gold" : "Diamond";
+                int cost = fuzzy ? level.FuzzyTipsCostGold : primary ? level.PrimaryTipCostDiamond : level.AdvancedTipCostDiamond;
+                if (!bought && role.Attr(token) < cost)
+                {
+                    rsp.errCode = fuzzy ? ErrorID.GoldNotEnough : ErrorID.DiamondNotEnough;
+                }
+                else if (!bought)
+                {
+                    state.HasBuyFuzzyTips |= fuzzy;
+                    state.HasBuyPrimaryTips |= primary;
+                    state.HasBuyAdvancedTips |= req.tipsType == EDressTipsType.Advanced;
+                    MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { token, -cost } }, new Dictionary<int, int>());
+                    rsp.errCode = ErrorID.Success;
+                }
+            }
+            c.Send(rsp);
         }
 
         /// <summary>

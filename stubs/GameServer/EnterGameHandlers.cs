@@ -56,7 +56,7 @@ namespace GameServerStandIn
             else if (req.tag == NetDataType.BoyFriend.ToString())
             {
                 rsp.version = c.World.Version(role.BoyfriendVersion);
-                info = new BoyfriendInfo { boyFriendDatas = new Dictionary<int, BoyFriend>(role.Boyfriends), highestMiniGameScores = new Dictionary<MiniGameType, int>(role.MiniGameScores) };
+                info = BoyfriendHandlers.Info(role);
             }
             else if (req.tag == NetDataType.Match.ToString())
             {
@@ -75,9 +75,10 @@ namespace GameServerStandIn
         static void OnActivityList(Connection c, Role role, ActivityListReq req)
         {
             ActivityListRsp rsp = new ActivityListRsp();
+            ActivityHandlers.NewDay(c, role);
             foreach (ActivityRow row in c.World.Activities)
             {
-                rsp.activities.Add(new ActivityBriefInfo { id = row.Id, bActivityClickBtn = role.ClickedActivities.Contains(row.Id) });
+                rsp.activities.Add(new ActivityBriefInfo { id = row.Id, needPrompt = ActivityHandlers.NeedPrompt(c, role, row), bActivityClickBtn = role.ClickedActivities.Contains(row.Id) });
             }
             c.Send(rsp);
         }
@@ -88,18 +89,10 @@ namespace GameServerStandIn
         static void OnActivityDetail(Connection c, Role role, ActivityDetailReq req)
         {
             ActivityRow row = c.World.Activities.Find(a => a.Id == req.id);
-            ProtoBody detail = null;
+            ActivityHandlers.NewDay(c, role);
+            ProtoBody detail = row != null ? ActivityHandlers.Detail(c, role, row) : null;
             switch (row != null ? row.Type : ActivityType.ActivityTitle)
             {
-                case ActivityType.SevenDayLogin:
-                    detail = new SevenDayLoginDetailNtf { id = req.id };
-                    break;
-                case ActivityType.LevelReward:
-                    detail = new LevelRewardDetailNtf { id = req.id };
-                    break;
-                case ActivityType.GradeUpGift:
-                    detail = new ActivityGradeUpDetailNtf { id = req.id };
-                    break;
                 case ActivityType.FirstRecharge:
                     detail = new ActivityFirstRechargeInfoRsp { id = req.id };
                     break;

@@ -93,7 +93,9 @@ namespace GameServerStandIn
             LevelHandlers.Register(this);
             DressHandlers.Register(this);
             FriendShareHandlers.Register(this);
+            BoyfriendHandlers.Register(this);
             GuildHandlers.Register(this);
+            ActivityHandlers.Register(this);
         }
 
         /// <summary>

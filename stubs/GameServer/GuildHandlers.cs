@@ -309,9 +309,12 @@ namespace GameServerStandIn
             return g.Members.Find(m => m.RoleId == role.Id);
         }
 
+        /// <summary>
+        /// Who answers applications: as the client's SociatyNetDatas.CanHandleApply, the vice presidents and elites.
+        /// </summary>
         static bool CanAnswer(GuildPosition pos)
         {
-            return pos == GuildPosition.President || pos == GuildPosition.Vp || pos == GuildPosition.Elite;
+            return pos == GuildPosition.Vp || pos == GuildPosition.Elite;
         }
 
         static List<Guild> Ranked(World w)

@@ -362,6 +362,7 @@ namespace GameServerStandIn
             {
                 c.Send(new UnlockLevelNtf { LevelIds = unlocked });
             }
+            ActivityHandlers.LevelPassed(c, role, row.Id, role.PlayingGrade);
         }
 
         /// <summary>

@@ -123,7 +123,7 @@ namespace GameServerStandIn
         /// One more of the action for every running quest and achievement it counts towards; the client is told
         /// of the changed ones.
         /// </summary>
-        static void Advance(Connection c, Role role, string condition)
+        public static void Advance(Connection c, Role role, string condition)
         {
             QuestUpdateNtf quests = new QuestUpdateNtf();
             foreach (QuestInfo quest in role.Quests)

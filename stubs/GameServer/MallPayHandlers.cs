@@ -35,6 +35,11 @@ namespace GameServerStandIn
         /// </summary>
         public static readonly Dictionary<ActivityType, PutRewardHandler> PutReward = new Dictionary<ActivityType, PutRewardHandler>();
 
+        /// <summary>
+        /// What follows a successful ActivityPutRewardRsp of the type (e.g. the activity's new detail), by activity id.
+        /// </summary>
+        public static readonly Dictionary<ActivityType, Action<Connection, Role, int>> AfterPutReward = new Dictionary<ActivityType, Action<Connection, Role, int>>();
+
         static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions
         {
             IncludeFields = true,
@@ -285,6 +290,11 @@ namespace GameServerStandIn
                 handler(c, role, req, rsp);
             }
             c.Send(rsp);
+            Action<Connection, Role, int> after;
+            if (rsp.error == ErrorID.Success && AfterPutReward.TryGetValue(row.Type, out after))
+            {
+                after(c, role, req.id);
+            }
         }
 
         /// <summary>

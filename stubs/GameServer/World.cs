@@ -45,7 +45,6 @@ namespace GameServerStandIn
         public DateTime LastSignIn;
         public bool ShareRewardDrawn;
         public string ChannelId;
-        [JsonIgnore]
         public Dictionary<int, BoyFriend> Boyfriends = new Dictionary<int, BoyFriend>();
         public int BoyfriendVersion = 1;
 

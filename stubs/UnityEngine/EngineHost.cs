@@ -86,6 +86,8 @@ namespace UnityEngine
             s_PendingScene = null;
             Resources.s_Cache.Clear();
             Input.s_Queued.Clear();
+            Input.s_Touches.Clear();
+            Input.s_Taps.Clear();
             Input.s_Down.Clear();
             Input.s_Up.Clear();
             AndroidJavaHost.ClearMessages();

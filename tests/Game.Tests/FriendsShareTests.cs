@@ -72,7 +72,7 @@ public class FriendsShareTests
             + "click Friends/Rank/SendAll\nwait 1\nclick Friends/Common/Stamina\nwait 1.5\n"
             + "click Friends/Draw/Gifts/Template(Clone)\nwait 1\nclick AwardItem/Popup\nclick Friends/Draw/Gifts/Template(Clone)\nwait 1\n"
             + "click AwardItem/Popup\nclick Friends/Draw/Gifts/Template(Clone)\nwait 1\nshow\nclick Friends/Draw/Close\n"
-            + "click " + Rows + "Friend_0\nclick Friends/Rank/Delete\nwait 0.5\nshow\n"
+            + "click " + Rows + "Friend_0\nwait 1\nclick Friends/Rank/Delete\nwait 0.5\nshow\n"
             + "click Friends/Switch/AddTab\nwait 1.5\ntype Friends/Add/Search/Input 123456\nclick Friends/Add/Search/Go\nwait 1\nshow\n"
             + "click Friends/Add/Search/Back\nwait 0.5\nclick Friends/Add/Applies/List/Table/Apply_0/No\nwait 1\n"
             + "click Friends/Common/Exit\nwait 3\n" + Friends + "show\nclick Friends/Switch/AddTab\nwait 1.5\nshow\nquit\n"));

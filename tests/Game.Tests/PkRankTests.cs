@@ -22,16 +22,25 @@ public class PkRankTests
     }
 
     [Fact]
-    public void ADuelAgainstAnOpponentOfTheServersChoiceIsScoredByTheServerAndABoughtAttemptTakesDiamonds()
+    public void ADuelAgainstAnOpponentOfTheServersChoiceIsScoredByTheServerAndWithNoAttemptsLeftOneIsBoughtForDiamonds()
     {
-        string[] s = Screens("show\nclick Main/Start\nwait 5\nshow\nclick Completion/Dressing\nwait 5\nshow\nclick Bag/UI/Save\nwait 9\nshow\n"
-            + "click Show/Result\nwait 2\nshow\nclick Show/Result\nwait 1\nclick AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\n"
-            + "click Show/Result\nwait 4\nshow\nclick Main/BuyTimes\nwait 1\nshow\nclick Template_Tips/Yes\nwait 2\nshow\n");
+        // At the pause Alice has used up today's attempts.
+        string output = PlayerRun.Run(server =>
+        {
+            lock (server.World)
+            {
+                server.World.FindAccount("alice").Role.PkTimes = 0;
+            }
+        }, PlayerRun.LoginAs("alice", "alice123") + Match
+            + "show\nclick Main/Start\nwait 4\nshow\nclick Completion/Dressing\nwait 3\nshow\nclick Bag/UI/Save\nwait 8\nshow\n"
+            + "click Show/Result\nwait 1.5\nshow\nclick Show/Result\nwait 0.5\nclick AwardItem/Popup\nwait 0.5\nclick AwardItem/Popup\nwait 0.5\n"
+            + "click Show/Result\nwait 3\nshow\nclick Main/Back\nwait 3\n#pause\n" + Match
+            + "show\nclick Main/Start\nwait 0.5\nshow\nclick Template_Tips/Yes\nwait 1\nshow\nquit\n");
+        string[] s = output.Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
         Assert.Contains("Match/Main/Rank: label \"2\"", s[0]);
         Assert.Contains("Match/Main/Points: label \"120\"", s[0]);
         Assert.Contains("Match/Main/Times: label \"5/5\"", s[0]);
         Assert.Contains("Match/Main/Theme: label \"Garden Party\"", s[0]);
-        Assert.DoesNotContain("Match/Main/BuyTimes", s[0]);
         // The nearest in season points of the seed's other roles.
         Assert.Contains("Match/Main/Matching/Opponent/Infos/Name: label \"Dora\"", s[1]);
         Assert.Contains("Match/Main/Matching/Opponent/Infos/Points: label \"90\"", s[1]);
@@ -43,9 +52,10 @@ public class PkRankTests
         Assert.Contains("Match/Show/Result/Title/TitleObj/PkPoint: label \"75\"", s[4]);
         Assert.Contains("Match/Main/Points: label \"110\"", s[5]);
         Assert.Contains("Match/Main/Times: label \"4/5\"", s[5]);
-        Assert.Contains("Template_Tips/Content: label \"Buy 1 more match for 20 diamonds? Purchases left today: 3/3\"", s[6]);
-        Assert.Contains("Match/Main/Times: label \"5/5\"", s[7]);
-        Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[7]);
+        Assert.Contains("Match/Main/Times: label \"0/5\"", s[6]);
+        Assert.Contains("Template_Tips/Content: label \"Buy 1 more match for 20 diamonds? Purchases left today: 3/3\"", s[7]);
+        Assert.Contains("Match/Main/Times: label \"1/5\"", s[8]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[8]);
     }
 
     [Fact]
