@@ -4,13 +4,13 @@ using Protocols;
 using UnityEngine;
 
 /// <summary>
-/// The guild map: the chapter list and the current chapter's levels, the rank of a level, the
-/// tiles to the chapters before and after, and the chapters' exchange suits.
+/// The guild map: the chapter list and the current chapter's levels, which a click plays in the
+/// dressing room (BagSociatyMapDecorator), the tiles to the chapters before and after, and the
+/// chapters' exchange suits.
 /// </summary>
 public class SocialtyMapCtrl : NetworkBehaviour
 {
     public SociatyMapView mapView;
-    public UISociatyLevelRankView levelRankView;
     public UISociatyMapExchangeView exchangeView;
     public List<int> ExchangeSuits = new List<int>();
     private List<SocialChapterData> chapters;
@@ -23,7 +23,6 @@ public class SocialtyMapCtrl : NetworkBehaviour
         mapView.ChapterClickHandler = OnChapterClick;
         mapView.LevelClickHander = OnLevelClick;
         mapView.ChapterAwardHandler = ShowChapterExchangeAwardView;
-        levelRankView.HideHandler = () => levelRankView.gameObject.SetActive(false);
         exchangeView.ItemClickHandler = SuitCollectShow.ShowSuit;
         chapters = SingletonVirtualDataBase<SocailChapterDB>.Instance.Chapters;
         mapView.InitChapterView(chapters);
@@ -77,15 +76,21 @@ public class SocialtyMapCtrl : NetworkBehaviour
     }
 
     /// <summary>
-    /// A level asks for its rank; the tiles before and after a chapter lead to the neighbouring
-    /// chapter.
+    /// An open level is played in the dressing room; the tiles before and after a chapter lead to
+    /// the neighbouring chapter.
     /// </summary>
     private void OnLevelClick(int levelType, int id)
     {
         if ((LevelType)levelType == LevelType.Common)
         {
             mapView.SetSelected(id);
-            NetworkLogic.SendProto(new GuildLevelRankReq() { LevelId = id }, true);
+            SociatyLevelData level = SingletonVirtualDataBase<SociatyLevelDB>.Instance.GetLevelDataById(id);
+            if (level != null && !level.IsUnlocked)
+            {
+                TipsManager.Instance.ShowSmallTips(level.GetUnLockDes);
+                return;
+            }
+            SceneManager.Instance.ShowSceneWithCtrl<UiLogicBase>(GameScene.Bag, new BagCtrl.BagSociatyMapDecorator(), true, id);
             return;
         }
         int index = chapters.IndexOf(curChapter) + ((LevelType)levelType == LevelType.Next ? 1 : -1);
@@ -95,23 +100,8 @@ public class SocialtyMapCtrl : NetworkBehaviour
         }
     }
 
-    private void OnLevelRankRsp(Protocol proto)
-    {
-        GuildLevelRankRsp rsp = proto.GetBody() as GuildLevelRankRsp;
-        if (rsp != null)
-        {
-            levelRankView.gameObject.SetActive(true);
-            levelRankView.ShowRankListView(rsp);
-        }
-    }
-
     private void OnBack()
     {
         Messenger<MsgSociaty>.Broadcast(MsgSociaty.QuitModule);
-    }
-
-    void Start()
-    {
-        AddNetworkHandler(ProtoID.CMD_GUILD_GETLEVELRANK_RSP, OnLevelRankRsp);
     }
 }

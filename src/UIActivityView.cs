@@ -14,8 +14,12 @@ public class UIActivityView : MonoBehaviour
     public UIGrid EntranceGrid;
     private List<UILabel> m_Rows = new List<UILabel>();
 
+    /// <summary>
+    /// An activity past its end time (ActivityLocalDB.IsActivityTimeOut) is left out.
+    /// </summary>
     public void ShowEntranceView(List<ActivityLocalData> activities)
     {
+        activities = activities.FindAll(data => !ActivityLocalDB.Instance.IsActivityTimeOut(data.Id));
         List<string> texts = new List<string>();
         foreach (ActivityLocalData data in activities)
         {

@@ -3,14 +3,14 @@ using Protocols;
 using UnityEngine;
 
 /// <summary>
-/// The gift of one player level: its rewards and a draw button that works once the level is
-/// reached.
+/// The gift of one player level: its rewards and a draw button, locked (a click only tips) until the
+/// level is reached.
 /// </summary>
 public class UIGradeUpGiftItem : MonoBehaviour
 {
     public UILabel GradeLabel;
     public UI_GameItem[] RewardItems;
-    public UIButton DrawButton;
+    public GameObject LockMark;
     private GradeUpRewardItem m_Data;
 
     public void InitItem(GradeUpRewardItem data)
@@ -26,7 +26,7 @@ public class UIGradeUpGiftItem : MonoBehaviour
                 UIMemberActAward.ShowReward(RewardItems[i], data.GradeRewardItems[i]);
             }
         }
-        DrawButton.isEnabled = data.CanDraw;
+        LockMark.SetActive(!data.CanDraw);
         gameObject.SetActive(true);
     }
 

@@ -77,7 +77,7 @@ namespace GameServerStandIn
             return c.World.Version(++role.BoyfriendVersion);
         }
 
-        static void SendInfo(Connection c, Role role, BoyFriend bf)
+        internal static void SendInfo(Connection c, Role role, BoyFriend bf)
         {
             c.Send(new BoyFriendInfoUpdateNtf { version = NextVersion(c, role), MyBoyFriend = bf });
         }
@@ -161,7 +161,7 @@ namespace GameServerStandIn
         /// <summary>
         /// Total favour -> the highest level whose total it reaches, and the stage whose level range holds that level.
         /// </summary>
-        static void AddFavor(BoyFriend bf, int favor)
+        internal static void AddFavor(BoyFriend bf, int favor)
         {
             bf.FavorDegree += favor;
             foreach (FavorLevelData row in MallPayHandlers.Rows<FavorLevelData>("FavorLevelDB", "FavorLevels").OrderBy(r => r.Level))

@@ -96,6 +96,7 @@ namespace GameServerStandIn
             BoyfriendHandlers.Register(this);
             GuildHandlers.Register(this);
             ActivityHandlers.Register(this);
+            GmHandlers.Register(this);
         }
 
         /// <summary>

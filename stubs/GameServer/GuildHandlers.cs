@@ -323,15 +323,23 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The day's counters start again on a new day.
+        /// The guild day begins at 05:00 (as the client's member list refresh).
+        /// </summary>
+        static DateTime GuildToday
+        {
+            get { return DateTime.Now.AddHours(-5).Date; }
+        }
+
+        /// <summary>
+        /// The day's counters start again on a new guild day.
         /// </summary>
         static void NewDay(World w, Role role)
         {
-            if (role.GuildDay == DateTime.Today)
+            if (role.GuildDay == GuildToday)
             {
                 return;
             }
-            role.GuildDay = DateTime.Today;
+            role.GuildDay = GuildToday;
             role.GuildDonates.Clear();
             role.GuildPrays = 0;
             role.GuildMapPlays = 0;
@@ -443,7 +451,7 @@ namespace GameServerStandIn
             info.grossAct = m.GrossAct;
             info.dailyAct = m.DailyAct;
             info.lastdayAct = m.LastdayAct;
-            info.prayCount = r.GuildDay == DateTime.Today ? r.GuildPrays : 0;
+            info.prayCount = r.GuildDay == GuildToday ? r.GuildPrays : 0;
             return info;
         }
 
@@ -881,7 +889,7 @@ namespace GameServerStandIn
             }
             return new GuildTaoMallListNtf
             {
-                ErrCode = GuildOf(w, role) != null ? ErrorID.Success : ErrorID.Failed, NextRefreshTime = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"),
+                ErrCode = GuildOf(w, role) != null ? ErrorID.Success : ErrorID.Failed, NextRefreshTime = GuildToday.AddDays(1).AddHours(5).ToString("yyyy-MM-dd HH:mm:ss"),
                 MaxFreeRefreshTimes = w.GuildRules.TaoFreeRefreshes, UsedRefreshTimes = role.TaoRefreshes, Goods = role.TaoGoods,
             };
         }

@@ -1,7 +1,7 @@
 // Stand-in for the Java side of the Android platform SDK (class com.ixlefen.common.inface.SDKManager, and its share class
 // com.ixlefen.share.IxlefenShareWeiBoInterface) that the game calls through AndroidJavaClass/AndroidJavaObject. No patch is
 // ever offered, analytics and user info are only logged, the push channel id is empty, a payment is never made, a share is
-// logged and reported done. Answers go back as Java's SDK sends them: UnityPlayer.UnitySendMessage to the game's
+// logged and reported done, a log upload only logged. Answers go back as Java's SDK sends them: UnityPlayer.UnitySendMessage to the game's
 // "PT_ThirdNoticer" object, method "OnThirdNotice", payload "<callback name>&@&<argument>".
 using UnityEngine;
 
@@ -55,6 +55,9 @@ namespace PlatformSdk
                     break;
                 case "startPay":
                     Log("startPay(" + args + "): nothing was paid");
+                    break;
+                case "startUploadOtomeLog":
+                    Log("startUploadOtomeLog: the game's log upload asked for (logged only)");
                     break;
                 default:
                     Log(call[0] + "(" + args + ")");

@@ -67,6 +67,26 @@ public class DressTests
     }
 
     [Fact]
+    public void StageTipBoughtWithGoldPutsItsPieceOnAndTheBetterOutfitGradesHigher()
+    {
+        const string Tips = "ScenarioBuyTips(Clone)/Panel/";
+        string[] s = Screens("click Hall/UI/Scenario\nwait 3\nclick Map/MapView/Levels/LevelItem_1\nwait 1\nclick Map/PlayView/Play\nwait 4\n"
+            + "click Scenario/Next\nwait 1\nclick Scenario/Branch/Choice1\nwait 1\nclick Scenario/Next\nwait 1\nclick Template_Tips/Yes\nwait 4\n"
+            + "click Bag/UI/LevelFunction/TipsBtn\nwait 1\nshow\nclick " + Tips + "preFirstTips\nwait 1.5\nshow\nclick " + Tips + "Tip1/Btn\nwait 1\n"
+            + "click " + Tips + "Cancel\nwait 1\nclick Bag/UI/Filters/Dress\nwait 1\nshow\nclick Bag/UI/Save\nwait 11\nshow\n");
+        Assert.Contains(Tips + "preFirstTips: label \"A hint for 200 gold\"", s[1]);
+        Assert.DoesNotContain(Tips + "Tip1/", s[1]);
+        // The server took the gold and the hint names a dress alice owns, so it can be put on from here.
+        Assert.Contains("PlayerInfoUI/Gold: label \"8600\"", s[2]);
+        Assert.Contains(Tips + "Tip1/Name: label \"Try the Red Dress\"", s[2]);
+        Assert.Contains(Tips + "Tip1/Btn: sprite Puton", s[2]);
+        Assert.Contains(Items + "Red Dress/Used: sprite", s[3]);
+        // Gorgeous 500 + Sexy 700 = 1200: B on 1-2 (alice's own outfit would be F).
+        Assert.Contains("Grade/UI/RightGrade: sprite B", s[4]);
+        Assert.Contains("Grade/UI/Comment: label \"Not bad, but it could match better.\"", s[4]);
+    }
+
+    [Fact]
     public void WardrobeShowsOwnedAndMissingClothesAndANewItemCompletingASuitShowsTheTip()
     {
         const string Dresses = "click Hall/UI/Wardrobe\nwait 3\nclick " + Closet + "Filters/Dress\nwait 1\n";

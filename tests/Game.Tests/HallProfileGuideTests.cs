@@ -15,11 +15,12 @@ public class HallProfileGuideTests
     public void HallShowsTheMailTipAndItsButtonsReachTheirScreens()
     {
         string output = PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123")
-            + "show\nclick Hall/UI/BoyFriend\nwait 0.5\nshow\nclick Hall/UI/Scenario\nwait 3\nshow\nquit\n");
+            + "show\nclick Hall/UI/Mail\nwait 1\nshow\nclick Hall/UI/Scenario\nwait 3\nshow\nquit\n");
         string[] shows = output.Split("--- screen");
         // Alice has mail: the Hall slides the mail tip in.
         Assert.Contains("Hall/UI/Mail/Tips: sprite mail_new, at 0,0", shows[1]);
-        Assert.Contains("Template_SmallTips/Info: label \"Coming soon.\"", shows[2]);
+        // The mail popup opens under the Hall's common anchor.
+        Assert.Contains("Hall/UI/Common/UI_Mail/", shows[2]);
         Assert.DoesNotContain("Hall/UI/", shows[3]);
         Assert.Contains("\nMap/", shows[3]);
     }

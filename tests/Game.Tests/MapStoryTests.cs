@@ -72,6 +72,32 @@ public class MapStoryTests
     }
 
     [Fact]
+    public void TheStoryPlaysItsLinesAndChoiceAndItsDressingStagePassesTheLevel()
+    {
+        string[] s = Screens("alice", "click " + Levels + "LevelItem_1\nwait 1\nclick PlayView/Play\nwait 4\nshow\n"
+            + "click Scenario/Buttons/Comment\nwait 0.3\ntype BarrageUI/SendPanel/Input So exciting!\nclick BarrageUI/SendPanel/Send\nwait 0.3\nshow\n"
+            + "click Scenario/Next\nwait 2.5\nshow\nclick Scenario/Branch/Choice0\nwait 2.5\nshow\nclick Scenario/Next\nwait 2.5\n"
+            // The dressing stage (Bag, Grade): a dress that reaches C on this level, then through the grade screen.
+            + "click Template_Tips/Yes\nwait 3\nclick Bag/UI/Filters/Dress\nwait 1\nclick Bag/UI/Items/Grid/Red Dress\nwait 1\nclick Bag/UI/Save\nwait 12\n"
+            + "click Grade/UI/Mark2\nwait 2\nclick Template_UpGround\nwait 1\nclick Grade/UI/Mark3\nwait 2\nclick Grade/RankUp/Self\nwait 1\n"
+            + "click AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\nclick Grade/UI/Mark4\nwait 5\nshow\n"
+            + "click Scenario/Next\nwait 4\nshow\n");
+        Assert.Contains("Scenario/Title: label \"1-2  The Audition\"", s[0]);
+        Assert.Contains("Scenario/Dialog/Speaker: label \"Coach Mei\"", s[0]);
+        Assert.Contains("Scenario/Dialog/Content: label \"Welcome to the audition, Alice. The judges are waiting.\\n\"", s[0]);
+        Assert.Contains("Scenario/Barrage/Items/Item(Clone): label \"Good luck at the audition!\"", s[0]);
+        Assert.Contains("Scenario/Barrage/Items/Item(Clone): label \"So exciting!\"", s[1]);
+        Assert.Contains("Scenario/Branch/Choice0/Label: label \"Warm up first\"", s[2]);
+        Assert.Contains("Scenario/Branch/Choice1/Label: label \"Go straight on\"", s[2]);
+        Assert.Contains("Scenario/Dialog/Content: label \"Alice stretches and hums her favourite song.\\n\"", s[3]);
+        // Back from the stage the story goes on, and at its end the map shows the level passed and the next one open.
+        Assert.Contains("Scenario/Dialog/Content: label \"You were amazing out there, Alice!\\n\"", s[4]);
+        Assert.Contains(Levels + "LevelItem_1/State: sprite passed", s[5]);
+        Assert.Contains(Levels + "LevelItem_1/Grade: label \"B\"", s[5]);
+        Assert.Contains(Levels + "LevelItem_2/State: sprite unlocked", s[5]);
+    }
+
+    [Fact]
     public void AnotherChoiceSkipsItsLinesAndADeclinedOrQuitStageLeavesTheLevelUnpassed()
     {
         string[] s = Screens("alice", "click " + Levels + "LevelItem_1\nwait 1\nclick PlayView/Play\nwait 5\nclick Scenario/Next\nwait 3\n"

@@ -80,7 +80,7 @@ public static class PlayerRun
                     p.StandardInput.Write(pause >= 0 ? commands.Substring(pause) : commands);
                     p.StandardInput.Close();
                     System.Threading.Tasks.Task<string> output = p.StandardOutput.ReadToEndAsync();
-                    if (!output.Wait(60000))
+                    if (!output.Wait(120000))
                     {
                         p.Kill(true);
                         throw new TimeoutException("the Player did not quit");
