@@ -43,6 +43,7 @@ public class SceneManager : MonoBehaviour
     int switchId;
     List<RuntimeSceneData> systemStack = new List<RuntimeSceneData>();
     RuntimeSceneData restoreData;
+    bool restoring;
 
     public bool IsHaveOriginalData
     {
@@ -113,6 +114,7 @@ public class SceneManager : MonoBehaviour
         }
         restoreData = systemStack[systemStack.Count - 1];
         systemStack.RemoveAt(systemStack.Count - 1);
+        restoring = true;
         return restoreData;
     }
 
@@ -176,7 +178,13 @@ public class SceneManager : MonoBehaviour
         CurScene = scene;
         TransmitDatas = args;
         curLoadingType = loadingType;
-        RuntimeSceneData entryData = restoreData;
+        // A switch not begun by PopStack drops an earlier restore's data; the restored system keeps
+        // it while shown, as its init may wait for the server (SociatyCtrl.OnGuildInfoRsp).
+        if (!restoring)
+        {
+            restoreData = null;
+        }
+        restoring = false;
         if (null != LoadingManager.Instance)
         {
             LoadingManager.Instance.Show(loadingType, LoadingPos.General);
@@ -238,10 +246,6 @@ public class SceneManager : MonoBehaviour
         }
 
         TargetScene = GameScene.None;
-        if (restoreData == entryData)
-        {
-            restoreData = null;
-        }
         switching = null;
         Messenger<MsgGlobal>.Broadcast<GameScene>(MsgGlobal.AfterSceneChange, scene);
     }

@@ -82,8 +82,12 @@ namespace GameServerStandIn
             c.Send(new BoyFriendInfoUpdateNtf { version = NextVersion(c, role), MyBoyFriend = bf });
         }
 
+        /// <summary>
+        /// The boyfriend first (his income is read from there), then the change of his work.
+        /// </summary>
         static void SendWork(Connection c, Role role, BoyFriend bf)
         {
+            SendInfo(c, role, bf);
             c.Send(new BoyFriendWorkUpdateNtf { version = NextVersion(c, role), BoyfriendId = bf.Id, workInfo = bf.WorkInfo });
         }
 
