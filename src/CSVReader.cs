@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// Table text: rows of cells split by AbsDatabase.ColSeparator; a cell that starts with a double
 /// quote runs to the closing one and may hold separators, line breaks and doubled quotes. Reading walks a current row (Row, from 0); writing
-/// appends cells with AddColumn and closes the row with EndRow; ToString gives the written text.
+/// appends cells with AddColumn and closes the row with EndRow; ToString gives the written text. A written row starts with the
+/// empty marker column that the tables' rows have (AbsDatabase reads a row from column 1).
 /// </summary>
 public class CSVReader
 {
@@ -163,7 +164,7 @@ public class CSVReader
     public void AddColumn(object value, bool escape = false)
     {
         if (newRow == null)
-            newRow = new List<string>();
+            newRow = new List<string> { string.Empty };
         string text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.InvariantCulture);
         if (escape || text.IndexOfAny(new char[] { Separator, '"', '\r', '\n' }) >= 0)
             text = "\"" + text.Replace("\"", "\"\"") + "\"";

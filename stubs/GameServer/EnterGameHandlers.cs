@@ -117,7 +117,7 @@ namespace GameServerStandIn
         static void OnGetSignInRewardInfo(Connection c, Role role, GetSignInRewardInfoReq req)
         {
             GetSignInRewardInfoRsp rsp = new GetSignInRewardInfoRsp();
-            bool signedToday = role.LastSignIn.Date == DateTime.Now.Date;
+            bool signedToday = role.LastSignIn.Date == c.World.Clock().Date;
             int day = 0;
             foreach (SignInRewardData row in c.World.SignIn.OrderBy(r => r.Id))
             {

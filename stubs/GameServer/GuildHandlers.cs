@@ -932,7 +932,7 @@ namespace GameServerStandIn
 
         /// <summary>
         /// The suits of SuitDataDB the seed prices; one unlocks when the member's total activity reaches its
-        /// RequiredLiveness.
+        /// RequiredLiveness. An exchange gives each item of the suit, refused once all of them are held.
         /// </summary>
         static GuildJeanMallListNtf JeanList(World w, Role role)
         {
@@ -959,8 +959,7 @@ namespace GameServerStandIn
                 ? ErrorID.Failed : ErrorID.Success;
             if (error == ErrorID.Success)
             {
-                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "GuildToken", -goods.Price } },
-                    goods.Items.Where(i => role.CountOf(i) == 0).ToDictionary(i => i, i => 1));
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "GuildToken", -goods.Price } }, goods.Items.Distinct().ToDictionary(i => i, i => 1));
             }
             c.Send(new GuildJeanMallExchangeRsp { ErrCode = error, PaperSuitId = req.PaperSuitId });
         }

@@ -254,7 +254,13 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_Asset = Load(path, type) }; }
+        // As in Unity the request is not done at once: it is done at the end of the frame it was made in.
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            ResourceRequest request = new ResourceRequest { m_Asset = Load(path, type), m_Done = false };
+            EngineHost.s_PendingLoads.Add(request);
+            return request;
+        }
         public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
         public static Object[] LoadAll(string path, Type type)
         {

@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static string s_PendingScene;
         static AsyncOperation s_PendingSceneOp;
+        internal static readonly List<AsyncOperation> s_PendingLoads = new List<AsyncOperation>();
         internal static int s_Frame;
 
         class InvokeEntry { public MonoBehaviour owner; public string method; public float at, repeat; }
@@ -86,6 +87,7 @@ namespace UnityEngine
             s_PendingScene = null;
             Resources.s_Cache.Clear();
             Input.s_Queued.Clear();
+            s_PendingLoads.Clear();
             Input.s_Touches.Clear();
             Input.s_Taps.Clear();
             Input.s_Down.Clear();
@@ -133,6 +135,8 @@ namespace UnityEngine
                 DoLoadScene(name);
                 op.m_Done = true;
             }
+            foreach (AsyncOperation load in s_PendingLoads) load.m_Done = true;
+            s_PendingLoads.Clear();
         }
 
         /// <summary>Runs frames of a fixed step until that much time has passed.</summary>

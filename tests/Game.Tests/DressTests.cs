@@ -23,7 +23,7 @@ public class DressTests
     public void FittingRoomPutsOnFromTheBagAndTheServerKeepsOutfitAndCustomSuit()
     {
         const string Open = "click Hall/UI/FittingRoom\nwait 3\nclick Bag/UI/Filters/Dress\nwait 1\n";
-        string[] s = Screens(Open + "show\nclick " + Items + "Red Dress\nwait 1\nshow\n"
+        string[] s = Screens(Open + "show\nclick " + Items + "Red Dress\nwait 1\nshow\nclick " + Items + "Red Dress\nwait 1\nshow\nclick " + Items + "Red Dress\nwait 1\n"
             + "click Bag/UI/SuitFunction/SuitSetting\nwait 0.5\nclick Bag/UI/SuitSlots/Slot3\nwait 1.5\ntype Bag/UI/SuitSettingUI/Name Night out\nclick Bag/UI/Save\nwait 1\nshow\n"
             + "click Bag/UI/SuitFunction/SuitSetting\nwait 0.5\nclick Bag/UI/SuitSlots/Slot1\nwait 1.5\ntype Bag/UI/SuitSettingUI/Name Night out\nclick Bag/UI/Save\nwait 1\n"
             + "click Template_Tips/Yes\nwait 0.5\nclick Bag/UI/Back\nwait 3\n",
@@ -34,13 +34,16 @@ public class DressTests
         Assert.DoesNotContain(Items + "Red Dress/Used", s[1]);
         Assert.Contains(Items + "Red Dress/Used: sprite", s[2]);
         Assert.DoesNotContain(Items + "Blue Dress/Used", s[2]);
+        // Taken off again, the default dress comes back.
+        Assert.Contains(Items + "Blue Dress/Used: sprite", s[3]);
+        Assert.DoesNotContain(Items + "Red Dress/Used", s[3]);
         // The third suit slot needs VIP 2: the server refuses it.
-        Assert.Contains("Template_SmallTips/Info: label \"The request failed.\"", s[3]);
+        Assert.Contains("Template_SmallTips/Info: label \"The request failed.\"", s[4]);
         // After the next login the server's outfit is worn and the saved suit fills slot 1.
-        Assert.Contains(Items + "Red Dress/Used: sprite", s[4]);
-        Assert.Contains("Bag/UI/SuitSlots/Slot1/Name: label \"Night out\"", s[4]);
-        Assert.Contains("Bag/UI/SuitSlots/Slot1/Icon: sprite Dress_2002", s[4]);
-        Assert.Contains("Bag/UI/SuitSlots/Slot3/Name: label \"Suit 3\"", s[4]);
+        Assert.Contains(Items + "Red Dress/Used: sprite", s[5]);
+        Assert.Contains("Bag/UI/SuitSlots/Slot1/Name: label \"Night out\"", s[5]);
+        Assert.Contains("Bag/UI/SuitSlots/Slot1/Icon: sprite Dress_2002", s[5]);
+        Assert.Contains("Bag/UI/SuitSlots/Slot3/Name: label \"Suit 3\"", s[5]);
     }
 
     [Fact]
