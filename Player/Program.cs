@@ -1,6 +1,7 @@
 // The start of the game: does Unity's part as host. Points the engine stand-in at Assets/ and config/, registers the
-// platform SDK stand-in, loads the scene GameStart, runs the frames by real time and reads one command a line from
-// standard input (console or piped file): show | click PATH | type PATH TEXT | wait SECONDS | quit.
+// platform SDK stand-in, loads the scene GameStart (or a developer scene: --scene NAME), runs the frames by real time
+// and reads one command a line from standard input (console or piped file): show | click PATH | type PATH TEXT |
+// wait SECONDS | quit.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -17,13 +18,14 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        string root = null, data = null;
+        string root = null, data = null, scene = null;
         bool quiet = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--root" && i + 1 < args.Length) root = args[++i];
             else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
             else if (args[i] == "--quiet") quiet = true;
+            else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
         }
         root = root ?? FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
         if (root == null)
@@ -43,7 +45,13 @@ public static class Program
         // The project's layer table (Unity's project settings): the game names its layers in EGameLayer.
         foreach (EGameLayer layer in Enum.GetValues(typeof(EGameLayer))) EngineHost.SetLayerName((int)layer, layer.ToString());
         EngineHost.RegisterScene("GameStart", () => new GameObject("GameStartController").AddComponent<GameStartController>());
-        EngineHost.LoadScene("GameStart");
+        // The developer scenes (--scene NAME, instead of GameStart): the objects each dev tool's code expects.
+        EngineHost.RegisterScene("ArtMain", () => { Load("MotionDB"); Load("DevScenes/ArtMain"); });
+        EngineHost.RegisterScene("ClothTest", () => Load("DevScenes/ClothTest"));
+        EngineHost.RegisterScene("CustomFace", () => Load("DevScenes/CustomFace"));
+        EngineHost.RegisterScene("NewCustomFace", () => Load("DevScenes/NewCustomFace"));
+        EngineHost.RegisterScene("ScenarioDebugStart", () => ScenarioDebug("Scenarios/Map/1_1"));
+        EngineHost.LoadScene(scene ?? "GameStart");
 
         Thread reader = new Thread(ReadInput);
         reader.IsBackground = true;
@@ -76,6 +84,24 @@ public static class Program
         }
         Environment.Exit(0);
         return 0;
+    }
+
+    static GameObject Load(string prefab)
+    {
+        GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/" + prefab));
+        go.name = Path.GetFileName(prefab);
+        return go;
+    }
+
+    /// <summary>The game's main controller and the scenario UI "UI_Scenario" in debug mode playing the script given, started by ScenarioDebugStartCtrl.</summary>
+    static void ScenarioDebug(string script)
+    {
+        Load("GameMainController");
+        ScenarioController ui = Load("Scenes/Scenario").GetComponent<ScenarioController>();
+        ui.name = "UI_Scenario";
+        ui.IsDebugMode = true;
+        ui.testScenarioDB = ScenarioUtils.GenScenerioDb(Resources.Load<TextAsset>(script).text, true);
+        new GameObject("ScenarioDebugStart").AddComponent<ScenarioDebugStartCtrl>();
     }
 
     static void ReadInput()

@@ -81,22 +81,26 @@ namespace GameServerStandIn
         public GameServer(World world)
         {
             World = world;
-            LoginHandlers.Register(this);
-            EnterGameHandlers.Register(this);
-            HallHandlers.Register(this);
-            ProfileHandlers.Register(this);
-            TreasureBoxHandlers.Register(this);
-            MallPayHandlers.Register(this);
-            MailQuestAchievementHandlers.Register(this);
-            PkHandlers.Register(this);
-            ManufactureHandlers.Register(this);
-            LevelHandlers.Register(this);
-            DressHandlers.Register(this);
-            FriendShareHandlers.Register(this);
-            BoyfriendHandlers.Register(this);
-            GuildHandlers.Register(this);
-            ActivityHandlers.Register(this);
-            GmHandlers.Register(this);
+            // The handler sets also fill static tables (MallPayHandlers.PutReward...): one server at a time.
+            lock (s_InitLock)
+            {
+                LoginHandlers.Register(this);
+                EnterGameHandlers.Register(this);
+                HallHandlers.Register(this);
+                ProfileHandlers.Register(this);
+                TreasureBoxHandlers.Register(this);
+                MallPayHandlers.Register(this);
+                MailQuestAchievementHandlers.Register(this);
+                PkHandlers.Register(this);
+                ManufactureHandlers.Register(this);
+                LevelHandlers.Register(this);
+                DressHandlers.Register(this);
+                FriendShareHandlers.Register(this);
+                BoyfriendHandlers.Register(this);
+                GuildHandlers.Register(this);
+                ActivityHandlers.Register(this);
+                GmHandlers.Register(this);
+            }
         }
 
         /// <summary>

@@ -52,8 +52,8 @@ public class DevToolsTests
     public void ExportedRecordsAndTablesImportBackTheSame()
     {
         TestProject.Init(new string[0]);
-        DialogPart part = new DialogPart { id = 3, tag = "intro", mainRolePosition = new Vector3(0, 0, -1) };
-        part.Passage.Add(new DialogPassage { id = 0, speaker = "Nina", content = "Hello", isBreak = true });
+        DialogPart part = new DialogPart();
+        part.Import(new CSVReader("id:3|tag:intro|mainRolePosition:0,0,-1\nPassage|id:0|speaker:Nina|content:Hello|isBreak:True\n"));
         ScenarioDB db = new GameObject("ScenarioDB").AddComponent<ScenarioDB>();
         ImporterImpl.Import(new CSVReader(part.Export("Part")), db);
 

@@ -110,7 +110,7 @@ public class FriendsShareTests
         Assert.Contains("PopupView/SharePopup/Qzone: button", s[0]);
 
         // The SDK's share reported done: the reward is drawn, the popup closed, the button's reward mark gone.
-        Assert.Contains("AwardItem/Popup/Describe: label \"You got 20 Diamonds.\"", s[1]);
+        Assert.Contains("AwardItem/Popup/Describe: label \"You got 20!\"", s[1]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"340\"", s[1]);
         Assert.DoesNotContain("PopupView/SharePopup/", s[1]);
         Assert.DoesNotContain("Bag/UI/Share/Award", s[1]);
