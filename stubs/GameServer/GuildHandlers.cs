@@ -829,7 +829,8 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Temple stones to a building: each SociatyBaseDB DonateStoneBase gives DonateStoneGuildTokenRate tokens and
-        /// StoneAct activity; the building rises a level each time its stones reach the next row's GuildStone.
+        /// StoneAct activity; the building rises a level each time its stones reach the next row's GuildStone, which
+        /// gives the guild the row's EXPReward.
         /// </summary>
         static void OnDonateStone(Connection c, Role role, GuildDonateStoneReq req)
         {
@@ -849,6 +850,7 @@ namespace GameServerStandIn
             for (int level = before + 1; level <= BuildingLevel(g, req.type); level++)
             {
                 g.Levelups.Add(new BuildingLevelupRecord { type = req.type, level = level, t = DateTime.Now });
+                g.Experience += BuildingRows(req.type).Where(r => r.Level == level).Sum(r => r.EXPReward);
             }
             MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "GuildStone", -req.stone }, { "GuildToken", gifts * BaseValue("DonateStoneGuildTokenRate") } }, new Dictionary<int, int>());
             Earn(g, role, gifts * BaseValue("StoneAct"), 0);

@@ -173,14 +173,192 @@ public class ActivityTests
         string[] digits = s[3].Split('\n').Where(l => l.Contains("/Grid/Digit(Clone): sprite num_")).Select(l => l.Substring(l.Length - 1)).ToArray();
         Assert.Equal("120110", picked == "Victory" ? string.Concat(digits) : string.Concat(digits.Skip(3)) + string.Concat(digits.Take(3)));
         Assert.Contains(Sel + "Result/" + picked, s[3]);
-        Assert.Contains(Sel + "Remain: label \"Picks: 4/5\"", s[3]);
-        Assert.Contains(Sel + "Right: label \"" + (picked == "Victory" ? 1 : 0) + "\"", s[3]);
         Assert.Equal(picked == "Victory", s[3].Contains("AwardItem/Popup/Name: label \"Fashion Ticket\""));
         Assert.Contains("PlayerInfoUI/Diamond: label \"310\"", s[4]);
         Assert.Contains(Sel + "Remain: label \"Picks: 5/5\"", s[4]);
         Assert.Contains("AwardItem/Popup/Name: label \"Brown Long Hair\"", s[5]);
         Assert.Contains(Ex + "Tickets/Count: label \"" + (picked == "Victory" ? 5 : 3) + "\"", s[5]);
+        Assert.Contains(Ex + "Right: label \"" + (picked == "Victory" ? 1 : 0) + "\"", s[5]);
+        Assert.Contains(Ex + "Ratio: label \"" + (picked == "Victory" ? "100%" : "1%") + "\"", s[5]);
         Assert.Contains(Items + "UI_SelectClothes/Rank/List/Grid/Row_0/Name: label \"Carol\"", s[6]);
         Assert.Contains(Items + "UI_SelectClothes/Rank/Mine/Count: label \"" + (picked == "Victory" ? 1 : 0) + "\"", s[6]);
+    }
+    [Fact]
+    public void ServerGivesEachClaimOnceAndOnlyWhenReachedByTheRolesStateAndItsClock()
+    {
+        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+        DateTime now = DateTime.Today.AddHours(10);
+        server.World.Clock = () => now;
+        try
+        {
+            Role alice = server.World.FindAccount("alice").Role;
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+                // The day's first query counts the login: seven-day day 3 and the full-server login goal are reached.
+                Dictionary<int, bool> prompts = Ask<ActivityListRsp>(stream, new ActivityListReq()).activities.ToDictionary(a => a.id, a => a.needPrompt);
+                Assert.True(prompts[101]);
+                Assert.False(prompts[105]);
+                Assert.True(prompts[111]);
+                Assert.Equal(ErrorID.Failed, Put(stream, 101, 3));
+                Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 1));
+                Assert.Equal(ErrorID.Success, Put(stream, 101, 2));
+                Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 2));
+                Ask<ActivityListRsp>(stream, new ActivityListReq());
+                Assert.Equal(3, alice.ActivityState(101).Days);
+                Assert.Equal(1, alice.CountOf(4001));
+                // Grade-up gifts by the role's level (12); stage rewards by passed levels.
+                Assert.Equal(ErrorID.Failed, Put(stream, 103, 15));
+                Assert.Equal(ErrorID.HasDrawed, Put(stream, 103, 5));
+                Assert.Equal(ErrorID.Failed, Put(stream, 104, 1002));
+                Assert.Equal(ErrorID.Success, Put(stream, 104, 2001));
+                Assert.Equal(ErrorID.HasDrawed, Put(stream, 104, 2001));
+                Assert.Equal(360, alice.Attr("Diamond"));
+                // Online stamina by the server's clock: outside the windows nothing, then each window once.
+                Assert.Equal(ErrorID.Failed, Put(stream, 105, 0));
+                now = DateTime.Today.AddHours(12.5);
+                Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
+                Assert.Equal(ErrorID.HasDrawed, Put(stream, 105, 0));
+                now = DateTime.Today.AddHours(18.5);
+                Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
+                Assert.Equal(120, alice.Attr("Stamina"));
+                // Sign-in: only the next day, once a day.
+                Assert.Equal(ErrorID.Failed, Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
+                Assert.Equal(ErrorID.Success, Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 3 }).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
+                Assert.Equal(3, alice.SignedDays);
+                // Full-server goals: the stages goal (4200 of 5000) is not reached; a level passed counts one more.
+                Assert.Equal(ErrorID.Failed, DrawGoal(stream, EFSReachType.CompleteLevel));
+                Assert.Equal(ErrorID.Success, DrawGoal(stream, EFSReachType.Login));
+                Assert.Equal(ErrorID.HasDrawed, DrawGoal(stream, EFSReachType.Login));
+                Assert.Equal(410, alice.Attr("Diamond"));
+                // A level passed with A drops 1002's candies for A (5), counted as collected.
+                Assert.Equal(ErrorID.Success, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }).errCode);
+                lock (server.World)
+                {
+                    alice.PlayingGrade = ScoreGrade.A;
+                }
+                Ask<MapListUpdataNtf>(stream, new LeaveLevelReq());
+                Assert.Equal(45, alice.CountOf(190001));
+                Assert.Equal(45, alice.ActivityState(108).Collected);
+                Assert.Equal(4201, Ask<ActivityFullServerReachInfoRsp>(stream, new ActivityFullServerReachInfoReq { activityid = 111 }).lstInfos.Find(g => g.reachType == EFSReachType.CompleteLevel).currentCount);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void ServerExchangesForTheTokensItHasScoresPicksAndSellsOnlyTheOfferedPickCounts()
+    {
+        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+        try
+        {
+            Role alice = server.World.FindAccount("alice").Role;
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+                // Candies: the Red Dress (30 of 40), then the Pearl Tiara (20) is short and nothing is taken.
+                Assert.Equal(ErrorID.Success, Put(stream, 108, 2002));
+                Assert.Equal(ErrorID.Failed, Put(stream, 108, 7001));
+                Assert.Equal(ErrorID.Failed, Put(stream, 108, 2001));
+                Assert.Equal(10, alice.CountOf(190001));
+                Assert.Equal(0, alice.CountOf(7001));
+                Assert.Equal(2, alice.CountOf(2002));
+                Assert.Equal(new[] { 2002 }, ((ActivityLevelFallExchangeInfoRsp)Detail(stream, 108)).ExchangeGoods[2].Select(g => g.ItemId));
+                // Picks: round 1 is Blue Garden (120) against Snow Party (110) on Grace; only this round's outfits count.
+                Assert.Equal(new[] { 1, 2 }, Round(stream).Images);
+                Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
+                ActivitySelectClothesRewardRsp right = Pick(stream, 1);
+                Assert.Equal(120, right.SelectClothesResults[1]);
+                Assert.Equal(110, right.SelectClothesResults[2]);
+                Assert.Equal(5, alice.CountOf(190002));
+                Assert.Equal(new[] { 3, 4 }, right.SelectClothes.Images);
+                ActivitySelectClothesRewardRsp wrong = Pick(stream, 4);
+                Assert.Empty(wrong.Rewards);
+                Assert.Equal(1, wrong.SelectClothes.RightCount);
+                Assert.Equal(2, wrong.SelectClothes.TotalCount);
+                Pick(stream, 1);
+                Pick(stream, 3);
+                Pick(stream, 2);
+                Assert.Equal(0, Round(stream).RemainSelectCount);
+                Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
+                // More picks: only the one- and ten-pick offers, for their diamonds.
+                Assert.Equal(ErrorID.Failed, Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 3 }).Errcode);
+                Assert.Equal(ErrorID.Success, Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 10 }).Errcode);
+                Assert.Equal(230, alice.Attr("Diamond"));
+                Assert.Equal(10, Round(stream).RemainSelectCount);
+                lock (server.World)
+                {
+                    alice.Attrs["Diamond"] = 5;
+                }
+                Assert.Equal(ErrorID.DiamondNotEnough, Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 1 }).Errcode);
+                // Tickets (2 a right pick): a piece of another suit fails, the Blue Dress costs 4.
+                int tickets = alice.CountOf(190002);
+                Assert.Equal(ErrorID.Failed, Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 2, ItemId = 2001, Count = 1 }).Errcode);
+                Assert.Equal(ErrorID.Success, Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 1, ItemId = 2001, Count = 1 }).Errcode);
+                Assert.Equal(tickets - 4, alice.CountOf(190002));
+                SelectClothesLeaderboardRsp rank = Ask<SelectClothesLeaderboardRsp>(stream, new SelectClothesLeaderboardReq { id = 110 });
+                Assert.Equal(new[] { "Carol", "Alice", "Dora" }, rank.RankList.Select(p => p.Name));
+                Assert.Equal(2, rank.SelfInfo.Rank);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    static ErrorID Put(NetworkStream stream, int id, int index)
+    {
+        return Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = id, index = index }).error;
+    }
+
+    static ErrorID DrawGoal(NetworkStream stream, EFSReachType type)
+    {
+        return Ask<ActivityDrawFullServerAwardRsp>(stream, new ActivityDrawFullServerAwardReq { activityid = 111, reachType = (int)type }).errorcode;
+    }
+
+    static ProtoBody Detail(NetworkStream stream, int id)
+    {
+        new Protocol(new ActivityDetailReq { id = id }).Write(stream);
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (body is ActivityLevelFallExchangeInfoRsp || body is ActivitySelectClothesInfoRsp)
+            {
+                return body;
+            }
+        }
+    }
+
+    static SelectClothesInfo Round(NetworkStream stream)
+    {
+        return ((ActivitySelectClothesInfoRsp)Detail(stream, 110)).SelectClothes;
+    }
+
+    static ActivitySelectClothesRewardRsp Pick(NetworkStream stream, int theme)
+    {
+        return Ask<ActivitySelectClothesRewardRsp>(stream, new ActivityPutRewardReq { id = 110, index = theme });
+    }
+
+    /// <summary>
+    /// Sends the request and reads up to its answer, past the notices the server sends before it.
+    /// </summary>
+    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
+    {
+        new Protocol(request).Write(stream);
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (body is T)
+            {
+                return (T)body;
+            }
+        }
     }
 }

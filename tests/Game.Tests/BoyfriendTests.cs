@@ -100,24 +100,91 @@ public class BoyfriendTests
     }
 
     [Fact]
-    public void CardGameWonOpensHisDate()
+    public void CardGameWonByItsRulesOpensHisDatePaidOnceLostItGivesFavourOnlyAndDatesAreBought()
     {
         using (Session game = new Session())
         {
-            game.Show(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Date\nwait 0.5\nclick DateMap/Map/Grid/Area_1\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
-            string won = PlayCards(game, true);
-            string a = game.Show("click Template_Tips/OK\nwait 0.5\n");
-            string b = game.Show("wait 2\n");
-            string c = game.Show("click AwardItem/Popup\nwait 1.5\n");
-            string d = game.Show("click Scenario(Clone)/Next\nwait 1.5\n");
-            string e = game.Show("wait 2\n");
-            File.WriteAllText("/tmp/bf/chess.txt", string.Join("\n=====\n", won, a, b, c, d, e));
+            string map = game.Show(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Date\nwait 0.5\n");
+            Assert.Contains("DateMap/Map/Times: label \"3\"", map);
+            Assert.Contains("DateMap/Map/Grid/Area_1/Name: label \"Cinema\"", map);
+            Assert.Contains("DateMap/Map/Grid/Area_1/Progress: label \"0%\"", map);
+            Assert.Contains("DateMap/Map/Grid/Area_2/Locked: sprite date_locked", map);
+            game.Show("click DateMap/Map/Grid/Area_1\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            // All four boards cleared: 3 pairs x (5 + 10 + 15 + 20) = 150, grade S; its favour and rose, then his date.
+            Assert.Contains("Template_Tips/Content: label \"S\"", PlayCards(game, true));
+            string favour = game.Show("click Template_Tips/OK\nwait 0.5\n");
+            Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_3", favour);
+            Assert.Contains("AwardItem/Popup/Name: label \"Rose Bouquet\"", game.Show("wait 2\n"));
+            Assert.Contains("Dialog/Content: label \"I did not fall asleep.", game.Show("click AwardItem/Popup\nwait 1.5\n"));
+            string reward = game.Show("click Scenario(Clone)/Next\nwait 3.5\n");
+            Assert.Contains("PlayerInfoUI/Diamond: label \"330\"", reward);
+            Assert.Contains("AwardItem/Popup/Name: label \"10Diamonds\"", reward);
+            Assert.Contains("AwardItem/Popup/Name: label \"Music Box\"", game.Show("click AwardItem/Popup\nwait 0.5\n"));
+            map = game.Show("click AwardItem/Popup\nwait 0.5\nclick DateMap/Block\nwait 0.5\n");
+            Assert.Contains("DateMap/Map/Times: label \"2\"", map);
+            Assert.Contains("DateMap/Map/Grid/Area_1/Progress: label \"100%\"", map);
+            // The clock goes on from the first game: one board, then the time runs out: grade F, favour only.
+            game.Show("click DateMap/Map/Grid/Area_1\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            string left = Regex.Match(PlayCards(game, false), Regex.Escape(Chess) + "Time: label \"(\\d+)\"").Groups[1].Value;
+            string lost = game.Show("wait " + (int.Parse(left) + 2) + "\n");
+            File.WriteAllText("/tmp/bf/lost.txt", left + "\n" + lost);
+            Assert.Contains("Template_Tips/Content: label \"F\"", lost);
+            favour = game.Show("click Template_Tips/OK\nwait 0.5\n");
+            Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_5", favour);
+            map = game.Show("wait 2.5\n");
+            Assert.DoesNotContain("AwardItem/", map);
+            Assert.DoesNotContain("Scenario(Clone)/Dialog", map);
+            Assert.Contains("DateMap/Map/Times: label \"1\"", map);
+            map = game.Show("click DateMap/Map/BuyTimes\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            Assert.Contains("DateMap/Map/Times: label \"2\"", map);
+            Assert.Contains("PlayerInfoUI/Diamond: label \"305\"", map);
+        }
+    }
+
+    [Fact]
+    public void EyesightGameWonOpensHisDateLostGivesFavourOnlyPassingCostsDiamondsAndTheRankShows()
+    {
+        using (Session game = new Session())
+        {
+            game.Show(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Date\nwait 0.5\nclick DateMap/Map/Grid/Area_0\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            string rank = game.Show("click EyesightGame(Clone)/Intro/Rank\nwait 1\n");
+            Assert.Contains("DateMap/Rank/Area: label \"Shopping Mall\"", rank);
+            Assert.Contains("DateMap/Rank/Grid/Rank_0/Name: label \"Dora\"", rank);
+            Assert.Contains("DateMap/Rank/Grid/Rank_2/Name: label \"Alice\"", rank);
+            Assert.Contains("DateMap/Rank/Grid/Rank_2/Score: label \"1500\"", rank);
+            // Four right picks (10 each on level 1), then the clock runs out: 40 is grade A.
+            game.Show("click DateMap/Rank/Close\nwait 0.3\n");
+            PlayEyesight(game, 4, 0);
+            Assert.Contains("Template_Tips/Content: label \"You got A!\"", game.Show("wait 16\n"));
+            Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_2", game.Show("click Template_Tips/OK\nwait 0.5\n"));
+            string award = game.Show("wait 2\n");
+            Assert.Contains("AwardItem/Popup/Name: label \"400Gold\"", award);
+            Assert.Contains("PlayerInfoUI/Gold: label \"9200\"", award);
+            Assert.Contains("Dialog/Content: label \"The rain caught us both.", game.Show("click AwardItem/Popup\nwait 1.5\n"));
+            Assert.Contains("AwardItem/Popup/Name: label \"300Gold\"", game.Show("click Scenario(Clone)/Next\nwait 3.5\n"));
+            string map = game.Show("click AwardItem/Popup\nwait 0.5\nclick AwardItem/Popup\nwait 0.5\nclick DateMap/Block\nwait 0.5\n");
+            Assert.Contains("DateMap/Map/Grid/Area_0/Progress: label \"100%\"", map);
+            // Three wrong picks: no life left, score 0, grade F.
+            game.Show("click DateMap/Map/Grid/Area_0\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            string lost = PlayEyesight(game, 0, 3);
+            Assert.Contains("EyesightGame(Clone)/Game/Lives: label \"0\"", lost);
+            Assert.Contains("Template_Tips/Content: label \"You got F!\"", lost);
+            Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_5", game.Show("click Template_Tips/OK\nwait 0.5\n"));
+            Assert.DoesNotContain("AwardItem/", game.Show("wait 2.5\n"));
+            // Paying to pass: 10 diamonds, grade S.
+            game.Show("click DateMap/Map/Grid/Area_0\nwait 0.5\nclick Template_Tips/Yes\nwait 1\nclick EyesightGame(Clone)/Intro/Start\nwait 1\n");
+            string passed = game.Show("click EyesightGame(Clone)/Game/Perfect\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            Assert.Contains("Template_Tips/Content: label \"You got S!\"", passed);
+            Assert.Contains("PlayerInfoUI/Diamond: label \"310\"", passed);
+            map = game.Show("click Template_Tips/OK\nwait 2.5\nclick AwardItem/Popup\nwait 1\n");
+            Assert.Contains("DateMap/Map/Times: label \"0\"", map);
+            Assert.Contains("Template_Tips/Content: label \"No dates left today.\"", game.Show("click DateMap/Map/Grid/Area_0\nwait 0.5\n"));
         }
     }
 
     /// <summary>
-    /// The card game played by its rules: each level's pairs found by turning cards over and remembering their faces,
-    /// through the last level (a win), or only the first level and then the time runs out (a loss).
+    /// The card game played by its rules: each board's pairs found by turning cards over and remembering their faces,
+    /// through the last board (a win), or only the first board (the time then runs out).
     /// </summary>
     static string PlayCards(Session game, bool win)
     {
@@ -127,26 +194,45 @@ public class BoyfriendTests
             Dictionary<int, string> faces = new Dictionary<int, string>();
             HashSet<int> matched = new HashSet<int>();
             int cards = Regex.Matches(screen, Regex.Escape(Chess) + @"Grid/Card_\d+: ").Count;
+            string settle = "";
             while (matched.Count < cards)
             {
+                // A card not seen yet (or one whose pair is known), then its pair if known, else another unseen one.
                 int a = Enumerable.Range(0, cards).First(i => !matched.Contains(i) && (!faces.ContainsKey(i) || faces.Count(f => f.Value == faces[i] && !matched.Contains(f.Key)) > 1));
-                screen = game.Show("click " + Chess + "Grid/Card_" + a + "\nwait 0.2\n");
+                screen = game.Show(settle + "click " + Chess + "Grid/Card_" + a + "\nwait 0.2\n");
                 faces[a] = Face(screen, a);
                 int b = faces.Where(f => f.Key != a && f.Value == faces[a] && !matched.Contains(f.Key)).Select(f => f.Key).DefaultIfEmpty(-1).First();
-                if (b < 0)
-                {
-                    b = Enumerable.Range(0, cards).First(i => i != a && !matched.Contains(i) && !faces.ContainsKey(i));
-                }
+                bool known = b >= 0;
+                b = known ? b : Enumerable.Range(0, cards).First(i => i != a && !matched.Contains(i) && !faces.ContainsKey(i));
                 screen = game.Show("click " + Chess + "Grid/Card_" + b + "\nwait 0.2\n");
-                faces[b] = Face(screen, b);
+                // The last pair of the game ends it at once: the board is gone.
+                faces[b] = known || !screen.Contains(Chess + "Grid/") ? faces[a] : Face(screen, b);
                 if (faces[a] == faces[b])
                 {
                     matched.Add(a);
                     matched.Add(b);
                 }
-                screen = game.Show("wait 0.4\n");
+                settle = "wait 0.4\n";
             }
-            screen = game.Show("wait 0.5\n");
+            screen = game.Show("wait 0.8\n");
+        }
+        return screen;
+    }
+
+    static readonly string[] WornPieces = { "Earring_19001", "Necklace_20001", "Bangle_21001", "Headwear_7001" };
+
+    /// <summary>
+    /// The eyesight game by its rules: each round the piece she wears (the level table's right items) is picked among
+    /// the shown ones, or another piece for a wrong pick (a life lost).
+    /// </summary>
+    static string PlayEyesight(Session game, int right, int wrong)
+    {
+        string screen = game.Show("click EyesightGame(Clone)/Intro/Start\nwait 1\n");
+        for (int i = 0; i < right + wrong; i++)
+        {
+            MatchCollection items = Regex.Matches(screen, @"EyesightGame\(Clone\)/Game/Grid/(Item_\d+)/Icon: sprite (\S+)");
+            Match pick = items.Cast<Match>().First(m => WornPieces.Contains(m.Groups[2].Value) == i < right);
+            screen = game.Show("click EyesightGame(Clone)/Game/Grid/" + pick.Groups[1].Value + "\nwait 0.5\n");
         }
         return screen;
     }

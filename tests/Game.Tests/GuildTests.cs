@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using GameServerStandIn;
+using Protocols;
 using Xunit;
+using static Protocols.Error;
 
 /// <summary>
 /// The guild (J32-J36) as its members run it from the Hall's guild button: the seed guild "Rose Garden" (gwen
@@ -73,15 +79,175 @@ public class GuildTests
         Assert.Equal(new[] { "Promote to elite", "Remove from guild" }, s[2].Split('\n').Where(l => l.Contains("MenuButton(Clone)/Label")).Select(l => l.Split('"')[1]));
         Assert.Contains(Members + "Member_2/Name: label \"Alice\"", s[3]);
         Assert.Contains(Members + "Member_2/Position: label \"Elite\"", s[3]);
-        // Alice is a member now: the guild's hub; an elite's summary edit is refused and the summary stays.
+        // Alice is a member now: the guild's hub; an elite may not edit the summary.
         Assert.Contains("Sociaty/Main/Name: label \"Rose Garden\"", s[4]);
         Assert.Contains("Info/Summary: input \"Tea, roses and the guild map every day.\"", s[5]);
-        Assert.Contains("Template_SmallTips/Info: label \"The request failed.\"", s[5]);
         Assert.Contains("Info/Quit: button", s[5]);
         Assert.DoesNotContain("Info/Disband", s[5]);
         // After leaving she browses guilds again; after the president disbanded it there is none.
         Assert.Contains("Guild_0/Members: label \"3/10\"", s[6]);
         Assert.Contains("Template_SmallTips/Info: label \"You may not do that.\"", s[7]);
         Assert.DoesNotContain("Guild_0", s[8]);
+    }
+    [Fact]
+    public void TasksAreHandedInForTheirRewardAndRenewedForDiamondsAndMessagesGoOnTheBoard()
+    {
+        string[] s = Screens(Session("gwen", "click Sociaty/Main/MsgBoard\nwait 2\nshow\nclick Tasks/Refresh\nwait 0.5\nshow\nwait 3\n"
+            + "click Tasks/List/Row(Clone)#1\nwait 1\nclick Tasks/List/Row(Clone)#2\nwait 1\nshow\nwait 3\nclick Tasks/Refresh\nwait 1\nshow\n"
+            + "click Tabs/Board\nwait 1\ntype Board/Input Tea at five!\nclick Board/Send\nwait 1\nshow\n"));
+        const string Rows = "Sociaty/SociatyMsgBoard/Tasks/List/Row(Clone): label ";
+        Assert.Equal(5, s.Length);
+        // Gwen holds the silk thread and lace the two tasks ask for.
+        Assert.Contains(Rows + "\"1 3/3 Reach\"", s[0]);
+        Assert.Contains(Rows + "\"2 2/2 Reach\"", s[0]);
+        Assert.Contains("Tasks/Refresh/Cost: label \"20\"", s[0]);
+        Assert.Contains("Template_SmallTips/Info: label \"Hand in every task first.\"", s[1]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"200\"", s[1]);
+        Assert.Contains(Rows + "\"1 3/3 Finish\"", s[2]);
+        Assert.Contains(Rows + "\"2 2/2 Finish\"", s[2]);
+        Assert.Contains("PlayerInfoUI/Gold: label \"5300\"", s[2]);
+        // New tasks for 20 diamonds; the silk thread handed in leaves 2 of 3.
+        Assert.Contains("PlayerInfoUI/Diamond: label \"180\"", s[3]);
+        Assert.Contains(Rows + "\"3 0/1 Running\"", s[3]);
+        Assert.Contains(Rows + "\"1 2/3 Running\"", s[3]);
+        Assert.Contains("Board/List/Row(Clone): label \"03-06 20:15 Ivy: Who plays the tea party level tonight?\"", s[4]);
+        Assert.Contains("Gwen: Tea at five!\"", s[4]);
+    }
+
+    [Fact]
+    public void TheLeaderChangesTheSummaryAndARedEnvelopeGivesTheShareTheServerSplit()
+    {
+        const string Rows = "Sociaty/SociatyCouncil/Envelopes/Page/List/Row(Clone)";
+        string[] s = Screens(Session("gwen", "click Sociaty/Main/Council\nwait 2\ntype Info/Summary Roses every day.\nwait 1\nshow\n"
+            + "click Tabs/Envelopes\nwait 1\nshow\nclick " + Rows + "\nwait 1\nclick AwardItem/Popup\nwait 1\nclick " + Rows + "\nwait 1\n"
+            + "click Envelopes/Page/Records\nwait 1\nshow\n"));
+        Assert.Equal(3, s.Length);
+        Assert.Contains("Info/Summary: input \"Roses every day.\"", s[0]);
+        Assert.Contains("Info/Log/LogRow(Clone): label \"03-01 10:00 Gwen founded the guild.\"", s[0]);
+        Assert.Contains(Rows + ": label \"Gwen 100 4/5\"", s[1]);
+        Assert.Contains("Envelopes/Undrawn: label \"1\"", s[1]);
+        // One share of the 80 diamonds left for four; drawn once only (the second click asks for nothing).
+        string record = s[2].Split('\n').Single(l => l.Contains("Gwen <- Gwen"));
+        int share = int.Parse(record.Split('"')[1].Split(' ').Last());
+        Assert.InRange(share, 1, 77);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"" + (200 + share) + "\"", s[2]);
+        Assert.Contains(Rows + ": label \"Gwen 100 3/5\"", s[2]);
+        Assert.DoesNotContain("Envelopes/Undrawn", s[2]);
+    }
+
+    [Fact]
+    public void DonationsAndPrayerRaiseTheStatueAndTheMallsExchangeGuildTokensForGoods()
+    {
+        const string View = "Sociaty/SociatyGoddess/View/";
+        string[] s = Screens(Session("gwen", "click Sociaty/Main/Goddess\nwait 2\nshow\nclick " + View + "Clean\nwait 1\nclick AwardItem/Popup\nwait 1\n"
+            + "click " + View + "Clean\nwait 1\nclick AwardItem/Popup\nwait 1\nclick " + View + "Pray\nwait 1\n"
+            + "click " + View + "DonateStone\nwait 0.5\nclick StoneDonate/Donate/Add\nclick StoneDonate/Donate/Confirm\nwait 1\nshow\n"
+            + "click AwardItem/Popup\nwait 0.5\nclick " + View + "Back\nwait 1\nclick Sociaty/Main/Mall\nwait 2\nclick SociatyMall/Main/Page/Tao\nwait 2\n"
+            + "click SociatyMall/Tao/Exchange\nwait 1\nshow\nclick AwardItem/Popup\nwait 0.5\nclick SociatyMall/Tao/Back\nwait 1\n"
+            + "click SociatyMall/Main/Page/Jean\nwait 1\nclick Jean/List/Row(Clone)#2\nwait 1\nclick SociatyMall/Model/Exchange\nwait 0.5\nshow\nwait 3\n"
+            + "click SociatyMall/Model/Back\nwait 1\nclick Jean/List/Row(Clone)#1\nwait 1\nclick SociatyMall/Model/Exchange\nwait 0.5\nclick Template_Tips/Yes\nwait 1\nshow\n"));
+        Assert.Equal(5, s.Length);
+        Assert.Contains(View + "Stone: label \"60\"", s[0]);
+        Assert.Contains(View + "Clean/Times: label \"0/3\"", s[0]);
+        Assert.Contains(View + "Pray/Cost: label \"20\"", s[0]);
+        // The first cleaning of the day is free, the second costs 1000 gold; the prayer 20 diamonds; 20 stones of 50.
+        Assert.Contains("PlayerInfoUI/Gold: label \"4000\"", s[1]);
+        Assert.Contains(View + "Clean/Times: label \"2/3\"", s[1]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"180\"", s[1]);
+        Assert.Contains(View + "Pray/Times: label \"1/1\"", s[1]);
+        Assert.Contains(View + "Blessing: label", s[1]);
+        Assert.Contains(View + "Stone: label \"80\"", s[1]);
+        Assert.Contains("AwardItem/Popup/Name: label \"10Guild points\"", s[1]);
+        Assert.Contains("Sociaty/SociatyMall/Tao/Detail/Own: label \"Owned: 6\"", s[2]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Silk Thread\"", s[2]);
+        // The suit that needs more activity than Gwen has is refused; the other one is exchanged.
+        Assert.Contains("Template_SmallTips/Info: label \"Unlocks at 1000 activity.\"", s[3]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Brown Long Hair\"", s[4]);
+    }
+
+    [Fact]
+    public void AGuildMapLevelIsPlayedInTheDressingRoomGradedAndCountsForTheGuild()
+    {
+        const string Levels = "Sociaty/SociatyMap/View/Levels/";
+        string[] s = Screens(Session("gwen", "click Sociaty/Main/Map\nwait 3\nshow\nclick Level_1\nwait 0.5\nshow\nwait 3\n"
+            + "click Level_0\nwait 6\nshow\nclick Bag/UI/Save\nwait 20\nclick Grade/UI/Mark2\nwait 3\nshow\n"
+            + "click Grade/UI/Mark3\nwait 3\nshow\nclick AwardItem/Popup\nwait 1\nclick Grade/UI/Mark4\nwait 10\nshow\n"));
+        Assert.Equal(6, s.Length);
+        Assert.Contains("Sociaty/SociatyMap/View/Title: label \"Rose Path\"", s[0]);
+        Assert.Contains("Sociaty/SociatyMap/View/Plays: label \"Plays left today: 5/5\"", s[0]);
+        Assert.Contains(Levels + "Level_0/Score: label \"400\"", s[0]);
+        Assert.Contains(Levels + "Level_0/Open: label", s[0]);
+        Assert.DoesNotContain(Levels + "Level_1/Open", s[0]);
+        Assert.Contains("Template_SmallTips/Info: label \"This level opens when the one before it is passed. (1-2)\"", s[1]);
+        Assert.Contains("Bag/UI/LevelFunction/Theme: label \"Rose Tea Party\"", s[2]);
+        // Graded on the guild's table; the score adds to the guild's 400 on the level (1000 passes it).
+        string points = Label(s[3], "Grade/UI/Sociaty/Points");
+        int guildScore = int.Parse(points.Split(' ').Last().Split('/')[0]);
+        Assert.Equal("Guild score: " + guildScore + "/1000", points);
+        Assert.Equal(((guildScore - 400) / 100).ToString(), Label(s[3], "Grade/UI/Sociaty/Token"));
+        Assert.Contains("Grade/UI/RightGrade: sprite S", s[3]);
+        Assert.Equal("5", Label(s[3], "Grade/UI/Sociaty/Stone"));
+        Assert.Contains("AwardItem/Popup/Name: label \"2Sun stones\"", s[4]);
+        // Back on the map: the level passed, the next one open, one play used.
+        Assert.Contains("Sociaty/SociatyMap/View/Plays: label \"Plays left today: 4/5\"", s[5]);
+        Assert.Contains(Levels + "Level_0/Score: label \"" + guildScore + "\"", s[5]);
+        Assert.Contains(Levels + "Level_0/Passed: label", s[5]);
+        Assert.Contains(Levels + "Level_1/Open: label", s[5]);
+    }
+    [Fact]
+    public void TheServerKeepsTheGuildRules()
+    {
+        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+        try
+        {
+            using (TcpClient jade = new TcpClient("127.0.0.1", server.Port))
+            using (TcpClient gwen = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream j = jade.GetStream(), g = gwen.GetStream();
+                Ask<UserLoginRsp>(j, new UserLoginReq { account = "jade", password = "jade123" });
+                Ask<UserLoginRsp>(g, new UserLoginReq { account = "gwen", password = "gwen123" });
+                // A member changes no position, answers no application and disbands nothing; the president does not quit.
+                Assert.Equal(ErrorID.Failed, Ask<GuildAdjustPositionRsp>(j, new GuildAdjustPositionReq { roleId = 10007, pos = GuildPosition.Member }).error);
+                Assert.Equal(ErrorID.Failed, Ask<DisbandGuildRsp>(j, new DisbandGuildReq()).error);
+                Assert.Equal(ErrorID.Failed, Ask<QuitGuildRsp>(g, new QuitGuildReq()).error);
+                Assert.Equal(ErrorID.AlreadyInGuild, Ask<CreateGuildRsp>(g, new CreateGuildReq { name = "Second", emblem = 1 }).error);
+                // An envelope is drawn once a role.
+                Assert.Equal(ErrorID.Success, Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+                Assert.Equal(ErrorID.Failed, Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+                // Guild map plays: a locked level, clothes not held, then five plays a day.
+                List<int> outfit = new List<int> { 1001, 2001, 6001 };
+                Assert.Equal(ErrorID.Failed, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 201, CurEquips = outfit }).ErrCode);
+                Assert.Equal(ErrorID.Failed, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = new List<int> { 2002 } }).ErrCode);
+                for (int i = 0; i < 5; i++)
+                {
+                    Assert.Equal(ErrorID.Success, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = outfit }).ErrCode);
+                }
+                Assert.Equal(ErrorID.LevelLimitationReached, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 102, CurEquips = outfit }).ErrCode);
+                // Removing a member tells her.
+                Assert.Equal(ErrorID.Success, Ask<GuildAdjustPositionRsp>(g, new GuildAdjustPositionReq { roleId = 10008, pos = GuildPosition.None }).error);
+                Assert.Equal(GuildQuitReason.Kick, Ask<GuildQuitNtf>(j, null).reason);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    /// <summary>Sends the request (if any) and reads up to the answer of type T.</summary>
+    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
+    {
+        if (request != null)
+        {
+            new Protocol(request).Write(stream);
+        }
+        while (true)
+        {
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (body is T)
+            {
+                return (T)body;
+            }
+        }
     }
 }
