@@ -20,12 +20,14 @@ public static class Program
     {
         string root = null, data = null, scene = null;
         bool quiet = false;
+        double speed = 1;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--root" && i + 1 < args.Length) root = args[++i];
             else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
             else if (args[i] == "--quiet") quiet = true;
             else if (args[i] == "--scene" && i + 1 < args.Length) scene = args[++i];
+            else if (args[i] == "--speed" && i + 1 < args.Length) speed = double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
         }
         root = root ?? FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory);
         if (root == null)
@@ -58,14 +60,16 @@ public static class Program
         reader.Start();
 
         Stopwatch clock = Stopwatch.StartNew();
-        double last = 0, waitUntil = 0;
+        // Game time runs `speed` times as fast as the clock (--speed N, for tests); frames stay ~1/30 s of game time.
+        double last = 0, game = 0, waitUntil = 0;
         while (!EngineHost.QuitRequested)
         {
-            Thread.Sleep(33);
+            Thread.Sleep(Math.Max(1, (int)(33 / speed)));
             double now = clock.Elapsed.TotalSeconds;
-            EngineHost.Step((float)(now - last));
+            EngineHost.Step((float)((now - last) * speed));
+            game += (now - last) * speed;
             last = now;
-            while (now >= waitUntil && !EngineHost.QuitRequested)
+            while (game >= waitUntil && !EngineHost.QuitRequested)
             {
                 string line;
                 lock (s_Lines)
@@ -79,7 +83,7 @@ public static class Program
                 }
                 double wait = Run(line.Trim());
                 if (wait < 0) Environment.Exit(0);
-                waitUntil = now + wait;
+                waitUntil = game + wait;
             }
         }
         Environment.Exit(0);

@@ -103,6 +103,7 @@ public class ChessGameController : NetworkBehaviour, IMiniGameCtrl
     void IMiniGameCtrl.StartGame(IMiniGameHolder gameHolder, params object[] args)
     {
         this.gameHolder = gameHolder;
+        gameObject.SetActive(true);
         ShowIntroduction();
     }
 

@@ -163,7 +163,7 @@ namespace GameServerStandIn
                 case ActivityType.FullServerActive:
                     return Goals(row.Id).Any(g => Count(c.World, g.ReachType) >= g.TargetCount && !state.Drawn.Contains((int)g.ReachType));
             }
-            return false;
+            return RechargeActivityHandlers.NeedPrompt(c, role, row);
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace GameServerStandIn
                 case ActivityType.FullServerActive:
                     return new ActivityFullServerInfoRsp { activityid = row.Id, setReachTypes = role.ActivityState(row.Id).Drawn.Select(t => (EFSReachType)t).ToList() };
             }
-            return null;
+            return RechargeActivityHandlers.Detail(c, role, row);
         }
 
         static void OnClickBtn(Connection c, Role role, ActivityClickBtnReq req)

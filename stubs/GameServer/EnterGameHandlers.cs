@@ -93,12 +93,6 @@ namespace GameServerStandIn
             ProtoBody detail = row != null ? ActivityHandlers.Detail(c, role, row) : null;
             switch (row != null ? row.Type : ActivityType.ActivityTitle)
             {
-                case ActivityType.FirstRecharge:
-                    detail = new ActivityFirstRechargeInfoRsp { id = req.id };
-                    break;
-                case ActivityType.MonthCard:
-                    detail = new ActivityMonthCardInfoRsp { id = req.id };
-                    break;
                 case ActivityType.VipGiftBag:
                     detail = MallPayHandlers.VipDetail(role, req.id);
                     break;

@@ -99,6 +99,7 @@ namespace GameServerStandIn
                 BoyfriendHandlers.Register(this);
                 GuildHandlers.Register(this);
                 ActivityHandlers.Register(this);
+                RechargeActivityHandlers.Register(this);
                 GmHandlers.Register(this);
             }
         }

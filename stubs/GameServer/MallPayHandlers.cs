@@ -131,6 +131,10 @@ namespace GameServerStandIn
                 PlayerAttrClientNtf attrNtf = new PlayerAttrClientNtf();
                 foreach (var change in attrs)
                 {
+                    if (change.Key == "Diamond" && change.Value < 0)
+                    {
+                        RechargeActivityHandlers.Spent(c.World, role, -change.Value);
+                    }
                     role.Attrs[change.Key] = role.Attr(change.Key) + change.Value;
                     attrNtf.SetAttr(change.Key, role.Attrs[change.Key]);
                 }
@@ -259,23 +263,25 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// Takes giftCount packs from the bag and gives their contents that many times.
+        /// Takes giftCount packs from the bag and gives their contents that many times (a lucky bag: one drawn entry each).
         /// </summary>
         static void OnGiftPackOpen(Connection c, Role role, GiftPackOpenReq req)
         {
-            List<RewardItem> contents;
+            List<RewardItem> contents, pool;
             GiftPackOpenRsp rsp = new GiftPackOpenRsp();
-            if (req.giftCount <= 0 || role.CountOf(req.giftId) < req.giftCount || !c.World.GiftPackContents.TryGetValue(req.giftId, out contents))
+            bool lucky = c.World.RechargeRules.RandomGiftPacks.TryGetValue(req.giftId, out pool);
+            if (req.giftCount <= 0 || role.CountOf(req.giftId) < req.giftCount || !c.World.GiftPackContents.TryGetValue(req.giftId, out contents) && !lucky)
             {
                 rsp.error = ErrorID.Failed;
                 c.Send(rsp);
                 return;
             }
             Apply(c, role, new Dictionary<string, int>(), new Dictionary<int, int> { { req.giftId, -req.giftCount } });
-            foreach (RewardItem r in contents)
+            foreach (RewardItem r in lucky ? new List<RewardItem>() : contents)
             {
                 rsp.lstAwards.Add(new RewardItem { type = r.type, value = r.value, count = Math.Max(1, r.count) * req.giftCount });
             }
+            rsp.lstAwards.AddRange(lucky ? RechargeActivityHandlers.DrawBags(c.World, pool, req.giftCount) : new List<RewardItem>());
             Give(c, role, rsp.lstAwards);
             c.Send(rsp);
         }
@@ -353,7 +359,8 @@ namespace GameServerStandIn
                 int grade = Rows<VipPrivilegeData>("VipInfoDB", "VipDatas").Where(v => v.NeedExp <= exp).Select(v => v.VipGrade).DefaultIfEmpty(0).Max();
                 Apply(c, role, new Dictionary<string, int> { { "Diamond", pack.Recharge + pack.ExtraDiamond }, { "VIPExp", pack.Recharge },
                     { "VIPGrade", Math.Max(0, grade - role.Attr("VIPGrade")) } }, new Dictionary<int, int>());
-                c.Send(new TradeRsp { RoleID = role.Id.ToString(), locOrderID = DateTime.Now.Ticks.ToString("x"), isSuccess = ErrorID.Success });
+                RechargeActivityHandlers.Paid(c, role, pack);
+                c.Send(new TradeRsp { RoleID = role.Id.ToString(), locOrderID = DateTime.Now.Ticks.ToString("x"), isSuccess = ErrorID.Success, orderInfo = productId.ToString() });
             }
         }
     }

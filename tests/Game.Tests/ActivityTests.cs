@@ -51,7 +51,7 @@ public class ActivityTests
         Assert.Contains("AwardItem/Popup/Name: label \"White Trousers\"", s[2]);
         Assert.Contains(Day + ": button disabled\n" + Day + "/Icon: sprite Pants_4001\n" + Day + "/Name: label \"White Trousers\"\n" + Day + "/Claimed: sprite claimed", s[3]);
         string[] rows = s[4].Split('\n').Where(l => l.StartsWith("Hall/UI_Activity/View/Entrance/Grid/Row(Clone): label")).ToArray();
-        Assert.Equal(12, rows.Length);
+        Assert.Equal(21, rows.Length);
         Assert.Equal("Hall/UI_Activity/View/Entrance/Grid/Row(Clone): label \"Seven-day login 7 days\", button", rows[0]);
         Assert.Contains("\"VIP gifts \"", rows[4]);
         Assert.Contains("\"All-server goals \"", rows[11]);
@@ -195,9 +195,9 @@ public class ActivityTests
             using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
             {
                 NetworkStream stream = client.GetStream();
-                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
                 // The day's first query counts the login: seven-day day 3 and the full-server login goal are reached.
-                Dictionary<int, bool> prompts = Ask<ActivityListRsp>(stream, new ActivityListReq()).activities.ToDictionary(a => a.id, a => a.needPrompt);
+                Dictionary<int, bool> prompts = PlayerRun.Ask<ActivityListRsp>(stream, new ActivityListReq()).activities.ToDictionary(a => a.id, a => a.needPrompt);
                 Assert.True(prompts[101]);
                 Assert.False(prompts[105]);
                 Assert.True(prompts[111]);
@@ -205,7 +205,7 @@ public class ActivityTests
                 Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 1));
                 Assert.Equal(ErrorID.Success, Put(stream, 101, 2));
                 Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 2));
-                Ask<ActivityListRsp>(stream, new ActivityListReq());
+                PlayerRun.Ask<ActivityListRsp>(stream, new ActivityListReq());
                 Assert.Equal(3, alice.ActivityState(101).Days);
                 Assert.Equal(1, alice.CountOf(4001));
                 // Grade-up gifts by the role's level (12); stage rewards by passed levels.
@@ -224,9 +224,9 @@ public class ActivityTests
                 Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
                 Assert.Equal(120, alice.Attr("Stamina"));
                 // Sign-in: only the next day, once a day.
-                Assert.Equal(ErrorID.Failed, Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
-                Assert.Equal(ErrorID.Success, Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 3 }).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 3 }).errCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
                 Assert.Equal(3, alice.SignedDays);
                 // Full-server goals: the stages goal (4200 of 5000) is not reached; a level passed counts one more.
                 Assert.Equal(ErrorID.Failed, DrawGoal(stream, EFSReachType.CompleteLevel));
@@ -234,15 +234,15 @@ public class ActivityTests
                 Assert.Equal(ErrorID.HasDrawed, DrawGoal(stream, EFSReachType.Login));
                 Assert.Equal(410, alice.Attr("Diamond"));
                 // A level passed with A drops 1002's candies for A (5), counted as collected.
-                Assert.Equal(ErrorID.Success, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }).errCode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }).errCode);
                 lock (server.World)
                 {
                     alice.PlayingGrade = ScoreGrade.A;
                 }
-                Ask<MapListUpdataNtf>(stream, new LeaveLevelReq());
+                PlayerRun.Ask<MapListUpdataNtf>(stream, new LeaveLevelReq());
                 Assert.Equal(45, alice.CountOf(190001));
                 Assert.Equal(45, alice.ActivityState(108).Collected);
-                Assert.Equal(4201, Ask<ActivityFullServerReachInfoRsp>(stream, new ActivityFullServerReachInfoReq { activityid = 111 }).lstInfos.Find(g => g.reachType == EFSReachType.CompleteLevel).currentCount);
+                Assert.Equal(4201, PlayerRun.Ask<ActivityFullServerReachInfoRsp>(stream, new ActivityFullServerReachInfoReq { activityid = 111 }).lstInfos.Find(g => g.reachType == EFSReachType.CompleteLevel).currentCount);
             }
         }
         finally
@@ -261,7 +261,7 @@ public class ActivityTests
             using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
             {
                 NetworkStream stream = client.GetStream();
-                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
                 // Candies: the Red Dress (30 of 40), then the Pearl Tiara (20) is short and nothing is taken.
                 Assert.Equal(ErrorID.Success, Put(stream, 108, 2002));
                 Assert.Equal(ErrorID.Failed, Put(stream, 108, 7001));
@@ -288,21 +288,21 @@ public class ActivityTests
                 Assert.Equal(0, Round(stream).RemainSelectCount);
                 Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
                 // More picks: only the one- and ten-pick offers, for their diamonds.
-                Assert.Equal(ErrorID.Failed, Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 3 }).Errcode);
-                Assert.Equal(ErrorID.Success, Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 10 }).Errcode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 3 }).Errcode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 10 }).Errcode);
                 Assert.Equal(230, alice.Attr("Diamond"));
                 Assert.Equal(10, Round(stream).RemainSelectCount);
                 lock (server.World)
                 {
                     alice.Attrs["Diamond"] = 5;
                 }
-                Assert.Equal(ErrorID.DiamondNotEnough, Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 1 }).Errcode);
+                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 1 }).Errcode);
                 // Tickets (2 a right pick): a piece of another suit fails, the Blue Dress costs 4.
                 int tickets = alice.CountOf(190002);
-                Assert.Equal(ErrorID.Failed, Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 2, ItemId = 2001, Count = 1 }).Errcode);
-                Assert.Equal(ErrorID.Success, Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 1, ItemId = 2001, Count = 1 }).Errcode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 2, ItemId = 2001, Count = 1 }).Errcode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 1, ItemId = 2001, Count = 1 }).Errcode);
                 Assert.Equal(tickets - 4, alice.CountOf(190002));
-                SelectClothesLeaderboardRsp rank = Ask<SelectClothesLeaderboardRsp>(stream, new SelectClothesLeaderboardReq { id = 110 });
+                SelectClothesLeaderboardRsp rank = PlayerRun.Ask<SelectClothesLeaderboardRsp>(stream, new SelectClothesLeaderboardReq { id = 110 });
                 Assert.Equal(new[] { "Carol", "Alice", "Dora" }, rank.RankList.Select(p => p.Name));
                 Assert.Equal(2, rank.SelfInfo.Rank);
             }
@@ -315,12 +315,12 @@ public class ActivityTests
 
     static ErrorID Put(NetworkStream stream, int id, int index)
     {
-        return Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = id, index = index }).error;
+        return PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = id, index = index }).error;
     }
 
     static ErrorID DrawGoal(NetworkStream stream, EFSReachType type)
     {
-        return Ask<ActivityDrawFullServerAwardRsp>(stream, new ActivityDrawFullServerAwardReq { activityid = 111, reachType = (int)type }).errorcode;
+        return PlayerRun.Ask<ActivityDrawFullServerAwardRsp>(stream, new ActivityDrawFullServerAwardReq { activityid = 111, reachType = (int)type }).errorcode;
     }
 
     static ProtoBody Detail(NetworkStream stream, int id)
@@ -343,22 +343,6 @@ public class ActivityTests
 
     static ActivitySelectClothesRewardRsp Pick(NetworkStream stream, int theme)
     {
-        return Ask<ActivitySelectClothesRewardRsp>(stream, new ActivityPutRewardReq { id = 110, index = theme });
-    }
-
-    /// <summary>
-    /// Sends the request and reads up to its answer, past the notices the server sends before it.
-    /// </summary>
-    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
-    {
-        new Protocol(request).Write(stream);
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            if (body is T)
-            {
-                return (T)body;
-            }
-        }
+        return PlayerRun.Ask<ActivitySelectClothesRewardRsp>(stream, new ActivityPutRewardReq { id = 110, index = theme });
     }
 }

@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GameServerStandIn;
+using Protocols;
 using Xunit;
+using static Protocols.Error;
 
 /// <summary>
 /// The boyfriend module as a user takes it from the Hall (seed role alice: Leon and Ethan unlocked, 8800 gold, 320
@@ -50,8 +53,9 @@ public class BoyfriendTests
     [Fact]
     public void WorkTakesGoldPaysItsIncomeWhenTheServerTimeIsUpAndHurryingTakesDiamonds()
     {
+        // The work takes 8 s of the server's clock: 27 s of game time (9 s) at the tests' --speed 3.
         string[] s = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Work\nwait 0.5\nclick Work/Idle/Goods\nwait 0.3\n"
-            + "click Work/Idle/Ensure\nwait 1\nshow\nwait 8\nshow\nclick Work/Incoming/Sure\nwait 1\nshow\nclick AwardItem/Popup\nwait 0.5\n"
+            + "click Work/Idle/Ensure\nwait 1\nshow\nwait 27\nshow\nclick Work/Incoming/Sure\nwait 1\nshow\nclick AwardItem/Popup\nwait 0.5\n"
             + "click Work/Back\nwait 0.3\nclick Show/Buttons/Back\nwait 0.3\nclick _BoyFriend_2\nwait 1\nclick Show/Buttons/Work\nwait 0.5\n"
             + "click Work/Idle/Jewelry\nwait 0.3\nclick Work/Idle/Ensure\nwait 1\nclick Work/Busy/Quicken\nwait 1\nshow\nquit\n"));
         Assert.Contains("PlayerInfoUI/Gold: label \"8000\"", s[1]);
@@ -123,21 +127,19 @@ public class BoyfriendTests
             map = game.Show("click AwardItem/Popup\nwait 0.5\nclick DateMap/Block\nwait 0.5\n");
             Assert.Contains("DateMap/Map/Times: label \"2\"", map);
             Assert.Contains("DateMap/Map/Grid/Area_1/Progress: label \"100%\"", map);
-            // The clock goes on from the first game: one board, then the time runs out: grade F, favour only.
+            map = game.Show("click DateMap/Map/BuyTimes\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
+            Assert.Contains("DateMap/Map/Times: label \"3\"", map);
+            Assert.Contains("PlayerInfoUI/Diamond: label \"305\"", map);
+            // Again: one board, then the time runs out: grade F, favour only.
             game.Show("click DateMap/Map/Grid/Area_1\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
             string left = Regex.Match(PlayCards(game, false), Regex.Escape(Chess) + "Time: label \"(\\d+)\"").Groups[1].Value;
             string lost = game.Show("wait " + (int.Parse(left) + 2) + "\n");
-            File.WriteAllText("/tmp/bf/lost.txt", left + "\n" + lost);
             Assert.Contains("Template_Tips/Content: label \"F\"", lost);
-            favour = game.Show("click Template_Tips/OK\nwait 0.5\n");
-            Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_5", favour);
+            Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_5", game.Show("click Template_Tips/OK\nwait 0.5\n"));
             map = game.Show("wait 2.5\n");
             Assert.DoesNotContain("AwardItem/", map);
             Assert.DoesNotContain("Scenario(Clone)/Dialog", map);
-            Assert.Contains("DateMap/Map/Times: label \"1\"", map);
-            map = game.Show("click DateMap/Map/BuyTimes\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
             Assert.Contains("DateMap/Map/Times: label \"2\"", map);
-            Assert.Contains("PlayerInfoUI/Diamond: label \"305\"", map);
         }
     }
 
@@ -219,6 +221,62 @@ public class BoyfriendTests
         return screen;
     }
 
+    [Fact]
+    public void ServerRefusesGiftsDatesAndResultsTheRoleCannotHaveAndTakesNothing()
+    {
+        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+        try
+        {
+            Role alice = server.World.FindAccount("alice").Role;
+            BoyFriend leon = alice.Boyfriends[1];
+            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            {
+                NetworkStream stream = client.GetStream();
+                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130002, Count = 3 }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 2001, Count = 1 }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 3, GiftId = 130001, Count = 1 }).ErrCode);
+                Assert.Equal(150, leon.FavorDegree);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130001, Count = 3 }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130002, Count = 1 }).ErrCode);
+                Assert.Equal(210, leon.FavorDegree);
+                Assert.Equal(0, alice.CountOf(130001));
+                Assert.Equal(2, alice.CountOf(130002));
+                alice.Attrs["Diamond"] = 25;
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<BuySendGiftCountRsp>(stream, new BuySendGiftCountReq { BoyfriendId = 1 }).ErrCode);
+                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuySendGiftCountRsp>(stream, new BuySendGiftCountReq { BoyfriendId = 1 }).ErrCode);
+                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuyDatingCountRsp>(stream, new BuyDatingCountReq()).ErrCode);
+                Assert.Equal(1, leon.SendGiftCount);
+                Assert.Equal(15, alice.Attr("Diamond"));
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 60 }).errorCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 3 }).ErrCode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.CinemaMatchy, score = 150 }).errorCode);
+                alice.Attrs["Diamond"] = 5;
+                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<MiniGameRsltRsp>(stream, new PayPassMiniGameReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky }).errorCode);
+                MiniGameRsltRsp result = PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 5 });
+                Assert.Equal(ScoreGrade.F, result.grade);
+                Assert.False(result.isTrigerTheDate);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 60 }).errorCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GetDatingRewardRsp>(stream, new GetDatingRewardReq { BoyFriendId = 1, CurrentScenarioId = 102 }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GetDatingRewardRsp>(stream, new GetDatingRewardReq { BoyFriendId = 1, CurrentScenarioId = 101 }).ErrCode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 2 }).ErrCode);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
+                Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
+                Assert.Equal(1500, alice.MiniGameScores[MiniGameType.MallPicky]);
+                Assert.Equal(215, leon.FavorDegree);
+                alice.Attrs["Gold"] = 700;
+                PlayerRun.Ask<BoyFriendWorkRsp>(stream, new BoyFriendWorkReq { BoyfriendId = 1, workType = EBoyFriendWorkType.purchaseGoods });
+                Assert.Equal(EBoyFriendWorkState.Idle, leon.WorkInfo.WorkState);
+                Assert.Equal(700, alice.Attr("Gold"));
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     static readonly string[] WornPieces = { "Earring_19001", "Necklace_20001", "Bangle_21001", "Headwear_7001" };
 
     /// <summary>
@@ -259,7 +317,7 @@ public class BoyfriendTests
             File.WriteAllText(Path.Combine(m_Data, "config", "Server.ini"), "[Server]\nIP=127.0.0.1\nPort=" + m_Server.Port + "\n");
             string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
             string player = Path.Combine(root, "Player", "bin", config, "net10.0", "Player.dll");
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --root \"" + root + "\" --data \"" + m_Data + "\"");
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --speed 3 --root \"" + root + "\" --data \"" + m_Data + "\"");
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.UseShellExecute = false;

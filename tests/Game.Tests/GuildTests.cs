@@ -204,50 +204,33 @@ public class GuildTests
             using (TcpClient gwen = new TcpClient("127.0.0.1", server.Port))
             {
                 NetworkStream j = jade.GetStream(), g = gwen.GetStream();
-                Ask<UserLoginRsp>(j, new UserLoginReq { account = "jade", password = "jade123" });
-                Ask<UserLoginRsp>(g, new UserLoginReq { account = "gwen", password = "gwen123" });
+                PlayerRun.Ask<UserLoginRsp>(j, new UserLoginReq { account = "jade", password = "jade123" });
+                PlayerRun.Ask<UserLoginRsp>(g, new UserLoginReq { account = "gwen", password = "gwen123" });
                 // A member changes no position, answers no application and disbands nothing; the president does not quit.
-                Assert.Equal(ErrorID.Failed, Ask<GuildAdjustPositionRsp>(j, new GuildAdjustPositionReq { roleId = 10007, pos = GuildPosition.Member }).error);
-                Assert.Equal(ErrorID.Failed, Ask<DisbandGuildRsp>(j, new DisbandGuildReq()).error);
-                Assert.Equal(ErrorID.Failed, Ask<QuitGuildRsp>(g, new QuitGuildReq()).error);
-                Assert.Equal(ErrorID.AlreadyInGuild, Ask<CreateGuildRsp>(g, new CreateGuildReq { name = "Second", emblem = 1 }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildAdjustPositionRsp>(j, new GuildAdjustPositionReq { roleId = 10007, pos = GuildPosition.Member }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DisbandGuildRsp>(j, new DisbandGuildReq()).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<QuitGuildRsp>(g, new QuitGuildReq()).error);
+                Assert.Equal(ErrorID.AlreadyInGuild, PlayerRun.Ask<CreateGuildRsp>(g, new CreateGuildReq { name = "Second", emblem = 1 }).error);
                 // An envelope is drawn once a role.
-                Assert.Equal(ErrorID.Success, Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
-                Assert.Equal(ErrorID.Failed, Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
                 // Guild map plays: a locked level, clothes not held, then five plays a day.
                 List<int> outfit = new List<int> { 1001, 2001, 6001 };
-                Assert.Equal(ErrorID.Failed, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 201, CurEquips = outfit }).ErrCode);
-                Assert.Equal(ErrorID.Failed, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = new List<int> { 2002 } }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 201, CurEquips = outfit }).ErrCode);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = new List<int> { 2002 } }).ErrCode);
                 for (int i = 0; i < 5; i++)
                 {
-                    Assert.Equal(ErrorID.Success, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = outfit }).ErrCode);
+                    Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = outfit }).ErrCode);
                 }
-                Assert.Equal(ErrorID.LevelLimitationReached, Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 102, CurEquips = outfit }).ErrCode);
+                Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 102, CurEquips = outfit }).ErrCode);
                 // Removing a member tells her.
-                Assert.Equal(ErrorID.Success, Ask<GuildAdjustPositionRsp>(g, new GuildAdjustPositionReq { roleId = 10008, pos = GuildPosition.None }).error);
-                Assert.Equal(GuildQuitReason.Kick, Ask<GuildQuitNtf>(j, null).reason);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildAdjustPositionRsp>(g, new GuildAdjustPositionReq { roleId = 10008, pos = GuildPosition.None }).error);
+                Assert.Equal(GuildQuitReason.Kick, PlayerRun.Ask<GuildQuitNtf>(j, null).reason);
             }
         }
         finally
         {
             server.Stop();
-        }
-    }
-
-    /// <summary>Sends the request (if any) and reads up to the answer of type T.</summary>
-    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
-    {
-        if (request != null)
-        {
-            new Protocol(request).Write(stream);
-        }
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            if (body is T)
-            {
-                return (T)body;
-            }
         }
     }
 }

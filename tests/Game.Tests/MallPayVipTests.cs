@@ -122,7 +122,7 @@ public class MallPayVipTests
             using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
             {
                 NetworkStream stream = client.GetStream();
-                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
                 Assert.Equal(ErrorID.DiamondNotEnough, Buy(stream, 2005, 1));
                 Assert.Equal(ErrorID.Failed, Buy(stream, 2003, 2));
                 Assert.Equal(ErrorID.Success, Buy(stream, 2003, 1));
@@ -133,19 +133,19 @@ public class MallPayVipTests
                 Assert.Equal(0, alice.CountOf(2005));
                 for (int i = 0; i < 3; i++)
                 {
-                    Assert.Equal(ErrorID.Success, Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
+                    Assert.Equal(ErrorID.Success, PlayerRun.Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
                 }
-                Assert.Equal(ErrorID.Failed, Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
-                Assert.Equal(ErrorID.Success, Ask<StaminaTradeRsp>(stream, new StaminaTradeReq()).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<StaminaTradeRsp>(stream, new StaminaTradeReq()).error);
                 Assert.Equal(230, alice.Attr("Diamond"));
                 Assert.Equal(120, alice.Attr("Stamina"));
-                Assert.Equal(ErrorID.Failed, Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
-                Assert.Equal(ErrorID.Failed, Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 2 }).error);
-                Assert.Equal(ErrorID.Success, Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
-                Assert.Equal(ErrorID.HasDrawed, Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 2 }).error);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
+                Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
                 Assert.Equal(1, alice.CountOf(120001));
-                Assert.Equal(ErrorID.Failed, Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 2 }).error);
-                Assert.Equal(ErrorID.Success, Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 2 }).error);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
                 Assert.Equal(0, alice.CountOf(120001));
                 Assert.Equal(7, alice.CountOf(101001));
             }
@@ -160,22 +160,6 @@ public class MallPayVipTests
     {
         PlayerBuyMerchandiseReq req = new PlayerBuyMerchandiseReq { SettlementType = ESettlementType.Instant };
         req.items.Add(new BuyGoodsItem { id = goods, count = count });
-        return Ask<PlayerBuyMerchandiseRsp>(stream, req).error;
-    }
-
-    /// <summary>
-    /// Sends the request and reads up to its answer, past the notices the server sends before it.
-    /// </summary>
-    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
-    {
-        new Protocol(request).Write(stream);
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            if (body is T)
-            {
-                return (T)body;
-            }
-        }
+        return PlayerRun.Ask<PlayerBuyMerchandiseRsp>(stream, req).error;
     }
 }

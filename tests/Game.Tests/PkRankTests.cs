@@ -117,40 +117,40 @@ public class PkRankTests
             using (TcpClient other = new TcpClient("127.0.0.1", server.Port))
             {
                 NetworkStream ann = client.GetStream(), cat = other.GetStream();
-                Ask<UserLoginRsp>(ann, new UserLoginReq { account = "ann", password = "pw" });
-                Ask<UserLoginRsp>(cat, new UserLoginReq { account = "cat", password = "pw" });
-                EnterPkRsp enter = Ask<EnterPkRsp>(ann, new EnterPkReq());
+                PlayerRun.Ask<UserLoginRsp>(ann, new UserLoginReq { account = "ann", password = "pw" });
+                PlayerRun.Ask<UserLoginRsp>(cat, new UserLoginReq { account = "cat", password = "pw" });
+                EnterPkRsp enter = PlayerRun.Ask<EnterPkRsp>(ann, new EnterPkReq());
                 Assert.Equal(new[] { 2, 100, 1 }, new[] { enter.rank, enter.percent, enter.pkTimes });
-                Assert.Equal(ErrorID.Failed, Ask<StartPkRsp>(ann, new StartPkReq()).error);
-                Assert.Equal("Bea", Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
-                Assert.Equal("Cat", Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
-                Assert.Equal("Bea", Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq()).error);
+                Assert.Equal("Bea", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+                Assert.Equal("Cat", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+                Assert.Equal("Bea", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
                 // Only the clothes Ann holds count: hair 1001 (Pure B) and dress 2003 (Pure S) against Bea's 2001 (Pure A).
-                StartPkRsp start = Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001, 2003, 6002 } });
+                StartPkRsp start = PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001, 2003, 6002 } });
                 Assert.Equal(80, start.selfScores[EItemNomarlStyle.Purity]);
                 Assert.Equal(40, start.opponentScores[EItemNomarlStyle.Purity]);
-                EndPkRsp end = Ask<EndPkRsp>(ann, new EndPkReq());
+                EndPkRsp end = PlayerRun.Ask<EndPkRsp>(ann, new EndPkReq());
                 Assert.Equal(new[] { 80, 40, 70, 1, 50 }, new[] { end.selfScore, end.score, end.grade, end.rank, end.percent });
                 Assert.Equal(100, end.rewards.Single(r => r.type == RewardType.PKPoint).value);
                 // The friend just passed, at the place she held.
                 Assert.Equal(new[] { "1 Bea 60" }, end.friends.Select(f => f.rank + " " + f.name + " " + f.score));
-                Assert.Equal(ErrorID.Failed, Ask<StartPkRsp>(ann, new StartPkReq()).error);
-                Ask<SelectOppoRsp>(ann, new SelectOppoReq());
-                Assert.Equal(ErrorID.Failed, Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001 } }).error);
-                Assert.Equal(ErrorID.Success, Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
-                Assert.Equal(ErrorID.LevelLimitationReached, Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
-                Assert.Equal(ErrorID.DiamondNotEnough, Ask<BuyPkTimesRsp>(cat, new BuyPkTimesReq()).error);
-                enter = Ask<EnterPkRsp>(ann, new EnterPkReq());
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq()).error);
+                PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq());
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001 } }).error);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
+                Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
+                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuyPkTimesRsp>(cat, new BuyPkTimesReq()).error);
+                enter = PlayerRun.Ask<EnterPkRsp>(ann, new EnterPkReq());
                 Assert.Equal(new[] { 1, 1 }, new[] { enter.pkTimes, enter.buyTimes });
                 // 250 PK points: the dress and the shoes together (160) are taken, the dress again is refused.
-                Assert.Equal(ErrorID.Failed, Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 9, 1 } } }).error);
-                Assert.Equal(ErrorID.Success, Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 }, { 6002, 1 } } }).error);
-                Assert.Equal(ErrorID.Failed, Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 } } }).error);
-                Assert.Equal(ErrorID.PkPointNotEnough, Ask<CompetitionExchangeRsp>(cat, new CompetitionExchangeReq { goods = { { 6002, 1 } } }).error);
-                GetMiniLeaderboardRsp mini = Ask<GetMiniLeaderboardRsp>(ann, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 9, 1 } } }).error);
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 }, { 6002, 1 } } }).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 } } }).error);
+                Assert.Equal(ErrorID.PkPointNotEnough, PlayerRun.Ask<CompetitionExchangeRsp>(cat, new CompetitionExchangeReq { goods = { { 6002, 1 } } }).error);
+                GetMiniLeaderboardRsp mini = PlayerRun.Ask<GetMiniLeaderboardRsp>(ann, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
                 Assert.Equal(new[] { "1 Bea 900", "2 Ann 700" }, mini.ranks.Select(r => r.rank + " " + r.name + " " + r.score));
                 Assert.Equal(2, mini.selfRank);
-                mini = Ask<GetMiniLeaderboardRsp>(cat, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
+                mini = PlayerRun.Ask<GetMiniLeaderboardRsp>(cat, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
                 Assert.Equal(new[] { 0, 100 }, new[] { mini.selfRank, mini.percent });
             }
         }
@@ -158,19 +158,6 @@ public class PkRankTests
         {
             server.Stop();
             File.Delete(seed);
-        }
-    }
-
-    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
-    {
-        new Protocol(request).Write(stream);
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            if (body is T)
-            {
-                return (T)body;
-            }
         }
     }
 }

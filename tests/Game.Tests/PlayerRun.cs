@@ -43,7 +43,7 @@ public static class PlayerRun
             // The Player built beside this test, in the same configuration.
             string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
             string player = Path.Combine(root, "Player", "bin", config, "net10.0", "Player.dll");
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --root \"" + root + "\" --data \"" + data + "\"");
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --speed 3 --root \"" + root + "\" --data \"" + data + "\"");
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.UseShellExecute = false;
@@ -94,6 +94,23 @@ public static class PlayerRun
         {
             server.Stop();
             Directory.Delete(data, true);
+        }
+    }
+
+    /// <summary>Sends the request (if any) and reads up to the server's answer of type T, past the notices before it.</summary>
+    public static T Ask<T>(System.Net.Sockets.NetworkStream stream, Protocols.ProtoBody request) where T : Protocols.ProtoBody
+    {
+        if (request != null)
+        {
+            new Protocols.Protocol(request).Write(stream);
+        }
+        while (true)
+        {
+            Protocols.ProtoBody body = Protocols.Protocol.Read(stream).GetBody();
+            if (body is T)
+            {
+                return (T)body;
+            }
         }
     }
 }
