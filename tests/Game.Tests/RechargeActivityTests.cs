@@ -138,7 +138,8 @@ public class RechargeActivityTests
         Assert.Contains(Bag + "Count: label \"Owned: 0\"", s[7]);
         Assert.Contains(Consume + "Progress/Count: label \"50\"", s[8]);
         Assert.Contains(Consume + "Tiers/Grid/Tier_0/Draw: button\n", s[8]);
-        Assert.Contains("PlayerInfoUI/Gold: label \"9800\"", s[9]);
+        // The tier gives 1000 gold (the bag may have given 500 of its own).
+        Assert.Equal(Label(s[8], "PlayerInfoUI/Gold") + 1000, Label(s[9], "PlayerInfoUI/Gold"));
         Assert.Contains(Consume + "Tiers/Grid/Tier_0/Claimed: sprite claimed", s[9]);
         Assert.Contains(Consume + "Tiers/Grid/Tier_1/Draw: button disabled", s[9]);
     }
