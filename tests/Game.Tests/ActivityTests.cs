@@ -254,63 +254,52 @@ public class ActivityTests
     [Fact]
     public void ServerExchangesForTheTokensItHasScoresPicksAndSellsOnlyTheOfferedPickCounts()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        PlayerRun.LoggedIn("alice", "alice123", (server, alice, stream) =>
         {
-            Role alice = server.World.FindAccount("alice").Role;
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            // Candies: the Red Dress (30 of 40), then the Pearl Tiara (20) is short and nothing is taken.
+            Assert.Equal(ErrorID.Success, Put(stream, 108, 2002));
+            Assert.Equal(ErrorID.Failed, Put(stream, 108, 7001));
+            Assert.Equal(ErrorID.Failed, Put(stream, 108, 2001));
+            Assert.Equal(10, alice.CountOf(190001));
+            Assert.Equal(0, alice.CountOf(7001));
+            Assert.Equal(2, alice.CountOf(2002));
+            Assert.Equal(new[] { 2002 }, ((ActivityLevelFallExchangeInfoRsp)Detail(stream, 108)).ExchangeGoods[2].Select(g => g.ItemId));
+            // Picks: round 1 is Blue Garden (120) against Snow Party (110) on Grace; only this round's outfits count.
+            Assert.Equal(new[] { 1, 2 }, Round(stream).Images);
+            Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
+            ActivitySelectClothesRewardRsp right = Pick(stream, 1);
+            Assert.Equal(120, right.SelectClothesResults[1]);
+            Assert.Equal(110, right.SelectClothesResults[2]);
+            Assert.Equal(5, alice.CountOf(190002));
+            Assert.Equal(new[] { 3, 4 }, right.SelectClothes.Images);
+            ActivitySelectClothesRewardRsp wrong = Pick(stream, 4);
+            Assert.Empty(wrong.Rewards);
+            Assert.Equal(1, wrong.SelectClothes.RightCount);
+            Assert.Equal(2, wrong.SelectClothes.TotalCount);
+            Pick(stream, 1);
+            Pick(stream, 3);
+            Pick(stream, 2);
+            Assert.Equal(0, Round(stream).RemainSelectCount);
+            Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
+            // More picks: only the one- and ten-pick offers, for their diamonds.
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 3 }).Errcode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 10 }).Errcode);
+            Assert.Equal(230, alice.Attr("Diamond"));
+            Assert.Equal(10, Round(stream).RemainSelectCount);
+            lock (server.World)
             {
-                NetworkStream stream = client.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
-                // Candies: the Red Dress (30 of 40), then the Pearl Tiara (20) is short and nothing is taken.
-                Assert.Equal(ErrorID.Success, Put(stream, 108, 2002));
-                Assert.Equal(ErrorID.Failed, Put(stream, 108, 7001));
-                Assert.Equal(ErrorID.Failed, Put(stream, 108, 2001));
-                Assert.Equal(10, alice.CountOf(190001));
-                Assert.Equal(0, alice.CountOf(7001));
-                Assert.Equal(2, alice.CountOf(2002));
-                Assert.Equal(new[] { 2002 }, ((ActivityLevelFallExchangeInfoRsp)Detail(stream, 108)).ExchangeGoods[2].Select(g => g.ItemId));
-                // Picks: round 1 is Blue Garden (120) against Snow Party (110) on Grace; only this round's outfits count.
-                Assert.Equal(new[] { 1, 2 }, Round(stream).Images);
-                Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
-                ActivitySelectClothesRewardRsp right = Pick(stream, 1);
-                Assert.Equal(120, right.SelectClothesResults[1]);
-                Assert.Equal(110, right.SelectClothesResults[2]);
-                Assert.Equal(5, alice.CountOf(190002));
-                Assert.Equal(new[] { 3, 4 }, right.SelectClothes.Images);
-                ActivitySelectClothesRewardRsp wrong = Pick(stream, 4);
-                Assert.Empty(wrong.Rewards);
-                Assert.Equal(1, wrong.SelectClothes.RightCount);
-                Assert.Equal(2, wrong.SelectClothes.TotalCount);
-                Pick(stream, 1);
-                Pick(stream, 3);
-                Pick(stream, 2);
-                Assert.Equal(0, Round(stream).RemainSelectCount);
-                Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
-                // More picks: only the one- and ten-pick offers, for their diamonds.
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 3 }).Errcode);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 10 }).Errcode);
-                Assert.Equal(230, alice.Attr("Diamond"));
-                Assert.Equal(10, Round(stream).RemainSelectCount);
-                lock (server.World)
-                {
-                    alice.Attrs["Diamond"] = 5;
-                }
-                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 1 }).Errcode);
-                // Tickets (2 a right pick): a piece of another suit fails, the Blue Dress costs 4.
-                int tickets = alice.CountOf(190002);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 2, ItemId = 2001, Count = 1 }).Errcode);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 1, ItemId = 2001, Count = 1 }).Errcode);
-                Assert.Equal(tickets - 4, alice.CountOf(190002));
-                SelectClothesLeaderboardRsp rank = PlayerRun.Ask<SelectClothesLeaderboardRsp>(stream, new SelectClothesLeaderboardReq { id = 110 });
-                Assert.Equal(new[] { "Carol", "Alice", "Dora" }, rank.RankList.Select(p => p.Name));
-                Assert.Equal(2, rank.SelfInfo.Rank);
+                alice.Attrs["Diamond"] = 5;
             }
-        }
-        finally
-        {
-            server.Stop();
-        }
+            Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<SelectClothesBuySelectCountRsp>(stream, new SelectClothesBuySelectCountReq { id = 110, BuyCount = 1 }).Errcode);
+            // Tickets (2 a right pick): a piece of another suit fails, the Blue Dress costs 4.
+            int tickets = alice.CountOf(190002);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 2, ItemId = 2001, Count = 1 }).Errcode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<SelectClothesExchangeRsp>(stream, new SelectClothesExchangeReq { id = 110, SuitId = 1, ItemId = 2001, Count = 1 }).Errcode);
+            Assert.Equal(tickets - 4, alice.CountOf(190002));
+            SelectClothesLeaderboardRsp rank = PlayerRun.Ask<SelectClothesLeaderboardRsp>(stream, new SelectClothesLeaderboardReq { id = 110 });
+            Assert.Equal(new[] { "Carol", "Alice", "Dora" }, rank.RankList.Select(p => p.Name));
+            Assert.Equal(2, rank.SelfInfo.Rank);
+        });
     }
 
     static ErrorID Put(NetworkStream stream, int id, int index)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GameServerStandIn;
@@ -224,57 +223,46 @@ public class BoyfriendTests
     [Fact]
     public void ServerRefusesGiftsDatesAndResultsTheRoleCannotHaveAndTakesNothing()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        PlayerRun.LoggedIn("alice", "alice123", (server, alice, stream) =>
         {
-            Role alice = server.World.FindAccount("alice").Role;
             BoyFriend leon = alice.Boyfriends[1];
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream stream = client.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130002, Count = 3 }).ErrCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 2001, Count = 1 }).ErrCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 3, GiftId = 130001, Count = 1 }).ErrCode);
-                Assert.Equal(150, leon.FavorDegree);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130001, Count = 3 }).ErrCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130002, Count = 1 }).ErrCode);
-                Assert.Equal(210, leon.FavorDegree);
-                Assert.Equal(0, alice.CountOf(130001));
-                Assert.Equal(2, alice.CountOf(130002));
-                alice.Attrs["Diamond"] = 25;
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<BuySendGiftCountRsp>(stream, new BuySendGiftCountReq { BoyfriendId = 1 }).ErrCode);
-                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuySendGiftCountRsp>(stream, new BuySendGiftCountReq { BoyfriendId = 1 }).ErrCode);
-                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuyDatingCountRsp>(stream, new BuyDatingCountReq()).ErrCode);
-                Assert.Equal(1, leon.SendGiftCount);
-                Assert.Equal(15, alice.Attr("Diamond"));
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 60 }).errorCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 3 }).ErrCode);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.CinemaMatchy, score = 150 }).errorCode);
-                alice.Attrs["Diamond"] = 5;
-                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<MiniGameRsltRsp>(stream, new PayPassMiniGameReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky }).errorCode);
-                MiniGameRsltRsp result = PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 5 });
-                Assert.Equal(ScoreGrade.F, result.grade);
-                Assert.False(result.isTrigerTheDate);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 60 }).errorCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GetDatingRewardRsp>(stream, new GetDatingRewardReq { BoyFriendId = 1, CurrentScenarioId = 102 }).ErrCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GetDatingRewardRsp>(stream, new GetDatingRewardReq { BoyFriendId = 1, CurrentScenarioId = 101 }).ErrCode);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 2 }).ErrCode);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
-                Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
-                Assert.Equal(1500, alice.MiniGameScores[MiniGameType.MallPicky]);
-                Assert.Equal(215, leon.FavorDegree);
-                alice.Attrs["Gold"] = 700;
-                PlayerRun.Ask<BoyFriendWorkRsp>(stream, new BoyFriendWorkReq { BoyfriendId = 1, workType = EBoyFriendWorkType.purchaseGoods });
-                Assert.Equal(EBoyFriendWorkState.Idle, leon.WorkInfo.WorkState);
-                Assert.Equal(700, alice.Attr("Gold"));
-            }
-        }
-        finally
-        {
-            server.Stop();
-        }
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130002, Count = 3 }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 2001, Count = 1 }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 3, GiftId = 130001, Count = 1 }).ErrCode);
+            Assert.Equal(150, leon.FavorDegree);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130001, Count = 3 }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<SendGiftRsp>(stream, new SendGiftReq { BoyfriendId = 1, GiftId = 130002, Count = 1 }).ErrCode);
+            Assert.Equal(210, leon.FavorDegree);
+            Assert.Equal(0, alice.CountOf(130001));
+            Assert.Equal(2, alice.CountOf(130002));
+            alice.Attrs["Diamond"] = 25;
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<BuySendGiftCountRsp>(stream, new BuySendGiftCountReq { BoyfriendId = 1 }).ErrCode);
+            Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuySendGiftCountRsp>(stream, new BuySendGiftCountReq { BoyfriendId = 1 }).ErrCode);
+            Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuyDatingCountRsp>(stream, new BuyDatingCountReq()).ErrCode);
+            Assert.Equal(1, leon.SendGiftCount);
+            Assert.Equal(15, alice.Attr("Diamond"));
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 60 }).errorCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 3 }).ErrCode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.CinemaMatchy, score = 150 }).errorCode);
+            alice.Attrs["Diamond"] = 5;
+            Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<MiniGameRsltRsp>(stream, new PayPassMiniGameReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky }).errorCode);
+            MiniGameRsltRsp result = PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 5 });
+            Assert.Equal(ScoreGrade.F, result.grade);
+            Assert.False(result.isTrigerTheDate);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<MiniGameRsltRsp>(stream, new MiniGameRsltReq { boyFriendID = 1, miniGameType = MiniGameType.MallPicky, score = 60 }).errorCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GetDatingRewardRsp>(stream, new GetDatingRewardReq { BoyFriendId = 1, CurrentScenarioId = 102 }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GetDatingRewardRsp>(stream, new GetDatingRewardReq { BoyFriendId = 1, CurrentScenarioId = 101 }).ErrCode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 2 }).ErrCode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
+            Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<EnterDatingMapRsp>(stream, new EnterDatingMapReq { MapId = 1 }).ErrCode);
+            Assert.Equal(1500, alice.MiniGameScores[MiniGameType.MallPicky]);
+            Assert.Equal(215, leon.FavorDegree);
+            alice.Attrs["Gold"] = 700;
+            PlayerRun.Ask<BoyFriendWorkRsp>(stream, new BoyFriendWorkReq { BoyfriendId = 1, workType = EBoyFriendWorkType.purchaseGoods });
+            Assert.Equal(EBoyFriendWorkState.Idle, leon.WorkInfo.WorkState);
+            Assert.Equal(700, alice.Attr("Gold"));
+        });
     }
 
     static readonly string[] WornPieces = { "Earring_19001", "Necklace_20001", "Bangle_21001", "Headwear_7001" };

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Sockets;
 using GameServerStandIn;
 using Protocols;
@@ -115,45 +114,34 @@ public class MallPayVipTests
     [Fact]
     public void ServerRefusesWhatTheRoleCannotPayOrHasHadAndTakesNothing()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        PlayerRun.LoggedIn("alice", "alice123", (server, alice, stream) =>
         {
-            Role alice = server.World.FindAccount("alice").Role;
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            Assert.Equal(ErrorID.DiamondNotEnough, Buy(stream, 2005, 1));
+            Assert.Equal(ErrorID.Failed, Buy(stream, 2003, 2));
+            Assert.Equal(ErrorID.Success, Buy(stream, 2003, 1));
+            Assert.Equal(ErrorID.Failed, Buy(stream, 2003, 1));
+            Assert.Equal(ErrorID.Failed, Buy(stream, 999, 1));
+            Assert.Equal(5800, alice.Attr("Gold"));
+            Assert.Equal(320, alice.Attr("Diamond"));
+            Assert.Equal(0, alice.CountOf(2005));
+            for (int i = 0; i < 3; i++)
             {
-                NetworkStream stream = client.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
-                Assert.Equal(ErrorID.DiamondNotEnough, Buy(stream, 2005, 1));
-                Assert.Equal(ErrorID.Failed, Buy(stream, 2003, 2));
-                Assert.Equal(ErrorID.Success, Buy(stream, 2003, 1));
-                Assert.Equal(ErrorID.Failed, Buy(stream, 2003, 1));
-                Assert.Equal(ErrorID.Failed, Buy(stream, 999, 1));
-                Assert.Equal(5800, alice.Attr("Gold"));
-                Assert.Equal(320, alice.Attr("Diamond"));
-                Assert.Equal(0, alice.CountOf(2005));
-                for (int i = 0; i < 3; i++)
-                {
-                    Assert.Equal(ErrorID.Success, PlayerRun.Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
-                }
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<StaminaTradeRsp>(stream, new StaminaTradeReq()).error);
-                Assert.Equal(230, alice.Attr("Diamond"));
-                Assert.Equal(120, alice.Attr("Stamina"));
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 2 }).error);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
-                Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
-                Assert.Equal(1, alice.CountOf(120001));
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 2 }).error);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
-                Assert.Equal(0, alice.CountOf(120001));
-                Assert.Equal(7, alice.CountOf(101001));
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
             }
-        }
-        finally
-        {
-            server.Stop();
-        }
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GoldTradeRsp>(stream, new GoldTradeReq()).error);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<StaminaTradeRsp>(stream, new StaminaTradeReq()).error);
+            Assert.Equal(230, alice.Attr("Diamond"));
+            Assert.Equal(120, alice.Attr("Stamina"));
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 2 }).error);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
+            Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 501, index = 1 }).error);
+            Assert.Equal(1, alice.CountOf(120001));
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 2 }).error);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<GiftPackOpenRsp>(stream, new GiftPackOpenReq { giftId = 120001, giftCount = 1 }).error);
+            Assert.Equal(0, alice.CountOf(120001));
+            Assert.Equal(7, alice.CountOf(101001));
+        });
     }
 
     static ErrorID Buy(NetworkStream stream, int goods, int count)

@@ -97,6 +97,29 @@ public static class PlayerRun
         }
     }
 
+
+    /// <summary>
+    /// The server stand-in with the repository's seed and one client logged in with the account; act gets the server,
+    /// the account's role and the client's stream.
+    /// </summary>
+    public static void LoggedIn(string account, string password, Action<GameServer, Role, System.Net.Sockets.NetworkStream> act)
+    {
+        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+        try
+        {
+            using (System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", server.Port))
+            {
+                System.Net.Sockets.NetworkStream stream = client.GetStream();
+                Ask<Protocols.UserLoginRsp>(stream, new Protocols.UserLoginReq { account = account, password = password });
+                act(server, server.World.FindAccount(account).Role, stream);
+            }
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
     /// <summary>Sends the request (if any) and reads up to the server's answer of type T, past the notices before it.</summary>
     public static T Ask<T>(System.Net.Sockets.NetworkStream stream, Protocols.ProtoBody request) where T : Protocols.ProtoBody
     {

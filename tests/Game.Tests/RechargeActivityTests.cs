@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using GameServerStandIn;
 using Protocols;
 using Xunit;
@@ -147,49 +145,38 @@ public class RechargeActivityTests
     [Fact]
     public void ServerRefusesUnpaidUnreachedAndSecondClaimsAndDrawsTheRoleCannotPayFor()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        PlayerRun.LoggedIn("alice", "alice123", (server, alice, stream) =>
         {
-            Role alice = server.World.FindAccount("alice").Role;
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream stream = client.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
-                ActivityFirstRechargeGiftReq suit = new ActivityFirstRechargeGiftReq { id = 201, ProductID = 1 };
-                Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
-                Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, new ActivityAccRechargeGiftReq { id = 202, AccRechargeID = 1 }).ErrorCode);
-                PlayerRun.Ask<ActivityRedPacketInfoRsp>(stream, new ActivityRedPacketOpReq { id = 206, OpType = ERedPacketOpType.Get });
-                PlayerRun.Ask<ActivityRedPacketInfoRsp>(stream, new ActivityRedPacketOpReq { id = 206, OpType = ERedPacketOpType.Open });
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 206, index = (int)ERedPacketType.DoubleDraw }).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 207, index = 1 }).error);
-                Assert.Equal(320, alice.Attr("Diamond"));
-                int tiaras = alice.CountOf(7001);
-                MallPayHandlers.MarkPaidForTest(server, "alice", 1);
-                Assert.Equal((int)ErrorID.Success, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
-                Assert.Equal((int)ErrorID.HasDrawed, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
-                Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, new ActivityAccRechargeGiftReq { id = 202, AccRechargeID = 2 }).ErrorCode);
-                Assert.Equal(tiaras + 1, alice.CountOf(7001));
-                // Spending: a grade out of turn, then short of diamonds for the cat and the bag; 50 spent reach the first tier, drawn once.
-                Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 2 }).ErrorCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
-                alice.Attrs["Diamond"] = 25;
-                Assert.Equal((uint)ErrorID.DiamondNotEnough, PlayerRun.Ask<ActivityBuyRandomGiftBagRsp>(stream, new ActivityBuyRandomGiftBagReq { activityid = 208, count = 1 }).errorcode);
-                Assert.Equal(0, alice.CountOf(120002));
-                ActivityPlutusCatGiftRsp cat = PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 1 });
-                Assert.Equal(2, PlayerRun.Ask<ActivityPlutusCatInfoRsp>(stream, null).CurPlutusCatGrade);
-                Assert.Equal(25 - 20 + cat.RewardDiamond, alice.Attr("Diamond"));
-                alice.Attrs["Diamond"] = 49;
-                Assert.Equal((int)ErrorID.DiamondNotEnough, PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 2 }).ErrorCode);
-                Assert.Equal((uint)ErrorID.Success, PlayerRun.Ask<ActivityBuyRandomGiftBagRsp>(stream, new ActivityBuyRandomGiftBagReq { activityid = 208, count = 1 }).errorcode);
-                Assert.Equal(19, alice.Attr("Diamond"));
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
-                Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 2 }).ErrorCode);
-            }
-        }
-        finally
-        {
-            server.Stop();
-        }
+            ActivityFirstRechargeGiftReq suit = new ActivityFirstRechargeGiftReq { id = 201, ProductID = 1 };
+            Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
+            Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, new ActivityAccRechargeGiftReq { id = 202, AccRechargeID = 1 }).ErrorCode);
+            PlayerRun.Ask<ActivityRedPacketInfoRsp>(stream, new ActivityRedPacketOpReq { id = 206, OpType = ERedPacketOpType.Get });
+            PlayerRun.Ask<ActivityRedPacketInfoRsp>(stream, new ActivityRedPacketOpReq { id = 206, OpType = ERedPacketOpType.Open });
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 206, index = (int)ERedPacketType.DoubleDraw }).error);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityPutRewardRsp>(stream, new ActivityPutRewardReq { id = 207, index = 1 }).error);
+            Assert.Equal(320, alice.Attr("Diamond"));
+            int tiaras = alice.CountOf(7001);
+            MallPayHandlers.MarkPaidForTest(server, "alice", 1);
+            Assert.Equal((int)ErrorID.Success, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
+            Assert.Equal((int)ErrorID.HasDrawed, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
+            Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, new ActivityAccRechargeGiftReq { id = 202, AccRechargeID = 2 }).ErrorCode);
+            Assert.Equal(tiaras + 1, alice.CountOf(7001));
+            // Spending: a grade out of turn, then short of diamonds for the cat and the bag; 50 spent reach the first tier, drawn once.
+            Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 2 }).ErrorCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
+            alice.Attrs["Diamond"] = 25;
+            Assert.Equal((uint)ErrorID.DiamondNotEnough, PlayerRun.Ask<ActivityBuyRandomGiftBagRsp>(stream, new ActivityBuyRandomGiftBagReq { activityid = 208, count = 1 }).errorcode);
+            Assert.Equal(0, alice.CountOf(120002));
+            ActivityPlutusCatGiftRsp cat = PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 1 });
+            Assert.Equal(2, PlayerRun.Ask<ActivityPlutusCatInfoRsp>(stream, null).CurPlutusCatGrade);
+            Assert.Equal(25 - 20 + cat.RewardDiamond, alice.Attr("Diamond"));
+            alice.Attrs["Diamond"] = 49;
+            Assert.Equal((int)ErrorID.DiamondNotEnough, PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 2 }).ErrorCode);
+            Assert.Equal((uint)ErrorID.Success, PlayerRun.Ask<ActivityBuyRandomGiftBagRsp>(stream, new ActivityBuyRandomGiftBagReq { activityid = 208, count = 1 }).errorcode);
+            Assert.Equal(19, alice.Attr("Diamond"));
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
+            Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 2 }).ErrorCode);
+        });
     }
 }
