@@ -299,17 +299,8 @@ public class BoyfriendTests
 
         public Session()
         {
-            string root = TestProject.RepoRoot;
-            m_Server = GameServer.Run(0, Path.Combine(root, "stubs", "GameServer", "seed.json"));
-            Directory.CreateDirectory(Path.Combine(m_Data, "config"));
-            File.WriteAllText(Path.Combine(m_Data, "config", "Server.ini"), "[Server]\nIP=127.0.0.1\nPort=" + m_Server.Port + "\n");
-            string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
-            string player = Path.Combine(root, "Player", "bin", config, "net10.0", "Player.dll");
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --speed 3 --root \"" + root + "\" --data \"" + m_Data + "\"");
-            info.RedirectStandardInput = true;
-            info.RedirectStandardOutput = true;
-            info.UseShellExecute = false;
-            m_Player = Process.Start(info);
+            m_Server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
+            m_Player = Process.Start(PlayerRun.PlayerStart(m_Data, m_Server.Port));
         }
 
         /// <summary>Runs the commands, then shows: what the Player printed up to the end of that screen.</summary>

@@ -28,6 +28,24 @@ public static class PlayerRun
     }
 
     /// <summary>
+    /// How the Player built beside this test (in the same configuration) starts, at the tests' speed, with the data
+    /// folder whose config/Server.ini this writes for the server's port.
+    /// </summary>
+    public static ProcessStartInfo PlayerStart(string data, int port)
+    {
+        string root = TestProject.RepoRoot;
+        Directory.CreateDirectory(Path.Combine(data, "config"));
+        File.WriteAllText(Path.Combine(data, "config", "Server.ini"), "[Server]\nIP=127.0.0.1\nPort=" + port + "\n");
+        string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
+        string player = Path.Combine(root, "Player", "bin", config, "net10.0", "Player.dll");
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --speed 3 --root \"" + root + "\" --data \"" + data + "\"");
+        info.RedirectStandardInput = true;
+        info.RedirectStandardOutput = true;
+        info.UseShellExecute = false;
+        return info;
+    }
+
+    /// <summary>
     /// As Run; a session's line "#pause" holds the rest of its commands until the Player has printed the screens asked
     /// for before it, then atPause acts on the server (a test's own call) and the rest follows.
     /// </summary>
@@ -38,15 +56,7 @@ public static class PlayerRun
         GameServer server = GameServer.Run(0, Path.Combine(root, "stubs", "GameServer", "seed.json"));
         try
         {
-            Directory.CreateDirectory(Path.Combine(data, "config"));
-            File.WriteAllText(Path.Combine(data, "config", "Server.ini"), "[Server]\nIP=127.0.0.1\nPort=" + server.Port + "\n");
-            // The Player built beside this test, in the same configuration.
-            string config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
-            string player = Path.Combine(root, "Player", "bin", config, "net10.0", "Player.dll");
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + player + "\" --quiet --speed 3 --root \"" + root + "\" --data \"" + data + "\"");
-            info.RedirectStandardInput = true;
-            info.RedirectStandardOutput = true;
-            info.UseShellExecute = false;
+            ProcessStartInfo info = PlayerStart(data, server.Port);
             string all = "";
             foreach (string commands in sessions)
             {
