@@ -1,25 +1,19 @@
 using System;
-using System.Collections.Generic;
 using Otome.SocialDatas;
-using Protocols;
 using UnityEngine;
 
 /// <summary>
 /// The goddess statue: the two kinds of worship with their prices and gains, the wish whose
 /// blessing lasts until its end time, the statue's level, and the stone donation.
 /// </summary>
-public class UISociatyGoddessStatueView : MonoBehaviour
+public class UISociatyGoddessStatueView : UISociatyBuildingView
 {
-    public UILabel LevelLabel;
-    public UILabel StoneLabel;
     public UILabel[] PriceLabels;
     public UILabel[] BenefitLabels;
     public UILabel[] TimesLabels;
     public UILabel WishTimesLabel;
     public UILabel WishCostLabel;
     public UILabel DurationLabel;
-    public UISociatyStoneDonate StoneDonate;
-    public Action BackHandler;
     public Action<SociatyGoddessStatueCtrl.WishCostType> DoDonateHandler;
     public Action PrayHandler;
     public Action DonateStoneHistoryHandler;
@@ -63,16 +57,6 @@ public class UISociatyGoddessStatueView : MonoBehaviour
         WishCostLabel.text = netDatas.WishCostDiamond.ToString();
     }
 
-    public void UpdateMainPageLab(BuildingInfo info)
-    {
-        if (info == null)
-        {
-            return;
-        }
-        LevelLabel.text = info.level.ToString();
-        StoneLabel.text = info.stone.ToString();
-    }
-
     public void RegDonateConfrimAction(Action<int> confirmAction)
     {
         StoneDonate.ConfirmAction = confirmAction;
@@ -83,17 +67,6 @@ public class UISociatyGoddessStatueView : MonoBehaviour
         StoneDonate.ShowDonate();
     }
 
-    public void ShowDonateStoneRecord(List<BuildingRecord> records)
-    {
-        StoneDonate.ShowRecord(records);
-    }
-
-    public void ShowUpgradeInfo(UISociatyBuildingUpgradeView upgradeView, BuildingLevelupRecord record)
-    {
-        upgradeView.ShowBuildingUpgradeView(record);
-    }
-
-    public void OnClickBack() { GlobalFunc.InvokeDelegate(BackHandler); }
     public void OnClickClean() { DoDonate(SociatyGoddessStatueCtrl.WishCostType.Gold); }
     public void OnClickRepair() { DoDonate(SociatyGoddessStatueCtrl.WishCostType.Diamond); }
     public void OnClickPray() { GlobalFunc.InvokeDelegate(PrayHandler); }
