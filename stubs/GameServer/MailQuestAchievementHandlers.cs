@@ -2,6 +2,7 @@
 // progress of the quests and achievements that these actions count towards.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Protocols;
 using static Protocols.Error;
 
@@ -52,18 +53,16 @@ namespace GameServerStandIn
                 c.Send(new DrawMailAttacherRsp { error = role.DrawnMails.Contains(req.mailItemId) ? ErrorID.HasDrawed : ErrorID.Failed });
                 return;
             }
-            foreach (MailAttacherGameItemBody item in mail.Items)
-            {
-                Give(c, role, new RewardItem { type = RewardType.Item, value = item.gameItemId, count = item.amount });
-            }
+            List<RewardItem> rewards = mail.Items.Select(item => new RewardItem { type = RewardType.Item, value = item.gameItemId, count = item.amount }).ToList();
             foreach (MailAttacherResourceBody res in mail.Resources)
             {
                 RewardType type;
                 if (Enum.TryParse(res.type, out type))
                 {
-                    Give(c, role, new RewardItem { type = type, value = res.amount, count = 1 });
+                    rewards.Add(new RewardItem { type = type, value = res.amount, count = 1 });
                 }
             }
+            MallPayHandlers.Give(c, role, rewards);
             role.Mails.Remove(mail);
             role.DrawnMails.Add(mail.Id);
             c.Send(new DrawMailAttacherRsp { error = ErrorID.Success });
@@ -79,7 +78,7 @@ namespace GameServerStandIn
                 return;
             }
             quest.State = QuestState.Finish;
-            Give(c, role, row.Reward);
+            MallPayHandlers.Give(c, role, new[] { row.Reward });
             QuestUpdateNtf ntf = new QuestUpdateNtf();
             ntf.quests.Add(quest);
             c.Send(ntf);
@@ -113,7 +112,7 @@ namespace GameServerStandIn
             {
                 info.State = AchieveState.Finished;
             }
-            Give(c, role, row.Reward);
+            MallPayHandlers.Give(c, role, new[] { row.Reward });
             rsp.rewardItem = row.Reward;
             c.Send(rsp);
             Advance(c, role, "Achievement");
@@ -155,36 +154,6 @@ namespace GameServerStandIn
             {
                 c.Send(achievements);
             }
-        }
-
-        /// <summary>
-        /// An item goes into the bag (the client gets the new count); a token adds value x count to the role's
-        /// attribute of that name.
-        /// </summary>
-        static void Give(Connection c, Role role, RewardItem reward)
-        {
-            if (reward.type == RewardType.Item)
-            {
-                GridItem item = role.Items.Find(i => i.ItemId == reward.value);
-                if (item == null)
-                {
-                    item = new GridItem { ItemId = reward.value };
-                    role.Items.Add(item);
-                }
-                item.Count += reward.count;
-                item.UpdateTime = DateTime.Now;
-                role.BagVersion++;
-                ItemUpdateNtf ntf = new ItemUpdateNtf { version = c.World.Version(role.BagVersion) };
-                ntf.updateData.Add(item);
-                c.Send(ntf);
-                return;
-            }
-            string key = reward.type == RewardType.Exp ? "Experience" : reward.type == RewardType.PKPoint ? "PkPoint" : reward.type.ToString();
-            role.Attrs[key] = role.Attr(key) + reward.value * reward.count;
-            PlayerAttrClientNtf attr = new PlayerAttrClientNtf();
-            attr.SetAttr(key, role.Attrs[key]);
-            attr.Encode();
-            c.Send(attr);
         }
     }
 }

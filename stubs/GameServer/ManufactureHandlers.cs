@@ -166,27 +166,11 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// Changes gold/diamonds and the bag, and tells the client: the changed attributes, then the changed bag slots
-        /// under a new bag version.
+        /// Changes gold/diamonds and the bag (an item both taken and given counts once, netted) through MallPayHandlers.Apply,
+        /// which tells the client.
         /// </summary>
         static void Apply(Connection c, Role role, int gold, int diamond, Dictionary<int, int> take, Dictionary<int, int> give)
         {
-            PlayerAttrClientNtf attrs = new PlayerAttrClientNtf();
-            if (gold != 0)
-            {
-                role.Attrs["Gold"] = role.Attr("Gold") + gold;
-                attrs.SetAttr("Gold", role.Attrs["Gold"]);
-            }
-            if (diamond != 0)
-            {
-                role.Attrs["Diamond"] = role.Attr("Diamond") + diamond;
-                attrs.SetAttr("Diamond", role.Attrs["Diamond"]);
-            }
-            if (gold != 0 || diamond != 0)
-            {
-                attrs.Encode();
-                c.Send(attrs);
-            }
             Dictionary<int, int> deltas = new Dictionary<int, int>();
             foreach (var t in take ?? new Dictionary<int, int>())
             {
@@ -196,26 +180,9 @@ namespace GameServerStandIn
             {
                 deltas[g.Key] = (deltas.ContainsKey(g.Key) ? deltas[g.Key] : 0) + g.Value;
             }
-            ItemUpdateNtf ntf = new ItemUpdateNtf();
-            foreach (var d in deltas.Where(d => d.Value != 0))
-            {
-                GridItem item = role.Items.Find(i => i.ItemId == d.Key);
-                if (item == null)
-                {
-                    item = new GridItem { ItemId = d.Key };
-                    role.Items.Add(item);
-                }
-                item.Count += d.Value;
-                item.UpdateTime = DateTime.Now;
-                ntf.updateData.Add(item);
-            }
-            role.Items.RemoveAll(i => i.Count <= 0);
-            if (ntf.updateData.Count > 0)
-            {
-                role.BagVersion++;
-                ntf.version = c.World.Version(role.BagVersion);
-                c.Send(ntf);
-            }
+            Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", gold }, { "Diamond", diamond } };
+            MallPayHandlers.Apply(c, role, attrs.Where(a => a.Value != 0).ToDictionary(a => a.Key, a => a.Value),
+                deltas.Where(d => d.Value != 0).ToDictionary(d => d.Key, d => d.Value));
         }
     }
 }

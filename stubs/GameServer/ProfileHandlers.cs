@@ -91,15 +91,12 @@ namespace GameServerStandIn
             req.name = name;
             PlayerAttrClientNtf ntf = new PlayerAttrClientNtf();
             ntf.SetAttr("Name", name);
-            if (!req.IsIntroduction)
-            {
-                role.Attrs["ChangeNameCount"] = role.Attr("ChangeNameCount") + 1;
-                role.Attrs["Diamond"] = role.Attr("Diamond") - cost;
-                ntf.SetAttr("ChangeNameCount", role.Attrs["ChangeNameCount"]);
-                ntf.SetAttr("Diamond", role.Attrs["Diamond"]);
-            }
             ntf.Encode();
             c.Send(ntf);
+            if (!req.IsIntroduction)
+            {
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "ChangeNameCount", 1 }, { "Diamond", -cost } }, new Dictionary<int, int>());
+            }
             c.Send(rsp);
         }
 

@@ -129,41 +129,12 @@ namespace GameServerStandIn
             return type == TreasureTokenType.FourClove ? "TreasureBoxToken" : type == TreasureTokenType.Crown ? "TreasureCrown" : "TreasureBoxTokenFragment";
         }
 
-        static void AddAttr(Role role, PlayerAttrClientNtf ntf, string key, int delta)
-        {
-            role.Attrs[key] = role.Attr(key) + delta;
-            ntf.SetAttr(key, role.Attrs[key]);
-        }
-
-        static void SendAttrs(Connection c, PlayerAttrClientNtf ntf)
-        {
-            ntf.Encode();
-            c.Send(ntf);
-        }
-
         /// <summary>
-        /// Adds the items to the bag and tells the client (ItemUpdateNtf with the new counts).
+        /// Item id -> how many times the list names it.
         /// </summary>
-        static void AddItems(Connection c, Role role, IEnumerable<int> itemIds)
+        static Dictionary<int, int> Counts(IEnumerable<int> itemIds)
         {
-            List<GridItem> changed = new List<GridItem>();
-            foreach (int id in itemIds)
-            {
-                GridItem item = role.Items.Find(i => i.ItemId == id);
-                if (item == null)
-                {
-                    item = new GridItem { ItemId = id };
-                    role.Items.Add(item);
-                }
-                item.Count++;
-                item.UpdateTime = DateTime.Now;
-                if (!changed.Contains(item))
-                {
-                    changed.Add(item);
-                }
-            }
-            role.BagVersion++;
-            c.Send(new ItemUpdateNtf { version = c.World.Version(role.BagVersion), updateData = changed });
+            return itemIds.GroupBy(id => id).ToDictionary(g => g.Key, g => g.Count());
         }
 
         /// <summary>
@@ -186,7 +157,7 @@ namespace GameServerStandIn
                 c.Send(new TreasureBoxLuckyDrawRsp { errCode = row.CostType == RewardType.Diamond ? ErrorID.DiamondNotEnough : ErrorID.GoldNotEnough });
                 return;
             }
-            PlayerAttrClientNtf attrs = new PlayerAttrClientNtf();
+            Dictionary<string, int> attrs = new Dictionary<string, int>();
             if (free > 0)
             {
                 if (free >= row.MaxFreeTimes)
@@ -197,18 +168,17 @@ namespace GameServerStandIn
             }
             else
             {
-                AddAttr(role, attrs, costAttr, -row.CostValue);
+                attrs[costAttr] = -row.CostValue;
             }
             TreasureBoxLuckyDrawRsp rsp = new TreasureBoxLuckyDrawRsp { RewardTokenType = (int)row.TokenType, RewardTokenValue = row.TokenValue };
-            AddAttr(role, attrs, TokenAttr(row.TokenType), row.TokenValue);
+            attrs[TokenAttr(row.TokenType)] = row.TokenValue;
             List<int> drawn = new List<int>();
             for (int i = 0; i < row.Draws; i++)
             {
                 drawn.Add(pool[s_Dice.Next(pool.Count)]);
                 rsp.treasureBoxRewards.Add(new TreasureBoxReward { itemId = drawn[i], Count = 1 });
             }
-            SendAttrs(c, attrs);
-            AddItems(c, role, drawn);
+            MallPayHandlers.Apply(c, role, attrs, Counts(drawn));
             c.Send(rsp);
         }
 
@@ -238,13 +208,7 @@ namespace GameServerStandIn
                 c.Send(new TreasureBoxExchangeRsp { errCode = items.Count == 0 ? ErrorID.Failed : ErrorID.TreasureBoxTokenNotEnough });
                 return;
             }
-            PlayerAttrClientNtf attrs = new PlayerAttrClientNtf();
-            foreach (var k in cost)
-            {
-                AddAttr(role, attrs, k.Key, -k.Value);
-            }
-            SendAttrs(c, attrs);
-            AddItems(c, role, items);
+            MallPayHandlers.Apply(c, role, cost.ToDictionary(k => k.Key, k => -k.Value), Counts(items));
             c.Send(new TreasureBoxExchangeRsp { goodsIds = req.goods.Keys.ToList() });
         }
 
@@ -259,10 +223,8 @@ namespace GameServerStandIn
                 c.Send(new TreasureBoxCompoundCloveRsp { errCode = ErrorID.TreasureBoxTokenNotEnough });
                 return;
             }
-            PlayerAttrClientNtf attrs = new PlayerAttrClientNtf();
-            AddAttr(role, attrs, "TreasureBoxTokenFragment", -clovers * c.World.Treasure.FragmentCount);
-            AddAttr(role, attrs, "TreasureBoxToken", clovers);
-            SendAttrs(c, attrs);
+            MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "TreasureBoxTokenFragment", -clovers * c.World.Treasure.FragmentCount },
+                { "TreasureBoxToken", clovers } }, new Dictionary<int, int>());
             c.Send(new TreasureBoxCompoundCloveRsp());
         }
     }
