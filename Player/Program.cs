@@ -60,14 +60,16 @@ public static class Program
         reader.Start();
 
         Stopwatch clock = Stopwatch.StartNew();
-        // Game time runs `speed` times as fast as the clock (--speed N, for tests); frames stay ~1/30 s of game time.
+        // Game time runs `speed` times as fast as the clock (--speed N, for tests); a frame is ~1/30 s of game time and at
+        // most 0.1 s, so on a busy machine the game runs slower rather than in fewer frames a `wait`.
         double last = 0, game = 0, waitUntil = 0;
         while (!EngineHost.QuitRequested)
         {
             Thread.Sleep(Math.Max(1, (int)(33 / speed)));
             double now = clock.Elapsed.TotalSeconds;
-            EngineHost.Step((float)((now - last) * speed));
-            game += (now - last) * speed;
+            double step = Math.Min((now - last) * speed, 0.1);
+            EngineHost.Step((float)step);
+            game += step;
             last = now;
             while (game >= waitUntil && !EngineHost.QuitRequested)
             {
