@@ -139,6 +139,15 @@ public class BoyfriendTests
             Assert.DoesNotContain("AwardItem/", map);
             Assert.DoesNotContain("Scenario(Clone)/Dialog", map);
             Assert.Contains("DateMap/Map/Times: label \"2\"", map);
+            // The history: his cinema date, played now, and the mall's first one (seed) are unmasked; the second is not played.
+            const string Dates = "BoyFriend/Scenarios/List/Grid/Scenario_";
+            string history = game.Show("click DateMap/Map/History\nwait 0.5\nclick History/Grid/Area_1\nwait 0.5\n");
+            Assert.Contains(Dates + "0/Name: label \"Movie night\"", history);
+            Assert.DoesNotContain(Dates + "0/Mask", history);
+            history = game.Show("click Scenarios/List/Back\nwait 0.5\nclick History/Grid/Area_0\nwait 0.5\n");
+            Assert.Contains(Dates + "0/Name: label \"Window shopping\"", history);
+            Assert.DoesNotContain(Dates + "0/Mask", history);
+            Assert.Contains(Dates + "1/Mask: sprite date_not_yet", history);
         }
     }
 
