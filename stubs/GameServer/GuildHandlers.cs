@@ -96,6 +96,8 @@ namespace GameServerStandIn
         public int TaoRefreshes;
         public int GuildLevelupsSeen;
         public Dictionary<int, GuildLevel> GuildLevels = new Dictionary<int, GuildLevel>();
+        // The red envelopes (their diamonds) that paid packs let the role send and that it has not sent yet.
+        public List<int> GuildHongbaos = new List<int>();
     }
 
     public static class GuildHandlers
@@ -203,6 +205,7 @@ namespace GameServerStandIn
             server.OnRole<SendGuildMessageReq>(OnSendMessage);
             server.OnRole<GuildRedEnvelopeListReq>((c, role, req) => c.Send(Envelopes(c.World, role)));
             server.OnRole<GuildDrawRedEnvelopeReq>(OnDrawEnvelope);
+            server.OnRole<GuildSendRedEnvelopeReq>(OnSendEnvelope);
             server.OnRole<GuildRedEnvelopeRecordReq>((c, role, req) =>
             {
                 GuildRedEnvelopeRecordRsp rsp = new GuildRedEnvelopeRecordRsp();
@@ -721,6 +724,40 @@ namespace GameServerStandIn
             g.EnvelopeRecords.Add(new RedEnvelopeRecord { drawName = role.Name, sendName = e.name, diamond = share, t = DateTime.Now });
             MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "Diamond", share } }, new Dictionary<int, int>());
             c.Send(new GuildDrawRedEnvelopeRsp { diamond = share });
+        }
+
+        /// <summary>
+        /// A paid pack with GuildHongbao offers its buyer an envelope of that many diamonds, in 1 to as many shares as
+        /// the guild may have members (and diamonds); outside a guild the offer has no shares and is not kept.
+        /// </summary>
+        public static void OfferEnvelope(Connection c, Role role, OtomeVipData.PayItemInfoData pack)
+        {
+            if (pack.GuildHongbao <= 0)
+            {
+                return;
+            }
+            Guild g = GuildOf(c.World, role);
+            if (g != null)
+            {
+                role.GuildHongbaos.Add(pack.GuildHongbao);
+            }
+            c.Send(new GuildRedEnvelopeNtf { diamond = pack.GuildHongbao, minCount = 1, count = g != null ? Math.Min(Org(g).MemberCount, pack.GuildHongbao) : 0 });
+        }
+
+        static void OnSendEnvelope(Connection c, Role role, GuildSendRedEnvelopeReq req)
+        {
+            Guild g = GuildOf(c.World, role);
+            if (g == null || !role.GuildHongbaos.Contains(req.diamond) || req.count < 1 || req.count > Math.Min(Org(g).MemberCount, req.diamond))
+            {
+                c.Send(new GuildSendRedEnvelopeRsp { error = ErrorID.Failed });
+                return;
+            }
+            role.GuildHongbaos.Remove(req.diamond);
+            int id = g.Envelopes.Select(e => int.Parse(e.id)).DefaultIfEmpty(0).Max() + 1;
+            DateTime now = c.World.Clock();
+            g.Envelopes.Add(new RedEnvelope { id = id.ToString(), type = req.type, roleId = role.Id, name = role.Name, diamond = req.diamond, count = req.count,
+                diamondRemain = req.diamond, countRemain = req.count, tSend = now, tEnd = now.AddDays(1) });
+            c.Send(new GuildSendRedEnvelopeRsp());
         }
 
         /// <summary>

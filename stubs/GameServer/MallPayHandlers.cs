@@ -345,8 +345,8 @@ namespace GameServerStandIn
 
         /// <summary>
         /// ONLY TESTS CALL THIS: records the pay pack (PayInfoDB ProductID) as paid for the account, as the payment
-        /// platform would tell the server. Gives the pack's diamonds and VIP exp (VIP grade by VipInfoDB NeedExp) and
-        /// sends TradeRsp to the role's connection. Nothing in the normal run reaches it.
+        /// platform would tell the server. Gives the pack's diamonds and VIP exp (VIP grade by VipInfoDB NeedExp), offers
+        /// its guild red envelope and sends TradeRsp to the role's connection. Nothing in the normal run reaches it.
         /// </summary>
         public static void MarkPaidForTest(GameServer server, string account, int productId)
         {
@@ -360,6 +360,7 @@ namespace GameServerStandIn
                 Apply(c, role, new Dictionary<string, int> { { "Diamond", pack.Recharge + pack.ExtraDiamond }, { "VIPExp", pack.Recharge },
                     { "VIPGrade", Math.Max(0, grade - role.Attr("VIPGrade")) } }, new Dictionary<int, int>());
                 RechargeActivityHandlers.Paid(c, role, pack);
+                GuildHandlers.OfferEnvelope(c, role, pack);
                 c.Send(new TradeRsp { RoleID = role.Id.ToString(), locOrderID = DateTime.Now.Ticks.ToString("x"), isSuccess = ErrorID.Success, orderInfo = productId.ToString() });
             }
         }

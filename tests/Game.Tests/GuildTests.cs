@@ -136,6 +136,28 @@ public class GuildTests
     }
 
     [Fact]
+    public void AfterAPaidGuildEnvelopePackTheHallOffersTheEnvelopeWhichTheGuildSeesAndAnotherMemberDraws()
+    {
+        const string Rows = "Sociaty/SociatyCouncil/Envelopes/Page/List/Row(Clone)";
+        const string Council = "click Sociaty/Main/Council\nwait 2\nclick Tabs/Envelopes\nwait 1\n";
+        string[] s = PlayerRun.Run(server => MallPayHandlers.MarkPaidForTest(server, "gwen", 3),
+            PlayerRun.LoginAs("gwen", "gwen123") + "show\n#pause\nwait 1\nclick UI_SevenDayLogin/Bg/Close\nwait 1\nshow\n"
+                + "click SociatySendRedPackage/Add\nclick SociatySendRedPackage/Add\nclick SociatySendRedPackage/Send\nwait 1\n" + Guild + Council + "show\nquit\n",
+            Session("ivy", Council + "click " + Rows + "#2\nwait 1\nclick AwardItem/Popup\nwait 1\nclick Envelopes/Page/Records\nwait 1\nshow\n"))
+            .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+        Assert.Equal(4, s.Length);
+        Assert.Contains("SociatySendRedPackage/Diamond: label \"100\"", s[1]);
+        Assert.Contains("SociatySendRedPackage/Count: label \"1\"", s[1]);
+        Assert.Contains(Rows + ": label \"Gwen 100 3/3\"", s[2]);
+        Assert.DoesNotContain("SociatySendRedPackage", s[2]);
+        string record = s[3].Split('\n').Last(l => l.Contains("Ivy <- Gwen"));
+        int share = int.Parse(record.Split('"')[1].Split(' ').Last());
+        Assert.InRange(share, 1, 98);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"" + (40 + share) + "\"", s[3]);
+        Assert.Contains(Rows + ": label \"Gwen 100 2/3\"", s[3]);
+    }
+
+    [Fact]
     public void DonationsAndPrayerRaiseTheStatueAndTheMallsExchangeGuildTokensForGoods()
     {
         const string View = "Sociaty/SociatyGoddess/View/";
@@ -202,8 +224,9 @@ public class GuildTests
         {
             using (TcpClient jade = new TcpClient("127.0.0.1", server.Port))
             using (TcpClient gwen = new TcpClient("127.0.0.1", server.Port))
+            using (TcpClient alice = new TcpClient("127.0.0.1", server.Port))
             {
-                NetworkStream j = jade.GetStream(), g = gwen.GetStream();
+                NetworkStream j = jade.GetStream(), g = gwen.GetStream(), a = alice.GetStream();
                 PlayerRun.Ask<UserLoginRsp>(j, new UserLoginReq { account = "jade", password = "jade123" });
                 PlayerRun.Ask<UserLoginRsp>(g, new UserLoginReq { account = "gwen", password = "gwen123" });
                 // A member changes no position, answers no application and disbands nothing; the president does not quit.
@@ -214,6 +237,19 @@ public class GuildTests
                 // An envelope is drawn once a role.
                 Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
                 Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+                // One is sent only as a paid pack offered it: its diamonds, in 1 to 10 shares (the guild's size), once; a
+                // guildless buyer is offered none.
+                GuildSendRedEnvelopeReq send = new GuildSendRedEnvelopeReq { diamond = 100, count = 11 };
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+                MallPayHandlers.MarkPaidForTest(server, "jade", 3);
+                Assert.Equal(10, PlayerRun.Ask<GuildRedEnvelopeNtf>(j, null).count);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+                send.count = 10;
+                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+                PlayerRun.Ask<UserLoginRsp>(a, new UserLoginReq { account = "alice", password = "alice123" });
+                MallPayHandlers.MarkPaidForTest(server, "alice", 3);
+                Assert.Equal(0, PlayerRun.Ask<GuildRedEnvelopeNtf>(a, null).count);
                 // Guild map plays: a locked level, clothes not held, then five plays a day.
                 List<int> outfit = new List<int> { 1001, 2001, 6001 };
                 Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 201, CurEquips = outfit }).ErrCode);
