@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,14 +7,6 @@ using UnityEngine;
 [Serializable]
 public class CutSceneEventPool
 {
-    public List<CutSceneEventEntry> events = new List<CutSceneEventEntry>();
-}
-
-[Serializable]
-public class CutSceneEventEntry
-{
-    public int frame;
-    public CutSceneBaseEvent handler;
 }
 
 /// <summary>
@@ -24,19 +15,13 @@ public class CutSceneEventEntry
 [Serializable]
 public class InterruptPool
 {
-    public List<InterruptMessage> messages = new List<InterruptMessage>();
 }
 
 [Serializable]
 public class InterruptMessage
 {
-    public int frame;
-    public string methodName;
-    public string param1;
-    public string param2;
 }
 
 public class OtomeCutSceneController : MonoBehaviour
 {
-    public OtomeTake take = new OtomeTake();
 }

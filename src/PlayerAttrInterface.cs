@@ -11,11 +11,6 @@ public abstract class PlayerAttrInterface
 
     protected abstract object GetAttrValue(string key);
 
-    public object GetAttr(string key)
-    {
-        return GetAttrValue(key);
-    }
-
     public T GetAttr<T>(string key)
     {
         object value = GetAttrValue(key);

@@ -86,11 +86,6 @@ public static class ResourceMgr
         }
     }
 
-    public static void UnloadAsset(ResourcesType type, string name)
-    {
-        Unload(FolderOf(type) + name, true);
-    }
-
     public static void UnloadAsset(AssetType type, string name)
     {
         Unload(FolderOf(type) + name, true);

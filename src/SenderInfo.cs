@@ -3,7 +3,6 @@
 /// </summary>
 public class SenderInfo
 {
-    public ulong RoleId;
     public string Name;
 
     public override string ToString()

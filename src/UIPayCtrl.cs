@@ -142,8 +142,8 @@ public class UIPayCtrl : NetworkBehaviour
     }
 
     /// <summary>
-    /// The callback is not stored here. The panel opens from the payment message flow, not from
-    /// this call.
+    /// Sends the payment message and opens the recharge panel; the callback runs when the panel
+    /// closes.
     /// </summary>
     public static void ShowPayInfoPanel(System.Action callBack)
     {

@@ -216,9 +216,9 @@ namespace GameServerStandIn
         /// </summary>
         static ErrorID Trade(Connection c, Role role, RewardType type)
         {
-            if (role.TradeDay != DateTime.Today)
+            if (role.TradeDay != c.World.Clock().Date)
             {
-                role.TradeDay = DateTime.Today;
+                role.TradeDay = c.World.Clock().Date;
                 role.Attrs["GoldTradeTimes"] = 0;
                 role.Attrs["StaminaTradeTimes"] = 0;
             }

@@ -266,7 +266,7 @@ namespace GameServerStandIn
                 canSkip = role.PkEquips.Count > 0,
             };
             role.PkTimes--;
-            role.PkEquips = new List<int>(req.equips);
+            role.PkEquips = equips;
             role.PkTheme = theme.Name;
             role.PkDuel = new[] { rsp.selfScores.Values.Sum(), rsp.opponentScores.Values.Sum() };
             c.Send(new PkTimesUpdateNtf { times = role.PkTimes, buyTimes = role.PkBuyTimes });

@@ -70,7 +70,7 @@ namespace GameServerStandIn
             foreach (TreasureBoxRow row in world.Treasure.Boxes)
             {
                 int coolDown;
-                int free = FreeTimes(role, row, out coolDown);
+                int free = FreeTimes(world, role, row, out coolDown);
                 rsp.treasureBoxInfos[row.LotteryType] = new TreasureBoxInfoCustomer { RemainFreeTimes = free, RemainCoolDownTime = coolDown, DiscountCostValue = row.CostValue };
             }
             return rsp;
@@ -95,7 +95,7 @@ namespace GameServerStandIn
         /// <summary>
         /// Free draws left, with the recovery of whole periods since TreasureRecoverFrom; coolDown = seconds to the next.
         /// </summary>
-        static int FreeTimes(Role role, TreasureBoxRow row, out int coolDown)
+        static int FreeTimes(World w, Role role, TreasureBoxRow row, out int coolDown)
         {
             coolDown = 0;
             int free;
@@ -109,7 +109,7 @@ namespace GameServerStandIn
             }
             int period = row.RecoveryTime * 60;
             DateTime from = role.TreasureRecoverFrom[row.LotteryType];
-            int gained = (int)(DateTime.Now - from).TotalSeconds / period;
+            int gained = (int)(w.Clock() - from).TotalSeconds / period;
             if (gained > 0)
             {
                 free = Math.Min(row.MaxFreeTimes, free + gained);
@@ -119,7 +119,7 @@ namespace GameServerStandIn
             }
             if (free < row.MaxFreeTimes)
             {
-                coolDown = period - (int)(DateTime.Now - from).TotalSeconds;
+                coolDown = period - (int)(w.Clock() - from).TotalSeconds;
             }
             return free;
         }
@@ -150,7 +150,7 @@ namespace GameServerStandIn
                 return;
             }
             int coolDown;
-            int free = FreeTimes(role, row, out coolDown);
+            int free = FreeTimes(c.World, role, row, out coolDown);
             string costAttr = row.CostType == RewardType.Diamond ? "Diamond" : "Gold";
             if (free <= 0 && role.Attr(costAttr) < row.CostValue)
             {
@@ -162,7 +162,7 @@ namespace GameServerStandIn
             {
                 if (free >= row.MaxFreeTimes)
                 {
-                    role.TreasureRecoverFrom[row.LotteryType] = DateTime.Now;
+                    role.TreasureRecoverFrom[row.LotteryType] = c.World.Clock();
                 }
                 role.TreasureFreeTimes[row.LotteryType] = free - 1;
             }

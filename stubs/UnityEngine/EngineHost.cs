@@ -3,10 +3,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -143,20 +141,6 @@ namespace UnityEngine
         public static void RunFor(float seconds, float step = 1f / 30f)
         {
             for (float t = 0; t < seconds - 1e-6f && !QuitRequested; t += step) Step(step);
-        }
-
-        /// <summary>Runs frames by the wall clock, sleeping about 1/30 s between frames.</summary>
-        public static void RunRealTime(float seconds)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            double last = 0;
-            while (sw.Elapsed.TotalSeconds < seconds && !QuitRequested)
-            {
-                Thread.Sleep(33);
-                double now = sw.Elapsed.TotalSeconds;
-                Step((float)(now - last));
-                last = now;
-            }
         }
 
         static void RunStarts()

@@ -306,10 +306,8 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        public void Translate(Vector3 v) { Translate(v, Space.Self); }
-        public void Translate(Vector3 v, Space space) { position += space == Space.World ? v : TransformDirection(v); }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space space) { Translate(new Vector3(x, y, z), space); }
+        public void Translate(Vector3 v) { position += TransformDirection(v); }
+        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 euler, Space space = Space.Self)
         {
             Quaternion q = Quaternion.Euler(euler);
@@ -373,7 +371,6 @@ namespace UnityEngine
             if (!was && now) EngineHost.Activate(go);
             else if (was && !now) EngineHost.Deactivate(go);
         }
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
 
         // Finds by name or by a path "a/b/c" below this transform, including inactive children.
         public Transform Find(string path)

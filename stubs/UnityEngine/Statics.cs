@@ -68,7 +68,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch GetTouch(int index)
@@ -84,20 +83,16 @@ namespace UnityEngine
         public static int height { get { return 1280; } }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Application
     {
         public static string dataPath { get; internal set; }
         public static string persistentDataPath { get; internal set; }
         public static string streamingAssetsPath { get; internal set; }
         public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static int targetFrameRate { get; set; }
         public static string loadedLevelName { get { return s_LoadedLevelName; } internal set { s_LoadedLevelName = value ?? ""; } }
         static string s_LoadedLevelName = "";
         public static int loadedLevel { get; internal set; }
-        public static void LoadLevel(string name) { EngineHost.RequestScene(name); }
         public static AsyncOperation LoadLevelAsync(string name) { return EngineHost.RequestScene(name); }
         public static void Quit() { EngineHost.ApplicationQuit(); }
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
@@ -232,12 +227,6 @@ namespace UnityEngine
     }
 
     public sealed class ExecuteInEditMode : Attribute { }
-
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-        public AddComponentMenu(string menuName, int order) { }
-    }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed class ContextMenu : Attribute

@@ -165,12 +165,6 @@ public class EventDelegate
         return -1;
     }
 
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list != null) foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-        return false;
-    }
-
     public static EventDelegate Set(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return null;
@@ -513,7 +507,6 @@ public class UICamera : MonoBehaviour
         public Vector2 pos;
         public Vector2 lastPos;
         public Vector2 delta;
-        public Vector2 totalDelta;
         public GameObject current;
         public GameObject pressed;
         public int clickCount;

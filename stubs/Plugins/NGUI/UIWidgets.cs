@@ -57,7 +57,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public virtual void MarkAsChanged() { }
     public virtual void MakePixelPerfect() { }
 }
 
@@ -98,7 +97,6 @@ public class UILabel : UIWidget
     [SerializeField] int mSpacingY;
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
-    public string processedText { get { return mText; } }
     public int fontSize { get { return mFontSize; } set { mFontSize = value; } }
     public bool supportEncoding { get { return mEncoding; } set { mEncoding = value; } }
     public int spacingY { get { return mSpacingY; } set { mSpacingY = value; } }
@@ -194,8 +192,6 @@ public class UIRoot : MonoBehaviour
 {
     public int manualWidth = 1280;
     public int manualHeight = 720;
-    public int minimumHeight = 320;
-    public int maximumHeight = 1536;
 
     public int activeHeight { get { return manualHeight; } }
 }
