@@ -1,8 +1,8 @@
 // Stand-in for the game's server: the activities of the activity centre - each one's detail and notice, its claims
 // (ActivityPutRewardReq by type, or its own request) and the state it keeps per role: seven-day login, daily sign-in,
 // grade-up gifts, stage rewards, online stamina (by the server's clock), the treasure-box discount click, the level-fall
-// exchange with its collectors' rank, select-clothes (outfit scoring, exchange, rank, buying picks) and the full-server
-// goals. Rewards and rows are the client's own table prefabs; what only the server knows is in seed.json "activityRules".
+// exchange with its collectors' rank, select-clothes (outfit scoring, exchange, rank, buying picks), the full-server
+// goals and the double drops' times (the level and PK handlers ask them). Rewards and rows are the client's own table prefabs; what only the server knows is in seed.json "activityRules".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -472,6 +472,18 @@ namespace GameServerStandIn
         }
 
         /// <summary>
+        /// 2 while the double-drops activity runs for this kind of play (a LevelTimesRewardDB row of the type, for story
+        /// stages of the chapter and difficulty, whose times hold the server's clock), else 1.
+        /// </summary>
+        public static int Doubled(World w, LevelTimesRewardDB.LevelTimesRewardType type, int chapter, int difficulty)
+        {
+            DateTime now = w.Clock();
+            return RowsOf(w, ActivityType.LevelTimesReward).Count > 0 && MallPayHandlers.Rows<LevelTimesRewardData>("LevelTimesRewardDB", "levelTimesRewardList").Any(r =>
+                r.LevelType == (int)type && (type != LevelTimesRewardDB.LevelTimesRewardType.Scenario || r.Chapter == chapter && r.Difficulty == difficulty)
+                && DateTime.TryParse(r.TimeStart, out DateTime start) && DateTime.TryParse(r.TimeEnd, out DateTime end) && start < now && now < end) ? 2 : 1;
+        }
+
+        /// <summary>
         /// Roles by how many pieces they collected (then by id); a role not on the board has rank 0.
         /// </summary>
         static void OnLevelFallRank(Connection c, Role role, LevelFallLeaderboardReq req)
@@ -511,7 +523,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The two outfits of the next round: the theme rows taken two by two, round after round.
+        /// The two outfits of the round: the theme rows taken two by two, the next pair after each right pick (the client
+        /// keeps showing the round after a wrong one, its other outfit still to pick).
         /// </summary>
         static SelectClothesInfo SelectInfo(World w, Role role, int id)
         {
@@ -520,7 +533,7 @@ namespace GameServerStandIn
             SelectClothesInfo info = new SelectClothesInfo { RightCount = state.Right, TotalCount = state.Total, RemainSelectCount = Math.Max(0, state.Remain) };
             if (themes.Count >= 2)
             {
-                int first = state.Total % (themes.Count / 2) * 2;
+                int first = state.Right % (themes.Count / 2) * 2;
                 info.Images.Add(themes[first].Id);
                 info.Images.Add(themes[first + 1].Id);
             }
@@ -539,7 +552,7 @@ namespace GameServerStandIn
 
         /// <summary>
         /// A pick (index = the outfit's theme row) of this round: both outfits are scored, the pick is right when it
-        /// scores no less than the other (the reward), and the next round comes.
+        /// scores no less than the other (the reward, and the next round comes).
         /// </summary>
         static void OnSelectPick(Connection c, Role role, ActivityPutRewardReq req, ActivityPutRewardRsp rsp)
         {

@@ -140,7 +140,7 @@ namespace GameServerStandIn
         /// <summary>
         /// The stage outfit of the level being played, scored in the level's main and secondary style (ten per point of
         /// World.OutfitScores); the grade is the first LevelGradeDB limit (S, A, B, C) it reaches, else F. Gold = a tenth
-        /// of the score, experience = 10 per grade step; an S also gives the level's SR reward items. A score above the
+        /// of the score, experience = 10 per grade step; an S also gives the level's SR reward items (twice while the double drops run). A score above the
         /// role's best on the level gets its new rank.
         /// </summary>
         static void OnCalculateScore(Connection c, Role role, CalculateScoreReq req)
@@ -172,10 +172,11 @@ namespace GameServerStandIn
             Dictionary<int, int> items = new Dictionary<int, int>();
             if (rsp.Grade == ScoreGrade.S)
             {
+                int twice = ActivityHandlers.Doubled(c.World, LevelTimesRewardDB.LevelTimesRewardType.Scenario, level.ChapterId, level.Difficulties);
                 foreach (int id in level.SRrewardItems.Where(id => id != 0))
                 {
-                    rsp.Rewards.Add(id);
-                    items[id] = 1;
+                    rsp.Rewards.AddRange(Enumerable.Repeat(id, twice));
+                    items[id] = twice;
                 }
             }
             int best;

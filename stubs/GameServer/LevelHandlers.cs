@@ -130,7 +130,7 @@ namespace GameServerStandIn
         /// <summary>
         /// Up to `times` runs of a level passed with grade A or better, as many as the stamina (and a limited level's
         /// attempts left today) allow; each run takes the stamina and an attempt and rolls one of the level's drops
-        /// (and one of its S drops on grade S).
+        /// (and one of its S drops on grade S), twice over while the double drops run.
         /// </summary>
         static ErrorID Sweep(Connection c, Role role, int levelId, int times, out List<PassLevelTenTimesRewardItem> runs)
         {
@@ -156,6 +156,7 @@ namespace GameServerStandIn
                 return ErrorID.Failed;
             }
             Dictionary<int, int> items = new Dictionary<int, int>();
+            int twice = ActivityHandlers.Doubled(c.World, LevelTimesRewardDB.LevelTimesRewardType.Scenario, row.ChapterId, row.Difficulties);
             for (int i = 0; i < count; i++)
             {
                 PassLevelTenTimesRewardItem run = new PassLevelTenTimesRewardItem();
@@ -164,9 +165,10 @@ namespace GameServerStandIn
                 {
                     Drop(c.World, row.SRrewardItems, run.items);
                 }
-                foreach (var item in run.items)
+                foreach (var item in run.items.ToList())
                 {
-                    items[item.Key] = (items.ContainsKey(item.Key) ? items[item.Key] : 0) + item.Value;
+                    run.items[item.Key] = item.Value * twice;
+                    items[item.Key] = (items.ContainsKey(item.Key) ? items[item.Key] : 0) + item.Value * twice;
                 }
                 runs.Add(run);
             }

@@ -274,7 +274,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The started duel's result: a tie or better wins. Season points, streak and the rewards change by it.
+        /// The started duel's result: a tie or better wins. Season points, streak and the rewards change by it (a win's PK
+        /// points twice while the double points run).
         /// </summary>
         static void OnEnd(Connection c, Role role, EndPkReq req)
         {
@@ -289,14 +290,15 @@ namespace GameServerStandIn
             role.PkOpponent = null;
             bool win = duel[0] >= duel[1];
             PkResultRow row = win ? w.Pk.Win : w.Pk.Lose;
+            int points = row.PkPoint * (win ? ActivityHandlers.Doubled(w, LevelTimesRewardDB.LevelTimesRewardType.Match, 0, 0) : 1);
             List<Role> friends = w.PkRanking(role);
             int old = role.PkGrade;
             role.PkGrade = Math.Max(0, role.PkGrade + row.Grade);
             role.PkCombo = win ? role.PkCombo + 1 : 0;
             w.PkRankVersion++;
-            MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PkPoint", row.PkPoint }, { "Gold", row.Gold } }, new Dictionary<int, int>());
+            MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PkPoint", points }, { "Gold", row.Gold } }, new Dictionary<int, int>());
             EndPkRsp rsp = new EndPkRsp { selfScore = duel[0], score = duel[1], title = Title(w, role.PkGrade), grade = role.PkGrade };
-            rsp.rewards.Add(new RewardItem { type = RewardType.PKPoint, value = row.PkPoint, count = 1 });
+            rsp.rewards.Add(new RewardItem { type = RewardType.PKPoint, value = points, count = 1 });
             rsp.rewards.Add(new RewardItem { type = RewardType.Gold, value = row.Gold, count = 1 });
             // The friends just passed, best first, with the place each held.
             for (int i = 0; i < friends.Count; i++)

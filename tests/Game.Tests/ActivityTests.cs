@@ -118,6 +118,47 @@ public class ActivityTests
         Assert.Contains(Items + "UI_LevelTimesReward/Scroll/Table/Content: label \"Story stages drop twice this weekend.\\nPK wins give double points.\"", s[9]);
     }
     [Fact]
+    public void TheDoubleDropsBadgeShowsOnThePrincessMapAndThePkScreenOpensTheActivityAndASweepThereDropsTwice()
+    {
+        const string Badge = "Map/MapView/Double/Badge";
+        string[] s = Screens(Run(Close7 + "click Hall/UI/Scenario\nwait 3\nshow\nclick Map/MapView/Princess\nwait 1\nshow\nclick Map/MapView/Levels/LevelItem_0\nwait 1\n"
+            + "click PlayView/Sweep/Once\nwait 4\nshow\nclick Map/QuickPass\nwait 1.5\nclick " + Badge + "\nwait 2\nshow\nclick UI_LevelTimesReward/Close\nwait 1\n"
+            + "click Map/MapView/Back\nwait 3\nclick Hall/UI/PkMatch\nwait 4\nshow\n"));
+        // LevelTimesRewardDB: the chapter's princess stages and PK, until the end of 2099.
+        Assert.DoesNotContain(Badge, s[1]);
+        Assert.Matches(Badge + "/Time: label \"\\d{6,}:\\d\\d:\\d\\d\"", s[2]);
+        Assert.Contains(Badge + ": sprite double_drops, button", s[2]);
+        // Level 2001 drops the Pink Dress: two of it from one sweep.
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_0/Items/AwardItem_0/Name: label \"Pink Dress\"\n"
+            + "Map/QuickPass/Panel/Grid/QuickItem_0/Items/AwardItem_0/Owned: label \"Owned: 2\"", s[3]);
+        Assert.Contains("Map/UI_Activity/View/Items/UI_LevelTimesReward/Scroll/Table/Content: label \"Story stages drop twice", s[4]);
+        Assert.Contains("Match/Main/Double/Badge: sprite double_points, button", s[5]);
+    }
+
+    [Fact]
+    public void ServerDoublesThePrincessStagesDropsAndPkWinPointsOnlyWhileTheDoubleDropsRun()
+    {
+        PlayerRun.LoggedIn("alice", "alice123", (server, alice, stream) =>
+        {
+            Assert.Equal(2, PlayerRun.Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }).rewarditem.items[2004]);
+            Assert.Equal(1, PlayerRun.Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 1001 }).rewarditem.items[101001]);
+            Assert.Equal(200, WonPkPoints(server, alice, stream));
+            server.World.Clock = () => new DateTime(2023, 12, 31, 23, 0, 0);
+            Assert.Equal(100, WonPkPoints(server, alice, stream));
+            Assert.Equal(150 + 300, alice.Attr("PkPoint"));
+        });
+    }
+
+    static int WonPkPoints(GameServer server, Role alice, NetworkStream stream)
+    {
+        lock (server.World)
+        {
+            alice.PkDuel = new[] { 120, 110 };
+        }
+        return PlayerRun.Ask<EndPkRsp>(stream, new EndPkReq()).rewards.Single(r => r.type == RewardType.PKPoint).value;
+    }
+
+    [Fact]
     public void FullServerGoalReachedByTheLoginIsDrawnCandiesExchangeForSuitPiecesAndTheSaleJumpsToTheJewelBoxes()
     {
         const string Goals = Items + "UI_FullServerAct/Panel/View/Goals/Goal(Clone): label ";
@@ -158,7 +199,7 @@ public class ActivityTests
         const string Sel = Items + "UI_SelectClothes/Select/View/";
         const string Ex = Items + "UI_SelectClothes/Exchange/";
         string[] s = Screens(Run(Centre + Open(11) + "wait 1\nshow\nclick UI_SelectClothes/Exchange/OpenSelect\nwait 2\nshow\nclick Select/View/0\nwait 4\nshow\n"
-            + "click Select/View/Buy\nwait 1\nclick Template_SelectBuyCount/Panel/One\nwait 1\nshow\nclick Template_SelectBuyCount/Panel/Close\nwait 1\n"
+            + Popup + "click Select/View/1\nwait 4\nshow\nclick Select/View/Buy\nwait 1\nclick Template_SelectBuyCount/Panel/One\nwait 1\nshow\nclick Template_SelectBuyCount/Panel/Close\nwait 1\n"
             + "click Select/View/Return\nwait 2\nclick Table/Suit_0\nwait 1\nclick Suit_0/Detail/Grid/Piece0\nwait 1\nclick Template_Tips/Yes\nwait 1.5\nshow\n"
             + Popup + "click UI_SelectClothes/Exchange/RankBtn\nwait 2\nshow\n"));
         Assert.Contains(Ex + "Des: label \"Pick the outfit that scores higher on the theme; right picks earn Fashion Tickets.\"", s[1]);
@@ -174,14 +215,17 @@ public class ActivityTests
         Assert.Equal("120110", picked == "Victory" ? string.Concat(digits) : string.Concat(digits.Skip(3)) + string.Concat(digits.Take(3)));
         Assert.Contains(Sel + "Result/" + picked, s[3]);
         Assert.Equal(picked == "Victory", s[3].Contains("AwardItem/Popup/Name: label \"Fashion Ticket\""));
-        Assert.Contains("PlayerInfoUI/Diamond: label \"310\"", s[4]);
-        Assert.Contains(Sel + "Remain: label \"Picks: 5/5\"", s[4]);
-        Assert.Contains("AwardItem/Popup/Name: label \"Brown Long Hair\"", s[5]);
-        Assert.Contains(Ex + "Tickets/Count: label \"" + (picked == "Victory" ? 5 : 3) + "\"", s[5]);
-        Assert.Contains(Ex + "Right: label \"" + (picked == "Victory" ? 1 : 0) + "\"", s[5]);
-        Assert.Contains(Ex + "Ratio: label \"" + (picked == "Victory" ? "100%" : "1%") + "\"", s[5]);
-        Assert.Contains(Items + "UI_SelectClothes/Rank/List/Grid/Row_0/Name: label \"Carol\"", s[6]);
-        Assert.Contains(Items + "UI_SelectClothes/Rank/Mine/Count: label \"" + (picked == "Victory" ? 1 : 0) + "\"", s[6]);
+        // The other model: after a wrong pick the same round, whose other outfit is right; after a right one the next round's.
+        int rights = (picked == "Victory" ? 1 : 0) + (s[4].Contains(Sel + "Result/Victory") ? 1 : 0);
+        Assert.Contains(Sel + "Result/" + (picked == "Victory" ? "" : "Victory"), s[4]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"310\"", s[5]);
+        Assert.Contains(Sel + "Remain: label \"Picks: 4/5\"", s[5]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Brown Long Hair\"", s[6]);
+        Assert.Contains(Ex + "Tickets/Count: label \"" + (3 + 2 * rights) + "\"", s[6]);
+        Assert.Contains(Ex + "Right: label \"" + rights + "\"", s[6]);
+        Assert.Contains(Ex + "Ratio: label \"" + rights * 50 + "%\"", s[6]);
+        Assert.Contains(Items + "UI_SelectClothes/Rank/List/Grid/Row_0/Name: label \"Carol\"", s[7]);
+        Assert.Contains(Items + "UI_SelectClothes/Rank/Mine/Count: label \"" + rights + "\"", s[7]);
     }
     [Fact]
     public void ServerGivesEachClaimOnceAndOnlyWhenReachedByTheRolesStateAndItsClock()
@@ -272,13 +316,15 @@ public class ActivityTests
             Assert.Equal(110, right.SelectClothesResults[2]);
             Assert.Equal(5, alice.CountOf(190002));
             Assert.Equal(new[] { 3, 4 }, right.SelectClothes.Images);
+            // A wrong pick keeps the round (the client still shows it), so its other outfit is scored next.
             ActivitySelectClothesRewardRsp wrong = Pick(stream, 4);
             Assert.Empty(wrong.Rewards);
             Assert.Equal(1, wrong.SelectClothes.RightCount);
             Assert.Equal(2, wrong.SelectClothes.TotalCount);
-            Pick(stream, 1);
-            Pick(stream, 3);
+            Assert.Equal(new[] { 3, 4 }, wrong.SelectClothes.Images);
+            Assert.Equal(new[] { 1, 2 }, Pick(stream, 3).SelectClothes.Images);
             Pick(stream, 2);
+            Pick(stream, 1);
             Assert.Equal(0, Round(stream).RemainSelectCount);
             Assert.Equal(ErrorID.Failed, Put(stream, 110, 3));
             // More picks: only the one- and ten-pick offers, for their diamonds.
