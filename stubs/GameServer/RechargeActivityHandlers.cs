@@ -186,6 +186,14 @@ namespace GameServerStandIn
             {
                 case ActivityType.FirstRecharge:
                     return FirstRechargeDetail(c.World, role, row.Id);
+                case ActivityType.MiniRecharge:
+                    // The mini pack (ActivityLocalDB Param1) in the first-recharge detail's form: open until paid, when
+                    // its gifts came; the packs' doubles as there.
+                    ActivityFirstRechargeInfoRsp mini = FirstRechargeDetail(c.World, role, row.Id);
+                    ActivityLocalData local = LocalRow(row.Id);
+                    mini.GiftStatus = Packs().Where(p => local != null && p.ProductID.ToString() == local.Param1)
+                        .ToDictionary(p => p.ProductID, p => Paid(role, p.ProductID) ? FirstRechargeGiftStatus.Closed : FirstRechargeGiftStatus.Available);
+                    return mini;
                 case ActivityType.AccRecharge:
                     return new ActivityAccRechargeInfoRsp { id = row.Id, AccDiamond = Recharged(role), AcceptedGift = state.Drawn.ToList() };
                 case ActivityType.AccConsume:

@@ -38,30 +38,38 @@ public class RechargeActivityTests
         const string First = Items + "UI_FirstRecharge/";
         const string Tier = Items + "UI_AccRecharge/Draw/Tiers/Grid/Tier_0/";
         string[] s = Screens(PlayerRun.Run(server => MallPayHandlers.MarkPaidForTest(server, "alice", 1),
-            PlayerRun.LoginAs("alice", "alice123") + Centre + Open(13) + "show\nclick UI_FirstRecharge/Recharge\nwait 2\nclick RechargePanel/View/Packs/Grid/PayItem_0\nwait 1.5\nshow\n#pause\n"
+            PlayerRun.LoginAs("alice", "alice123") + Centre + Open(14) + "show\nclick UI_AccRecharge/Model/Close\nwait 2\n" + Open(13) + "show\nclick UI_FirstRecharge/Recharge\nwait 2\nclick RechargePanel/View/Packs/Grid/PayItem_0\nwait 1.5\nshow\n#pause\n"
             + "wait 1\nclick RechargePanel/View/Close\nwait 1\nclick Hall/UI/Activity\nwait 2\n" + Open(13) + "show\nclick UI_FirstRecharge/Claim\nwait 1.5\nshow\n"
-            + Popup + Popup + Popup + Popup + "show\nclick UI_FirstRecharge/Close\nwait 2\n" + Open(14) + "show\nclick Tier_0/Draw\nwait 1.5\nshow\n" + Popup + Popup + "show\nquit\n"));
-        Assert.Contains(First + "Price: label \"Recharge 6 RMB once to get the Rose Evening suit.\"", s[1]);
-        Assert.Contains(First + "Pieces/Grid/Piece_3/Name: label \"Pearl Tiara\"", s[1]);
-        Assert.Contains(First + "Recharge: button", s[1]);
-        Assert.DoesNotContain(First + "Claim", s[1]);
+            + Popup + Popup + Popup + Popup + "show\nclick UI_FirstRecharge/Close\nwait 2\n" + Open(14) + "show\nclick UI_AccRecharge/Model/Rewards\nwait 2\nshow\nclick Tier_0/Draw\nwait 1.5\nshow\n" + Popup + Popup + "show\nquit\n"));
+        // The recharge suit's page: the suit of the 300-diamond tier, unpaid and so unclaimed.
+        const string Suit = Items + "UI_AccRecharge/Model/";
+        Assert.Contains(Suit + "Suit: label \"Blue Garden\"", s[1]);
+        Assert.Contains(Suit + "Des: label \"Recharge 300 diamonds in all for the whole Blue Garden suit.\"", s[1]);
+        Assert.Contains(Suit + "Progress/Count: label \"0\"\n" + Suit + "Need/Label: label \"Needed\"\n" + Suit + "Need/Count: label \"300\"", s[1]);
+        Assert.DoesNotContain(Suit + "State", s[1]);
+        Assert.Contains(First + "Price: label \"Recharge 6 RMB once to get the Rose Evening suit.\"", s[2]);
+        Assert.Contains(First + "Pieces/Grid/Piece_3/Name: label \"Pearl Tiara\"", s[2]);
+        Assert.Contains(First + "Recharge: button", s[2]);
+        Assert.DoesNotContain(First + "Claim", s[2]);
         // The pack's pay call reached the SDK, which paid nothing: the diamonds are as they were.
-        Assert.Contains("RechargePanel/View/Packs/Grid/PayItem_0/Price: label \"6 RMB\"", s[2]);
-        Assert.Contains("PlayerInfoUI/Diamond: label \"320\"", s[2]);
+        Assert.Contains("RechargePanel/View/Packs/Grid/PayItem_0/Price: label \"6 RMB\"", s[3]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"320\"", s[3]);
         // Paid by the test: 60 diamonds and the suit's gift may be claimed, once.
-        Assert.Contains("PlayerInfoUI/Diamond: label \"380\"", s[3]);
-        Assert.Contains(First + "Claim: button", s[3]);
-        Assert.DoesNotContain(First + "Recharge", s[3]);
-        Assert.Contains("AwardItem/Popup/Name: label \"Black Bob\"", s[4]);
-        Assert.Contains(First + "Claimed: sprite claimed", s[5]);
-        Assert.DoesNotContain(First + "Claim:", s[5]);
-        Assert.Contains(Items + "UI_AccRecharge/Draw/Progress/Count: label \"60\"", s[6]);
-        Assert.Contains(Tier + "Draw: button\n", s[6]);
-        Assert.Contains(Items + "UI_AccRecharge/Draw/Tiers/Grid/Tier_1/Draw: button disabled", s[6]);
-        Assert.Contains("AwardItem/Popup/Name: label \"2000Gold\"", s[7]);
-        Assert.Contains("PlayerInfoUI/Gold: label \"10800\"", s[7]);
-        Assert.Contains(Tier + "Claimed: sprite claimed", s[8]);
-        Assert.DoesNotContain(Tier + "Draw", s[8]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"380\"", s[4]);
+        Assert.Contains(First + "Claim: button", s[4]);
+        Assert.DoesNotContain(First + "Recharge", s[4]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Black Bob\"", s[5]);
+        Assert.Contains(First + "Claimed: sprite claimed", s[6]);
+        Assert.DoesNotContain(First + "Claim:", s[6]);
+        Assert.Contains(Suit + "Progress/Count: label \"60\"", s[7]);
+        Assert.DoesNotContain(Suit + "State", s[7]);
+        Assert.Contains(Items + "UI_AccRecharge/Draw/Progress/Count: label \"60\"", s[8]);
+        Assert.Contains(Tier + "Draw: button\n", s[8]);
+        Assert.Contains(Items + "UI_AccRecharge/Draw/Tiers/Grid/Tier_1/Draw: button disabled", s[8]);
+        Assert.Contains("AwardItem/Popup/Name: label \"2000Gold\"", s[9]);
+        Assert.Contains("PlayerInfoUI/Gold: label \"10800\"", s[9]);
+        Assert.Contains(Tier + "Claimed: sprite claimed", s[10]);
+        Assert.DoesNotContain(Tier + "Draw", s[10]);
     }
 
     [Fact]
@@ -108,18 +116,21 @@ public class RechargeActivityTests
     }
 
     [Fact]
-    public void DiamondsSpentOnTheLuckyCatAndALuckyBagRaiseTheConsumeProgressWhoseReachedTierIsClaimed()
+    public void DiamondsSpentOnTheLuckyCatAndALuckyBagRaiseTheConsumeProgressWhoseReachedTierAndSuitAreClaimed()
     {
         const string Cat = Items + "UI_PlutusCat/";
         const string Bag = Items + "UI_RandomGiftBag/Bag/";
         const string Consume = Items + "UI_AccConsume/Draw/";
-        string[] s = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Centre + Open(15) + "show\nclick UI_AccConsume/Draw/Close\nwait 2\n"
-            + Open(17) + "show\nclick UI_PlutusCat/Draw\nwait 3\nshow\n" + Popup + "click UI_PlutusCat/Close\nwait 2\n" + Open(20)
+        const string Suit = Items + "UI_AccConsume/Model/";
+        string[] s = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Centre + Open(15) + "show\nclick UI_AccConsume/Model/Close\nwait 2\n"
+            + Open(17) + "show\nclick UI_PlutusCat/Draw\nwait 3\nshow\n" + Popup + "click UI_PlutusCat/Draw\nwait 3\n" + Popup + "click UI_PlutusCat/Close\nwait 2\n" + Open(20)
             + "click UI_RandomGiftBag/Bag/BuyBtn\nwait 1.5\nshow\nclick UI_RandomGiftBag/Buy/Sure\nwait 2\n" + Popup + "show\nclick UI_RandomGiftBag/Bag/Open\nwait 2\n"
-            + "click Template_OpenGift/Content/Open\nwait 2\nshow\n" + Popup + "show\nclick UI_RandomGiftBag/Close\nwait 2\n" + Open(15) + "show\nclick Tier_0/Draw\nwait 1.5\n"
-            + Popup + "show\nquit\n"));
-        Assert.Contains(Consume + "Progress/Count: label \"0\"", s[1]);
-        Assert.Contains(Consume + "Tiers/Grid/Tier_0/Need: label \"Spend 50 diamonds\"\n" + Consume + "Tiers/Grid/Tier_0/Draw: button disabled", s[1]);
+            + "click Template_OpenGift/Content/Open\nwait 2\nshow\n" + Popup + "show\nclick UI_RandomGiftBag/Close\nwait 2\n" + Open(15) + "show\nclick UI_AccConsume/Model/Rewards\nwait 2\n"
+            + "show\nclick Tier_0/Draw\nwait 1.5\n" + Popup + "click Tier_1/Draw\nwait 1.5\n" + Popup + Popup + Popup + "show\nclick UI_AccConsume/Draw/Close\nwait 2\nshow\nquit\n"));
+        // The consume suit's page: the suit of the 100-diamond tier, nothing spent yet.
+        Assert.Contains(Suit + "Suit: label \"Snow Party\"", s[1]);
+        Assert.Contains(Suit + "Progress/Count: label \"0\"\n" + Suit + "Need/Label: label \"Needed\"\n" + Suit + "Need/Count: label \"100\"", s[1]);
+        Assert.DoesNotContain(Suit + "State", s[1]);
         Assert.Contains(Cat + "Cost: label \"Costs 20 diamonds\"", s[2]);
         Assert.Contains(Cat + "Remain: label \"5 tries left\"", s[2]);
         // 20 diamonds paid, back 20 times one of the server's rates (120, 150, 200 or 300 percent).
@@ -131,15 +142,23 @@ public class RechargeActivityTests
         Assert.Contains("/Name: label \"Alice\"", s[3]);
         Assert.Contains(Items + "UI_RandomGiftBag/Buy/Cost: label \"30\"", s[4]);
         Assert.Contains(Bag + "Count: label \"Owned: 1\"", s[5]);
-        Assert.Contains("PlayerInfoUI/Diamond: label \"" + (270 + won) + "\"", s[5]);
+        Assert.Equal(Label(s[4], "PlayerInfoUI/Diamond") - 30, Label(s[5], "PlayerInfoUI/Diamond"));
         Assert.Contains("AwardItem/Popup: sprite (none), button", s[6]);
         Assert.Contains(Bag + "Count: label \"Owned: 0\"", s[7]);
-        Assert.Contains(Consume + "Progress/Count: label \"50\"", s[8]);
-        Assert.Contains(Consume + "Tiers/Grid/Tier_0/Draw: button\n", s[8]);
-        // The tier gives 1000 gold (the bag may have given 500 of its own).
-        Assert.Equal(Label(s[8], "PlayerInfoUI/Gold") + 1000, Label(s[9], "PlayerInfoUI/Gold"));
-        Assert.Contains(Consume + "Tiers/Grid/Tier_0/Claimed: sprite claimed", s[9]);
-        Assert.Contains(Consume + "Tiers/Grid/Tier_1/Draw: button disabled", s[9]);
+        // 20 + 50 + 30 spent: the suit may be claimed, and so may the first tier.
+        Assert.Contains(Suit + "Progress/Count: label \"100\"", s[8]);
+        Assert.Contains(Suit + "State: sprite keduihuan", s[8]);
+        Assert.Contains(Suit + "Rewards/New: sprite red_dot", s[8]);
+        Assert.Contains(Consume + "Progress/Count: label \"100\"", s[9]);
+        Assert.Contains(Consume + "Tiers/Grid/Tier_0/Draw: button\n", s[9]);
+        Assert.Contains(Consume + "Tiers/Grid/Tier_1/Draw: button\n", s[9]);
+        Assert.Contains(Consume + "Tiers/Grid/Tier_1/Suit/Label: label \"A piece of Snow Party\"", s[9]);
+        // The tier gives 1000 gold (the bag may have given 500 of its own); the suit tier its three pieces.
+        Assert.Equal(Label(s[9], "PlayerInfoUI/Gold") + 1000, Label(s[10], "PlayerInfoUI/Gold"));
+        Assert.Contains(Consume + "Tiers/Grid/Tier_0/Claimed: sprite claimed", s[10]);
+        Assert.Contains(Consume + "Tiers/Grid/Tier_1/Claimed: sprite claimed", s[10]);
+        Assert.Contains(Consume + "Tiers/Grid/Tier_2/Draw: button disabled", s[10]);
+        Assert.Contains(Suit + "State: sprite yiduihuan", s[11]);
     }
 
     [Fact]
@@ -161,6 +180,15 @@ public class RechargeActivityTests
             Assert.Equal((int)ErrorID.HasDrawed, PlayerRun.Ask<ActivityFirstRechargeGiftRsp>(stream, suit).ErrorCode);
             Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, new ActivityAccRechargeGiftReq { id = 202, AccRechargeID = 2 }).ErrorCode);
             Assert.Equal(tiaras + 1, alice.CountOf(7001));
+            // The recharge suit's tier (300) only after the test pays 300 more; once. The mini pack is open until paid.
+            ActivityAccRechargeGiftReq recharged = new ActivityAccRechargeGiftReq { id = 202, AccRechargeID = 4 };
+            Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, recharged).ErrorCode);
+            Assert.Equal(FirstRechargeGiftStatus.Available, MiniPack(stream));
+            MallPayHandlers.MarkPaidForTest(server, "alice", 2);
+            MallPayHandlers.MarkPaidForTest(server, "alice", 6);
+            Assert.Equal((int)ErrorID.Success, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, recharged).ErrorCode);
+            Assert.Equal((int)ErrorID.HasDrawed, PlayerRun.Ask<ActivityAccRechargeGiftRsp>(stream, recharged).ErrorCode);
+            Assert.Equal(FirstRechargeGiftStatus.Closed, MiniPack(stream));
             // Spending: a grade out of turn, then short of diamonds for the cat and the bag; 50 spent reach the first tier, drawn once.
             Assert.Equal((int)ErrorID.Failed, PlayerRun.Ask<ActivityPlutusCatGiftRsp>(stream, new ActivityPlutusCatGiftReq { id = 205, CurPlutusCatGrade = 2 }).ErrorCode);
             Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
@@ -178,5 +206,16 @@ public class RechargeActivityTests
             Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 1 }).ErrorCode);
             Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ActivityAccConsumeGiftRsp>(stream, new ActivityAccConsumeGiftReq { id = 203, AccConsumeID = 2 }).ErrorCode);
         });
+    }
+
+    // The mini pack's state in activity 204's detail (the first-recharge detail's form).
+    static FirstRechargeGiftStatus MiniPack(System.Net.Sockets.NetworkStream stream)
+    {
+        new Protocol(new ActivityDetailReq { id = 204 }).Write(stream);
+        ActivityFirstRechargeInfoRsp rsp;
+        while ((rsp = PlayerRun.Ask<ActivityFirstRechargeInfoRsp>(stream, null)).id != 204)
+        {
+        }
+        return rsp.GiftStatus[6];
     }
 }
