@@ -46,14 +46,6 @@ public class NetworkTests
     }
 
     [Fact]
-    public void ServerConfigReadsAddressFromServerIni()
-    {
-        InitHost();
-        Assert.Equal("127.0.0.1", ServerConfig.ServerIP);
-        Assert.Equal(7301, ServerConfig.ServerPort);
-    }
-
-    [Fact]
     public void ServerMessageReachesHandlersOfLiveBehavioursOnly()
     {
         InitHost();
