@@ -553,11 +553,11 @@ public class BagCtrl : UiLogicBase
 
     private void ProcessDressUp()
     {
-        // Default clothing is dressed only when no saved outfit is restored and the screen was
-        // entered from a stage. Inited hides the loading screen once that dressing finishes.
+        // When no saved outfit is restored, a stage starts in the default clothing and the guild
+        // map in what the role wears. Inited hides the loading screen once that dressing finishes.
         if ((!this.ShowRestore() && (this.curJumpType != BagRuntimeSceneData.BagJumpType.Default)))
         {
-            StartCoroutine(CurFitting.DressDefaultCloths(Inited));
+            StartCoroutine(this.curJumpType == BagRuntimeSceneData.BagJumpType.SociatyMap2Bag ? CurFitting.DressOrigialCloths(Inited) : CurFitting.DressDefaultCloths(Inited));
         }
 
         CurFitting.DressUpFinished += ChangeItemUsedState;

@@ -43,7 +43,7 @@ namespace GameServerStandIn
         /// Null when every id is a wearable item of ItemDB the role may wear (owned, a default cloth or its skin), one
         /// per slot; the items by slot name otherwise. Skin, head and hands are the body, not equipment.
         /// </summary>
-        static Dictionary<string, int> Outfit(Connection c, Role role, IEnumerable<int> ids)
+        internal static Dictionary<string, int> Outfit(Connection c, Role role, IEnumerable<int> ids)
         {
             List<ItemData> items = MallPayHandlers.Rows<ItemData>("ItemDB", "items");
             List<DefaultDressData> defaults = MallPayHandlers.Rows<DefaultDressData>("DefaultEquipDB", "DefaultCloths");

@@ -1032,7 +1032,7 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// A play of an open guild level: the outfit (items the role holds) scored over all styles, ten per point of
+        /// A play of an open guild level: the outfit (what the role may wear) scored over all styles, ten per point of
         /// World.OutfitScores; the grade by SociatyLevelGradeDB (S, A, B, C), else F. The score adds to the guild's on
         /// the level; the role gets a hundredth of it as guild tokens (plus the statue's RewardAddition percent while
         /// its prayer's blessing lasts), the grade's step as guild stones, and the level's sun, moon and star stones.
@@ -1045,7 +1045,7 @@ namespace GameServerStandIn
             List<SociatyLevelData> levels = MallPayHandlers.Rows<SociatyLevelData>("SociatyLevelDB", "Levels");
             SociatyLevelData level = levels.Find(l => l.Id == req.LevelId);
             GuildPassLevelRsp rsp = new GuildPassLevelRsp();
-            if (g == null || level == null || LevelStates(g, levels)[level.Id] == State.locked || req.CurEquips.Count == 0 || req.CurEquips.Exists(i => role.CountOf(i) == 0))
+            if (g == null || level == null || LevelStates(g, levels)[level.Id] == State.locked || req.CurEquips.Count == 0 || DressHandlers.Outfit(c, role, req.CurEquips) == null)
             {
                 rsp.ErrCode = ErrorID.Failed;
             }
