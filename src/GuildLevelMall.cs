@@ -1,14 +1,11 @@
-using Protocols;
+using Otome.SocialDatas;
 
 /// <summary>
-/// One item a guild map chapter exchanges for guild tokens.
+/// One item of a guild map chapter's exchange (a SociatyChapterExchangeDB row, Id): its price in
+/// sun, moon and star stones and the level that unlocks it.
 /// </summary>
-[System.Serializable]
 public class GuildLevelMall
 {
     public int Id;
-    public int ItemId;
-    public int Count = 1;
-    public RewardType TokenType = RewardType.GuildToken;
-    public int Price;
+    public SociatyChapterExItemData Item;
 }

@@ -57,3 +57,12 @@ public class SociatyMapAwardDB : SingletonVirtualDataBase<SociatyMapAwardDB>
         return Awards.Find(m => m.Id == id);
     }
 }
+
+/// <summary>
+/// The suits each guild map chapter exchanges for stones (Id: the suit).
+/// </summary>
+public class SociatyChapterExchangeDB : SingletonVirtualDataBase<SociatyChapterExchangeDB>
+{
+    [DbField(DbFieldType.List)]
+    public List<SociatyChapterExchangeData> Exchanges = new List<SociatyChapterExchangeData>();
+}

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// One item of a chapter's exchange: the item, how many the player owns, and its price.
+/// One item of a chapter's exchange: the item, how many the player owns, and its price in stones.
 /// </summary>
 public class UISociatyExItem : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class UISociatyExItem : MonoBehaviour
     public void InitExItem(GuildLevelMall data)
     {
         m_Data = data;
-        ItemData item = ItemDB.Instance.GetItemById(data.ItemId);
+        ItemData item = ItemDB.Instance.GetItemById(data.Item.ItemId);
         if (item != null)
         {
             Item.InitItem(new SItemData()
@@ -23,11 +23,11 @@ public class UISociatyExItem : MonoBehaviour
                 ItemName = item.name,
                 ItemSpriteName = item.icoName,
                 Atals = item.atlas,
-                HoldCount = data.Count
+                HoldCount = 1
             });
         }
-        PriceLabel.text = data.Price.ToString();
-        UpdateOwnInfoLab(data.ItemId);
+        PriceLabel.text = string.Format(GameConstDB.Instance.GetConstByKey("SociatyExPrice"), data.Item.Token1Cost, data.Item.Token2Cost, data.Item.Token3Cost);
+        UpdateOwnInfoLab(data.Item.ItemId);
         gameObject.SetActive(true);
     }
 
@@ -41,7 +41,7 @@ public class UISociatyExItem : MonoBehaviour
     /// </summary>
     public void UpdateOwnInfoLab(int itemId)
     {
-        if (m_Data == null || m_Data.ItemId != itemId)
+        if (m_Data == null || m_Data.Item.ItemId != itemId)
         {
             return;
         }

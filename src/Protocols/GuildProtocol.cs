@@ -81,14 +81,30 @@ namespace Protocols
         public int AccScore;
     }
 
+    /// <summary>
+    /// Plays the level once for each play left today, in the role's best outfit on it (else in what she wears).
+    /// </summary>
     [ProtoContract]
     public class GuildPassLevelQuicklyReq : ProtoBody
     {
+        [ProtoMember(1)]
+        public int LevelId;
     }
 
+    /// <summary>
+    /// One entry a run (Id: the run, from 1) with what it gave.
+    /// </summary>
     [ProtoContract]
     public class GuildPassLevelQuicklyRsp : ProtoBody
     {
+        [ProtoMember(1)]
+        public Error.ErrorID ErrCode;
+
+        [ProtoMember(2)]
+        public int LevelId;
+
+        [ProtoMember(3)]
+        public List<GuildMapReward> Runs = new List<GuildMapReward>();
     }
 
     [ProtoContract]
@@ -99,16 +115,37 @@ namespace Protocols
     [ProtoContract]
     public class GuildBuyPassLevelCountRsp : ProtoBody
     {
+        [ProtoMember(1)]
+        public Error.ErrorID ErrCode;
+
+        [ProtoMember(2)]
+        public int RemainPassLevelCount;
+
+        [ProtoMember(3)]
+        public int RemainBuyPassLevelCount;
     }
 
+    /// <summary>
+    /// An item of a chapter's exchange (SociatyChapterExchangeDB row ExchangeId) for sun, moon and star stones.
+    /// </summary>
     [ProtoContract]
     public class GuideLevelExchangeReq : ProtoBody
     {
+        [ProtoMember(1)]
+        public int ExchangeId;
+
+        [ProtoMember(2)]
+        public int ItemId;
     }
 
     [ProtoContract]
     public class GuideLevelExchangeRsp : ProtoBody
     {
+        [ProtoMember(1)]
+        public Error.ErrorID ErrCode;
+
+        [ProtoMember(2)]
+        public int ItemId;
     }
 
     // 公会商城

@@ -98,6 +98,7 @@ namespace GameServerStandIn
                 FriendShareHandlers.Register(this);
                 BoyfriendHandlers.Register(this);
                 GuildHandlers.Register(this);
+                GuildHandlers.RegisterMap(this);
                 ActivityHandlers.Register(this);
                 RechargeActivityHandlers.Register(this);
                 GmHandlers.Register(this);

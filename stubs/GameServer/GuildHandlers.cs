@@ -25,7 +25,7 @@ namespace GameServerStandIn
         public DateTime T;
     }
 
-    public class Guild
+    public partial class Guild
     {
         public int Id;
         public string Name = "";
@@ -98,7 +98,7 @@ namespace GameServerStandIn
         public Dictionary<int, GuildLevel> GuildLevels = new Dictionary<int, GuildLevel>();
     }
 
-    public static class GuildHandlers
+    public static partial class GuildHandlers
     {
         static readonly Random s_Dice = new Random();
 
@@ -247,7 +247,7 @@ namespace GameServerStandIn
             server.OnRole<GuildJeanMallListReq>((c, role, req) => c.Send(JeanList(c.World, role)));
             server.OnRole<GuildJeanMallExchangeReq>(OnJeanExchange);
             server.OnRole<GuildMapListReq>((c, role, req) => c.Send(MapList(c.World, role)));
-            server.OnRole<GuildPassLevelReq>(OnPassLevel);
+            server.OnRole<GuildPassLevelReq>((c, role, req) => c.Send(PassLevel(c, role, req)));
         }
 
         #region rows and state
@@ -1038,7 +1038,7 @@ namespace GameServerStandIn
         /// its prayer's blessing lasts), the grade's step as guild stones, and the level's sun, moon and star stones.
         /// ConstValueDB SociatyDailyPassLevelTimes plays a day.
         /// </summary>
-        static void OnPassLevel(Connection c, Role role, GuildPassLevelReq req)
+        static GuildPassLevelRsp PassLevel(Connection c, Role role, GuildPassLevelReq req)
         {
             NewDay(c.World, role);
             Guild g = GuildOf(c.World, role);
@@ -1055,8 +1055,7 @@ namespace GameServerStandIn
             }
             if (rsp.ErrCode != ErrorID.Success)
             {
-                c.Send(rsp);
-                return;
+                return rsp;
             }
             role.GuildMapPlays++;
             int total = 0;
@@ -1082,6 +1081,7 @@ namespace GameServerStandIn
             int score;
             g.LevelScores.TryGetValue(level.Id, out score);
             g.LevelScores[level.Id] = rsp.AccScore = score + total;
+            MapPlayed(c.World, g, role, level, score, total);
             GuildLevel own;
             if (!role.GuildLevels.TryGetValue(level.Id, out own))
             {
@@ -1096,7 +1096,7 @@ namespace GameServerStandIn
             }
             MallPayHandlers.Give(c, role, rsp.Rewards.Concat(new[] { new RewardItem { type = RewardType.GuildToken, value = rsp.RewardToken, count = 1 } }).Where(r => r.value > 0));
             MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "GuildStone", rsp.RewardStone } }, new Dictionary<int, int>());
-            c.Send(rsp);
+            return rsp;
         }
 
         #endregion
