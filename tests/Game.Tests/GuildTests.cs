@@ -233,4 +233,64 @@ public class GuildTests
             server.Stop();
         }
     }
+
+    [Fact]
+    public void TheGuildMapsViewsShowTheServersAnswersAndIvyPlaysInWhatSheWears()
+    {
+        const string Map = "Sociaty/SociatyMap/";
+        string[] s = Screens(Session("ivy", "click Sociaty/Main/Map\nwait 3\nclick View/QuickFinish\nwait 10\nshow\nclick QuickFinish/Close\nwait 4\n"
+            + "click View/DailyRank\nwait 2\nshow\nclick DailyRank/Yesterday\nwait 2\nclick Yesterday/Draw\nwait 2\nshow\n"
+            + "click AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\nclick Yesterday/Close\nwait 2\nclick DailyRank/Rules\nwait 2\nshow\n"
+            + "click Rules/Close\nwait 2\nclick DailyRank/Close\nwait 2\nclick View/LevelRank\nwait 2\nshow\n"
+            + "click LevelRank/Close\nwait 2\nclick View/Awards/Level\nwait 2\nclick Awards/Draw\nwait 2\nshow\n"
+            + "click AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\nclick View/BuyPlay\nwait 1\nclick Template_Tips/Yes\nwait 2\n"
+            + "click View/Suits\nwait 2\nclick Suit_0\nwait 2\nclick ExItem_0/Exchange\nwait 2\nshow\n"
+            + "click AwardItem/Popup\nwait 1\nclick SuitExchange/Close\nwait 1\nclick Exchange/Close\nwait 1\n"
+            + "click Level_1\nwait 6\nclick Bag/UI/Filters/Dress\nwait 1\nshow\nclick Bag/UI/Save\nwait 20\nshow\n"));
+        Assert.Equal(9, s.Length);
+        // Her five plays at once, in what she wears: each gives 2 sun stones, 45 guild tokens and 5 guild stones.
+        Assert.Contains(Map + "QuickFinish/Level: label \"Rose Tea Party\"", s[0]);
+        Assert.Contains(Map + "QuickFinish/Runs/Grid/Run_4/Tokens/Token_1/Count: label \"45\"", s[0]);
+        Assert.Contains(Map + "DailyRank/Progress/Label: label \"Guild score today: 20,000/3000\"", s[1]);
+        Assert.Contains(Map + "DailyRank/List/Wrap/Row_0/Score: label \"22500\"", s[1]);
+        // Yesterday (seed: Ivy 250, Jade 150): rank 1 of a one-star guild; the salary's first reward.
+        Assert.Contains(Map + "Yesterday/Score: label \"Yesterday the guild scored 400: 1 stars.\"", s[2]);
+        Assert.Contains(Map + "Yesterday/List/Grid/Row_1/Name: label \"Jade\"", s[2]);
+        Assert.Contains("AwardItem/Popup/Name: label \"30Guild points\"", s[2]);
+        Assert.Contains(Map + "Rules/Guild/RuleRow_2/Score: label \"3000\"", s[3]);
+        Assert.Contains(Map + "LevelRank/First/Guild: label \"Rose Garden\"", s[4]);
+        Assert.Contains(Map + "LevelRank/List/Wrap/RankRow_0/Des: label \"Ivy (Rose Garden): 4500\"", s[4]);
+        Assert.Contains(Map + "Awards/List/Wrap/Award_0/Title: label \"Rose Tea Party\"", s[5]);
+        Assert.Contains("AwardItem/Popup/Name: label \"15Guild points\"", s[5]);
+        // A bought play; Black Bob for 3 of her 10 sun stones.
+        Assert.Contains(Map + "View/Plays: label \"Plays left today: 1/5\"", s[6]);
+        Assert.Contains(Map + "Exchange/Sun: label \"10\"", s[6]);
+        Assert.Contains("AwardItem/Popup/Name: label \"Black Bob\"", s[6]);
+        // The next level's dressing room shows her white dress worn, and she passes in it.
+        Assert.Contains("Bag/UI/Items/Grid/White Dress/Used: sprite item_used", s[7]);
+        Assert.Contains("Grade/UI/RightGrade: sprite S", s[8]);
+    }
+
+    [Fact]
+    public void TheServerKeepsTheGuildMapRules()
+    {
+        PlayerRun.LoggedIn("ivy", "ivy123", (server, ivy, i) =>
+        {
+            // Yesterday's salary is drawn once; nothing passed yet, so no level award; the locked level is not played.
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildGetDaysRankRewardRsp>(i, new GuildGetDaysRankRewardReq()).ErrCode);
+            Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<GuildGetDaysRankRewardRsp>(i, new GuildGetDaysRankRewardReq()).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Level }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelQuicklyRsp>(i, new GuildPassLevelQuicklyReq { LevelId = 102 }).ErrCode);
+            // Plays are bought only when none are left; the quick finish uses them all and passes the level.
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildBuyPassLevelCountRsp>(i, new GuildBuyPassLevelCountReq()).ErrCode);
+            Assert.Equal(5, PlayerRun.Ask<GuildPassLevelQuicklyRsp>(i, new GuildPassLevelQuicklyReq { LevelId = 101 }).Runs.Count);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Level }).ErrCode);
+            Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Level }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Map }).ErrCode);
+            // An exchange item waits for its level (the tiara for the second), and clothes held are not exchanged again.
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuideLevelExchangeRsp>(i, new GuideLevelExchangeReq { ExchangeId = 2, ItemId = 7001 }).ErrCode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuideLevelExchangeRsp>(i, new GuideLevelExchangeReq { ExchangeId = 2, ItemId = 1002 }).ErrCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuideLevelExchangeRsp>(i, new GuideLevelExchangeReq { ExchangeId = 2, ItemId = 1002 }).ErrCode);
+        });
+    }
 }
