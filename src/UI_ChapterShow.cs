@@ -22,7 +22,9 @@ public class UI_ChapterShow : MonoBehaviour
         LevelId = chapter.levelCategory < LevelCategory.Finish ? chapter.LevelId : 0;
         LocalLevelData = LevelId != 0 ? SingletonVirtualDataBase<LevelDB>.Instance.GetLevelById(LevelId) : null;
         OtomeLevelData = LevelId != 0 && onLineMap != null ? onLineMap.GetOtomeLevel(LevelId) : null;
-        NameLabel.text = LocalLevelData != null ? LocalLevelData.LevelName : GameConstDB.Instance.GetConstByKey(chapter.name);
+        // A spot with no level on this difficulty (a maiden level without a princess one) is a locked spot without a
+        // name, which UIMapCtrl passes over on a click; only the chapter tiles name a text key.
+        NameLabel.text = LocalLevelData != null ? LocalLevelData.LevelName : Levelcategory >= LevelCategory.Finish ? GameConstDB.Instance.GetConstByKey(chapter.name) : string.Empty;
         State state = OtomeLevelData != null ? OtomeLevelData.LevelState : State.locked;
         StateSprite.spriteName = state.ToString();
         GradeLabel.text = OtomeLevelData != null && state == State.passed ? OtomeLevelData.Grade.ToString() : string.Empty;

@@ -350,9 +350,9 @@ public class UI_OriginShow : NetworkBehaviour
             return;
         }
         
-        // The second internal id is the level that must be cleared. With fewer than two ids, the
-        // source is never marked locked.
-        if (this.itemSrcInfo.InternalSrcIds.Length >= 2 && !GlobalNetworkDB.Instance.CheckLevel(this.itemSrcInfo.InternalSrcIds[1]))
+        // The first internal id is the source level, which must be open (the second is the item id). With
+        // no ids, the source is never marked locked.
+        if (this.itemSrcInfo.InternalSrcIds.Length >= 1 && !GlobalNetworkDB.Instance.CheckLevel(this.itemSrcInfo.InternalSrcIds[0]))
         {
             ShowUnlockState();
         }

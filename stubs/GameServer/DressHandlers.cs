@@ -166,8 +166,8 @@ namespace GameServerStandIn
             LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == level.Id);
             int reached = limits != null ? Array.FindIndex(limits.MinScores, min => total >= min) : -1;
             rsp.Grade = reached >= 0 ? (ScoreGrade)(5 - reached) : ScoreGrade.F;
-            rsp.Gold = total / 10;
-            rsp.Exp = 10 * (int)rsp.Grade;
+            rsp.Gold = PassGold(total);
+            rsp.Exp = PassExp(rsp.Grade);
             rsp.Rewards.Add(0);
             Dictionary<int, int> items = new Dictionary<int, int>();
             if (rsp.Grade == ScoreGrade.S)
@@ -193,16 +193,47 @@ namespace GameServerStandIn
             {
                 role.PlayingGrade = rsp.Grade;
             }
-            Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", rsp.Gold }, { "Experience", rsp.Exp } };
-            int exp = role.Attr("Experience") + rsp.Exp;
-            int reachedLevel = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= exp).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
+            MallPayHandlers.Apply(c, role, PassAttrs(role, rsp.Gold, rsp.Exp), items);
+            c.Send(rsp);
+            c.Send(rank);
+        }
+
+        /// <summary>
+        /// What a level's pass gives: gold a tenth of the score, experience 10 per grade step.
+        /// </summary>
+        public static int PassGold(int score)
+        {
+            return score / 10;
+        }
+
+        public static int PassExp(ScoreGrade grade)
+        {
+            return 10 * (int)grade;
+        }
+
+        /// <summary>
+        /// The lowest score of a grade (S, A, B or C) on the level (LevelGradeDB), else 0.
+        /// </summary>
+        public static int GradeScore(int levelId, ScoreGrade grade)
+        {
+            LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == levelId);
+            int index = 5 - (int)grade;
+            return limits != null && index < limits.MinScores.Length ? limits.MinScores[index] : 0;
+        }
+
+        /// <summary>
+        /// The gold and experience given, and the player levels that the experience reaches (LevelExpDB).
+        /// </summary>
+        public static Dictionary<string, int> PassAttrs(Role role, int gold, int exp)
+        {
+            Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", gold }, { "Experience", exp } };
+            int total = role.Attr("Experience") + exp;
+            int reachedLevel = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= total).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
             if (reachedLevel > role.Attr("Level"))
             {
                 attrs["Level"] = reachedLevel - role.Attr("Level");
             }
-            MallPayHandlers.Apply(c, role, attrs, items);
-            c.Send(rsp);
-            c.Send(rank);
+            return attrs;
         }
 
         /// <summary>

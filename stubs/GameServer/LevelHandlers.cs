@@ -101,7 +101,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// Every role graded on the level, best grade then best score first; the friends' list holds the role itself.
+        /// Every role graded on the level, best grade then best score first; the friends' list the same, of the role and its
+        /// friends only.
         /// </summary>
         static void OnLeaderboard(Connection c, Role role, LevelLeaderboardReq req)
         {
@@ -109,13 +110,12 @@ namespace GameServerStandIn
             List<Role> graded = c.World.Accounts.Select(a => a.Role)
                 .Where(r => r != null && r.Level(req.level) != null && r.Level(req.level).Grade != ScoreGrade.Null)
                 .OrderByDescending(r => r.Level(req.level).Grade).ThenByDescending(r => Score(r, req.level)).ToList();
-            for (int i = 0; i < graded.Count; i++)
+            List<Role> friends = graded.Where(r => r == role || role.Friends.Contains(r.Id)).ToList();
+            foreach (List<Role> board in new[] { graded, friends })
             {
-                LevelRankItem item = new LevelRankItem { rank = i + 1, name = graded[i].Name, score = Score(graded[i], req.level), grade = graded[i].Level(req.level).Grade, percent = (i + 1) * 100 / graded.Count };
-                rsp.grossList.Add(item);
-                if (graded[i] == role)
+                for (int i = 0; i < board.Count; i++)
                 {
-                    rsp.friendList.Add(new LevelRankItem { rank = 1, name = item.name, score = item.score, grade = item.grade, percent = 100 });
+                    (board == graded ? rsp.grossList : rsp.friendList).Add(new LevelRankItem { rank = i + 1, name = board[i].Name, score = Score(board[i], req.level), grade = board[i].Level(req.level).Grade, percent = (i + 1) * 100 / board.Count });
                 }
             }
             c.Send(rsp);
@@ -129,7 +129,8 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Up to `times` runs of a level passed with grade A or better, as many as the stamina (and a limited level's
-        /// attempts left today) allow; each run takes the stamina and an attempt and rolls one of the level's drops
+        /// attempts left today) allow; each run takes the stamina and an attempt, gives the gold and experience of a
+        /// pass with the role's grade on the level (at the grade's lowest score), and rolls one of the level's drops
         /// (and one of its S drops on grade S).
         /// </summary>
         static ErrorID Sweep(Connection c, Role role, int levelId, int times, out List<PassLevelTenTimesRewardItem> runs)
@@ -158,7 +159,7 @@ namespace GameServerStandIn
             Dictionary<int, int> items = new Dictionary<int, int>();
             for (int i = 0; i < count; i++)
             {
-                PassLevelTenTimesRewardItem run = new PassLevelTenTimesRewardItem();
+                PassLevelTenTimesRewardItem run = new PassLevelTenTimesRewardItem { gold = DressHandlers.PassGold(DressHandlers.GradeScore(levelId, level.Grade)), exp = DressHandlers.PassExp(level.Grade) };
                 Drop(c.World, row.PerhapGetItems, run.items);
                 if (level.Grade == ScoreGrade.S)
                 {
@@ -174,7 +175,9 @@ namespace GameServerStandIn
             {
                 level.DailyLimitRemainder += (uint)count;
             }
-            MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "Stamina", -count * row.CostStamina } }, items);
+            Dictionary<string, int> attrs = DressHandlers.PassAttrs(role, runs.Sum(r => r.gold), runs.Sum(r => r.exp));
+            attrs["Stamina"] = -count * row.CostStamina;
+            MallPayHandlers.Apply(c, role, attrs, items);
             return ErrorID.Success;
         }
 

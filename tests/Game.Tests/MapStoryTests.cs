@@ -17,19 +17,19 @@ public class MapStoryTests
     const string Map = "click Hall/UI/Scenario\nwait 3\n";
     const string Levels = "Map/MapView/Levels/";
 
-    static string[] Screens(string account, string commands)
+    static string[] Screens(string account, string commands, string open = Map)
     {
-        return PlayerRun.Run(PlayerRun.LoginAs(account, account + "123") + Map + commands + "quit\n")
+        return PlayerRun.Run(PlayerRun.LoginAs(account, account + "123") + open + commands + "quit\n")
             .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
     }
 
     [Fact]
     public void TheMapShowsTheLevelsAndSweepingOrBuyingAttemptsTakesStaminaAndDiamonds()
     {
-        string[] s = Screens("alice", "show\nclick " + Levels + "LevelItem_0\nwait 1.5\nshow\n"
-            + "click PlayView/Sweep/Once\nwait 4\nshow\nclick Map/QuickPass\nwait 1.5\nclick PlayView/Sweep/Ten\nwait 0.5\nshow\n"
+        string[] s = Screens("alice", "show\nclick " + Levels + "LevelItem_0\nwait 1.5\nshow\nclick PlayView/Rank/FriendTab\nwait 0.5\nshow\n"
+            + "click PlayView/Sweep/Once\nwait 4\nshow\nclick Map/QuickPass\nwait 1.5\nshow\nclick Template_UpGround\nwait 1\nclick PlayView/Sweep/Ten\nwait 0.5\nshow\n"
             + "click Map/MapView/Princess\nwait 1\nclick " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Sweep/Once\nwait 4\n"
-            + "click Map/QuickPass\nwait 1.5\nshow\nclick PlayView/Sweep/Once\nwait 1\nclick BuyTimes/Yes\nwait 1.5\nshow\n");
+            + "click Map/QuickPass\nwait 1.5\nclick Template_UpGround\nwait 1\nclick UI_MiniPay/Close\nwait 1\nshow\nclick PlayView/Sweep/Once\nwait 1\nclick BuyTimes/Yes\nwait 1.5\nshow\n");
         Assert.Contains(Levels + "LevelItem_0/Name: label \"First Day\"", s[0]);
         Assert.Contains(Levels + "LevelItem_0/State: sprite passed", s[0]);
         Assert.Contains(Levels + "LevelItem_0/Grade: label \"A\"", s[0]);
@@ -42,33 +42,56 @@ public class MapStoryTests
         int carol = s[1].IndexOf("Template_LeveTotalItem/Name: label \"Carol\"");
         int alice = s[1].IndexOf("Template_LeveTotalItem/Name: label \"Alice\"");
         Assert.True(carol >= 0 && alice > carol);
-        // One sweep: the stamina taken, the drop rolled from the level's one drop added to the bag.
-        Assert.Contains("PlayerInfoUI/Stamina: label \"54\"", s[2]);
-        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_0/Items/AwardItem_0/Owned: label \"Owned: 6\"", s[2]);
-        Assert.Contains("Template_SmallTips/Info: label \"Sweeping several times needs VIP 2.\"", s[3]);
-        // The princess level: its last attempt today swept, then three bought back for 20 diamonds.
-        Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 0/3\"", s[4]);
-        Assert.Contains("PlayerInfoUI/Stamina: label \"42\"", s[4]);
-        Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 3/3\"", s[5]);
-        Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[5]);
+        // Her friends' tab: her friend Carol above her; Dora, no friend, not there.
+        carol = s[2].IndexOf("Template_LevelFriendItem/Name: label \"Carol\"");
+        Assert.True(carol >= 0 && s[2].IndexOf("Template_LevelFriendItem/Name: label \"Alice\"") > carol);
+        Assert.DoesNotContain("Template_LevelFriendItem/Name: label \"Dora\"", s[2]);
+        // One sweep: the stamina taken, the gold and experience of a pass at her grade A (a level up), the drop rolled
+        // from the level's one drop added to the bag.
+        Assert.Contains("PlayerInfoUI/Stamina: label \"54\"", s[3]);
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_0/Tokens/Gold: label \"140\"", s[3]);
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_0/Tokens/Exp: label \"40\"", s[3]);
+        Assert.Contains("PlayerInfoUI/Gold: label \"8940\"", s[3]);
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_0/Items/AwardItem_0/Owned: label \"Owned: 6\"", s[3]);
+        Assert.Contains("Template_UpGround/LevelAfter: label \"13\"", s[4]);
+        Assert.Contains("Template_SmallTips/Info: label \"Sweeping several times needs VIP 2.\"", s[5]);
+        // The princess level: its last attempt today swept (a level up to 15, which offers the mini recharge), then three
+        // bought back for 20 diamonds. The spots without a princess level are nameless.
+        Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 0/3\"", s[6]);
+        Assert.Contains("PlayerInfoUI/Stamina: label \"42\"", s[6]);
+        Assert.Contains(Levels + "LevelItem_2/Name: label \"\"", s[6]);
+        Assert.DoesNotContain("Can not find Const Value", s[6]);
+        Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 3/3\"", s[7]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[7]);
     }
 
     [Fact]
-    public void LockedLevelsTellTheirConditionTenSweepsStopAtTheStaminaAndShortDiamondsBuyNothing()
+    public void ItemSourcesOfOpenLevelsLeadThereLockedLevelsTellTheirConditionTenSweepsStopAtTheStamina()
     {
-        string[] s = Screens("mia", "click " + Levels + "LevelItem_3\nwait 1\nshow\nclick Unlock/Close\nclick " + Levels + "LevelItem_2\nwait 0.5\nshow\n"
+        const string Detail = "Template_Detail/Detail/", Dresses = "Wardrobe/Closet/Items/Grid/Template_WardrobeItem_";
+        string[] s = Screens("mia", "click " + Dresses + "1\nwait 1\nclick " + Detail + "OriginTab\nwait 0.5\nshow\nclick " + Detail + "Block\nwait 1\n"
+            + "click " + Dresses + "3\nwait 1\nclick " + Detail + "OriginTab\nwait 0.5\nclick " + Detail + "Origin/Grid/Template(Clone)\nwait 4\nshow\nclick PlayView/Close\n"
+            + "click " + Levels + "LevelItem_3\nwait 1\nshow\nclick Unlock/Close\nclick " + Levels + "LevelItem_2\nwait 0.5\nshow\n"
             + "click " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Sweep/Ten\nwait 10\nshow\nclick Map/QuickPass\nwait 1.5\n"
-            + "click Map/MapView/Princess\nwait 1\nclick " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Times/Add\nwait 1\nclick BuyTimes/Yes\nwait 1\nshow\n");
-        Assert.Contains("Map/Unlock/Title: label \"Reach player level 15\"", s[0]);
-        Assert.Contains("Map/Unlock/Progress: label \"8  /  15\"", s[0]);
-        Assert.Contains("Template_SmallTips/Info: label \"Pass the level before this one first.\"", s[1]);
+            + "click Map/MapView/Princess\nwait 1\nclick " + Levels + "LevelItem_0\nwait 1\nclick PlayView/Times/Add\nwait 1\nclick BuyTimes/Yes\nwait 1\nshow\n",
+            "click Hall/UI/Wardrobe\nwait 3\nclick Wardrobe/Closet/Filters/Dress\nwait 1\n");
+        // The Pink Dress's princess 1-2 is not open for her; the Red Dress's 1-2 is, and its click selects 1-2 on the map.
+        Assert.Contains(Detail + "Origin/Grid/Template(Clone): button\n" + Detail + "Origin/Grid/Template(Clone)/Icon: sprite src_map\n"
+            + Detail + "Origin/Grid/Template(Clone)/Name: label \"1-1(Princess)\"", s[0]);
+        Assert.Contains(Detail + "Origin/Grid/Template(Clone): button disabled\n" + Detail + "Origin/Grid/Template(Clone)/Icon: sprite src_map\n"
+            + Detail + "Origin/Grid/Template(Clone)/Name: label \"1-2(Princess)\"", s[0]);
+        Assert.Contains("Map/PlayView/Name: label \"1-2  The Audition\"", s[1]);
+        Assert.Contains(Levels + "LevelItem_1/Selected: sprite", s[1]);
+        Assert.Contains("Map/Unlock/Title: label \"Reach player level 15\"", s[2]);
+        Assert.Contains("Map/Unlock/Progress: label \"8  /  15\"", s[2]);
+        Assert.Contains("Template_SmallTips/Info: label \"Pass the level before this one first.\"", s[3]);
         // 40 stamina, 6 a run: six runs.
-        Assert.Contains("PlayerInfoUI/Stamina: label \"4\"", s[2]);
-        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_5/Items/AwardItem_0/Owned: label \"Owned: 6\"", s[2]);
-        Assert.DoesNotContain("QuickItem_6", s[2]);
+        Assert.Contains("PlayerInfoUI/Stamina: label \"4\"", s[4]);
+        Assert.Contains("Map/QuickPass/Panel/Grid/QuickItem_5/Items/AwardItem_0/Owned: label \"Owned: 6\"", s[4]);
+        Assert.DoesNotContain("QuickItem_6", s[4]);
         // The game's not-enough-diamonds tip (offering a recharge) instead of the purchase.
-        Assert.Contains("Template_Tips/Content: label", s[3]);
-        Assert.Contains("PlayerInfoUI/Diamond: label \"10\"", s[3]);
+        Assert.Contains("Template_Tips/Content: label", s[5]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"10\"", s[5]);
     }
 
     [Fact]
@@ -135,7 +158,10 @@ public class MapStoryTests
                 Assert.Equal(ErrorID.Failed, Ask<PassLevelTenTimeRsp>(stream, new PassLevelTenTimeReq { levelId = 1001 }, seen).errCode);
                 Assert.Equal(ErrorID.Failed, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1003 }, seen).errCode);
                 // The princess level: one attempt left, then none; a normal level has no attempts to buy; two resets a day.
-                Assert.Equal(ErrorID.Success, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).errCode);
+                // Its pass at grade A (LevelGradeDB: 1900) gives 190 gold and 40 experience.
+                PassLevelTenTimesRewardItem run = Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).rewarditem;
+                Assert.Equal(new[] { 190, 40 }, new[] { run.gold, run.exp });
+                Assert.Equal(380, server.World.FindAccount("alice").Role.Attr("Experience"));
                 Assert.Equal(ErrorID.LevelLimitationReached, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).errCode);
                 Assert.Equal(ErrorID.Failed, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 1001, PurchaseAmount = 1 }, seen).errState);
                 Assert.Equal(3, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).AddedAmount);
