@@ -189,20 +189,17 @@ public class UIWrapGridInfo<TCtrl, TData> where TCtrl : MonoBehaviour
     public List<TData> InitDatas { get; private set; }
 
     /// <summary>
-    /// Shows the data from the cell at startIndex; showCount is how many cells the view shows.
+    /// Shows the data from the cell at startIndex; showCount is how many cells the view shows. The
+    /// cells of the data shown before are disabled, those of the new data enabled.
     /// </summary>
     public void ShowGrid(List<TData> datas, uint startIndex = 0, int showCount = 0)
     {
         InitDatas = datas ?? new List<TData>();
         Transform parent = LayoutGrid.transform;
         int count = Mathf.Min(LoopCount, InitDatas.Count);
-        for (int i = 0; i < CachedItemCtrls.Count || i < count; i++)
+        CachedItemCtrls.ForEach(c => c.gameObject.SetActive(false));
+        for (int i = 0; i < count; i++)
         {
-            if (i >= count)
-            {
-                CachedItemCtrls[i].gameObject.SetActive(false);
-                continue;
-            }
             if (i >= CachedItemCtrls.Count)
             {
                 GameObject go = NGUITools.AddChild(parent.gameObject, ItemPrefab.gameObject);

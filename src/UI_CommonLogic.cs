@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Shows a data list through a list info: one control per entry (made from the template when the
-/// cached ones run out, the rest hidden), each bound by the info's InitCallback, then laid out.
+/// cached ones run out, the rest hidden), each bound by the info's InitCallback, then laid out. The
+/// cells of the list shown before leave it (disabled) and those of the new one enter it (enabled), as
+/// the cells expect (a mall cell drops the selection when disabled).
 /// </summary>
 public static class UI_CommonLogic
 {
@@ -41,6 +43,7 @@ public static class UI_CommonLogic
         info.CurDatas = datas;
         Transform wrapTrans = info.WrapItem.transform;
         int count = Mathf.Min(info.WrapLoopCount, datas.Count);
+        info.HideCachedItems(false);
         for (int i = 0; i < count; i++)
         {
             info.GetItemCtrl(i, wrapTrans);
@@ -93,10 +96,10 @@ public static class UI_CommonLogic
 
     static void ShowItems<TCtrl, TData>(ListShowInfo<TCtrl, TData> info, Transform parent, IList<TData> datas) where TCtrl : MonoBehaviour
     {
+        info.HideCachedItems(false);
         for (int i = 0; i < datas.Count; i++)
         {
             info.Bind(info.GetItemCtrl(i, parent), datas[i]);
         }
-        info.HideCachedItems(datas.Count, false);
     }
 }

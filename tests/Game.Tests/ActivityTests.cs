@@ -135,6 +135,9 @@ public class ActivityTests
         Assert.Contains("AwardItem/Popup/Name: label \"50Diamonds\"", s[2]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"370\"", s[2]);
         Assert.Contains(Ex + "Collected/Count: label \"40\"", s[3]);
+        // The candy's icon from the "Item" atlas.
+        Assert.Contains(Ex + "Collected/Icon: sprite Special_190001", s[3]);
+        Assert.Contains(Ex + "Suits/Table/Suit_0/Detail/Grid/Piece1/Token: sprite Special_190001", s[3]);
         Assert.Contains(Ex + "Suits/Table/Suit_0/Name: label \"Rose Evening\"", s[3]);
         Assert.Contains(Ex + "Suits/Table/Suit_0/Detail/Grid/Piece1/Cost: label \"30\"", s[3]);
         Assert.Contains("Template_Tips/Content: label \"Spend 30 Candy on Red Dress\"", s[3]);
@@ -163,6 +166,7 @@ public class ActivityTests
             + Popup + "click UI_SelectClothes/Exchange/RankBtn\nwait 2\nshow\n"));
         Assert.Contains(Ex + "Des: label \"Pick the outfit that scores higher on the theme; right picks earn Fashion Tickets.\"", s[1]);
         Assert.Contains(Ex + "Tickets/Count: label \"3\"", s[1]);
+        Assert.Contains(Ex + "Tickets/Icon: sprite Special_190002", s[1]);
         Assert.Contains(Ex + "Ratio: label \"0%\"", s[1]);
         Assert.Contains(Sel + "Theme: label \"Afternoon Tea\"", s[2]);
         Assert.Contains(Sel + "Remain: label \"Picks: 5/5\"", s[2]);

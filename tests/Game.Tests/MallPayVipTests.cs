@@ -28,7 +28,8 @@ public class MallPayVipTests
             + "click " + M + "Items/Grid/Star Gown\nwait 0.5\nclick " + M + "Detail/BuyNow\nwait 1\nshow\nclick Template_Tips/No\n"
             + "click " + M + "Types/Grid/Material\nwait 0.5\nclick " + M + "Detail/AddToCart\nwait 0.5\nclick " + M + "CartButton\nwait 1\n"
             + "click " + M + "Cart/List/Wrap/CartItem_0/Add\nwait 0.3\nshow\nclick " + M + "Cart/Sure\nwait 1\nshow\n"
-            + "click " + M + "Types/Grid/Shoes\nwait 0.5\nclick " + M + "Detail/AddToCart\nwait 0.5\nclick " + M + "Back\nwait 3\nquit\n",
+            + "click " + M + "Types/Grid/Shoes\nwait 0.5\nclick " + M + "Detail/AddToCart\nwait 0.5\n"
+            + "click " + M + "Types/Grid/Gift\nwait 0.5\nclick " + M + "Items/Grid/Rose Bouquet\nwait 0.5\nshow\nclick " + M + "Back\nwait 3\nquit\n",
             login + "click " + M + "CartButton\nwait 1\nshow\nquit\n"));
         Assert.Contains(M + "Types/Grid/Material: button", s[1]);
         Assert.Contains(M + "Items/Grid/White Dress/Token/Price: label \"3000\"", s[1]);
@@ -44,9 +45,12 @@ public class MallPayVipTests
         Assert.Contains(M + "Cart/Gold: label \"400\"", s[4]);
         Assert.Contains("PlayerInfoUI/Gold: label \"5400\"", s[5]);
         Assert.Contains(M + "Detail/Owned: label \"Owned: 7\"", s[5]);
+        // After the tab switch the first cell (the shoes' selected cell before) is the Rose Bouquet, selected and shown.
+        Assert.Contains(M + "Detail/Name: label \"Rose Bouquet\"", s[6]);
+        Assert.Contains(M + "Items/Grid/Rose Bouquet/Selected: sprite", s[6]);
         // The next run finds the cart left behind.
-        Assert.Contains(M + "Cart/List/Wrap/CartItem_0/Name: label \"White Shoes\"", s[6]);
-        Assert.Contains(M + "Cart/Gold: label \"1500\"", s[6]);
+        Assert.Contains(M + "Cart/List/Wrap/CartItem_0/Name: label \"White Shoes\"", s[7]);
+        Assert.Contains(M + "Cart/Gold: label \"1500\"", s[7]);
     }
 
     [Fact]

@@ -115,7 +115,7 @@ public class RechargeActivityTests
         const string Consume = Items + "UI_AccConsume/Draw/";
         string[] s = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Centre + Open(15) + "show\nclick UI_AccConsume/Draw/Close\nwait 2\n"
             + Open(17) + "show\nclick UI_PlutusCat/Draw\nwait 3\nshow\n" + Popup + "click UI_PlutusCat/Close\nwait 2\n" + Open(20)
-            + "click UI_RandomGiftBag/Bag/BuyBtn\nwait 1.5\nshow\nclick UI_RandomGiftBag/Buy/Sure\nwait 2\n" + Popup + "show\nclick UI_RandomGiftBag/Bag/Open\nwait 2\n"
+            + "click UI_RandomGiftBag/Bag/BuyBtn\nwait 1.5\ntype UI_RandomGiftBag/Buy/Input 120\nwait 0.5\nshow\ntype UI_RandomGiftBag/Buy/Input 1\nclick UI_RandomGiftBag/Buy/Sure\nwait 2\n" + Popup + "show\nclick UI_RandomGiftBag/Bag/Open\nwait 2\n"
             + "click Template_OpenGift/Content/Open\nwait 2\nshow\n" + Popup + "show\nclick UI_RandomGiftBag/Close\nwait 2\n" + Open(15) + "show\nclick Tier_0/Draw\nwait 1.5\n"
             + Popup + "show\nquit\n"));
         Assert.Contains(Consume + "Progress/Count: label \"0\"", s[1]);
@@ -129,7 +129,9 @@ public class RechargeActivityTests
         Assert.Contains(Cat + "Cost: label \"Costs 50 diamonds\"", s[3]);
         Assert.Contains(Cat + "Remain: label \"4 tries left\"", s[3]);
         Assert.Contains("/Name: label \"Alice\"", s[3]);
-        Assert.Contains(Items + "UI_RandomGiftBag/Buy/Cost: label \"30\"", s[4]);
+        // A typed count, held to 99; then one typed and bought.
+        Assert.Contains(Items + "UI_RandomGiftBag/Buy/Count: label \"99\"", s[4]);
+        Assert.Contains(Items + "UI_RandomGiftBag/Buy/Cost: label \"2970\"", s[4]);
         Assert.Contains(Bag + "Count: label \"Owned: 1\"", s[5]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"" + (270 + won) + "\"", s[5]);
         Assert.Contains("AwardItem/Popup: sprite (none), button", s[6]);

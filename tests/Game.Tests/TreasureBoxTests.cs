@@ -71,30 +71,33 @@ public class TreasureBoxTests
     {
         string[] screens = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") +
             "click Hall/UI/TreasureBox\nwait 4\nclick TreasureBox/UI/LeftArrow\nwait 1\nclick TreasureBox/UI/Mall\nwait 4\nshow\n" +
+            "click TreasureBoxMall/UI/Types/Grid/Necklace\nwait 1\nshow\nclick TreasureBoxMall/UI/Types/Grid/Earring\nwait 1\n" +
             "click TreasureBoxMall/UI/Detail/BuyNow\nwait 1\nclick TreasureBoxMall/UI/BuyNow/Content/Sure\nwait 1\nshow\n" +
             "click TreasureBoxMall/UI/Token\nwait 1\nclick TreasureBoxMall/UI/Compose/Compose\nwait 1\nshow\n" +
             "click TreasureBoxMall/UI/Compose/Close\nwait 1\nclick TreasureBoxMall/UI/Types/Grid/Necklace\nwait 1\nclick TreasureBoxMall/UI/Detail/BuyNow\nwait 1\nshow\n" +
             "click TreasureBoxMall/UI/Back\nwait 4\nshow\nquit\n"));
-        Assert.Equal(5, screens.Length);
+        Assert.Equal(6, screens.Length);
 
         Assert.Contains("TreasureBoxMall/UI/Name: label \"Clover Exchange\"", screens[0]);
         Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"3\"", screens[0]);
         Assert.Contains("TreasureBoxMall/UI/Items/Grid/Pearl Earrings/Token/Price: label \"2\"", screens[0]);
+        // The necklaces' tab: its first necklace selected and in the detail, not the earrings selected before.
+        Assert.Contains("TreasureBoxMall/UI/Detail/Name: label \"Silver Necklace\"", screens[1]);
 
         // Two clovers for the earrings, which leave the list of goods.
-        Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"1\"", screens[1]);
-        Assert.DoesNotContain("Items/Grid/Pearl Earrings", screens[1]);
+        Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"1\"", screens[2]);
+        Assert.DoesNotContain("Items/Grid/Pearl Earrings", screens[2]);
 
         // 60 fragments: one clover, ten fragments left.
-        Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"2\"", screens[2]);
-        Assert.Contains("TreasureBoxMall/UI/Compose/Fragments: label \"Clover fragments: 10\"", screens[2]);
+        Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"2\"", screens[3]);
+        Assert.Contains("TreasureBoxMall/UI/Compose/Fragments: label \"Clover fragments: 10\"", screens[3]);
 
         // The necklace costs three: refused before the confirmation.
-        Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"2\"", screens[3]);
-        Assert.Contains("Template_SmallTips/Info", screens[3]);
-        Assert.DoesNotContain("TreasureBoxMall/UI/BuyNow/Content/Sure", screens[3]);
+        Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"2\"", screens[4]);
+        Assert.Contains("Template_SmallTips/Info", screens[4]);
+        Assert.DoesNotContain("TreasureBoxMall/UI/BuyNow/Content/Sure", screens[4]);
 
         // Back on the clover wish, the earrings count as won.
-        Assert.Contains("TreasureBox/UI/Limit: label \"Clover jewels still to win: 2/3\"", screens[4]);
+        Assert.Contains("TreasureBox/UI/Limit: label \"Clover jewels still to win: 2/3\"", screens[5]);
     }
 }

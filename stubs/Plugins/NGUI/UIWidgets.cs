@@ -1,4 +1,4 @@
-// Stands in for NGUI 3's widgets and panels (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UILabel, UIAtlas, UIPanel, UIDrawCall, UIRoot, UIViewport): no renderer, the widgets keep their state.
+// Stands in for NGUI 3's widgets and panels (UIRect, UIWidget, UIBasicSprite, UISprite, UITexture, UILabel, UIAtlas, UISpriteData, UIPanel, UIDrawCall, UIRoot, UIViewport): no renderer, the widgets keep their state.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -104,8 +104,16 @@ public class UILabel : UIWidget
     public int spacingY { get { return mSpacingY; } set { mSpacingY = value; } }
 }
 
+// The atlas's texture is missing art; it holds the names of its sprites.
 public class UIAtlas : MonoBehaviour
 {
+    [SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+}
+
+[System.Serializable]
+public class UISpriteData
+{
+    public string name;
 }
 
 public class UIDrawCall : MonoBehaviour
