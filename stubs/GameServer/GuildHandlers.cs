@@ -25,7 +25,7 @@ namespace GameServerStandIn
         public DateTime T;
     }
 
-    public class Guild
+    public partial class Guild
     {
         public int Id;
         public string Name = "";
@@ -100,7 +100,7 @@ namespace GameServerStandIn
         public List<int> GuildHongbaos = new List<int>();
     }
 
-    public static class GuildHandlers
+    public static partial class GuildHandlers
     {
         static readonly Random s_Dice = new Random();
 
@@ -250,7 +250,7 @@ namespace GameServerStandIn
             server.OnRole<GuildJeanMallListReq>((c, role, req) => c.Send(JeanList(c.World, role)));
             server.OnRole<GuildJeanMallExchangeReq>(OnJeanExchange);
             server.OnRole<GuildMapListReq>((c, role, req) => c.Send(MapList(c.World, role)));
-            server.OnRole<GuildPassLevelReq>(OnPassLevel);
+            server.OnRole<GuildPassLevelReq>((c, role, req) => c.Send(PassLevel(c, role, req)));
         }
 
         #region rows and state
@@ -1069,20 +1069,20 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// A play of an open guild level: the outfit (items the role holds) scored over all styles, ten per point of
+        /// A play of an open guild level: the outfit (what the role may wear) scored over all styles, ten per point of
         /// World.OutfitScores; the grade by SociatyLevelGradeDB (S, A, B, C), else F. The score adds to the guild's on
         /// the level; the role gets a hundredth of it as guild tokens (plus the statue's RewardAddition percent while
         /// its prayer's blessing lasts), the grade's step as guild stones, and the level's sun, moon and star stones.
         /// ConstValueDB SociatyDailyPassLevelTimes plays a day.
         /// </summary>
-        static void OnPassLevel(Connection c, Role role, GuildPassLevelReq req)
+        static GuildPassLevelRsp PassLevel(Connection c, Role role, GuildPassLevelReq req)
         {
             NewDay(c.World, role);
             Guild g = GuildOf(c.World, role);
             List<SociatyLevelData> levels = MallPayHandlers.Rows<SociatyLevelData>("SociatyLevelDB", "Levels");
             SociatyLevelData level = levels.Find(l => l.Id == req.LevelId);
             GuildPassLevelRsp rsp = new GuildPassLevelRsp();
-            if (g == null || level == null || LevelStates(g, levels)[level.Id] == State.locked || req.CurEquips.Count == 0 || req.CurEquips.Exists(i => role.CountOf(i) == 0))
+            if (g == null || level == null || LevelStates(g, levels)[level.Id] == State.locked || req.CurEquips.Count == 0 || DressHandlers.Outfit(c, role, req.CurEquips) == null)
             {
                 rsp.ErrCode = ErrorID.Failed;
             }
@@ -1092,8 +1092,7 @@ namespace GameServerStandIn
             }
             if (rsp.ErrCode != ErrorID.Success)
             {
-                c.Send(rsp);
-                return;
+                return rsp;
             }
             role.GuildMapPlays++;
             int total = 0;
@@ -1119,6 +1118,7 @@ namespace GameServerStandIn
             int score;
             g.LevelScores.TryGetValue(level.Id, out score);
             g.LevelScores[level.Id] = rsp.AccScore = score + total;
+            MapPlayed(c.World, g, role, level, score, total);
             GuildLevel own;
             if (!role.GuildLevels.TryGetValue(level.Id, out own))
             {
@@ -1133,7 +1133,7 @@ namespace GameServerStandIn
             }
             MallPayHandlers.Give(c, role, rsp.Rewards.Concat(new[] { new RewardItem { type = RewardType.GuildToken, value = rsp.RewardToken, count = 1 } }).Where(r => r.value > 0));
             MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "GuildStone", rsp.RewardStone } }, new Dictionary<int, int>());
-            c.Send(rsp);
+            return rsp;
         }
 
         #endregion
