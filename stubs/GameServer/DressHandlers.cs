@@ -40,8 +40,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// Null when every id is a wearable item of ItemDB the role may wear (owned, a default cloth or its skin), one
-        /// per slot; the items by slot name otherwise. Skin, head and hands are the body, not equipment.
+        /// The items by slot name when every id is a wearable item of ItemDB the role may wear (owned, a default cloth
+        /// or its skin), one per slot; null otherwise. Skin, head and hands are the body, not equipment.
         /// </summary>
         internal static Dictionary<string, int> Outfit(Connection c, Role role, IEnumerable<int> ids)
         {
