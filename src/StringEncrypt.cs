@@ -14,6 +14,7 @@ public static class StringEncrypt
         s_Provider = new TripleDESCryptoServiceProvider();
         s_Provider.Key = key;
         s_Provider.Mode = CipherMode.CBC;
+        s_Provider.IV = new byte[8];
         s_Provider.Padding = PaddingMode.PKCS7;
     }
 

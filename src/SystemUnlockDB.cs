@@ -5,8 +5,9 @@ using Protocols;
 using UnityEngine;
 
 /// <summary>
-/// 系统解锁表: per system the text shown while it is locked and when its entry warns
-/// (WarnType Level: once level WarnLimit is passed).
+/// 系统解锁表: per system the text shown while it is locked, when its entry warns (WarnType Level:
+/// once level WarnLimit is passed), and the condition the server opens it on (the role's level
+/// UnlockGrade, the main-line level UnlockLevelId passed).
 /// </summary>
 public class SystemUnlockDB : SingletonVirtualDataBase<SystemUnlockDB>
 {
@@ -34,5 +35,7 @@ namespace Common
         public string UnlockDes;
         public SystemWarnType WarnType;
         public int WarnLimit;
+        public int UnlockGrade;
+        public int UnlockLevelId;
     }
 }

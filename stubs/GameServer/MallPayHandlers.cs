@@ -103,7 +103,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// Changes attributes and bag counts (item id -> change) and tells the client: ItemUpdateNtf, PlayerAttrClientNtf.
+        /// Changes attributes and bag counts (item id -> change) and tells the client: ItemUpdateNtf, PlayerAttrClientNtf (and
+        /// the systems that a new level or pass opens).
         /// </summary>
         public static void Apply(Connection c, Role role, Dictionary<string, int> attrs, Dictionary<int, int> items)
         {
@@ -140,6 +141,10 @@ namespace GameServerStandIn
                 }
                 attrNtf.Encode();
                 c.Send(attrNtf);
+                if (attrs.ContainsKey("Level") || attrs.ContainsKey("PassLevelId"))
+                {
+                    SystemUnlockHandlers.Check(c, role);
+                }
             }
         }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using GameServerStandIn;
 using Protocols;
@@ -51,7 +53,7 @@ public class HallProfileGuideTests
     }
 
     [Fact]
-    public void NewAccountRunsTheForcedGuideOnce()
+    public void NewAccountRunsTheForcedGuideOnceAndItsSystemsOpenWithItsLevel()
     {
         string login = "type Login/Account nora\ntype Login/Password nora123\nclick Login/LoginBtn\nwait 6\n";
         string[] runs = PlayerRun.Run(
@@ -59,7 +61,10 @@ public class HallProfileGuideTests
                 + "type Register/Confirm nora123\nclick Register/OkBtn\nwait 1.5\nclick Template_Tips/OK\nwait 0.5\n" + login
                 + "show\nclick UI_NoviceGuide/Mask\nwait 1\nclick NamedView/Ok\nwait 1\nshow\nclick Template_Tips/OK\nwait 0.5\n"
                 + "click NamedView/Random\nwait 1\nshow\ntype NamedView/Input Bella\nclick NamedView/Ok\nwait 1.5\nshow\n"
-                + "click Hall/UI/RightMenu/Pendant\nwait 1\nclick UI_NoviceGuide/Mask\nwait 1\nshow\nquit\n",
+                + "click Hall/UI/RightMenu/Pendant\nwait 1\nclick UI_NoviceGuide/Mask\nwait 1\nshow\n"
+                // A locked system tells its condition; reaching it opens the system, whose button pulses until its screen is used.
+                + "click Hall/UI/Friends\nwait 1\nshow\nclick DebugUtilsController(Clone)/GMBtn\nwait 0.5\ntype DebugUtilsController(Clone)/GMMenu/Input AddExp 30\n"
+                + "wait 1\nclick DebugUtilsController(Clone)/GMBtn\nwait 0.5\nshow\nclick Hall/UI/Friends\nwait 3\nclick Friends/Switch/AddTab\nwait 1\nshow\nquit\n",
             PlayerRun.ToLoginForm + login + "show\nquit\n").Split("--- restart");
         string[] shows = runs[0].Split("--- screen");
         Assert.Contains("UI_NoviceGuide/Tips1/Label: label \"Welcome to the studio! First, tell us your name.\"", shows[1]);
@@ -69,6 +74,11 @@ public class HallProfileGuideTests
         Assert.Contains("UI_NoviceGuide/Tips2/Label: label \"Tap here to open the menu.\"", shows[4]);
         Assert.DoesNotContain("UI_NoviceGuide", shows[5]);
         Assert.Contains("Hall/UI/Mail/Tips: sprite mail_new, at 0,80", shows[5]);
+        Assert.Contains("Template_SmallTips/Info: label \"Friends open at level 2.\"", shows[6]);
+        Assert.DoesNotContain("\nFriends/", shows[6]);
+        Assert.Contains("Hall/UI/Friends: pulsing, button", shows[7]);
+        Assert.Contains("Friends/Add/Applies/Title: label \"Applications\"", shows[8]);
+        Assert.Contains("Hall/UI/Friends: button", runs[1]);
         Assert.Contains("Hall/UI/PlayerInfo/PanelPlayerInfo/Name: label \"Bella\"", runs[1]);
         Assert.DoesNotContain("UI_NoviceGuide", runs[1]);
     }
@@ -109,6 +119,37 @@ public class HallProfileGuideTests
             server.Stop();
             File.Delete(seed);
         }
+    }
+
+    [Fact]
+    public void ServerOpensEachLockedSystemOnceWhenTheRoleReachesItsCondition()
+    {
+        PlayerRun.LoggedIn("bob", "bob123", (server, role, stream) =>
+        {
+            Assert.False(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.Friend));
+            Assert.True(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.DaysTask));
+            // Level 3, then level 6: each system opens once, with its warn; Achievement waits for the pass of 1-1.
+            List<ProtoBody> got = Gm(stream, "AddExp 60");
+            Assert.Equal(new[] { ESystemType.Friend, ESystemType.Make, ESystemType.TreasureBox }, got.OfType<SystemUnlockNtf>().Single().SystemTypes);
+            Assert.Equal(3, got.OfType<NoviceSystemStateUpdateNtf>().Count(n => n.State));
+            got = Gm(stream, "AddExp 90");
+            Assert.Equal(new[] { ESystemType.Dye, ESystemType.Pk, ESystemType.Evolve, ESystemType.Guild }, got.OfType<SystemUnlockNtf>().Single().SystemTypes);
+            Assert.Empty(Gm(stream, "AddExp 300").OfType<SystemUnlockNtf>());
+            Assert.False(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.Achievement));
+            Assert.True(role.SystemWarns[ESystemType.Guild]);
+        });
+    }
+
+    static List<ProtoBody> Gm(NetworkStream stream, string cmd)
+    {
+        new Protocol(new GmCommandReq { cmd = cmd }).Write(stream);
+        List<ProtoBody> got = new List<ProtoBody>();
+        do
+        {
+            got.Add(Protocol.Read(stream).GetBody());
+        }
+        while (!(got[got.Count - 1] is GmCommandRsp));
+        return got;
     }
 
     static PlayerAttrClientNtf s_Attrs;

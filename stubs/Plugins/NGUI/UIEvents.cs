@@ -643,6 +643,8 @@ public static class NGUIDebugText
             else if (c is UIButton && !((UIButton)c).isEnabled) part = "button disabled";
             // A widget slid in or out of view by a position tween: where it is now.
             else if (c is TweenPosition) part = "at " + go.transform.localPosition.x.ToString("0.##") + "," + go.transform.localPosition.y.ToString("0.##");
+            // A widget that a running ping-pong scale tween makes pulse (a system's warn).
+            else if (c is TweenScale && ((TweenScale)c).style == UITweener.Style.PingPong) part = "pulsing";
             if (part == null) continue;
             if (sb.Length > 0) sb.Append(", ");
             sb.Append(part);
