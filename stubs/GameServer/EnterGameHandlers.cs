@@ -19,7 +19,11 @@ namespace GameServerStandIn
             server.OnRole<MapListReq>((c, role, req) => c.Send(new MapListRsp { mapDatas = role.Maps, MapUnlockConditions = c.World.MapUnlockConditions }));
             server.OnRole<CompetitionMallListReq>((c, role, req) => c.Send(new CompetitionMallListRsp { mallGoods = c.World.PkMall }));
             server.OnRole<GetVersionDataReq>(OnGetVersionData);
-            server.OnRole<QuestListReq>((c, role, req) => c.Send(new QuestListRsp { quests = role.Quests }));
+            server.OnRole<QuestListReq>((c, role, req) =>
+            {
+                MailQuestAchievementHandlers.VipDaysGift(c, role, false);
+                c.Send(new QuestListRsp { quests = role.Quests });
+            });
             server.OnRole<GetAchievementListReq>((c, role, req) => c.Send(new GetAchievementListRsp { AchievementInfos = role.Achievements, PopupedAchimentIds = role.PopupedAchievements }));
             server.OnRole<ActivityListReq>(OnActivityList);
             server.OnRole<ActivityDetailReq>(OnActivityDetail);

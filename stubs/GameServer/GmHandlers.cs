@@ -1,11 +1,18 @@
 // Stand-in for the game's server: the GM commands typed or clicked in the client's debug panel (GmCommandReq.cmd, "Name
-// argument" as DebugUtilsController builds it) carried out on the sender's role: AddGold/AddDiamond/AddStamina/AddPKPoint
-// N (a decrease stops at 0), AddExp N (levels by LevelExpDB), AddFavorDegree N (each boyfriend; N <= 0: up to his next
-// favour level), UnlockLevel N (a level id, -1 the main line, -2 every level of LevelDB), UploadLog (asks the client
-// for its log: GmUploadLogNtf).
+// argument" as DebugUtilsController builds it) carried out on the sender's role: AddGold/AddDiamond/AddStamina/AddPKPoint/
+// AddGuildPoint (guild tokens)/AddGuildStone (guild stones) N (a decrease stops at 0), AddExp N (levels by LevelExpDB),
+// AddVipExp N (VIP grade by VipInfoDB), AddFavorDegree N (each boyfriend; N <= 0: up to his next favour level),
+// UnlockLevel N (a level id, -1 the main line, -2 every level of LevelDB), PassLevel (every level of LevelDB passed),
+// SkipScenario (every story of the role's levels seen, so it can be skipped), AddEnterLevelCount N (N more attempts
+// today at each limited level; N <= 0: all of them), AddPKCount N (N more PK matches today), GetAllItem (one of each
+// ItemDB item the role lacks), UnlockGoods (every mall goods open: GmUnlockMall), UnlockSystem (every system open),
+// AddGuildLevelScore N (to the guild's score on its open guild-map level), UploadLog (asks the client for its log:
+// GmUploadLogNtf).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Otome.SocialDatas;
+using OtomeVipData;
 using Protocols;
 
 namespace GameServerStandIn
@@ -15,6 +22,7 @@ namespace GameServerStandIn
         static readonly Dictionary<string, string> s_Attrs = new Dictionary<string, string>
         {
             { "AddGold", "Gold" }, { "AddDiamond", "Diamond" }, { "AddStamina", "Stamina" }, { "AddPKPoint", "PkPoint" },
+            { "AddGuildPoint", "GuildToken" }, { "AddGuildStone", "GuildStone" },
         };
 
         public static void Register(GameServer server)
@@ -60,6 +68,56 @@ namespace GameServerStandIn
             {
                 UnlockLevels(c, role, arg);
             }
+            else if (words[0] == "PassLevel")
+            {
+                UnlockLevels(c, role, -2);
+                PassLevels(c, role);
+            }
+            else if (words[0] == "SkipScenario")
+            {
+                foreach (OtomeLevel level in role.Maps.Values.SelectMany(m => m.Levels.Values))
+                {
+                    level.IsFirstTimeScenario = level.IsFirstTimeRemainScenario = false;
+                }
+                c.Send(new MapListUpdataNtf { mapDatas = role.Maps });
+            }
+            else if (words[0] == "AddEnterLevelCount")
+            {
+                foreach (OtomeLevel level in role.Maps.Values.SelectMany(m => m.Levels.Values))
+                {
+                    level.DailyLimitRemainder = arg > 0 && level.DailyLimitRemainder > arg ? level.DailyLimitRemainder - (uint)arg : 0;
+                }
+                c.Send(new MapListUpdataNtf { mapDatas = role.Maps });
+            }
+            else if (words[0] == "AddPKCount")
+            {
+                PkHandlers.NewDay(c.World, role);
+                role.PkTimes = Math.Max(0, role.PkTimes + arg);
+                c.Send(new PkTimesUpdateNtf { times = role.PkTimes, buyTimes = role.PkBuyTimes });
+            }
+            else if (words[0] == "AddVipExp")
+            {
+                int exp = Math.Max(0, role.Attr("VIPExp") + arg);
+                int grade = MallPayHandlers.Rows<VipPrivilegeData>("VipInfoDB", "VipDatas").Where(v => v.NeedExp <= exp).Select(v => v.VipGrade).DefaultIfEmpty(0).Max();
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "VIPExp", exp - role.Attr("VIPExp") }, { "VIPGrade", grade - role.Attr("VIPGrade") } }, new Dictionary<int, int>());
+            }
+            else if (words[0] == "GetAllItem")
+            {
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int>(), MallPayHandlers.Rows<ItemData>("ItemDB", "items")
+                    .Where(i => role.CountOf(i.id) == 0).Select(i => i.id).Distinct().ToDictionary(id => id, id => 1));
+            }
+            else if (words[0] == "UnlockGoods")
+            {
+                MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "GmUnlockMall", 1 - role.Attr("GmUnlockMall") } }, new Dictionary<int, int>());
+            }
+            else if (words[0] == "UnlockSystem")
+            {
+                SystemUnlockHandlers.Unlock(c, role, Enum.GetValues(typeof(ESystemType)).Cast<ESystemType>().Where(s => s != ESystemType.ETT_MAX));
+            }
+            else if (words[0] == "AddGuildLevelScore")
+            {
+                AddGuildLevelScore(c, role, arg);
+            }
             else if (words[0] == "UploadLog")
             {
                 c.Send(new GmUploadLogNtf());
@@ -69,6 +127,45 @@ namespace GameServerStandIn
                 GameServer.Log("unknown GM command: " + req.cmd);
             }
             c.Send(new GmCommandRsp());
+        }
+
+        /// <summary>
+        /// Every level of the role passed, at grade A at least (so it can be swept), and each map's difficulties; the
+        /// last main-line level of LevelDB is the role's pass.
+        /// </summary>
+        static void PassLevels(Connection c, Role role)
+        {
+            foreach (OtomeMapData map in role.Maps.Values)
+            {
+                foreach (OtomeLevel level in map.Levels.Values)
+                {
+                    level.LevelState = State.passed;
+                    level.Progress = level.Progress == LevelProgressState.AwardCollected ? level.Progress : LevelProgressState.Pass;
+                    level.Grade = level.Grade > ScoreGrade.A ? level.Grade : ScoreGrade.A;
+                }
+                map.MaidenState = map.Levels.Values.Any(l => l.Difficulties == 1) ? State.passed : map.MaidenState;
+                map.PrincessState = map.Levels.Values.Any(l => l.Difficulties == 2) ? State.passed : map.PrincessState;
+            }
+            int last = MallPayHandlers.Rows<LevelData>("LevelDB", "levels").Where(l => l.Difficulties == 1 && !l.IsBranch).Select(l => l.Id).DefaultIfEmpty(0).Max();
+            c.Send(new MapListUpdataNtf { mapDatas = role.Maps });
+            MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PassLevelId", Math.Max(0, last - role.Attr("PassLevelId")) } }, new Dictionary<int, int>());
+        }
+
+        /// <summary>
+        /// The score goes to the first guild-map level (by chapter and level, SociatyLevelDB) that the guild has not
+        /// gathered its AccScore on yet: the level that is open.
+        /// </summary>
+        static void AddGuildLevelScore(Connection c, Role role, int score)
+        {
+            Guild g = c.World.Guilds.Find(x => x.Id == role.Attr("Guild"));
+            SociatyLevelData open = g == null ? null : MallPayHandlers.Rows<SociatyLevelData>("SociatyLevelDB", "Levels").OrderBy(l => l.ChapterID).ThenBy(l => l.LevelID)
+                .FirstOrDefault(l => (g.LevelScores.ContainsKey(l.Id) ? g.LevelScores[l.Id] : 0) < l.AccScore);
+            if (open == null)
+            {
+                GameServer.Log("GM AddGuildLevelScore: no guild or no open guild level");
+                return;
+            }
+            g.LevelScores[open.Id] = Math.Max(0, (g.LevelScores.ContainsKey(open.Id) ? g.LevelScores[open.Id] : 0) + score);
         }
 
         static void UnlockLevels(Connection c, Role role, int which)

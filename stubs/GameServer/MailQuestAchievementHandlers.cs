@@ -12,6 +12,8 @@ namespace GameServerStandIn
     {
         // Mails whose attachments were drawn (and which are gone from the role's mails).
         public List<long> DrawnMails = new List<long>();
+        // The day the VIP daily gift was last drawn.
+        public DateTime VipDaysGiftDay;
     }
 
     // A daily quest or achievement as the server knows it: what counts towards it and what it gives.
@@ -68,8 +70,38 @@ namespace GameServerStandIn
             c.Send(new DrawMailAttacherRsp { error = ErrorID.Success });
         }
 
+        /// <summary>
+        /// The VIP daily gift's quest (the quest row of condition "VipDaysGift"), which every role has: its progress is
+        /// the role's VIP grade (0 keeps it hidden), reached until the day's gift is drawn. notify: the client is told.
+        /// </summary>
+        public static void VipDaysGift(Connection c, Role role, bool notify)
+        {
+            GoalRow row = c.World.QuestRows.Find(r => r.Condition == "VipDaysGift");
+            QuestInfo quest = row != null ? role.Quests.Find(q => q.Id == row.Id) : null;
+            if (row != null && quest == null)
+            {
+                quest = new QuestInfo(row.Id, row.Count);
+                role.Quests.Add(quest);
+            }
+            if (quest != null)
+            {
+                quest.Progress = role.Attr("VIPGrade");
+                quest.State = quest.Progress == 0 ? QuestState.Running : role.VipDaysGiftDay == c.World.Clock().Date ? QuestState.Finish : QuestState.Reach;
+                if (notify)
+                {
+                    QuestUpdateNtf ntf = new QuestUpdateNtf();
+                    ntf.quests.Add(quest);
+                    c.Send(ntf);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A reached quest's reward; the VIP daily gift gives the VipDailyGiftDB row of the role's grade, once a day.
+        /// </summary>
         static void OnQuestPutReward(Connection c, Role role, QuestPutRewardReq req)
         {
+            VipDaysGift(c, role, false);
             QuestInfo quest = role.Quests.Find(q => q.Id == req.questId);
             GoalRow row = c.World.QuestRows.Find(r => r.Id == req.questId);
             if (quest == null || row == null || quest.State != QuestState.Reach)
@@ -78,7 +110,23 @@ namespace GameServerStandIn
                 return;
             }
             quest.State = QuestState.Finish;
-            MallPayHandlers.Give(c, role, new[] { row.Reward });
+            if (row.Condition == "VipDaysGift")
+            {
+                role.VipDaysGiftDay = c.World.Clock().Date;
+                VipDailyGiftData gift = MallPayHandlers.Rows<VipDailyGiftData>("VipDailyGiftDB", "VipDailyGiftDataList").Find(g => g.VipGrade == quest.Progress) ?? new VipDailyGiftData();
+                MallPayHandlers.Give(c, role, new[]
+                {
+                    new RewardItem { type = (RewardType)gift.RewardType1, value = gift.RewardValue1, count = gift.RewardCount1 },
+                    new RewardItem { type = (RewardType)gift.RewardType2, value = gift.RewardValue2, count = gift.RewardCount2 },
+                    new RewardItem { type = (RewardType)gift.RewardType3, value = gift.RewardValue3, count = gift.RewardCount3 },
+                    new RewardItem { type = (RewardType)gift.RewardType4, value = gift.RewardValue4, count = gift.RewardCount4 },
+                    new RewardItem { type = (RewardType)gift.RewardType5, value = gift.RewardValue5, count = gift.RewardCount5 },
+                }.Where(r => r.count != 0));
+            }
+            else
+            {
+                MallPayHandlers.Give(c, role, new[] { row.Reward });
+            }
             QuestUpdateNtf ntf = new QuestUpdateNtf();
             ntf.quests.Add(quest);
             c.Send(ntf);

@@ -104,7 +104,7 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Changes attributes and bag counts (item id -> change) and tells the client: ItemUpdateNtf, PlayerAttrClientNtf (and
-        /// the systems that a new level or pass opens).
+        /// the systems that a new level or pass opens, the VIP daily gift of a new VIP grade).
         /// </summary>
         public static void Apply(Connection c, Role role, Dictionary<string, int> attrs, Dictionary<int, int> items)
         {
@@ -144,6 +144,10 @@ namespace GameServerStandIn
                 if (attrs.ContainsKey("Level") || attrs.ContainsKey("PassLevelId"))
                 {
                     SystemUnlockHandlers.Check(c, role);
+                }
+                if (attrs.ContainsKey("VIPGrade"))
+                {
+                    MailQuestAchievementHandlers.VipDaysGift(c, role, true);
                 }
             }
         }

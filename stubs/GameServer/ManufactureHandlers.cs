@@ -15,6 +15,8 @@ namespace GameServerStandIn
         public List<ColorationData> Coloration = new List<ColorationData>();
         public List<EvolutionData> Evolution = new List<EvolutionData>();
         public List<EvolutionWishData> Wishes = new List<EvolutionWishData>();
+        // The charm that a failed evolution uses up to keep the dress (the client's EvolutionShow UsedItems).
+        public int Charm;
     }
 
     public partial class World
@@ -86,8 +88,9 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Takes the gold, the wish (if one is used) and the materials; the chance is the row's percent plus the
-        /// wish's share of it (as EvolutionShow shows it). Success adds the evolved dress; a failure keeps the raw
-        /// dress (the last material) and takes the rest.
+        /// wish's share of it (as EvolutionShow shows it). Success adds the evolved dress. A failure takes them too,
+        /// the raw dress (the last material) with them, unless the role holds a charm: then the charm is used up and
+        /// the dress comes back (EvolutionResult's failed comment with the charm, EvolutionReturnShow).
         /// </summary>
         static void OnEvolve(Connection c, Role role, ManufactureEvolveDressReq req)
         {
@@ -116,8 +119,13 @@ namespace GameServerStandIn
                 else
                 {
                     rsp.result = EEvolveResult.failed;
-                    MaterialEntry raw = row.Materials[row.Materials.Count - 1];
-                    take[raw.ItemId] -= raw.Count;
+                    int charm = c.World.Manufacture.Charm;
+                    if (role.CountOf(charm) > 0)
+                    {
+                        MaterialEntry raw = row.Materials[row.Materials.Count - 1];
+                        take[raw.ItemId] -= raw.Count;
+                        take[charm] = (take.ContainsKey(charm) ? take[charm] : 0) + 1;
+                    }
                 }
                 Apply(c, role, -row.CostGold, 0, take, give);
             }

@@ -112,7 +112,7 @@ namespace GameServerStandIn
             server.OnRole<GetMiniLeaderboardReq>(OnMiniLeaderboard);
         }
 
-        static void NewDay(World w, Role role)
+        public static void NewDay(World w, Role role)
         {
             if (role.PkDay != DateTime.Today)
             {

@@ -129,27 +129,15 @@ public class HallProfileGuideTests
             Assert.False(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.Friend));
             Assert.True(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.DaysTask));
             // Level 3, then level 6: each system opens once, with its warn; Achievement waits for the pass of 1-1.
-            List<ProtoBody> got = Gm(stream, "AddExp 60");
+            List<ProtoBody> got = PlayerRun.Gm(stream, "AddExp 60");
             Assert.Equal(new[] { ESystemType.Friend, ESystemType.Make, ESystemType.TreasureBox }, got.OfType<SystemUnlockNtf>().Single().SystemTypes);
             Assert.Equal(3, got.OfType<NoviceSystemStateUpdateNtf>().Count(n => n.State));
-            got = Gm(stream, "AddExp 90");
+            got = PlayerRun.Gm(stream, "AddExp 90");
             Assert.Equal(new[] { ESystemType.Dye, ESystemType.Pk, ESystemType.Evolve, ESystemType.Guild }, got.OfType<SystemUnlockNtf>().Single().SystemTypes);
-            Assert.Empty(Gm(stream, "AddExp 300").OfType<SystemUnlockNtf>());
+            Assert.Empty(PlayerRun.Gm(stream, "AddExp 300").OfType<SystemUnlockNtf>());
             Assert.False(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.Achievement));
             Assert.True(role.SystemWarns[ESystemType.Guild]);
         });
-    }
-
-    static List<ProtoBody> Gm(NetworkStream stream, string cmd)
-    {
-        new Protocol(new GmCommandReq { cmd = cmd }).Write(stream);
-        List<ProtoBody> got = new List<ProtoBody>();
-        do
-        {
-            got.Add(Protocol.Read(stream).GetBody());
-        }
-        while (!(got[got.Count - 1] is GmCommandRsp));
-        return got;
     }
 
     static PlayerAttrClientNtf s_Attrs;

@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Protocols;
 using Xunit;
 
 /// <summary>
@@ -40,17 +42,49 @@ public class MailQuestAchievementTests
     [Fact]
     public void DailyQuestsShowProgressClaimOnlyWhenReachedAndGoOpensTheSystem()
     {
-        string[] s = Screens("click Hall/UI/DailyQuest\nwait 1\nshow\nclick Quest_1/Draw\nclick Quest_0/Draw\nwait 1\nclick AwardItem/Popup\nwait 1\nshow\n"
-            + "click Quest_0/Go\nwait 3\nshow\n");
+        string[] s = Screens("click Hall/UI/DailyQuest\nwait 1\nshow\nclick Quest_2/Draw\nclick Quest_0/Draw\nwait 1\nclick AwardItem/Popup\nwait 1\n"
+            + "click Quest_0/Draw\nwait 1.5\nshow\nclick AwardItem/Popup\nwait 1\nclick AwardItem/Popup\nwait 1\nshow\nclick Quest_0/Go\nwait 3\nshow\n");
         Assert.Contains(Quest + "Quest_0/Desc: label \"Sign in today\"", s[1]);
         Assert.Contains(Quest + "Quest_0/Reward: label \"Diamondsx20\"", s[1]);
-        Assert.Contains(Quest + "Quest_2/Progress/Count: label \"1/3\"", s[1]);
-        Assert.Contains(Quest + "Quest_1/Draw: button disabled", s[1]);
-        Assert.Contains("click not taken: Quest_1/Draw", s[1]);
-        Assert.Contains("PlayerInfoUI/Diamond: label \"340\"", s[2]);
-        Assert.Contains(Quest + "Quest_2/Desc: label \"Sign in today\"", s[2]);
-        Assert.Contains(Quest + "Quest_2/Claimed: sprite", s[2]);
-        Assert.Contains("Achievement/Classify/Scroll/Grid/Template_AchiType/Progress: label \"50%\"", s[3]);
+        // Alice's VIP 1 daily gift, reached.
+        Assert.Contains(Quest + "Quest_1/Reward: label \"VIP 1 daily gift\"", s[1]);
+        Assert.Contains(Quest + "Quest_1/Daily: label \"Every day as VIP 1:\\n500 gold and 20 stamina\"", s[1]);
+        Assert.Contains(Quest + "Quest_3/Progress/Count: label \"1/3\"", s[1]);
+        Assert.Contains(Quest + "Quest_2/Draw: button disabled", s[1]);
+        Assert.Contains("click not taken: Quest_2/Draw", s[1]);
+        Assert.Contains("AwardItem/Popup/Name: label \"500Gold\"", s[2]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"340\"", s[3]);
+        Assert.Contains("PlayerInfoUI/Gold: label \"9300\"", s[3]);
+        Assert.Contains("PlayerInfoUI/Stamina: label \"80\"", s[3]);
+        Assert.Contains(Quest + "Quest_2/Desc: label \"Sign in today\"", s[3]);
+        Assert.Contains(Quest + "Quest_2/Claimed: sprite", s[3]);
+        Assert.Contains(Quest + "Quest_3/Reward: label \"VIP 1 daily gift\"", s[3]);
+        Assert.Contains(Quest + "Quest_3/Claimed: sprite", s[3]);
+        Assert.Contains("Achievement/Classify/Scroll/Grid/Template_AchiType/Progress: label \"50%\"", s[4]);
+    }
+
+    [Fact]
+    public void TheServerGivesTheVipDailyGiftOfTheGradeOnceADayAndNoneBelowVip1()
+    {
+        PlayerRun.LoggedIn("mia", "mia123", (server, role, stream) =>
+        {
+            QuestInfo gift = PlayerRun.Ask<QuestListRsp>(stream, new QuestListReq()).quests.Single(q => q.Id == 5);
+            Assert.Equal(2, gift.Progress);
+            Assert.Equal(QuestState.Reach, gift.State);
+            // VIP 2's gift: 1000 gold, 30 stamina, 2 silk threads; a second claim the same day is refused.
+            Assert.Equal(Error.ErrorID.Success, PlayerRun.Ask<QuestPutRewardRsp>(stream, new QuestPutRewardReq { questId = 5 }).error);
+            Assert.Equal(new[] { 1600, 70, 2 }, new[] { role.Attr("Gold"), role.Attr("Stamina"), role.CountOf(101001) });
+            Assert.Equal(Error.ErrorID.HasDrawed, PlayerRun.Ask<QuestPutRewardRsp>(stream, new QuestPutRewardReq { questId = 5 }).error);
+            Assert.Equal(1600, role.Attr("Gold"));
+            // The next day it is reached again.
+            server.World.Clock = () => DateTime.Now.AddDays(1);
+            Assert.Equal(QuestState.Reach, PlayerRun.Ask<QuestListRsp>(stream, new QuestListReq()).quests.Single(q => q.Id == 5).State);
+        });
+        PlayerRun.LoggedIn("kate", "kate123", (server, role, stream) =>
+        {
+            Assert.Equal(0, PlayerRun.Ask<QuestListRsp>(stream, new QuestListReq()).quests.Single(q => q.Id == 5).Progress);
+            Assert.Equal(Error.ErrorID.Failed, PlayerRun.Ask<QuestPutRewardRsp>(stream, new QuestPutRewardReq { questId = 5 }).error);
+        });
     }
 
     [Fact]

@@ -54,13 +54,17 @@ public class ManufactureTests
     }
 
     [Fact]
-    public void EvolvingTakesTheMaterialsAndABoughtWishRaisesTheChance()
+    public void EvolvingTakesTheMaterialsABoughtWishRaisesTheChanceAndAFailureUsesTheCharm()
     {
-        string[] s = Screens("click Manufacture/Evolution\nwait 4\nshow\nclick EvolutionShow/Evolve\nwait 3\nshow\n"
+        // At the pause the server's dice turn against the next roll.
+        string[] s = PlayerRun.Run(server => server.World.EvolutionDice = new HighRolls(), PlayerRun.LoginAs("alice", "alice123") + Workshop
+            + "click Manufacture/Evolution\nwait 4\nshow\nclick EvolutionShow/Evolve\nwait 3\nshow\n"
             + "click Evolution/UI/Result\nwait 1\nclick AwardItem/Popup\nwait 1\nshow\n"
             + "click Evolution/UI/Next\nwait 0.5\nclick EvolutionShow/WishSlot\nwait 1\nclick Wish1/Buy/BuyBtn\nwait 1\n"
             + "click Wish/Sure/Yes\nwait 1.5\nclick Wish1/Use/UseBtn\nwait 0.3\nclick Wish/List/Close\nwait 1\nshow\n"
-            + "click EvolutionShow/UsedItem\nwait 0.5\nclick Template_Tips/Yes\nwait 1\nshow\n");
+            + "click EvolutionShow/UsedItem\nwait 0.5\nclick Template_Tips/Yes\nwait 1\nshow\n#pause\n"
+            + "click EvolutionShow/Evolve\nwait 3\nshow\nclick Evolution/UI/Result\nwait 1\nclick Result/Return/Close\nwait 1\nshow\nquit\n")
+            .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
         Assert.Contains("Evolution/UI/EvolutionShow/Cloth/Count: label \"1/1\"", s[0]);
         Assert.Contains("Evolution/UI/EvolutionShow/Chance/Low: label \"100%\"", s[0]);
         Assert.Contains("Evolution/UI/Result/Success/ItemName: label \"Star Skirt II\"", s[1]);
@@ -75,21 +79,33 @@ public class ManufactureTests
         // The charm, missing, bought in place.
         Assert.Contains("Evolution/UI/EvolutionShow/UsedItem/Count: label \"x 1\"", s[4]);
         Assert.Contains("Evolution/UI/Diamond: label \"270\"", s[4]);
+        // The failed roll used the charm up; the dress came back.
+        Assert.Contains("Evolution/UI/Result/Failed/Comment: label \"The evolution failed; the charm kept your dress safe.\"", s[5]);
+        Assert.Contains("Evolution/UI/EvolutionShow/UsedItem/Count: label \"x 0\"", s[6]);
+        Assert.Contains("Evolution/UI/EvolutionShow/Cloth/Count: label \"1/1\"", s[6]);
+    }
+
+    class HighRolls : Random
+    {
+        public override int Next(int maxValue)
+        {
+            return maxValue - 1;
+        }
     }
 
     const string Seed = @"{""accounts"":[{""account"":""ann"",""password"":""pw"",""role"":{""id"":1,""name"":""Ann"",
         ""attrs"":{""Gold"":1000,""Diamond"":10},""items"":[{""itemId"":1,""count"":1},{""itemId"":2,""count"":5},{""itemId"":10,""count"":1},
-        {""itemId"":11,""count"":1},{""itemId"":20,""count"":1},{""itemId"":30,""count"":2},{""itemId"":40,""count"":1}]}}],
+        {""itemId"":11,""count"":1},{""itemId"":20,""count"":2},{""itemId"":30,""count"":4},{""itemId"":40,""count"":1},{""itemId"":50,""count"":1}]}}],
       ""manufacture"":{
         ""make"":[{""productId"":100,""drawingPaperId"":1,""consumeGold"":2000,""materials"":[{""itemId"":2,""count"":1}]},
                   {""productId"":101,""drawingPaperId"":3,""consumeGold"":10,""materials"":[{""itemId"":2,""count"":1}]}],
         ""coloration"":[{""id"":1,""productId"":10,""productDyeId"":2,""costGold"":10,""dyeCount"":1,""material1Id"":11,""material1DyeId"":2,""material2Id"":12,""material2DyeId"":2}],
         ""evolution"":[{""id"":21,""costGold"":100,""percent"":0,""evolveLevel"":2,""evolveItem1"":20,""evolveItem2"":22,
                         ""materials"":[{""itemId"":30,""count"":2},{""itemId"":20,""count"":1}]}],
-        ""wishes"":[{""id"":40,""evolveLevel"":1,""percent"":50,""diamond"":20},{""id"":41,""evolveLevel"":2,""percent"":50,""diamond"":5}]}}";
+        ""wishes"":[{""id"":40,""evolveLevel"":1,""percent"":50,""diamond"":20},{""id"":41,""evolveLevel"":2,""percent"":50,""diamond"":5}],""charm"":50}}";
 
     [Fact]
-    public void TheServerRefusesWhatTheRoleCannotAffordAndAFailedEvolutionKeepsTheRawDress()
+    public void TheServerRefusesWhatTheRoleCannotAffordAndAFailedEvolutionTakesTheDressUnlessACharmKeepsIt()
     {
         string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
         File.WriteAllText(seed, Seed);
@@ -107,12 +123,16 @@ public class ManufactureTests
                 Assert.Equal(ErrorID.Failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21, supplicationId = 41 }, bag).errCode);
                 Assert.Equal(ErrorID.DiamondNotEnough, Ask<ManufactureBuyWishingRsp>(stream, new ManufactureBuyWishingReq { itemId = 40, itemCount = 1 }, bag).errorCode);
                 Assert.Empty(bag);
-                // A failed roll takes the gold, the wish and the stones; the raw dress stays and nothing is added.
+                // A failed roll takes the gold, the wish and the stones; the charm held is used up and the raw dress stays.
                 ManufactureEvolveDressRsp evolve = Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21, supplicationId = 40 }, bag);
                 Assert.Equal(ErrorID.Success, evolve.errCode);
                 Assert.Equal(EEvolveResult.failed, evolve.result);
                 Assert.Equal(0, evolve.productDressId);
-                Assert.Equal(new[] { "30:0", "40:0" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
+                Assert.Equal(new[] { "30:2", "40:0", "50:0" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
+                // With no charm left the raw dress goes with the stones.
+                bag.Clear();
+                Assert.Equal(EEvolveResult.failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21 }, bag).result);
+                Assert.Equal(new[] { "20:1", "30:0" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
             }
         }
         finally

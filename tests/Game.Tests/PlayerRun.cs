@@ -130,6 +130,19 @@ public static class PlayerRun
         }
     }
 
+    /// <summary>Sends the GM command and reads up to its answer: what the server sent for it.</summary>
+    public static System.Collections.Generic.List<Protocols.ProtoBody> Gm(System.Net.Sockets.NetworkStream stream, string cmd)
+    {
+        new Protocols.Protocol(new Protocols.GmCommandReq { cmd = cmd }).Write(stream);
+        System.Collections.Generic.List<Protocols.ProtoBody> got = new System.Collections.Generic.List<Protocols.ProtoBody>();
+        do
+        {
+            got.Add(Protocols.Protocol.Read(stream).GetBody());
+        }
+        while (!(got[got.Count - 1] is Protocols.GmCommandRsp));
+        return got;
+    }
+
     /// <summary>Sends the request (if any) and reads up to the server's answer of type T, past the notices before it.</summary>
     public static T Ask<T>(System.Net.Sockets.NetworkStream stream, Protocols.ProtoBody request) where T : Protocols.ProtoBody
     {
