@@ -140,7 +140,7 @@ namespace GameServerStandIn
         /// <summary>
         /// The stage outfit of the level being played, scored in the level's main and secondary style (ten per point of
         /// World.OutfitScores); the grade is the first LevelGradeDB limit (S, A, B, C) it reaches, else F. Gold = a tenth
-        /// of the score, experience = 10 per grade step; an S also gives the level's SR reward items. A score above the
+        /// of the score, experience = 10 per grade step; an S also gives the level's SR reward items (twice while the double drops run). A score above the
         /// role's best on the level gets its new rank.
         /// </summary>
         static void OnCalculateScore(Connection c, Role role, CalculateScoreReq req)
@@ -166,16 +166,17 @@ namespace GameServerStandIn
             LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == level.Id);
             int reached = limits != null ? Array.FindIndex(limits.MinScores, min => total >= min) : -1;
             rsp.Grade = reached >= 0 ? (ScoreGrade)(5 - reached) : ScoreGrade.F;
-            rsp.Gold = total / 10;
-            rsp.Exp = 10 * (int)rsp.Grade;
+            rsp.Gold = PassGold(total);
+            rsp.Exp = PassExp(rsp.Grade);
             rsp.Rewards.Add(0);
             Dictionary<int, int> items = new Dictionary<int, int>();
             if (rsp.Grade == ScoreGrade.S)
             {
+                int twice = ActivityHandlers.Doubled(c.World, LevelTimesRewardDB.LevelTimesRewardType.Scenario, level.ChapterId, level.Difficulties);
                 foreach (int id in level.SRrewardItems.Where(id => id != 0))
                 {
-                    rsp.Rewards.Add(id);
-                    items[id] = 1;
+                    rsp.Rewards.AddRange(Enumerable.Repeat(id, twice));
+                    items[id] = twice;
                 }
             }
             int best;
@@ -193,16 +194,47 @@ namespace GameServerStandIn
             {
                 role.PlayingGrade = rsp.Grade;
             }
-            Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", rsp.Gold }, { "Experience", rsp.Exp } };
-            int exp = role.Attr("Experience") + rsp.Exp;
-            int reachedLevel = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= exp).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
+            MallPayHandlers.Apply(c, role, PassAttrs(role, rsp.Gold, rsp.Exp), items);
+            c.Send(rsp);
+            c.Send(rank);
+        }
+
+        /// <summary>
+        /// What a level's pass gives: gold a tenth of the score, experience 10 per grade step.
+        /// </summary>
+        public static int PassGold(int score)
+        {
+            return score / 10;
+        }
+
+        public static int PassExp(ScoreGrade grade)
+        {
+            return 10 * (int)grade;
+        }
+
+        /// <summary>
+        /// The lowest score of a grade (S, A, B or C) on the level (LevelGradeDB), else 0.
+        /// </summary>
+        public static int GradeScore(int levelId, ScoreGrade grade)
+        {
+            LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == levelId);
+            int index = 5 - (int)grade;
+            return limits != null && index < limits.MinScores.Length ? limits.MinScores[index] : 0;
+        }
+
+        /// <summary>
+        /// The gold and experience given, and the player levels that the experience reaches (LevelExpDB).
+        /// </summary>
+        public static Dictionary<string, int> PassAttrs(Role role, int gold, int exp)
+        {
+            Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", gold }, { "Experience", exp } };
+            int total = role.Attr("Experience") + exp;
+            int reachedLevel = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= total).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
             if (reachedLevel > role.Attr("Level"))
             {
                 attrs["Level"] = reachedLevel - role.Attr("Level");
             }
-            MallPayHandlers.Apply(c, role, attrs, items);
-            c.Send(rsp);
-            c.Send(rank);
+            return attrs;
         }
 
         /// <summary>
