@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using GameServerStandIn;
@@ -234,69 +233,61 @@ public class ActivityTests
     [Fact]
     public void ServerGivesEachClaimOnceAndOnlyWhenReachedByTheRolesStateAndItsClock()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        DateTime now = DateTime.Today.AddHours(10);
-        server.World.Clock = () => now;
-        try
+        PlayerRun.Serve(null, 1, (server, streams) =>
         {
+            DateTime now = DateTime.Today.AddHours(10);
+            server.World.Clock = () => now;
             Role alice = server.World.FindAccount("alice").Role;
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
+            NetworkStream stream = streams[0];
+            PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
+            // The day's first query counts the login: seven-day day 3 and the full-server login goal are reached.
+            Dictionary<int, bool> prompts = PlayerRun.Ask<ActivityListRsp>(stream, new ActivityListReq()).activities.ToDictionary(a => a.id, a => a.needPrompt);
+            Assert.True(prompts[101]);
+            Assert.False(prompts[105]);
+            Assert.True(prompts[111]);
+            Assert.Equal(ErrorID.Failed, Put(stream, 101, 3));
+            Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 1));
+            Assert.Equal(ErrorID.Success, Put(stream, 101, 2));
+            Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 2));
+            PlayerRun.Ask<ActivityListRsp>(stream, new ActivityListReq());
+            Assert.Equal(3, alice.ActivityState(101).Days);
+            Assert.Equal(1, alice.CountOf(4001));
+            // Grade-up gifts by the role's level (12); stage rewards by passed levels.
+            Assert.Equal(ErrorID.Failed, Put(stream, 103, 15));
+            Assert.Equal(ErrorID.HasDrawed, Put(stream, 103, 5));
+            Assert.Equal(ErrorID.Failed, Put(stream, 104, 1002));
+            Assert.Equal(ErrorID.Success, Put(stream, 104, 2001));
+            Assert.Equal(ErrorID.HasDrawed, Put(stream, 104, 2001));
+            Assert.Equal(360, alice.Attr("Diamond"));
+            // Online stamina by the server's clock: outside the windows nothing, then each window once.
+            Assert.Equal(ErrorID.Failed, Put(stream, 105, 0));
+            now = DateTime.Today.AddHours(12.5);
+            Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
+            Assert.Equal(ErrorID.HasDrawed, Put(stream, 105, 0));
+            now = DateTime.Today.AddHours(18.5);
+            Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
+            Assert.Equal(120, alice.Attr("Stamina"));
+            // Sign-in: only the next day, once a day.
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 3 }).errCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
+            Assert.Equal(3, alice.SignedDays);
+            // Full-server goals: the stages goal (4200 of 5000) is not reached; a level passed counts one more.
+            Assert.Equal(ErrorID.Failed, DrawGoal(stream, EFSReachType.CompleteLevel));
+            Assert.Equal(ErrorID.Success, DrawGoal(stream, EFSReachType.Login));
+            Assert.Equal(ErrorID.HasDrawed, DrawGoal(stream, EFSReachType.Login));
+            Assert.Equal(410, alice.Attr("Diamond"));
+            // A level passed with A drops 1002's candies for A (5), counted as collected.
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }).errCode);
+            lock (server.World)
             {
-                NetworkStream stream = client.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" });
-                // The day's first query counts the login: seven-day day 3 and the full-server login goal are reached.
-                Dictionary<int, bool> prompts = PlayerRun.Ask<ActivityListRsp>(stream, new ActivityListReq()).activities.ToDictionary(a => a.id, a => a.needPrompt);
-                Assert.True(prompts[101]);
-                Assert.False(prompts[105]);
-                Assert.True(prompts[111]);
-                Assert.Equal(ErrorID.Failed, Put(stream, 101, 3));
-                Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 1));
-                Assert.Equal(ErrorID.Success, Put(stream, 101, 2));
-                Assert.Equal(ErrorID.HasDrawed, Put(stream, 101, 2));
-                PlayerRun.Ask<ActivityListRsp>(stream, new ActivityListReq());
-                Assert.Equal(3, alice.ActivityState(101).Days);
-                Assert.Equal(1, alice.CountOf(4001));
-                // Grade-up gifts by the role's level (12); stage rewards by passed levels.
-                Assert.Equal(ErrorID.Failed, Put(stream, 103, 15));
-                Assert.Equal(ErrorID.HasDrawed, Put(stream, 103, 5));
-                Assert.Equal(ErrorID.Failed, Put(stream, 104, 1002));
-                Assert.Equal(ErrorID.Success, Put(stream, 104, 2001));
-                Assert.Equal(ErrorID.HasDrawed, Put(stream, 104, 2001));
-                Assert.Equal(360, alice.Attr("Diamond"));
-                // Online stamina by the server's clock: outside the windows nothing, then each window once.
-                Assert.Equal(ErrorID.Failed, Put(stream, 105, 0));
-                now = DateTime.Today.AddHours(12.5);
-                Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
-                Assert.Equal(ErrorID.HasDrawed, Put(stream, 105, 0));
-                now = DateTime.Today.AddHours(18.5);
-                Assert.Equal(ErrorID.Success, Put(stream, 105, 0));
-                Assert.Equal(120, alice.Attr("Stamina"));
-                // Sign-in: only the next day, once a day.
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 3 }).errCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DrawSignInRewardRsp>(stream, new DrawSignInRewardReq { Id = 4 }).errCode);
-                Assert.Equal(3, alice.SignedDays);
-                // Full-server goals: the stages goal (4200 of 5000) is not reached; a level passed counts one more.
-                Assert.Equal(ErrorID.Failed, DrawGoal(stream, EFSReachType.CompleteLevel));
-                Assert.Equal(ErrorID.Success, DrawGoal(stream, EFSReachType.Login));
-                Assert.Equal(ErrorID.HasDrawed, DrawGoal(stream, EFSReachType.Login));
-                Assert.Equal(410, alice.Attr("Diamond"));
-                // A level passed with A drops 1002's candies for A (5), counted as collected.
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }).errCode);
-                lock (server.World)
-                {
-                    alice.PlayingGrade = ScoreGrade.A;
-                }
-                PlayerRun.Ask<MapListUpdataNtf>(stream, new LeaveLevelReq());
-                Assert.Equal(45, alice.CountOf(190001));
-                Assert.Equal(45, alice.ActivityState(108).Collected);
-                Assert.Equal(4201, PlayerRun.Ask<ActivityFullServerReachInfoRsp>(stream, new ActivityFullServerReachInfoReq { activityid = 111 }).lstInfos.Find(g => g.reachType == EFSReachType.CompleteLevel).currentCount);
+                alice.PlayingGrade = ScoreGrade.A;
             }
-        }
-        finally
-        {
-            server.Stop();
-        }
+            PlayerRun.Ask<MapListUpdataNtf>(stream, new LeaveLevelReq());
+            Assert.Equal(45, alice.CountOf(190001));
+            Assert.Equal(45, alice.ActivityState(108).Collected);
+            Assert.Equal(4201, PlayerRun.Ask<ActivityFullServerReachInfoRsp>(stream, new ActivityFullServerReachInfoReq { activityid = 111 }).lstInfos.Find(g => g.reachType == EFSReachType.CompleteLevel).currentCount);
+        });
     }
 
     [Fact]

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using GameServerStandIn;
 using Protocols;
 using Xunit;
 using static Protocols.Error;
@@ -105,7 +104,7 @@ public class BoyfriendTests
     [Fact]
     public void CardGameWonByItsRulesOpensHisDatePaidOnceLostItGivesFavourOnlyAndDatesAreBought()
     {
-        using (Session game = new Session())
+        Session.Play(game =>
         {
             string map = game.Show(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Date\nwait 0.5\n");
             Assert.Contains("DateMap/Map/Times: label \"3\"", map);
@@ -148,13 +147,13 @@ public class BoyfriendTests
             Assert.Contains(Dates + "0/Name: label \"Window shopping\"", history);
             Assert.DoesNotContain(Dates + "0/Mask", history);
             Assert.Contains(Dates + "1/Mask: sprite date_not_yet", history);
-        }
+        });
     }
 
     [Fact]
     public void EyesightGameWonOpensHisDateLostGivesFavourOnlyPassingCostsDiamondsAndTheRankShows()
     {
-        using (Session game = new Session())
+        Session.Play(game =>
         {
             game.Show(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Date\nwait 0.5\nclick DateMap/Map/Grid/Area_0\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
             string rank = game.Show("click EyesightGame(Clone)/Intro/Rank\nwait 1\n");
@@ -189,7 +188,7 @@ public class BoyfriendTests
             map = game.Show("click Template_Tips/OK\nwait 2.5\nclick AwardItem/Popup\nwait 1\n");
             Assert.Contains("DateMap/Map/Times: label \"0\"", map);
             Assert.Contains("Template_Tips/Content: label \"No dates left today.\"", game.Show("click DateMap/Map/Grid/Area_0\nwait 0.5\n"));
-        }
+        });
     }
 
     /// <summary>
@@ -300,16 +299,36 @@ public class BoyfriendTests
     /// <summary>
     /// The Player driven step by step (a game read from the screen) against the server stand-in with the seed.
     /// </summary>
-    sealed class Session : IDisposable
+    sealed class Session
     {
-        readonly GameServer m_Server;
         readonly Process m_Player;
-        readonly string m_Data = Path.Combine(Path.GetTempPath(), "BoyfriendTests-" + Guid.NewGuid().ToString("N"));
 
-        public Session()
+        Session(Process player)
         {
-            m_Server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-            m_Player = Process.Start(PlayerRun.PlayerStart(m_Data, m_Server.Port));
+            m_Player = player;
+        }
+
+        /// <summary>Starts the Player against the server stand-in with the seed; act drives it, then it quits.</summary>
+        public static void Play(Action<Session> act)
+        {
+            string data = Path.Combine(Path.GetTempPath(), "BoyfriendTests-" + Guid.NewGuid().ToString("N"));
+            PlayerRun.Serve(null, 0, (server, none) =>
+            {
+                Session game = new Session(Process.Start(PlayerRun.PlayerStart(data, server.Port)));
+                try
+                {
+                    act(game);
+                }
+                finally
+                {
+                    game.m_Player.StandardInput.Write("quit\n");
+                    game.m_Player.StandardInput.Close();
+                    if (!game.m_Player.WaitForExit(10000))
+                    {
+                        game.m_Player.Kill(true);
+                    }
+                }
+            }, () => Directory.Delete(data, true));
         }
 
         /// <summary>Runs the commands, then shows: what the Player printed up to the end of that screen.</summary>
@@ -331,24 +350,6 @@ public class BoyfriendTests
                 throw new TimeoutException("no screen after " + commands);
             }
             return read.Result;
-        }
-
-        public void Dispose()
-        {
-            try
-            {
-                m_Player.StandardInput.Write("quit\n");
-                m_Player.StandardInput.Close();
-                if (!m_Player.WaitForExit(10000))
-                {
-                    m_Player.Kill(true);
-                }
-            }
-            finally
-            {
-                m_Server.Stop();
-                Directory.Delete(m_Data, true);
-            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using GameServerStandIn;
@@ -219,55 +218,45 @@ public class GuildTests
     [Fact]
     public void TheServerKeepsTheGuildRules()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        PlayerRun.Serve(null, 3, (server, streams) =>
         {
-            using (TcpClient jade = new TcpClient("127.0.0.1", server.Port))
-            using (TcpClient gwen = new TcpClient("127.0.0.1", server.Port))
-            using (TcpClient alice = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream j = jade.GetStream(), g = gwen.GetStream(), a = alice.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(j, new UserLoginReq { account = "jade", password = "jade123" });
-                PlayerRun.Ask<UserLoginRsp>(g, new UserLoginReq { account = "gwen", password = "gwen123" });
-                // A member changes no position, answers no application and disbands nothing; the president does not quit.
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildAdjustPositionRsp>(j, new GuildAdjustPositionReq { roleId = 10007, pos = GuildPosition.Member }).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DisbandGuildRsp>(j, new DisbandGuildReq()).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<QuitGuildRsp>(g, new QuitGuildReq()).error);
-                Assert.Equal(ErrorID.AlreadyInGuild, PlayerRun.Ask<CreateGuildRsp>(g, new CreateGuildReq { name = "Second", emblem = 1 }).error);
-                // An envelope is drawn once a role.
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
-                // One is sent only as a paid pack offered it: its diamonds, in 1 to 10 shares (the guild's size), once; a
-                // guildless buyer is offered none.
-                GuildSendRedEnvelopeReq send = new GuildSendRedEnvelopeReq { diamond = 100, count = 11 };
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
-                MallPayHandlers.MarkPaidForTest(server, "jade", 3);
-                Assert.Equal(10, PlayerRun.Ask<GuildRedEnvelopeNtf>(j, null).count);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
-                send.count = 10;
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
-                PlayerRun.Ask<UserLoginRsp>(a, new UserLoginReq { account = "alice", password = "alice123" });
-                MallPayHandlers.MarkPaidForTest(server, "alice", 3);
-                Assert.Equal(0, PlayerRun.Ask<GuildRedEnvelopeNtf>(a, null).count);
-                // Guild map plays: a locked level, clothes not held, then five plays a day.
-                List<int> outfit = new List<int> { 1001, 2001, 6001 };
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 201, CurEquips = outfit }).ErrCode);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = new List<int> { 2002 } }).ErrCode);
-                for (int i = 0; i < 5; i++)
-                {
-                    Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = outfit }).ErrCode);
-                }
-                Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 102, CurEquips = outfit }).ErrCode);
-                // Removing a member tells her.
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildAdjustPositionRsp>(g, new GuildAdjustPositionReq { roleId = 10008, pos = GuildPosition.None }).error);
-                Assert.Equal(GuildQuitReason.Kick, PlayerRun.Ask<GuildQuitNtf>(j, null).reason);
-            }
-        }
-        finally
+            NetworkStream j = streams[0], g = streams[1], a = streams[2];
+        PlayerRun.Ask<UserLoginRsp>(j, new UserLoginReq { account = "jade", password = "jade123" });
+        PlayerRun.Ask<UserLoginRsp>(g, new UserLoginReq { account = "gwen", password = "gwen123" });
+        // A member changes no position, answers no application and disbands nothing; the president does not quit.
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildAdjustPositionRsp>(j, new GuildAdjustPositionReq { roleId = 10007, pos = GuildPosition.Member }).error);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<DisbandGuildRsp>(j, new DisbandGuildReq()).error);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<QuitGuildRsp>(g, new QuitGuildReq()).error);
+        Assert.Equal(ErrorID.AlreadyInGuild, PlayerRun.Ask<CreateGuildRsp>(g, new CreateGuildReq { name = "Second", emblem = 1 }).error);
+        // An envelope is drawn once a role.
+        Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawRedEnvelopeRsp>(j, new GuildDrawRedEnvelopeReq { id = "1" }).error);
+        // One is sent only as a paid pack offered it: its diamonds, in 1 to 10 shares (the guild's size), once; a
+        // guildless buyer is offered none.
+        GuildSendRedEnvelopeReq send = new GuildSendRedEnvelopeReq { diamond = 100, count = 11 };
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+        MallPayHandlers.MarkPaidForTest(server, "jade", 3);
+        Assert.Equal(10, PlayerRun.Ask<GuildRedEnvelopeNtf>(j, null).count);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+        send.count = 10;
+        Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildSendRedEnvelopeRsp>(j, send).error);
+        PlayerRun.Ask<UserLoginRsp>(a, new UserLoginReq { account = "alice", password = "alice123" });
+        MallPayHandlers.MarkPaidForTest(server, "alice", 3);
+        Assert.Equal(0, PlayerRun.Ask<GuildRedEnvelopeNtf>(a, null).count);
+        // Guild map plays: a locked level, clothes not held, then five plays a day.
+        List<int> outfit = new List<int> { 1001, 2001, 6001 };
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 201, CurEquips = outfit }).ErrCode);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = new List<int> { 2002 } }).ErrCode);
+        for (int i = 0; i < 5; i++)
         {
-            server.Stop();
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 101, CurEquips = outfit }).ErrCode);
         }
+        Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<GuildPassLevelRsp>(g, new GuildPassLevelReq { LevelId = 102, CurEquips = outfit }).ErrCode);
+        // Removing a member tells her.
+        Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildAdjustPositionRsp>(g, new GuildAdjustPositionReq { roleId = 10008, pos = GuildPosition.None }).error);
+        Assert.Equal(GuildQuitReason.Kick, PlayerRun.Ask<GuildQuitNtf>(j, null).reason);
+        });
     }
 
     [Fact]

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using GameServerStandIn;
 using Protocols;
 using Xunit;
 using static Protocols.Error;
@@ -86,39 +84,29 @@ public class HallProfileGuideTests
     [Fact]
     public void ServerChecksNamesChargesRenamesAndGivesEachGiftCodeOnce()
     {
-        string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(seed, "{\"newRole\":{\"attrs\":{\"Diamond\":150}},\"renameCost\":100,"
+        PlayerRun.Serve("{\"newRole\":{\"attrs\":{\"Diamond\":150}},\"renameCost\":100,"
             + "\"accounts\":[{\"account\":\"ann\",\"password\":\"pw\"},{\"account\":\"dot\",\"password\":\"pw\",\"role\":{\"id\":5,\"name\":\"Dora\"}}],"
-            + "\"redeemCodes\":[{\"code\":\"1\",\"type\":1,\"rewards\":[{\"type\":\"Diamond\",\"value\":30,\"count\":1}]},{\"code\":\"2\",\"type\":1}]}");
-        GameServer server = GameServer.Run(0, seed);
-        try
+            + "\"redeemCodes\":[{\"code\":\"1\",\"type\":1,\"rewards\":[{\"type\":\"Diamond\",\"value\":30,\"count\":1}]},{\"code\":\"2\",\"type\":1}]}", 1, (server, streams) =>
         {
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream stream = client.GetStream();
-                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" });
-                Assert.Equal(ErrorID.Filter_CheckFailed, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = " ", IsIntroduction = true }).errorCode);
-                Assert.Equal(ErrorID.Filter_CheckFailed, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Dora", IsIntroduction = true }).errorCode);
-                Assert.Equal(ErrorID.Success, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cara", IsIntroduction = true }).errorCode);
-                // The first rename is free, the next costs 100 diamonds, one more is refused.
-                Assert.Equal(ErrorID.Success, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cora" }).errorCode);
-                Assert.Equal(150, s_Attrs.intDic["Diamond"]);
-                Assert.Equal(ErrorID.Success, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Coco" }).errorCode);
-                Assert.Equal(50, s_Attrs.intDic["Diamond"]);
-                Assert.Equal(ErrorID.DiamondNotEnough, Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cici" }).errorCode);
+            NetworkStream stream = streams[0];
+            List<ProtoBody> seen = new List<ProtoBody>();
+            PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" });
+            Assert.Equal(ErrorID.Filter_CheckFailed, PlayerRun.Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = " ", IsIntroduction = true }).errorCode);
+            Assert.Equal(ErrorID.Filter_CheckFailed, PlayerRun.Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Dora", IsIntroduction = true }).errorCode);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cara", IsIntroduction = true }).errorCode);
+            // The first rename is free, the next costs 100 diamonds, one more is refused.
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cora" }, seen).errorCode);
+            Assert.Equal(150, seen.OfType<PlayerAttrClientNtf>().Last().intDic["Diamond"]);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Coco" }, seen).errorCode);
+            Assert.Equal(50, seen.OfType<PlayerAttrClientNtf>().Last().intDic["Diamond"]);
+            Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<ChangeNameRsp>(stream, new ChangeNameReq { name = "Cici" }).errorCode);
 
-                Assert.Equal(ErrorID.Failed, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "3" }).error);
-                Assert.Equal(ErrorID.Success, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "1" }).error);
-                Assert.Equal(80, s_Attrs.intDic["Diamond"]);
-                Assert.Equal(ErrorID.RedeemCodeIsused, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "1" }).error);
-                Assert.Equal(ErrorID.RedeemCodeTypeIsused, Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "2" }).error);
-            }
-        }
-        finally
-        {
-            server.Stop();
-            File.Delete(seed);
-        }
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "3" }).error);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "1" }, seen).error);
+            Assert.Equal(80, seen.OfType<PlayerAttrClientNtf>().Last().intDic["Diamond"]);
+            Assert.Equal(ErrorID.RedeemCodeIsused, PlayerRun.Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "1" }).error);
+            Assert.Equal(ErrorID.RedeemCodeTypeIsused, PlayerRun.Ask<RedeemCodeDrawRsp>(stream, new RedeemCodeDrawReq { code = "2" }).error);
+        });
     }
 
     [Fact]
@@ -138,26 +126,5 @@ public class HallProfileGuideTests
             Assert.False(SystemUnlockTools.GetSystemState(role.Attr("SystemState"), ESystemType.Achievement));
             Assert.True(role.SystemWarns[ESystemType.Guild]);
         });
-    }
-
-    static PlayerAttrClientNtf s_Attrs;
-
-    /// <summary>Sends the request and reads until a T comes; the attribute notice on the way is kept in s_Attrs.</summary>
-    static T Ask<T>(NetworkStream stream, ProtoBody request) where T : ProtoBody
-    {
-        new Protocol(request).Write(stream);
-        s_Attrs = null;
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            if (body is PlayerAttrClientNtf)
-            {
-                s_Attrs = (PlayerAttrClientNtf)body;
-            }
-            if (body is T)
-            {
-                return (T)body;
-            }
-        }
     }
 }

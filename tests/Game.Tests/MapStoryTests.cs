@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using GameServerStandIn;
@@ -145,61 +144,38 @@ public class MapStoryTests
     [Fact]
     public void TheServerKeepsTheLevelRulesAndAPassedStageUnlocksTheNextLevel()
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        PlayerRun.Serve(null, 1, (server, streams) =>
         {
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream stream = client.GetStream();
-                List<ProtoBody> seen = new List<ProtoBody>();
-                Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" }, seen);
-                // Sweeping needs the level passed with A; ten at once needs the VIP grade VipInfoDB names (2).
-                Assert.Equal(ErrorID.Failed, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 1002 }, seen).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<PassLevelTenTimeRsp>(stream, new PassLevelTenTimeReq { levelId = 1001 }, seen).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1003 }, seen).errCode);
-                // The princess level: one attempt left, then none; a normal level has no attempts to buy; two resets a day.
-                // Its pass at grade A (LevelGradeDB: 1900) gives 190 gold and 40 experience.
-                PassLevelTenTimesRewardItem run = Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).rewarditem;
-                Assert.Equal(new[] { 190, 40 }, new[] { run.gold, run.exp });
-                Assert.Equal(380, server.World.FindAccount("alice").Role.Attr("Experience"));
-                Assert.Equal(ErrorID.LevelLimitationReached, Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 1001, PurchaseAmount = 1 }, seen).errState);
-                Assert.Equal(3, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).AddedAmount);
-                Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen);
-                Assert.Equal(ErrorID.Failed, Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).errState);
-                // A stage graded B in 1002 passes it and unlocks 1003, whose story is new.
-                Assert.Equal(ErrorID.Success, Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }, seen).errCode);
-                lock (server.World)
-                {
-                    server.World.FindAccount("alice").Role.PlayingGrade = ScoreGrade.B;
-                }
-                UnlockLevelNtf unlock = Ask<UnlockLevelNtf>(stream, new LeaveLevelReq(), seen);
-                Assert.Equal(new[] { 1003 }, unlock.LevelIds);
-                OtomeMapData map = seen.OfType<MapListUpdataNtf>().Last().mapDatas[1];
-                Assert.Equal(State.passed, map.Levels[1002].LevelState);
-                Assert.Equal(ScoreGrade.B, map.Levels[1002].Grade);
-                Assert.Equal(State.unlocked, map.Levels[1003].LevelState);
-                Assert.True(map.Levels[1003].IsFirstTimeScenario);
-            }
-        }
-        finally
+            NetworkStream stream = streams[0];
+        List<ProtoBody> seen = new List<ProtoBody>();
+        PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "alice", password = "alice123" }, seen);
+        // Sweeping needs the level passed with A; ten at once needs the VIP grade VipInfoDB names (2).
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 1002 }, seen).errCode);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<PassLevelTenTimeRsp>(stream, new PassLevelTenTimeReq { levelId = 1001 }, seen).errCode);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1003 }, seen).errCode);
+        // The princess level: one attempt left, then none; a normal level has no attempts to buy; two resets a day.
+        // Its pass at grade A (LevelGradeDB: 1900) gives 190 gold and 40 experience.
+        PassLevelTenTimesRewardItem run = PlayerRun.Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).rewarditem;
+        Assert.Equal(new[] { 190, 40 }, new[] { run.gold, run.exp });
+        Assert.Equal(380, server.World.FindAccount("alice").Role.Attr("Experience"));
+        Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<PassLevelOneTimeRsp>(stream, new PassLevelOneTimeReq { levelId = 2001 }, seen).errCode);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 1001, PurchaseAmount = 1 }, seen).errState);
+        Assert.Equal(3, PlayerRun.Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).AddedAmount);
+        PlayerRun.Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ExpandValuePurchaseRsp>(stream, new ExpandValuePurchaseReq { PurchasePurpose = 2001, PurchaseAmount = 1 }, seen).errState);
+        // A stage graded B in 1002 passes it and unlocks 1003, whose story is new.
+        Assert.Equal(ErrorID.Success, PlayerRun.Ask<EnterLevelRsp>(stream, new EnterLevelReq { levelId = 1002 }, seen).errCode);
+        lock (server.World)
         {
-            server.Stop();
+            server.World.FindAccount("alice").Role.PlayingGrade = ScoreGrade.B;
         }
-    }
-
-    /// <summary>Sends the request and reads up to the answer of type T, keeping what came on the way.</summary>
-    static T Ask<T>(NetworkStream stream, ProtoBody request, List<ProtoBody> seen) where T : ProtoBody
-    {
-        new Protocol(request).Write(stream);
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            seen.Add(body);
-            if (body is T)
-            {
-                return (T)body;
-            }
-        }
+        UnlockLevelNtf unlock = PlayerRun.Ask<UnlockLevelNtf>(stream, new LeaveLevelReq(), seen);
+        Assert.Equal(new[] { 1003 }, unlock.LevelIds);
+        OtomeMapData map = seen.OfType<MapListUpdataNtf>().Last().mapDatas[1];
+        Assert.Equal(State.passed, map.Levels[1002].LevelState);
+        Assert.Equal(ScoreGrade.B, map.Levels[1002].Grade);
+        Assert.Equal(State.unlocked, map.Levels[1003].LevelState);
+        Assert.True(map.Levels[1003].IsFirstTimeScenario);
+        });
     }
 }

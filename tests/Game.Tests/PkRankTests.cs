@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using GameServerStandIn;
@@ -108,56 +107,44 @@ public class PkRankTests
     [Fact]
     public void TheServerScoresDuelsRanksRolesAndRefusesWhatTheRuleDoesNotAllow()
     {
-        string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(seed, Seed);
-        GameServer server = GameServer.Run(0, seed);
-        try
+        PlayerRun.Serve(Seed, 2, (server, streams) =>
         {
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
-            using (TcpClient other = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream ann = client.GetStream(), cat = other.GetStream();
-                PlayerRun.Ask<UserLoginRsp>(ann, new UserLoginReq { account = "ann", password = "pw" });
-                PlayerRun.Ask<UserLoginRsp>(cat, new UserLoginReq { account = "cat", password = "pw" });
-                EnterPkRsp enter = PlayerRun.Ask<EnterPkRsp>(ann, new EnterPkReq());
-                Assert.Equal(new[] { 2, 100, 1 }, new[] { enter.rank, enter.percent, enter.pkTimes });
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq()).error);
-                Assert.Equal("Bea", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
-                Assert.Equal("Cat", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
-                Assert.Equal("Bea", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
-                // Only the clothes Ann holds count: hair 1001 (Pure B) and dress 2003 (Pure S) against Bea's 2001 (Pure A).
-                StartPkRsp start = PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001, 2003, 6002 } });
-                Assert.Equal(80, start.selfScores[EItemNomarlStyle.Purity]);
-                Assert.Equal(40, start.opponentScores[EItemNomarlStyle.Purity]);
-                EndPkRsp end = PlayerRun.Ask<EndPkRsp>(ann, new EndPkReq());
-                Assert.Equal(new[] { 80, 40, 70, 1, 50 }, new[] { end.selfScore, end.score, end.grade, end.rank, end.percent });
-                Assert.Equal(100, end.rewards.Single(r => r.type == RewardType.PKPoint).value);
-                // The friend just passed, at the place she held.
-                Assert.Equal(new[] { "1 Bea 60" }, end.friends.Select(f => f.rank + " " + f.name + " " + f.score));
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq()).error);
-                PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq());
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001 } }).error);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
-                Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
-                Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuyPkTimesRsp>(cat, new BuyPkTimesReq()).error);
-                enter = PlayerRun.Ask<EnterPkRsp>(ann, new EnterPkReq());
-                Assert.Equal(new[] { 1, 1 }, new[] { enter.pkTimes, enter.buyTimes });
-                // 250 PK points: the dress and the shoes together (160) are taken, the dress again is refused.
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 9, 1 } } }).error);
-                Assert.Equal(ErrorID.Success, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 }, { 6002, 1 } } }).error);
-                Assert.Equal(ErrorID.Failed, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 } } }).error);
-                Assert.Equal(ErrorID.PkPointNotEnough, PlayerRun.Ask<CompetitionExchangeRsp>(cat, new CompetitionExchangeReq { goods = { { 6002, 1 } } }).error);
-                GetMiniLeaderboardRsp mini = PlayerRun.Ask<GetMiniLeaderboardRsp>(ann, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
-                Assert.Equal(new[] { "1 Bea 900", "2 Ann 700" }, mini.ranks.Select(r => r.rank + " " + r.name + " " + r.score));
-                Assert.Equal(2, mini.selfRank);
-                mini = PlayerRun.Ask<GetMiniLeaderboardRsp>(cat, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
-                Assert.Equal(new[] { 0, 100 }, new[] { mini.selfRank, mini.percent });
-            }
-        }
-        finally
-        {
-            server.Stop();
-            File.Delete(seed);
-        }
+            NetworkStream ann = streams[0], cat = streams[1];
+        PlayerRun.Ask<UserLoginRsp>(ann, new UserLoginReq { account = "ann", password = "pw" });
+        PlayerRun.Ask<UserLoginRsp>(cat, new UserLoginReq { account = "cat", password = "pw" });
+        EnterPkRsp enter = PlayerRun.Ask<EnterPkRsp>(ann, new EnterPkReq());
+        Assert.Equal(new[] { 2, 100, 1 }, new[] { enter.rank, enter.percent, enter.pkTimes });
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq()).error);
+        Assert.Equal("Bea", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+        Assert.Equal("Cat", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+        Assert.Equal("Bea", PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq()).opponent);
+        // Only the clothes Ann holds count: hair 1001 (Pure B) and dress 2003 (Pure S) against Bea's 2001 (Pure A).
+        StartPkRsp start = PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001, 2003, 6002 } });
+        Assert.Equal(80, start.selfScores[EItemNomarlStyle.Purity]);
+        Assert.Equal(40, start.opponentScores[EItemNomarlStyle.Purity]);
+        EndPkRsp end = PlayerRun.Ask<EndPkRsp>(ann, new EndPkReq());
+        Assert.Equal(new[] { 80, 40, 70, 1, 50 }, new[] { end.selfScore, end.score, end.grade, end.rank, end.percent });
+        Assert.Equal(100, end.rewards.Single(r => r.type == RewardType.PKPoint).value);
+        // The friend just passed, at the place she held.
+        Assert.Equal(new[] { "1 Bea 60" }, end.friends.Select(f => f.rank + " " + f.name + " " + f.score));
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq()).error);
+        PlayerRun.Ask<SelectOppoRsp>(ann, new SelectOppoReq());
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<StartPkRsp>(ann, new StartPkReq { equips = { 1001 } }).error);
+        Assert.Equal(ErrorID.Success, PlayerRun.Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
+        Assert.Equal(ErrorID.LevelLimitationReached, PlayerRun.Ask<BuyPkTimesRsp>(ann, new BuyPkTimesReq()).error);
+        Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<BuyPkTimesRsp>(cat, new BuyPkTimesReq()).error);
+        enter = PlayerRun.Ask<EnterPkRsp>(ann, new EnterPkReq());
+        Assert.Equal(new[] { 1, 1 }, new[] { enter.pkTimes, enter.buyTimes });
+        // 250 PK points: the dress and the shoes together (160) are taken, the dress again is refused.
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 9, 1 } } }).error);
+        Assert.Equal(ErrorID.Success, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 }, { 6002, 1 } } }).error);
+        Assert.Equal(ErrorID.Failed, PlayerRun.Ask<CompetitionExchangeRsp>(ann, new CompetitionExchangeReq { goods = { { 2004, 1 } } }).error);
+        Assert.Equal(ErrorID.PkPointNotEnough, PlayerRun.Ask<CompetitionExchangeRsp>(cat, new CompetitionExchangeReq { goods = { { 6002, 1 } } }).error);
+        GetMiniLeaderboardRsp mini = PlayerRun.Ask<GetMiniLeaderboardRsp>(ann, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
+        Assert.Equal(new[] { "1 Bea 900", "2 Ann 700" }, mini.ranks.Select(r => r.rank + " " + r.name + " " + r.score));
+        Assert.Equal(2, mini.selfRank);
+        mini = PlayerRun.Ask<GetMiniLeaderboardRsp>(cat, new GetMiniLeaderboardReq { type = (int)MiniGameType.MallPicky });
+        Assert.Equal(new[] { 0, 100 }, new[] { mini.selfRank, mini.percent });
+        });
     }
 }

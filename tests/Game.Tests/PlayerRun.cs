@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using GameServerStandIn;
+using Protocols;
 
 /// <summary>
 /// Runs the game as a user does: the server stand-in on a loopback port with the repository's seed, the Player (a
@@ -51,13 +54,11 @@ public static class PlayerRun
     /// </summary>
     public static string Run(Action<GameServer> atPause, params string[] sessions)
     {
-        string root = TestProject.RepoRoot;
         string data = Path.Combine(Path.GetTempPath(), "StartTests-" + Guid.NewGuid().ToString("N"));
-        GameServer server = GameServer.Run(0, Path.Combine(root, "stubs", "GameServer", "seed.json"));
-        try
+        string all = "";
+        Serve(null, 0, (server, none) =>
         {
             ProcessStartInfo info = PlayerStart(data, server.Port);
-            string all = "";
             foreach (string commands in sessions)
             {
                 using (Process p = Process.Start(info))
@@ -98,61 +99,87 @@ public static class PlayerRun
                     all += (all.Length > 0 ? "--- restart\n" : "") + held + output.Result;
                 }
             }
-            return all;
+        }, () => Directory.Delete(data, true));
+        return all;
+    }
+
+
+    /// <summary>
+    /// The server stand-in on a loopback port with a seed (the repository's when seedJson is null, else that text) and
+    /// that many clients connected to it; act gets the server and the clients' streams. After it all is stopped, and
+    /// then cleanUp (if any) runs.
+    /// </summary>
+    public static void Serve(string seedJson, int clients, Action<GameServer, NetworkStream[]> act, Action cleanUp = null)
+    {
+        string seed = seedJson == null ? Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json")
+            : Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
+        if (seedJson != null)
+        {
+            File.WriteAllText(seed, seedJson);
+        }
+        GameServer server = GameServer.Run(0, seed);
+        List<TcpClient> connections = new List<TcpClient>();
+        try
+        {
+            while (connections.Count < clients)
+            {
+                connections.Add(new TcpClient("127.0.0.1", server.Port));
+            }
+            act(server, connections.Select(c => c.GetStream()).ToArray());
         }
         finally
         {
+            connections.ForEach(c => c.Dispose());
             server.Stop();
-            Directory.Delete(data, true);
+            if (seedJson != null)
+            {
+                File.Delete(seed);
+            }
+            if (cleanUp != null)
+            {
+                cleanUp();
+            }
         }
     }
-
 
     /// <summary>
     /// The server stand-in with the repository's seed and one client logged in with the account; act gets the server,
     /// the account's role and the client's stream.
     /// </summary>
-    public static void LoggedIn(string account, string password, Action<GameServer, Role, System.Net.Sockets.NetworkStream> act)
+    public static void LoggedIn(string account, string password, Action<GameServer, Role, NetworkStream> act)
     {
-        GameServer server = GameServer.Run(0, Path.Combine(TestProject.RepoRoot, "stubs", "GameServer", "seed.json"));
-        try
+        Serve(null, 1, (server, streams) =>
         {
-            using (System.Net.Sockets.TcpClient client = new System.Net.Sockets.TcpClient("127.0.0.1", server.Port))
-            {
-                System.Net.Sockets.NetworkStream stream = client.GetStream();
-                Ask<Protocols.UserLoginRsp>(stream, new Protocols.UserLoginReq { account = account, password = password });
-                act(server, server.World.FindAccount(account).Role, stream);
-            }
-        }
-        finally
-        {
-            server.Stop();
-        }
+            Ask<UserLoginRsp>(streams[0], new UserLoginReq { account = account, password = password });
+            act(server, server.World.FindAccount(account).Role, streams[0]);
+        });
     }
 
     /// <summary>Sends the GM command and reads up to its answer: what the server sent for it.</summary>
-    public static System.Collections.Generic.List<Protocols.ProtoBody> Gm(System.Net.Sockets.NetworkStream stream, string cmd)
+    public static List<ProtoBody> Gm(NetworkStream stream, string cmd)
     {
-        new Protocols.Protocol(new Protocols.GmCommandReq { cmd = cmd }).Write(stream);
-        System.Collections.Generic.List<Protocols.ProtoBody> got = new System.Collections.Generic.List<Protocols.ProtoBody>();
-        do
-        {
-            got.Add(Protocols.Protocol.Read(stream).GetBody());
-        }
-        while (!(got[got.Count - 1] is Protocols.GmCommandRsp));
+        List<ProtoBody> got = new List<ProtoBody>();
+        Ask<GmCommandRsp>(stream, new GmCommandReq { cmd = cmd }, got);
         return got;
     }
 
-    /// <summary>Sends the request (if any) and reads up to the server's answer of type T, past the notices before it.</summary>
-    public static T Ask<T>(System.Net.Sockets.NetworkStream stream, Protocols.ProtoBody request) where T : Protocols.ProtoBody
+    /// <summary>
+    /// Sends the request (if any) and reads up to the server's answer of type T, past the notices before it; what it
+    /// reads, the answer too, is added to seen (if given).
+    /// </summary>
+    public static T Ask<T>(NetworkStream stream, ProtoBody request, List<ProtoBody> seen = null) where T : ProtoBody
     {
         if (request != null)
         {
-            new Protocols.Protocol(request).Write(stream);
+            new Protocol(request).Write(stream);
         }
         while (true)
         {
-            Protocols.ProtoBody body = Protocols.Protocol.Read(stream).GetBody();
+            ProtoBody body = Protocol.Read(stream).GetBody();
+            if (seen != null)
+            {
+                seen.Add(body);
+            }
             if (body is T)
             {
                 return (T)body;
