@@ -63,10 +63,10 @@ namespace GameServerStandIn
         {
             List<int> completed = c.World.CompletedSuits(role);
             SuitStateListRsp rsp = new SuitStateListRsp();
-            foreach (SuitRow suit in c.World.Suits)
+            foreach (SuitData suit in MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList"))
             {
-                SuitStatus state = role.RewardedSuits.Contains(suit.Id) ? SuitStatus.REWARDED : completed.Contains(suit.Id) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED;
-                rsp.sates[suit.Id] = (int)state;
+                SuitStatus state = role.RewardedSuits.Contains(suit.SuitId) ? SuitStatus.REWARDED : completed.Contains(suit.SuitId) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED;
+                rsp.sates[suit.SuitId] = (int)state;
             }
             c.Send(rsp);
         }

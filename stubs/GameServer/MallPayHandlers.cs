@@ -59,9 +59,10 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The serialized fields of the table component in the client's Assets/Resources/Prefabs/NAME.prefab.
+        /// The serialized fields of the table component in the client's Assets/Resources/Prefabs/NAME.prefab; with a path
+        /// and a type, of that component on the child at the path (as the prefab's refs name it).
         /// </summary>
-        public static JsonElement ClientTable(string name)
+        public static JsonElement ClientTable(string name, string path = "", string type = null)
         {
             if (s_Prefabs == null)
             {
@@ -78,7 +79,12 @@ namespace GameServerStandIn
             }
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(s_Prefabs, name + ".prefab"))))
             {
-                return doc.RootElement.GetProperty("components")[0].GetProperty("fields").Clone();
+                JsonElement node = doc.RootElement;
+                foreach (string child in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    node = node.GetProperty("children").EnumerateArray().First(n => n.GetProperty("name").GetString() == child);
+                }
+                return node.GetProperty("components").EnumerateArray().First(c => type == null || c.GetProperty("type").GetString() == type).GetProperty("fields").Clone();
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the workshop (make, dye, evolve, evolution wishes, dress effects, crystals), each
-// request applied from the server's own copy of the client's table rows (seed.json "manufacture").
+// request applied from the client's own tables (ManufactureMakeDB, ManufactureColorationDB, ManufactureEvolutionDB, EvolutionWishDB).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,19 +9,8 @@ using static Protocols.Error;
 
 namespace GameServerStandIn
 {
-    public class ManufactureRows
-    {
-        public List<MakeData> Make = new List<MakeData>();
-        public List<ColorationData> Coloration = new List<ColorationData>();
-        public List<EvolutionData> Evolution = new List<EvolutionData>();
-        public List<EvolutionWishData> Wishes = new List<EvolutionWishData>();
-        // The charm that a failed evolution uses up to keep the dress (the client's EvolutionShow UsedItems).
-        public int Charm;
-    }
-
     public partial class World
     {
-        public ManufactureRows Manufacture = new ManufactureRows();
         [JsonIgnore]
         public Random EvolutionDice = new Random();
     }
@@ -42,7 +31,7 @@ namespace GameServerStandIn
         /// </summary>
         static void OnMake(Connection c, Role role, ManufactureMakeDressReq req)
         {
-            MakeData row = c.World.Manufacture.Make.Find(m => m.ProductId == req.productDressId);
+            MakeData row = MallPayHandlers.Rows<MakeData>("ManufactureMakeDB", "MakeDatas").Find(m => m.ProductId == req.productDressId);
             ManufactureMakeDressRsp rsp = new ManufactureMakeDressRsp { productDressId = req.productDressId };
             Dictionary<int, int> take = row != null ? Needs(row.Materials) : null;
             rsp.errCode = row == null || role.CountOf(row.DrawingPaperId) < 1 ? ErrorID.Failed : Shortage(role, row.ConsumeGold, 0, take);
@@ -59,7 +48,7 @@ namespace GameServerStandIn
         /// </summary>
         static void OnDye(Connection c, Role role, ManufactureDyeDressReq req)
         {
-            ColorationData row = c.World.Manufacture.Coloration.Find(m => m.Id == req.Id);
+            ColorationData row = MallPayHandlers.Rows<ColorationData>("ManufactureColorationDB", "ColorationDatas").Find(m => m.Id == req.Id);
             ManufactureDyeDressRsp rsp = new ManufactureDyeDressRsp { Id = req.Id, productDressId = req.productDressId };
             int dye = 0;
             if (row != null)
@@ -89,13 +78,14 @@ namespace GameServerStandIn
         /// <summary>
         /// Takes the gold, the wish (if one is used) and the materials; the chance is the row's percent plus the
         /// wish's share of it (as EvolutionShow shows it). Success adds the evolved dress. A failure takes them too,
-        /// the raw dress (the last material) with them, unless the role holds a charm: then the charm is used up and
-        /// the dress comes back (EvolutionResult's failed comment with the charm, EvolutionReturnShow).
+        /// the raw dress (the last material) with them, unless the role holds the level's charm (the Evolution screen's
+        /// EvolutionShow.UsedItems): then the charm is used up and the dress comes back (EvolutionResult's failed
+        /// comment with the charm, EvolutionReturnShow).
         /// </summary>
         static void OnEvolve(Connection c, Role role, ManufactureEvolveDressReq req)
         {
-            EvolutionData row = c.World.Manufacture.Evolution.Find(m => m.Id == req.productDressId);
-            EvolutionWishData wish = req.supplicationId != 0 ? c.World.Manufacture.Wishes.Find(w => w.Id == req.supplicationId) : null;
+            EvolutionData row = MallPayHandlers.Rows<EvolutionData>("ManufactureEvolutionDB", "EvolutionDatas").Find(m => m.Id == req.productDressId);
+            EvolutionWishData wish = req.supplicationId != 0 ? MallPayHandlers.Rows<EvolutionWishData>("EvolutionWishDB", "WishData").Find(w => w.Id == req.supplicationId) : null;
             ManufactureEvolveDressRsp rsp = new ManufactureEvolveDressRsp();
             Dictionary<int, int> take = row != null ? Needs(row.Materials) : null;
             if (wish != null && take != null)
@@ -119,7 +109,8 @@ namespace GameServerStandIn
                 else
                 {
                     rsp.result = EEvolveResult.failed;
-                    int charm = c.World.Manufacture.Charm;
+                    int charm = MallPayHandlers.ClientTable("Scenes/Evolution", "UI/EvolutionShow", "EvolutionShow").GetProperty("UsedItems").EnumerateArray()
+                        .Where(u => u.GetProperty("UsedLevel").GetInt32() == row.EvolveLevel).Select(u => u.GetProperty("ItemId").GetInt32()).FirstOrDefault();
                     if (role.CountOf(charm) > 0)
                     {
                         MaterialEntry raw = row.Materials[row.Materials.Count - 1];
@@ -137,7 +128,7 @@ namespace GameServerStandIn
         /// </summary>
         static void OnBuyWishing(Connection c, Role role, ManufactureBuyWishingReq req)
         {
-            EvolutionWishData wish = c.World.Manufacture.Wishes.Find(w => w.Id == req.itemId);
+            EvolutionWishData wish = MallPayHandlers.Rows<EvolutionWishData>("EvolutionWishDB", "WishData").Find(w => w.Id == req.itemId);
             ManufactureBuyWishingRsp rsp = new ManufactureBuyWishingRsp();
             int diamond = wish != null && wish.Diamond > 0 ? wish.Diamond * req.itemCount : 0;
             int gold = wish != null && wish.Diamond <= 0 ? wish.Gold * req.itemCount : 0;

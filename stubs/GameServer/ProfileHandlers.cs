@@ -52,9 +52,9 @@ namespace GameServerStandIn
         {
             List<int> completed = c.World.CompletedSuits(role);
             GetSelfBoardInfoRsp rsp = new GetSelfBoardInfoRsp();
-            foreach (SuitRow suit in c.World.Suits)
+            foreach (SuitData suit in MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList"))
             {
-                rsp.states[suit.Id] = (int)(role.RewardedSuits.Contains(suit.Id) ? SuitStatus.REWARDED : completed.Contains(suit.Id) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED);
+                rsp.states[suit.SuitId] = (int)(role.RewardedSuits.Contains(suit.SuitId) ? SuitStatus.REWARDED : completed.Contains(suit.SuitId) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED);
             }
             foreach (var suit in role.CustomSuits)
             {

@@ -90,7 +90,7 @@ namespace GameServerStandIn
         /// <summary>
         /// What a pack hands out besides its diamonds (PayInfoDB Gift* columns; the gift suit's pieces one each).
         /// </summary>
-        static List<RewardItem> Gifts(World w, PayItemInfoData pack)
+        static List<RewardItem> Gifts(PayItemInfoData pack)
         {
             List<RewardItem> gifts = new List<RewardItem>();
             foreach (var token in new[] { Tuple.Create(RewardType.PKPoint, pack.GiftPK), Tuple.Create(RewardType.Stamina, pack.GiftStamina),
@@ -107,8 +107,8 @@ namespace GameServerStandIn
                     gifts.Add(new RewardItem { type = RewardType.Item, value = int.Parse(ids[i]), count = Math.Max(1, int.Parse(counts[i])) });
                 }
             }
-            SuitRow suit = w.Suits.Find(s => s.Id == pack.GiftSuit);
-            gifts.AddRange((suit != null ? suit.Items : new List<int>()).Select(i => new RewardItem { type = RewardType.Item, value = i, count = 1 }));
+            SuitData suit = MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList").Find(s => s.SuitId == pack.GiftSuit);
+            gifts.AddRange((suit != null ? suit.SuitIds : new List<int>()).Select(i => new RewardItem { type = RewardType.Item, value = i, count = 1 }));
             return gifts;
         }
 
@@ -132,7 +132,7 @@ namespace GameServerStandIn
                 }
                 if (row.Type == ActivityType.MiniRecharge && local != null && local.Param1 == pack.ProductID.ToString())
                 {
-                    MallPayHandlers.Give(c, role, Gifts(c.World, pack));
+                    MallPayHandlers.Give(c, role, Gifts(pack));
                 }
                 if (Array.IndexOf(s_PaidTypes, row.Type) >= 0)
                 {
@@ -249,7 +249,7 @@ namespace GameServerStandIn
             if (error == ErrorID.Success)
             {
                 role.ActivityState(req.id).Drawn.Add(req.ProductID);
-                MallPayHandlers.Give(c, role, Gifts(c.World, pack));
+                MallPayHandlers.Give(c, role, Gifts(pack));
                 c.Send(FirstRechargeDetail(c.World, role, req.id));
             }
             c.Send(new ActivityFirstRechargeGiftRsp { id = req.id, ProductID = req.ProductID, ErrorCode = (int)error });

@@ -8,16 +8,10 @@ using static Protocols.Error;
 
 namespace GameServerStandIn
 {
-    // The server's copy of a TreasureBoxDB row, with what one draw of it gives.
+    // What a draw of the client's TreasureBoxDB row (its cost and free draws) gives.
     public class TreasureBoxRow
     {
         public int LotteryType;
-        public int WishType;
-        public RewardType CostType;
-        public int CostValue;
-        public int MaxFreeTimes;
-        // Minutes per recovered free draw.
-        public int RecoveryTime;
         public int Draws = 1;
         public TreasureTokenType TokenType;
         public int TokenValue;
@@ -67,7 +61,7 @@ namespace GameServerStandIn
         public static TreasureBoxInfoRsp Info(World world, Role role)
         {
             TreasureBoxInfoRsp rsp = new TreasureBoxInfoRsp();
-            foreach (TreasureBoxRow row in world.Treasure.Boxes)
+            foreach (TreasureBoxData row in MallPayHandlers.Rows<TreasureBoxData>("TreasureBoxDB", "TreasureBoxDatas"))
             {
                 int coolDown;
                 int free = FreeTimes(world, role, row, out coolDown);
@@ -95,7 +89,7 @@ namespace GameServerStandIn
         /// <summary>
         /// Free draws left, with the recovery of whole periods since TreasureRecoverFrom; coolDown = seconds to the next.
         /// </summary>
-        static int FreeTimes(World w, Role role, TreasureBoxRow row, out int coolDown)
+        static int FreeTimes(World w, Role role, TreasureBoxData row, out int coolDown)
         {
             coolDown = 0;
             int free;
@@ -142,9 +136,10 @@ namespace GameServerStandIn
         /// </summary>
         static void OnLuckyDraw(Connection c, Role role, TreasureBoxLuckyDrawReq req)
         {
-            TreasureBoxRow row = c.World.Treasure.Boxes.Find(r => r.LotteryType == req.treasureBoxId);
+            TreasureBoxData row = MallPayHandlers.Rows<TreasureBoxData>("TreasureBoxDB", "TreasureBoxDatas").Find(r => r.LotteryType == req.treasureBoxId);
+            TreasureBoxRow gives = c.World.Treasure.Boxes.Find(r => r.LotteryType == req.treasureBoxId);
             List<int> pool;
-            if (row == null || !c.World.Treasure.Pools.TryGetValue(row.WishType, out pool) || pool.Count == 0)
+            if (row == null || gives == null || !c.World.Treasure.Pools.TryGetValue(row.WishType, out pool) || pool.Count == 0)
             {
                 c.Send(new TreasureBoxLuckyDrawRsp { errCode = ErrorID.Failed });
                 return;
@@ -170,10 +165,10 @@ namespace GameServerStandIn
             {
                 attrs[costAttr] = -row.CostValue;
             }
-            TreasureBoxLuckyDrawRsp rsp = new TreasureBoxLuckyDrawRsp { RewardTokenType = (int)row.TokenType, RewardTokenValue = row.TokenValue };
-            attrs[TokenAttr(row.TokenType)] = row.TokenValue;
+            TreasureBoxLuckyDrawRsp rsp = new TreasureBoxLuckyDrawRsp { RewardTokenType = (int)gives.TokenType, RewardTokenValue = gives.TokenValue };
+            attrs[TokenAttr(gives.TokenType)] = gives.TokenValue;
             List<int> drawn = new List<int>();
-            for (int i = 0; i < row.Draws; i++)
+            for (int i = 0; i < gives.Draws; i++)
             {
                 drawn.Add(pool[s_Dice.Next(pool.Count)]);
                 rsp.treasureBoxRewards.Add(new TreasureBoxReward { itemId = drawn[i], Count = 1 });

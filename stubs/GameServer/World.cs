@@ -76,12 +76,6 @@ namespace GameServerStandIn
         public DateTime Sent;
     }
 
-    public class SuitRow
-    {
-        public int Id;
-        public List<int> Items = new List<int>();
-    }
-
     public class ActivityRow
     {
         public int Id;
@@ -96,7 +90,6 @@ namespace GameServerStandIn
         // What a role starts with when its account first logs in.
         public Role NewRole = new Role();
         public List<UserAccount> Accounts = new List<UserAccount>();
-        public List<SuitRow> Suits = new List<SuitRow>();
         public List<PKGoods> PkMall = new List<PKGoods>();
         public List<ActivityRow> Activities = new List<ActivityRow>();
         // One reward per sign-in day, keyed by Id (day).
@@ -171,11 +164,11 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The suits whose every piece is in the role's bag.
+        /// The suits (the client's SuitDataDB) whose every piece is in the role's bag.
         /// </summary>
         public List<int> CompletedSuits(Role role)
         {
-            return Suits.Where(s => s.Items.Count > 0 && s.Items.All(i => role.CountOf(i) > 0)).Select(s => s.Id).ToList();
+            return MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList").Where(s => s.SuitIds.Count > 0 && s.SuitIds.All(i => role.CountOf(i) > 0)).Select(s => s.SuitId).ToList();
         }
 
         public string Version(int counter)

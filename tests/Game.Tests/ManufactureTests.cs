@@ -94,15 +94,8 @@ public class ManufactureTests
     }
 
     const string Seed = @"{""accounts"":[{""account"":""ann"",""password"":""pw"",""role"":{""id"":1,""name"":""Ann"",
-        ""attrs"":{""Gold"":1000,""Diamond"":10},""items"":[{""itemId"":1,""count"":1},{""itemId"":2,""count"":5},{""itemId"":10,""count"":1},
-        {""itemId"":11,""count"":1},{""itemId"":20,""count"":2},{""itemId"":30,""count"":4},{""itemId"":40,""count"":1},{""itemId"":50,""count"":1}]}}],
-      ""manufacture"":{
-        ""make"":[{""productId"":100,""drawingPaperId"":1,""consumeGold"":2000,""materials"":[{""itemId"":2,""count"":1}]},
-                  {""productId"":101,""drawingPaperId"":3,""consumeGold"":10,""materials"":[{""itemId"":2,""count"":1}]}],
-        ""coloration"":[{""id"":1,""productId"":10,""productDyeId"":2,""costGold"":10,""dyeCount"":1,""material1Id"":11,""material1DyeId"":2,""material2Id"":12,""material2DyeId"":2}],
-        ""evolution"":[{""id"":21,""costGold"":100,""percent"":0,""evolveLevel"":2,""evolveItem1"":20,""evolveItem2"":22,
-                        ""materials"":[{""itemId"":30,""count"":2},{""itemId"":20,""count"":1}]}],
-        ""wishes"":[{""id"":40,""evolveLevel"":1,""percent"":50,""diamond"":20},{""id"":41,""evolveLevel"":2,""percent"":50,""diamond"":5}],""charm"":50}}";
+        ""attrs"":{""Gold"":1600,""Diamond"":10},""items"":[{""itemId"":102002,""count"":1},{""itemId"":105001,""count"":4},{""itemId"":105002,""count"":2},
+        {""itemId"":2302,""count"":2},{""itemId"":104001,""count"":1},{""itemId"":104002,""count"":1}]}}]}";
 
     [Fact]
     public void TheServerRefusesWhatTheRoleCannotAffordAndAFailedEvolutionTakesTheDressUnlessACharmKeepsIt()
@@ -110,6 +103,7 @@ public class ManufactureTests
         string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
         File.WriteAllText(seed, Seed);
         GameServer server = GameServer.Run(0, seed);
+        server.World.EvolutionDice = new HighRolls();
         try
         {
             using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
@@ -117,22 +111,22 @@ public class ManufactureTests
                 NetworkStream stream = client.GetStream();
                 List<GridItem> bag = new List<GridItem>();
                 Assert.Equal(ErrorID.Success, Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" }, bag).errorCode);
-                Assert.Equal(ErrorID.GoldNotEnough, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 100 }, bag).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 101 }, bag).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<ManufactureDyeDressRsp>(stream, new ManufactureDyeDressReq { Id = 1, productDressId = 10, rawDressId = 10 }, bag).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21, supplicationId = 41 }, bag).errCode);
-                Assert.Equal(ErrorID.DiamondNotEnough, Ask<ManufactureBuyWishingRsp>(stream, new ManufactureBuyWishingReq { itemId = 40, itemCount = 1 }, bag).errorCode);
+                Assert.Equal(ErrorID.Failed, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 2101 }, bag).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<ManufactureDyeDressRsp>(stream, new ManufactureDyeDressReq { Id = 1, productDressId = 2201, rawDressId = 2201 }, bag).errCode);
+                Assert.Equal(ErrorID.Failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2302, supplicationId = 104001 }, bag).errCode);
+                Assert.Equal(ErrorID.DiamondNotEnough, Ask<ManufactureBuyWishingRsp>(stream, new ManufactureBuyWishingReq { itemId = 104001, itemCount = 1 }, bag).errorCode);
                 Assert.Empty(bag);
                 // A failed roll takes the gold, the wish and the stones; the charm held is used up and the raw dress stays.
-                ManufactureEvolveDressRsp evolve = Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21, supplicationId = 40 }, bag);
+                ManufactureEvolveDressRsp evolve = Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2303, supplicationId = 104001 }, bag);
                 Assert.Equal(ErrorID.Success, evolve.errCode);
                 Assert.Equal(EEvolveResult.failed, evolve.result);
                 Assert.Equal(0, evolve.productDressId);
-                Assert.Equal(new[] { "30:2", "40:0", "50:0" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
+                Assert.Equal(new[] { "104001:0", "104002:0", "105001:2", "105002:1" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
                 // With no charm left the raw dress goes with the stones.
                 bag.Clear();
-                Assert.Equal(EEvolveResult.failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 21 }, bag).result);
-                Assert.Equal(new[] { "20:1", "30:0" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
+                Assert.Equal(EEvolveResult.failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2303 }, bag).result);
+                Assert.Equal(new[] { "105001:0", "105002:0", "2302:1" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
+                Assert.Equal(ErrorID.GoldNotEnough, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 2102 }, bag).errCode);
             }
         }
         finally
