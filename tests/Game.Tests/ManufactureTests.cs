@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using GameServerStandIn;
@@ -100,57 +99,30 @@ public class ManufactureTests
     [Fact]
     public void TheServerRefusesWhatTheRoleCannotAffordAndAFailedEvolutionTakesTheDressUnlessACharmKeepsIt()
     {
-        string seed = Path.Combine(Path.GetTempPath(), "seed-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(seed, Seed);
-        GameServer server = GameServer.Run(0, seed);
-        server.World.EvolutionDice = new HighRolls();
-        try
+        PlayerRun.Serve(Seed, 1, (server, streams) =>
         {
-            using (TcpClient client = new TcpClient("127.0.0.1", server.Port))
-            {
-                NetworkStream stream = client.GetStream();
-                List<GridItem> bag = new List<GridItem>();
-                Assert.Equal(ErrorID.Success, Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" }, bag).errorCode);
-                Assert.Equal(ErrorID.Failed, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 2101 }, bag).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<ManufactureDyeDressRsp>(stream, new ManufactureDyeDressReq { Id = 1, productDressId = 2201, rawDressId = 2201 }, bag).errCode);
-                Assert.Equal(ErrorID.Failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2302, supplicationId = 104001 }, bag).errCode);
-                Assert.Equal(ErrorID.DiamondNotEnough, Ask<ManufactureBuyWishingRsp>(stream, new ManufactureBuyWishingReq { itemId = 104001, itemCount = 1 }, bag).errorCode);
-                Assert.Empty(bag);
-                // A failed roll takes the gold, the wish and the stones; the charm held is used up and the raw dress stays.
-                ManufactureEvolveDressRsp evolve = Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2303, supplicationId = 104001 }, bag);
-                Assert.Equal(ErrorID.Success, evolve.errCode);
-                Assert.Equal(EEvolveResult.failed, evolve.result);
-                Assert.Equal(0, evolve.productDressId);
-                Assert.Equal(new[] { "104001:0", "104002:0", "105001:2", "105002:1" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
-                // With no charm left the raw dress goes with the stones.
-                bag.Clear();
-                Assert.Equal(EEvolveResult.failed, Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2303 }, bag).result);
-                Assert.Equal(new[] { "105001:0", "105002:0", "2302:1" }, bag.Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x));
-                Assert.Equal(ErrorID.GoldNotEnough, Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 2102 }, bag).errCode);
-            }
-        }
-        finally
-        {
-            server.Stop();
-            File.Delete(seed);
-        }
-    }
-
-    /// <summary>Sends the request and reads up to its answer, keeping the bag updates on the way.</summary>
-    static T Ask<T>(NetworkStream stream, ProtoBody request, List<GridItem> bag) where T : ProtoBody
-    {
-        new Protocol(request).Write(stream);
-        while (true)
-        {
-            ProtoBody body = Protocol.Read(stream).GetBody();
-            if (body is ItemUpdateNtf)
-            {
-                bag.AddRange(((ItemUpdateNtf)body).updateData);
-            }
-            if (body is T)
-            {
-                return (T)body;
-            }
-        }
+            server.World.EvolutionDice = new HighRolls();
+            NetworkStream stream = streams[0];
+            List<ProtoBody> seen = new List<ProtoBody>();
+            // The bag's updates on the way, as item:count.
+            Func<IEnumerable<string>> bag = () => seen.OfType<ItemUpdateNtf>().SelectMany(n => n.updateData).Select(i => i.ItemId + ":" + i.Count).OrderBy(x => x);
+            Assert.Equal(ErrorID.Success, PlayerRun.Ask<UserLoginRsp>(stream, new UserLoginReq { account = "ann", password = "pw" }, seen).errorCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 2101 }, seen).errCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ManufactureDyeDressRsp>(stream, new ManufactureDyeDressReq { Id = 1, productDressId = 2201, rawDressId = 2201 }, seen).errCode);
+            Assert.Equal(ErrorID.Failed, PlayerRun.Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2302, supplicationId = 104001 }, seen).errCode);
+            Assert.Equal(ErrorID.DiamondNotEnough, PlayerRun.Ask<ManufactureBuyWishingRsp>(stream, new ManufactureBuyWishingReq { itemId = 104001, itemCount = 1 }, seen).errorCode);
+            Assert.Empty(bag());
+            // A failed roll takes the gold, the wish and the stones; the charm held is used up and the raw dress stays.
+            ManufactureEvolveDressRsp evolve = PlayerRun.Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2303, supplicationId = 104001 }, seen);
+            Assert.Equal(ErrorID.Success, evolve.errCode);
+            Assert.Equal(EEvolveResult.failed, evolve.result);
+            Assert.Equal(0, evolve.productDressId);
+            Assert.Equal(new[] { "104001:0", "104002:0", "105001:2", "105002:1" }, bag());
+            // With no charm left the raw dress goes with the stones.
+            seen.Clear();
+            Assert.Equal(EEvolveResult.failed, PlayerRun.Ask<ManufactureEvolveDressRsp>(stream, new ManufactureEvolveDressReq { productDressId = 2303 }, seen).result);
+            Assert.Equal(new[] { "105001:0", "105002:0", "2302:1" }, bag());
+            Assert.Equal(ErrorID.GoldNotEnough, PlayerRun.Ask<ManufactureMakeDressRsp>(stream, new ManufactureMakeDressReq { productDressId = 2102 }, seen).errCode);
+        });
     }
 }
