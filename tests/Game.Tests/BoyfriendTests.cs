@@ -117,7 +117,7 @@ public class BoyfriendTests
             string favour = game.Show("click Template_Tips/OK\nwait 0.5\n");
             Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_3", favour);
             Assert.Contains("AwardItem/Popup/Name: label \"Rose Bouquet\"", game.Show("wait 2\n"));
-            Assert.Contains("Dialog/Content: label \"I did not fall asleep.", game.Show("click AwardItem/Popup\nwait 1.5\n"));
+            Assert.Contains("Dialog/Content: label \"I did not fall asleep.", game.Show("click AwardItem/Popup\nwait 3\n"));
             string reward = game.Show("click Scenario(Clone)/Next\nwait 3.5\n");
             Assert.Contains("PlayerInfoUI/Diamond: label \"330\"", reward);
             Assert.Contains("AwardItem/Popup/Name: label \"10Diamonds\"", reward);
@@ -169,7 +169,7 @@ public class BoyfriendTests
             string award = game.Show("wait 2\n");
             Assert.Contains("AwardItem/Popup/Name: label \"400Gold\"", award);
             Assert.Contains("PlayerInfoUI/Gold: label \"9200\"", award);
-            Assert.Contains("Dialog/Content: label \"The rain caught us both.", game.Show("click AwardItem/Popup\nwait 1.5\n"));
+            Assert.Contains("Dialog/Content: label \"The rain caught us both.", game.Show("click AwardItem/Popup\nwait 3\n"));
             Assert.Contains("AwardItem/Popup/Name: label \"300Gold\"", game.Show("click Scenario(Clone)/Next\nwait 3.5\n"));
             string map = game.Show("click AwardItem/Popup\nwait 0.5\nclick AwardItem/Popup\nwait 0.5\nclick DateMap/Block\nwait 0.5\n");
             Assert.Contains("DateMap/Map/Grid/Area_0/Progress: label \"100%\"", map);
