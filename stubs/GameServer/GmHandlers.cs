@@ -152,20 +152,21 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The score goes to the first guild-map level (by chapter and level, SociatyLevelDB) that the guild has not
-        /// gathered its AccScore on yet: the level that is open.
+        /// The score goes to the guild-map level that is open (GuildHandlers.LevelStates: the first one, by chapter and
+        /// level, whose AccScore the guild has not gathered yet).
         /// </summary>
         static void AddGuildLevelScore(Connection c, Role role, int score)
         {
-            Guild g = c.World.Guilds.Find(x => x.Id == role.Attr("Guild"));
-            SociatyLevelData open = g == null ? null : MallPayHandlers.Rows<SociatyLevelData>("SociatyLevelDB", "Levels").OrderBy(l => l.ChapterID).ThenBy(l => l.LevelID)
-                .FirstOrDefault(l => (g.LevelScores.ContainsKey(l.Id) ? g.LevelScores[l.Id] : 0) < l.AccScore);
+            Guild g = GuildHandlers.GuildOf(c.World, role);
+            List<SociatyLevelData> levels = MallPayHandlers.Rows<SociatyLevelData>("SociatyLevelDB", "Levels");
+            Dictionary<int, State> states = g == null ? null : GuildHandlers.LevelStates(g, levels);
+            SociatyLevelData open = states == null ? null : levels.Find(l => states[l.Id] == State.unlocked);
             if (open == null)
             {
                 GameServer.Log("GM AddGuildLevelScore: no guild or no open guild level");
                 return;
             }
-            g.LevelScores[open.Id] = Math.Max(0, (g.LevelScores.ContainsKey(open.Id) ? g.LevelScores[open.Id] : 0) + score);
+            g.LevelScores[open.Id] = Math.Max(0, g.LevelScores.GetValueOrDefault(open.Id) + score);
         }
 
         static void UnlockLevels(Connection c, Role role, int which)

@@ -301,7 +301,7 @@ namespace GameServerStandIn
             return MallPayHandlers.Rows<GoddessBuildingData>("SociatyGoddessBuildingDB", "BuildingDatas").Find(r => r.Level == level) ?? new GoddessBuildingData();
         }
 
-        static Guild GuildOf(World w, Role role)
+        internal static Guild GuildOf(World w, Role role)
         {
             int id = role.Attr("Guild");
             return id > 0 ? w.Guilds.Find(g => g.Id == id) : null;
@@ -1012,7 +1012,7 @@ namespace GameServerStandIn
         /// and each next one opens when the one before is passed. A level is passed when the guild's gathered score
         /// reaches its AccScore (SociatyLevelDB).
         /// </summary>
-        static Dictionary<int, State> LevelStates(Guild g, List<SociatyLevelData> levels)
+        internal static Dictionary<int, State> LevelStates(Guild g, List<SociatyLevelData> levels)
         {
             Dictionary<int, State> states = new Dictionary<int, State>();
             bool open = true;

@@ -117,11 +117,12 @@ namespace GameServerStandIn
                 rsp.TotalScore = StarRows().Max(r => r.StarMinScore);
                 rsp.YestodayAccScore = g.YesterdayScores.Values.Sum();
                 rsp.SelfInfo = rsp.TodayRanks.Find(p => p.RoleId == role.Id) ?? rsp.SelfInfo;
-                ScorePlayer self = DayRanks(c.World, g.YesterdayScores).Find(p => p.RoleId == role.Id);
+                List<ScorePlayer> yesterday = DayRanks(c.World, g.YesterdayScores);
+                ScorePlayer self = yesterday.Find(p => p.RoleId == role.Id);
                 if (self != null)
                 {
                     rsp.YesterdayRanks.Add(self);
-                    rsp.YesterdayRanks.AddRange(DayRanks(c.World, g.YesterdayScores));
+                    rsp.YesterdayRanks.AddRange(yesterday);
                 }
             }
             c.Send(rsp);

@@ -115,7 +115,7 @@ namespace GameServerStandIn
                     {
                         MaterialEntry raw = row.Materials[row.Materials.Count - 1];
                         take[raw.ItemId] -= raw.Count;
-                        take[charm] = (take.ContainsKey(charm) ? take[charm] : 0) + 1;
+                        take[charm] = take.GetValueOrDefault(charm) + 1;
                     }
                 }
                 Apply(c, role, -row.CostGold, 0, take, give);
