@@ -63,9 +63,9 @@ public class BoyFriendScenarioCtrl
 
     public void PlayPart(int partId)
     {
-        scenarioCtrl.StartPart(partId);
-
         scenarioCtrl.gameObject.SetActive(true);
+
+        scenarioCtrl.StartPart(partId);
     }
 
     public void SetHandler(System.Func<int, bool> partFinishHandler, System.Func<int, bool> passageFinishHandler)

@@ -237,6 +237,7 @@ public class MallNetworkDB : MallBaseNetworkDb
         if (data != null)
         {
             retData.Name = data.name;
+            retData.ItemIconName = data.icoName;
             retData.MallItemId = itemMallData.Id;                               
             retData.ItemId = data.id;
             retData.Token = itemMallData.PayType == 0 ? RewardType.Gold : RewardType.Diamond;

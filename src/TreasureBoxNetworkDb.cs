@@ -58,6 +58,7 @@ public class TreasureBoxNetworkDB : MallBaseNetworkDb
         if (itemData != null && mallData != null)
         {
             mallData.Name = itemData.name;
+            mallData.ItemIconName = itemData.icoName;
             mallData.ItemId = itemData.id;
             mallData.MallItemId = itemData.id;
             // Maps the token by enum name, so each TreasureTokenType name must also exist in

@@ -194,7 +194,9 @@ namespace GameServerStandIn
             {
                 role.PlayingGrade = rsp.Grade;
             }
-            MallPayHandlers.Apply(c, role, PassAttrs(role, rsp.Gold, rsp.Exp), items);
+            Dictionary<string, int> attrs = PassAttrs(role, rsp.Gold, rsp.Exp);
+            rsp.Exp = attrs["Experience"];
+            MallPayHandlers.Apply(c, role, attrs, items);
             c.Send(rsp);
             c.Send(rank);
         }
@@ -223,13 +225,16 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// The gold and experience given, and the player levels that the experience reaches (LevelExpDB).
+        /// The gold and experience given, and the player levels that the experience reaches (LevelExpDB). The experience
+        /// stops at the table's top level, which the client can show.
         /// </summary>
         public static Dictionary<string, int> PassAttrs(Role role, int gold, int exp)
         {
+            List<UpgradeData> levels = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas");
+            exp = Math.Min(exp, Math.Max(0, levels.Select(u => u.UpLevelTotalExp).DefaultIfEmpty(int.MaxValue).Max() - role.Attr("Experience")));
             Dictionary<string, int> attrs = new Dictionary<string, int> { { "Gold", gold }, { "Experience", exp } };
             int total = role.Attr("Experience") + exp;
-            int reachedLevel = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= total).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
+            int reachedLevel = levels.Where(u => u.UpLevelTotalExp <= total).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
             if (reachedLevel > role.Attr("Level"))
             {
                 attrs["Level"] = reachedLevel - role.Attr("Level");

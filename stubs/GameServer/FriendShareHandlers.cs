@@ -74,7 +74,7 @@ namespace GameServerStandIn
             server.OnRole<FriendClothesReq>((c, role, req) =>
             {
                 Role other = c.World.FindRole(req.roleId);
-                c.Send(new FriendClothesRsp { roleId = req.roleId, clothes = other != null ? other.Equips.Values.ToList() : new List<int>() });
+                c.Send(new FriendClothesRsp { roleId = req.roleId, clothes = other != null ? other.Worn() : new List<int>() });
             });
             server.OnRole<FriendGiftListReq>((c, role, req) => c.Send(new FriendGiftListRsp
             {
@@ -157,7 +157,7 @@ namespace GameServerStandIn
         /// </summary>
         static void OnList(Connection c, Role role, FriendListReq req)
         {
-            FriendListRsp rsp = new FriendListRsp { clothes = role.Equips.Values.ToList() };
+            FriendListRsp rsp = new FriendListRsp { clothes = role.Worn() };
             rsp.friends.Add(Info(role, role));
             foreach (ulong id in role.Friends)
             {

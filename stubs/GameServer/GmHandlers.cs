@@ -45,13 +45,7 @@ namespace GameServerStandIn
             }
             else if (words[0] == "AddExp")
             {
-                int exp = Math.Max(0, role.Attr("Experience") + arg);
-                Dictionary<string, int> attrs = new Dictionary<string, int> { { "Experience", exp - role.Attr("Experience") } };
-                int level = MallPayHandlers.Rows<UpgradeData>("LevelExpDB", "UpgradeDatas").Where(u => u.UpLevelTotalExp <= exp).Select(u => u.Level).DefaultIfEmpty(role.Attr("Level")).Max();
-                if (level > role.Attr("Level"))
-                {
-                    attrs["Level"] = level - role.Attr("Level");
-                }
+                Dictionary<string, int> attrs = DressHandlers.PassAttrs(role, 0, Math.Max(arg, -role.Attr("Experience")));
                 MallPayHandlers.Apply(c, role, attrs, new Dictionary<int, int>());
             }
             else if (words[0] == "AddFavorDegree")
@@ -153,7 +147,7 @@ namespace GameServerStandIn
 
         /// <summary>
         /// The score goes to the guild-map level that is open (GuildHandlers.LevelStates: the first one, by chapter and
-        /// level, whose AccScore the guild has not gathered yet).
+        /// level, whose AccScore the guild has not gathered yet) as the role's play there (GuildHandlers.MapPlayed).
         /// </summary>
         static void AddGuildLevelScore(Connection c, Role role, int score)
         {
@@ -166,7 +160,9 @@ namespace GameServerStandIn
                 GameServer.Log("GM AddGuildLevelScore: no guild or no open guild level");
                 return;
             }
-            g.LevelScores[open.Id] = Math.Max(0, g.LevelScores.GetValueOrDefault(open.Id) + score);
+            int before = g.LevelScores.GetValueOrDefault(open.Id);
+            g.LevelScores[open.Id] = Math.Max(0, before + score);
+            GuildHandlers.MapPlayed(c.World, g, role, open, before, g.LevelScores[open.Id] - before);
         }
 
         static void UnlockLevels(Connection c, Role role, int which)

@@ -168,7 +168,7 @@ namespace GameServerStandIn
                 GetPlayerClothesRsp rsp = new GetPlayerClothesRsp { roleId = req.roleId };
                 if (of != null)
                 {
-                    rsp.clothes.AddRange(of.Equips.Where(e => !e.Key.StartsWith(PlayerEquipMode.Scenario.ToString())).Select(e => e.Value));
+                    rsp.clothes.AddRange(of.Worn());
                 }
                 c.Send(rsp);
             });

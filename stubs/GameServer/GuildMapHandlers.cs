@@ -58,7 +58,7 @@ namespace GameServerStandIn
         /// A play's score counts for the member's day and her best on the level; the play that reaches the level's
         /// AccScore passes it for the guild.
         /// </summary>
-        static void MapPlayed(World w, Guild g, Role role, SociatyLevelData level, int before, int total)
+        public static void MapPlayed(World w, Guild g, Role role, SociatyLevelData level, int before, int total)
         {
             NewScoreDay(g);
             g.DayScores[role.Id] = g.DayScores.GetValueOrDefault(role.Id) + total;
@@ -173,15 +173,22 @@ namespace GameServerStandIn
             return passed.Where(id => rows.ContainsKey(id) && !drawn.Contains(id)).Select(id => new GuildMapReward { Id = id, Rewards = rows[id].ToList() }).ToList();
         }
 
+        /// <summary>
+        /// The role takes the awards' rewards and the guild their RewardGuildExp.
+        /// </summary>
         static void OnDrawAwards(Connection c, Role role, GuildDrawLevelRewardReq req)
         {
-            List<GuildMapReward> awards = Awards(GuildOf(c.World, role), role, req.RewardType);
+            Guild g = GuildOf(c.World, role);
+            List<GuildMapReward> awards = Awards(g, role, req.RewardType);
             List<int> drawn = role.GuildMapAwards.GetValueOrDefault(req.RewardType);
             ErrorID error = awards.Count > 0 ? ErrorID.Success : drawn != null ? ErrorID.HasDrawed : ErrorID.Failed;
             if (error == ErrorID.Success)
             {
                 role.GuildMapAwards[req.RewardType] = (drawn ?? new List<int>()).Concat(awards.Select(a => a.Id)).ToList();
                 MallPayHandlers.Give(c, role, awards.SelectMany(a => a.Rewards));
+                g.Experience += req.RewardType == GuildMapRewardType.Level
+                    ? MallPayHandlers.Rows<SociatyLevelAwardData>("SociatyLevelAwardDB", "Awards").Where(r => awards.Exists(a => a.Id == r.Id)).Sum(r => r.RewardGuildExp)
+                    : MallPayHandlers.Rows<SociatyMapAwardData>("SociatyMapAwardDB", "Awards").Where(r => awards.Exists(a => a.Id == r.Id)).Sum(r => r.RewardGuildExp);
             }
             c.Send(new GuildDrawLevelRewardRsp { ErrCode = error, RewardType = req.RewardType });
         }

@@ -9,7 +9,14 @@ namespace GameServerStandIn
     {
         public static void Register(GameServer server)
         {
-            server.On<HeartbeatInfo>((c, req) => c.Send(new HeartbeatInfoRsp()));
+            server.On<HeartbeatInfo>((c, req) =>
+            {
+                c.Send(new HeartbeatInfoRsp());
+                if (c.Role != null)
+                {
+                    MallPayHandlers.NewDay(c, c.Role, true);
+                }
+            });
             server.On<CreateAccountReq>(OnCreateAccount);
             server.On<UserLoginReq>(OnUserLogin);
             server.On<ReloginReq>(OnRelogin);
@@ -71,6 +78,7 @@ namespace GameServerStandIn
             rsp.roleName = account.Role.Name;
             rsp.zoneId = c.World.ZoneId;
             c.Send(rsp);
+            MallPayHandlers.NewDay(c, account.Role, false);
             RoleLoginNtf ntf = new RoleLoginNtf();
             ntf.infos[EPlayerInfoType.Attr] = Attributes(account.Role);
             c.Send(ntf);

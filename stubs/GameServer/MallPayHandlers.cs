@@ -226,17 +226,36 @@ namespace GameServerStandIn
         }
 
         /// <summary>
+        /// On the role's first login, heartbeat or trade of a day (the world's clock) the day's trade counts go back to
+        /// 0; a client in the game is sent the counts and told of the new day.
+        /// </summary>
+        public static void NewDay(Connection c, Role role, bool inGame)
+        {
+            if (role.TradeDay == c.World.Clock().Date)
+            {
+                return;
+            }
+            role.TradeDay = c.World.Clock().Date;
+            Dictionary<string, int> reset = new Dictionary<string, int> { { "GoldTradeTimes", -role.Attr("GoldTradeTimes") }, { "StaminaTradeTimes", -role.Attr("StaminaTradeTimes") } };
+            if (inGame)
+            {
+                Apply(c, role, reset, new Dictionary<int, int>());
+                c.Send(new NewDayNtf());
+            }
+            else
+            {
+                role.Attrs["GoldTradeTimes"] = 0;
+                role.Attrs["StaminaTradeTimes"] = 0;
+            }
+        }
+
+        /// <summary>
         /// The day's n-th trade (from 0) costs and gives what BuyGoldCostDB's row of that Time says (past the rows: the
         /// last one); the day allows ConstValueDB's NormalBuy*Times plus the VIP grade's AddBuy*Times.
         /// </summary>
         static ErrorID Trade(Connection c, Role role, RewardType type)
         {
-            if (role.TradeDay != c.World.Clock().Date)
-            {
-                role.TradeDay = c.World.Clock().Date;
-                role.Attrs["GoldTradeTimes"] = 0;
-                role.Attrs["StaminaTradeTimes"] = 0;
-            }
+            NewDay(c, role, true);
             bool gold = type == RewardType.Gold;
             string timesKey = gold ? "GoldTradeTimes" : "StaminaTradeTimes";
             int times = role.Attr(timesKey);

@@ -157,7 +157,7 @@ namespace GameServerStandIn
 
         static List<int> Outfit(Role role)
         {
-            return role.PkEquips.Count > 0 ? role.PkEquips : role.Equips.Values.ToList();
+            return role.PkEquips.Count > 0 ? role.PkEquips : role.Worn();
         }
 
         // The share of the clothes (items with style grades) that the role holds.

@@ -55,6 +55,14 @@ namespace GameServerStandIn
             return value;
         }
 
+        /// <summary>
+        /// What the role wears outside the story levels (Equips without the Scenario-prefixed slots).
+        /// </summary>
+        public List<int> Worn()
+        {
+            return Equips.Where(e => !e.Key.StartsWith(PlayerEquipMode.Scenario.ToString())).Select(e => e.Value).ToList();
+        }
+
         public int CountOf(int itemId)
         {
             GridItem item = Items.Find(i => i.ItemId == itemId);

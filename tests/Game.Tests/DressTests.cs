@@ -63,7 +63,7 @@ public class DressTests
         Assert.Contains("Grade/UI/Comment: label \"Perfect! Everyone is looking at you.\"", s[2]);
         Assert.Contains("Grade/UI/Character/AddExp: label \"+50\"", s[3]);
         Assert.Contains("Template_UpGround/LevelAfter: label \"14\"", s[3]);
-        // 1900 beats alice's best 1860: second behind Carol's 2400.
+        // 1900 beats alice's best 1760: second behind Carol's 2400.
         Assert.Contains("Grade/RankUp/Self/Rank: label \"2\"", s[4]);
         Assert.Contains("AwardItem/Popup/Name: label \"White Dress\"", s[5]);
         Assert.Contains("Scenario/Dialog/Content: label \"See you at the audition tomorrow!", s[6]);
