@@ -273,9 +273,7 @@ public class UISendGiftCtrlVertical : NetworkBehaviour
         }
         else
         {
-            // When a scenario is already open this plays eventId, not the playPartIndex worked out
-            // above.
-            scenarioCtrl.PlayPart(eventId);
+            scenarioCtrl.PlayPart(playPartIndex);
         }
         BackgroundManager.EnableModelCamera = false;
         scenarioCtrl.SetHandler(_OnPartFinished, null);

@@ -75,9 +75,9 @@ public class BoyfriendTests
         const string give = "wait 0.5\nclick Gift/Confirm/Sure\nwait 1\nclick Scenario(Clone)/Next\nwait 1.2\n";
         string[] s = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + Leon + "click Show/Buttons/Gift\nwait 0.5\nshow\n"
             + "click Gift/Select/Grid/Item_1\nwait 0.5\nclick Gift/Confirm/Plus\n" + give + "show\nwait 2\nclick Gift/Block\nwait 0.5\nshow\n"
+            + "click Gift/Select/Grid/Item_0\n" + give + "show\nwait 2\nclick Gift/Block\nwait 0.5\n"
             + "click Gift/Select/Back\nwait 0.3\nshow\nclick Show/Buttons/Note\nwait 0.3\nclick LoveNote/Tabs/Gift\nwait 0.3\nshow\n"
-            + "click LoveNote/Back\nwait 0.3\nclick Show/Buttons/Gift\nwait 0.5\nclick Gift/Select/Grid/Item_0\n" + give + "show\nwait 2\nclick Gift/Block\n"
-            + "wait 0.5\nclick Gift/Select/Grid/Item_0\nwait 0.5\nclick Gift/Confirm/Sure\nwait 0.5\nshow\nclick Template_Tips/OK\n"
+            + "click LoveNote/Back\nwait 0.3\nclick Show/Buttons/Gift\nwait 0.5\nclick Gift/Select/Grid/Item_0\nwait 0.5\nclick Gift/Confirm/Sure\nwait 0.5\nshow\nclick Template_Tips/OK\n"
             + "wait 0.5\nclick Gift/Select/Grid/Item_0\nwait 0.5\nclick Gift/Confirm/BuyTimes\nwait 0.5\nclick Template_Tips/Yes\nwait 1\nshow\n"
             + "click Gift/Confirm/Cancel\nwait 0.5\nclick Gift/Select/Mall\nwait 4\nshow\nquit\n"));
         Assert.Contains("Gift/Select/Grid/Item_1/Name: label \"Chocolate Box\"", s[1]);
@@ -89,10 +89,13 @@ public class BoyfriendTests
         Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_6", s[2]);
         Assert.DoesNotContain("Chocolate Box", s[3]);
         Assert.Contains("Gift/Select/Grid/Item_0/Count: label \"3\"", s[3]);
-        Assert.Contains("BoyFriend/Show/Info/Favor: slider 0.55", s[4]);
-        Assert.Contains("LoveNote/Gifts/Slot0/Note(Clone)/Name: label \"Chocolate Box\"", s[5]);
-        Assert.Contains("LoveNote/Gifts/Slot0/Note(Clone)/New: sprite note_new", s[5]);
-        Assert.Contains("Dialog/Content: label \"Thank you, that's sweet of you.", s[6]);
+        // A rose straight after, a gift he doesn't note: its own story and +20.
+        Assert.Contains("Dialog/Content: label \"Thank you, that's sweet of you.", s[4]);
+        Assert.DoesNotContain("couldn't be started", string.Concat(s));
+        Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_2", s[4]);
+        Assert.Contains("BoyFriend/Show/Info/Favor: slider 0.65", s[5]);
+        Assert.Contains("LoveNote/Gifts/Slot0/Note(Clone)/Name: label \"Chocolate Box\"", s[6]);
+        Assert.Contains("LoveNote/Gifts/Slot0/Note(Clone)/New: sprite note_new", s[6]);
         // No gift left for today: the tip; one more bought for 10 diamonds.
         Assert.Contains("Template_Tips/Content: label \"No gifts left to give today.\"", s[7]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"310\"", s[8]);

@@ -71,6 +71,9 @@ public class DevToolsTests
             PlayerRun.Gm(stream, "AddEnterLevelCount 0");
             Assert.Equal(0u, role.Level(2001).DailyLimitRemainder);
             Assert.Equal(8, PlayerRun.Gm(stream, "AddPKCount 3").OfType<PkTimesUpdateNtf>().Single().times);
+            // Experience stops at LevelExpDB's top level (20 at 570).
+            PlayerRun.Gm(stream, "AddExp 1000");
+            Assert.Equal(new[] { 20, 570 }, new[] { role.Attr("Level"), role.Attr("Experience") });
             // VIP exp 100 reaches VIP 1 (60), whose daily gift is then reached.
             QuestInfo gift = PlayerRun.Gm(stream, "AddVipExp 100").OfType<QuestUpdateNtf>().Single().quests.Single();
             Assert.Equal(new[] { 1, 100, 1 }, new[] { gift.Progress, role.Attr("VIPExp"), role.Attr("VIPGrade") });
@@ -91,6 +94,10 @@ public class DevToolsTests
             PlayerRun.Gm(stream, "AddGuildLevelScore 700");
             PlayerRun.Gm(stream, "AddGuildLevelScore 50");
             Assert.Equal(new[] { 1100, 50 }, new[] { server.World.Guilds[0].LevelScores[101], server.World.Guilds[0].LevelScores[102] });
+            // 1-1 is passed as a play passes it: the guild is its first and gwen's 700 is on its rank.
+            GuildLevelRankRsp rank = PlayerRun.Ask<GuildLevelRankRsp>(stream, new GuildLevelRankReq { LevelId = 101 });
+            Assert.Equal("Rose Garden", rank.FirstPassGuild.name);
+            Assert.Equal(700, rank.SelfInfo.Score);
         });
     }
 

@@ -70,6 +70,18 @@ public class DressTests
     }
 
     [Fact]
+    public void AtTheTopLevelAStageGivesNoExperienceAndItsGradeScreenEnds()
+    {
+        // Carol is level 20 with 570 experience, LevelExpDB's last row.
+        string output = PlayerRun.Run(PlayerRun.LoginAs("carol", "carol123") + "click Hall/UI/Scenario\nwait 3\nclick Map/MapView/Levels/LevelItem_0\nwait 1\n"
+            + "click Map/PlayView/Play\nwait 4\nclick Scenario/Next\nwait 1\nclick Scenario/Next\nwait 1\nclick Template_Tips/Yes\nwait 4\nclick Bag/UI/Save\nwait 11\n"
+            + "click Grade/UI/Mark2\nwait 2\nclick Grade/UI/Mark3\nwait 1\nclick AwardItem/Popup\nwait 0.5\nclick AwardItem/Popup\nwait 1\nshow\nquit\n");
+        Assert.Contains("Grade/UI/Character/AddExp: label \"+0\"", output);
+        Assert.Contains("Grade/UI/Mark4: button", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
     public void StageTipBoughtWithGoldPutsItsPieceOnAndTheBetterOutfitGradesHigher()
     {
         const string Tips = "ScenarioBuyTips(Clone)/Panel/";

@@ -309,7 +309,10 @@ public class GuildTests
             // Plays are bought only when none are left; the quick finish uses them all and passes the level.
             Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildBuyPassLevelCountRsp>(i, new GuildBuyPassLevelCountReq()).ErrCode);
             Assert.Equal(5, PlayerRun.Ask<GuildPassLevelQuicklyRsp>(i, new GuildPassLevelQuicklyReq { LevelId = 101 }).Runs.Count);
+            int experience = server.World.Guilds[0].Experience;
             Assert.Equal(ErrorID.Success, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Level }).ErrCode);
+            // The drawn award gives the guild its RewardGuildExp (SociatyLevelAwardDB: 20 for the first level).
+            Assert.Equal(experience + 20, server.World.Guilds[0].Experience);
             Assert.Equal(ErrorID.HasDrawed, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Level }).ErrCode);
             Assert.Equal(ErrorID.Failed, PlayerRun.Ask<GuildDrawLevelRewardRsp>(i, new GuildDrawLevelRewardReq { RewardType = GuildMapRewardType.Map }).ErrCode);
             // An exchange item waits for its level (the tiara for the second), and clothes held are not exchanged again.

@@ -34,6 +34,7 @@ public class MallPayVipTests
         Assert.Contains(M + "Types/Grid/Material: button", s[1]);
         Assert.Contains(M + "Items/Grid/White Dress/Token/Price: label \"3000\"", s[1]);
         Assert.Contains(M + "Items/Grid/Star Gown/Token: sprite icon_diamond", s[1]);
+        Assert.Contains(M + "Items/Grid/Star Gown/Icon: sprite Dress_2005", s[1]);
         // Bought now: the gold is taken, the dress (sold once) leaves the shelf.
         Assert.Contains("PlayerInfoUI/Gold: label \"5800\"", s[2]);
         Assert.Contains("Template_SmallTips/Info: label \"Bought.\"", s[2]);
@@ -42,6 +43,7 @@ public class MallPayVipTests
         Assert.Contains("Template_Tips/Content: label \"Not enough diamonds. Recharge now?\"", s[3]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"320\"", s[3]);
         Assert.Contains(M + "Cart/List/Wrap/CartItem_0/Count: label \"2\"", s[4]);
+        Assert.Contains(M + "Cart/List/Wrap/CartItem_0/Icon: sprite Material_101001", s[4]);
         Assert.Contains(M + "Cart/Gold: label \"400\"", s[4]);
         Assert.Contains("PlayerInfoUI/Gold: label \"5400\"", s[5]);
         Assert.Contains(M + "Detail/Owned: label \"Owned: 7\"", s[5]);
@@ -57,8 +59,12 @@ public class MallPayVipTests
     public void ShortGoldOffersGoldForDiamondsByTheDaysTradesUpToTheVipLimit()
     {
         string buy = "click BuyGoldTips/Content/CanBuy/Buy\nwait 1\n";
-        string[] s = Screens(PlayerRun.Run(PlayerRun.LoginAs("alice", "alice123") + "click Hall/UI/Mall\nwait 4\nclick " + M + "Types/Grid/Dress\nwait 0.5\n"
-            + "click " + M + "Items/Grid/Golden Ball Gown\nwait 0.5\nclick " + M + "Detail/BuyNow\nwait 1\nshow\n" + buy + "show\n" + buy + buy + "show\nquit\n"));
+        // At the pause the server's clock is a day on; the next heartbeat brings the new day.
+        string[] s = Screens(PlayerRun.Run(server => server.World.Clock = () => DateTime.Now.AddDays(1),
+            PlayerRun.LoginAs("alice", "alice123") + "click Hall/UI/Mall\nwait 4\nclick " + M + "Types/Grid/Dress\nwait 0.5\n"
+            + "click " + M + "Items/Grid/Golden Ball Gown\nwait 0.5\nclick " + M + "Detail/BuyNow\nwait 1\nshow\n" + buy + "show\n" + buy + buy + "show\n"
+            + "click BuyGoldTips/Content/Close\nclick " + M + "Detail/AddToCart\nwait 0.5\nclick " + M + "Types/Grid/Shoes\nwait 0.5\n"
+            + "click " + M + "Detail/AddToCart\nwait 0.5\n#pause\nwait 12\nclick " + M + "CartButton\nwait 1\nclick " + M + "Cart/Sure\nwait 1\nshow\nquit\n"));
         Assert.Contains("BuyGoldTips/Content/CanBuy/Des: label \"Spend 10 diamonds for 1000 gold?\"", s[1]);
         Assert.Contains("BuyGoldTips/Content/CanBuy/Times: label \"3 of 3 buys left today\"", s[1]);
         Assert.Contains("PlayerInfoUI/Gold: label \"9800\"", s[2]);
@@ -67,6 +73,8 @@ public class MallPayVipTests
         Assert.Contains("PlayerInfoUI/Gold: label \"12500\"", s[3]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"250\"", s[3]);
         Assert.Contains("BuyGoldTips/Content/CannotBuy/Des: label \"No more Gold buys today (0 of 3 left). A higher VIP grade buys more.\"", s[3]);
+        // The next day the cart's 13500 gold opens the day's buys again.
+        Assert.Contains("BuyGoldTips/Content/CanBuy/Times: label \"3 of 3 buys left today\"", s[4]);
     }
 
     [Fact]

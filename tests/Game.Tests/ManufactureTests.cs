@@ -57,7 +57,8 @@ public class ManufactureTests
     {
         // At the pause the server's dice turn against the next roll.
         string[] s = PlayerRun.Run(server => server.World.EvolutionDice = new HighRolls(), PlayerRun.LoginAs("alice", "alice123") + Workshop
-            + "click Manufacture/Evolution\nwait 4\nshow\nclick EvolutionShow/Evolve\nwait 3\nshow\n"
+            + "click Manufacture/Evolution\nwait 4\nclick EvolutionShow/WishSlot\nwait 1\nclick Wish1/Buy/Add\nwait 0.3\nshow\n"
+            + "click Wish/List/Close\nwait 1\nclick EvolutionShow/Evolve\nwait 3\nshow\n"
             + "click Evolution/UI/Result\nwait 1\nclick AwardItem/Popup\nwait 1\nshow\n"
             + "click Evolution/UI/Next\nwait 0.5\nclick EvolutionShow/WishSlot\nwait 1\nclick Wish1/Buy/BuyBtn\nwait 1\n"
             + "click Wish/Sure/Yes\nwait 1.5\nclick Wish1/Use/UseBtn\nwait 0.3\nclick Wish/List/Close\nwait 1\nshow\n"
@@ -66,6 +67,9 @@ public class ManufactureTests
             .Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
         Assert.Contains("Evolution/UI/EvolutionShow/Cloth/Count: label \"1/1\"", s[0]);
         Assert.Contains("Evolution/UI/EvolutionShow/Chance/Low: label \"100%\"", s[0]);
+        // The level-2 page's wishes (EvolutionWishDB level 1): two of the gold one cost 600.
+        Assert.Contains("Evolution/UI/EvolutionShow/Wish/List/Wish1/Name: label \"Wish Feather\"", s[0]);
+        Assert.Contains("Evolution/UI/EvolutionShow/Wish/List/Wish1/Buy/Cost: label \"600\"", s[0]);
         Assert.Contains("Evolution/UI/Result/Success/ItemName: label \"Star Skirt II\"", s[1]);
         Assert.Contains("Evolution/UI/Gold: label \"8400\"", s[2]);
         Assert.Contains("Evolution/UI/ItemShow/Number: label \"1\"", s[2]);

@@ -57,11 +57,28 @@ public class MapStoryTests
         // The princess level: its last attempt today swept (a level up to 15, which offers the mini recharge), then three
         // bought back for 20 diamonds. The spots without a princess level are nameless.
         Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 0/3\"", s[6]);
+        Assert.Contains("Template_LeveTotalItem/Name: label \"Mia\"\nMap/PlayView/Rank/Total/Grid/Template_LeveTotalItem/Score: label \"2000\"", s[6]);
         Assert.Contains("PlayerInfoUI/Stamina: label \"42\"", s[6]);
         Assert.Contains(Levels + "LevelItem_2/Name: label \"\"", s[6]);
         Assert.DoesNotContain("Can not find Const Value", s[6]);
         Assert.Contains("Map/PlayView/Times/Label: label \"Attempts today: 3/3\"", s[7]);
         Assert.Contains("PlayerInfoUI/Diamond: label \"300\"", s[7]);
+    }
+
+    [Fact]
+    public void EachRoleOpensTheLevelsHerPassesOpenAndTheBoardScoresEveryRoleThatPassed()
+    {
+        string output = PlayerRun.Run(PlayerRun.LoginAs("gwen", "gwen123") + Map + "show\nclick " + Levels + "LevelItem_0\nwait 1.5\nshow\nquit\n",
+            PlayerRun.LoginAs("ivy", "ivy123") + Map + "show\nquit\n");
+        string[] s = output.Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+        Assert.DoesNotContain("Cannot find Map Id", output);
+        // Gwen passed 1-1, so 1-2 is open; the board has Kate's B with its score.
+        Assert.Contains(Levels + "LevelItem_0/State: sprite passed", s[0]);
+        Assert.Contains(Levels + "LevelItem_1/State: sprite unlocked", s[0]);
+        Assert.Contains("Template_LeveTotalItem/Name: label \"Kate\"\nMap/PlayView/Rank/Total/Grid/Template_LeveTotalItem/Score: label \"1200\"", s[1]);
+        // Ivy has passed nothing: 1-1 is open, 1-2 locked.
+        Assert.Contains(Levels + "LevelItem_0/State: sprite unlocked", s[2]);
+        Assert.Contains(Levels + "LevelItem_1/State: sprite locked", s[2]);
     }
 
     [Fact]

@@ -75,13 +75,17 @@ public class PkRankTests
     [Fact]
     public void ThePkLeaderboardRanksTheRolesBySeasonPointsWithTheRolesOwnPlaceAndItsFriends()
     {
-        string[] s = Screens("click Main/RankBtn\nwait 3\nshow\nclick Rank/List/Grid/Template_Rank#3\nwait 2\nshow\nclick Rank/Friends\nwait 1\nshow\n");
+        // Carol has played a story level in the Blue Dress: that outfit stays out of her PK outfit.
+        string output = PlayerRun.Run(server => server.World.FindAccount("carol").Role.Equips["ScenarioDress"] = 2001, "#pause\n" + PlayerRun.LoginAs("alice", "alice123")
+            + Match + "click Main/RankBtn\nwait 3\nshow\nclick Rank/List/Grid/Template_Rank#3\nwait 2\nshow\nclick Rank/Friends\nwait 1\nshow\nquit\n");
+        string[] s = output.Split(new[] { "--- screen" }, StringSplitOptions.None).Skip(1).ToArray();
+        Assert.DoesNotContain("Exception", output);
         Assert.Equal("Carol 260 Alice 120 Dora 90 Erin 40", Labels(s[0], "Template_Rank/Name", "Template_Rank/Score"));
+        Assert.Equal("Brown Long Hair Pink Dress White Shoes", Labels(s[0], "Template_MatchDressItem/Name"));
         Assert.Contains("Match/Rank/Self/Rank: label \"2\"", s[0]);
         Assert.Contains("Match/Rank/Self/Score: label \"120\"", s[0]);
         // The first row is shown: its theme and outfit.
         Assert.Contains("Match/Rank/Selected/Theme: label \"Garden Party\"", s[0]);
-        Assert.Contains("Template_MatchDressItem/Name: label \"Pink Dress\"", s[0]);
         Assert.Contains("Match/Rank/Selected/Score: label \"90\"", s[1]);
         Assert.Contains("Template_MatchDressItem/Name: label \"White Dress\"", s[1]);
         Assert.Equal("Carol Alice Erin", Labels(s[2], "Template_Rank/Name"));

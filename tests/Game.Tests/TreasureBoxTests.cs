@@ -81,6 +81,7 @@ public class TreasureBoxTests
         Assert.Contains("TreasureBoxMall/UI/Name: label \"Clover Exchange\"", screens[0]);
         Assert.Contains("TreasureBoxMall/UI/Token/Count: label \"3\"", screens[0]);
         Assert.Contains("TreasureBoxMall/UI/Items/Grid/Pearl Earrings/Token/Price: label \"2\"", screens[0]);
+        Assert.Contains("TreasureBoxMall/UI/Items/Grid/Pearl Earrings/Icon: sprite Earring_19001", screens[0]);
         // The necklaces' tab: its first necklace selected and in the detail, not the earrings selected before.
         Assert.Contains("TreasureBoxMall/UI/Detail/Name: label \"Silver Necklace\"", screens[1]);
 
