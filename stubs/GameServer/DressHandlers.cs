@@ -226,7 +226,7 @@ namespace GameServerStandIn
 
         /// <summary>
         /// The gold and experience given, and the player levels that the experience reaches (LevelExpDB). The experience
-        /// stops at the table's top level, which the client can show.
+        /// stops at the top level's UpLevelTotalExp: the client has no row for a level above it.
         /// </summary>
         public static Dictionary<string, int> PassAttrs(Role role, int gold, int exp)
         {
