@@ -79,6 +79,8 @@ public class DressTests
         Assert.Contains("Grade/UI/Character/AddExp: label \"+0\"", output);
         Assert.Contains("Grade/UI/Mark4: button", output);
         Assert.DoesNotContain("Exception", output);
+        // No friend passed: the friends' rank-up stays hidden.
+        Assert.DoesNotContain("You passed a friend!", output);
     }
 
     [Fact]
