@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Otome.SocialDatas;
-using OtomeVipData;
 using Protocols;
 
 namespace GameServerStandIn
@@ -92,7 +91,7 @@ namespace GameServerStandIn
             else if (words[0] == "AddVipExp")
             {
                 int exp = Math.Max(0, role.Attr("VIPExp") + arg);
-                int grade = MallPayHandlers.Rows<VipPrivilegeData>("VipInfoDB", "VipDatas").Where(v => v.NeedExp <= exp).Select(v => v.VipGrade).DefaultIfEmpty(0).Max();
+                int grade = MallPayHandlers.VipGrade(exp);
                 MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "VIPExp", exp - role.Attr("VIPExp") }, { "VIPGrade", grade - role.Attr("VIPGrade") } }, new Dictionary<int, int>());
             }
             else if (words[0] == "GetAllItem")

@@ -166,11 +166,20 @@ namespace GameServerStandIn
             IEnumerable<int> passed = type == GuildMapRewardType.Level
                 ? levels.Where(l => states[l.Id] == State.passed).Select(l => l.Id)
                 : levels.GroupBy(l => l.ChapterID).Where(ch => ch.All(l => states[l.Id] == State.passed)).Select(ch => ch.Key);
-            Dictionary<int, RewardItem[]> rows = type == GuildMapRewardType.Level
-                ? MallPayHandlers.Rows<SociatyLevelAwardData>("SociatyLevelAwardDB", "Awards").ToDictionary(r => r.Id, r => r.GetRewardItemInfo)
-                : MallPayHandlers.Rows<SociatyMapAwardData>("SociatyMapAwardDB", "Awards").ToDictionary(r => r.Id, r => r.GetRewardItemInfo);
+            Dictionary<int, (RewardItem[] Rewards, int GuildExp)> rows = AwardRows(type);
             List<int> drawn = role.GuildMapAwards.GetValueOrDefault(type) ?? new List<int>();
-            return passed.Where(id => rows.ContainsKey(id) && !drawn.Contains(id)).Select(id => new GuildMapReward { Id = id, Rewards = rows[id].ToList() }).ToList();
+            return passed.Where(id => rows.ContainsKey(id) && !drawn.Contains(id)).Select(id => new GuildMapReward { Id = id, Rewards = rows[id].Rewards.ToList() }).ToList();
+        }
+
+        /// <summary>
+        /// Each award of the type by id (SociatyLevelAwardDB for levels, SociatyMapAwardDB for chapters): its rewards and
+        /// the guild experience it gives.
+        /// </summary>
+        static Dictionary<int, (RewardItem[] Rewards, int GuildExp)> AwardRows(GuildMapRewardType type)
+        {
+            return type == GuildMapRewardType.Level
+                ? MallPayHandlers.Rows<SociatyLevelAwardData>("SociatyLevelAwardDB", "Awards").ToDictionary(r => r.Id, r => (r.GetRewardItemInfo, r.RewardGuildExp))
+                : MallPayHandlers.Rows<SociatyMapAwardData>("SociatyMapAwardDB", "Awards").ToDictionary(r => r.Id, r => (r.GetRewardItemInfo, r.RewardGuildExp));
         }
 
         /// <summary>
@@ -186,9 +195,8 @@ namespace GameServerStandIn
             {
                 role.GuildMapAwards[req.RewardType] = (drawn ?? new List<int>()).Concat(awards.Select(a => a.Id)).ToList();
                 MallPayHandlers.Give(c, role, awards.SelectMany(a => a.Rewards));
-                g.Experience += req.RewardType == GuildMapRewardType.Level
-                    ? MallPayHandlers.Rows<SociatyLevelAwardData>("SociatyLevelAwardDB", "Awards").Where(r => awards.Exists(a => a.Id == r.Id)).Sum(r => r.RewardGuildExp)
-                    : MallPayHandlers.Rows<SociatyMapAwardData>("SociatyMapAwardDB", "Awards").Where(r => awards.Exists(a => a.Id == r.Id)).Sum(r => r.RewardGuildExp);
+                Dictionary<int, (RewardItem[] Rewards, int GuildExp)> rows = AwardRows(req.RewardType);
+                g.Experience += awards.Sum(a => rows[a.Id].GuildExp);
             }
             c.Send(new GuildDrawLevelRewardRsp { ErrCode = error, RewardType = req.RewardType });
         }
@@ -226,7 +234,7 @@ namespace GameServerStandIn
         static void OnPassQuickly(Connection c, Role role, GuildPassLevelQuicklyReq req)
         {
             GuildLevel own = role.GuildLevels.GetValueOrDefault(req.LevelId);
-            List<int> outfit = own != null && own.BestEquips.Count > 0 ? own.BestEquips : role.Equips.Where(e => !e.Key.StartsWith("Scenario")).Select(e => e.Value).ToList();
+            List<int> outfit = own != null && own.BestEquips.Count > 0 ? own.BestEquips : role.Worn();
             GuildPassLevelQuicklyRsp rsp = new GuildPassLevelQuicklyRsp { LevelId = req.LevelId };
             while (true)
             {

@@ -61,14 +61,7 @@ namespace GameServerStandIn
 
         static void OnSuitStateList(Connection c, Role role, SuitStateListReq req)
         {
-            List<int> completed = c.World.CompletedSuits(role);
-            SuitStateListRsp rsp = new SuitStateListRsp();
-            foreach (SuitData suit in MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList"))
-            {
-                SuitStatus state = role.RewardedSuits.Contains(suit.SuitId) ? SuitStatus.REWARDED : completed.Contains(suit.SuitId) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED;
-                rsp.sates[suit.SuitId] = (int)state;
-            }
-            c.Send(rsp);
+            c.Send(new SuitStateListRsp { sates = c.World.SuitStates(role) });
         }
 
         static void OnTreasureBoxInfo(Connection c, Role role, TreasureBoxInfoReq req)

@@ -378,6 +378,14 @@ namespace GameServerStandIn
         }
 
         /// <summary>
+        /// The VIP grade that this much VIP exp reaches (VipInfoDB NeedExp).
+        /// </summary>
+        public static int VipGrade(int exp)
+        {
+            return Rows<VipPrivilegeData>("VipInfoDB", "VipDatas").Where(v => v.NeedExp <= exp).Select(v => v.VipGrade).DefaultIfEmpty(0).Max();
+        }
+
+        /// <summary>
         /// ONLY TESTS CALL THIS: records the pay pack (PayInfoDB ProductID) as paid for the account, as the payment
         /// platform would tell the server. Gives the pack's diamonds and VIP exp (VIP grade by VipInfoDB NeedExp), offers
         /// its guild red envelope and sends TradeRsp to the role's connection. Nothing in the normal run reaches it.
@@ -390,7 +398,7 @@ namespace GameServerStandIn
                 Connection c = server.ConnectionOf(role);
                 PayItemInfoData pack = Rows<PayItemInfoData>("PayInfoDB", "PayInfoDatas").Find(p => p.ProductID == productId);
                 int exp = role.Attr("VIPExp") + pack.Recharge;
-                int grade = Rows<VipPrivilegeData>("VipInfoDB", "VipDatas").Where(v => v.NeedExp <= exp).Select(v => v.VipGrade).DefaultIfEmpty(0).Max();
+                int grade = VipGrade(exp);
                 Apply(c, role, new Dictionary<string, int> { { "Diamond", pack.Recharge + pack.ExtraDiamond }, { "VIPExp", pack.Recharge },
                     { "VIPGrade", Math.Max(0, grade - role.Attr("VIPGrade")) } }, new Dictionary<int, int>());
                 RechargeActivityHandlers.Paid(c, role, pack);

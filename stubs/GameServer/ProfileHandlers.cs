@@ -50,12 +50,7 @@ namespace GameServerStandIn
 
         static void OnGetSelfBoardInfo(Connection c, Role role, GetSelfBoardInfoReq req)
         {
-            List<int> completed = c.World.CompletedSuits(role);
-            GetSelfBoardInfoRsp rsp = new GetSelfBoardInfoRsp();
-            foreach (SuitData suit in MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList"))
-            {
-                rsp.states[suit.SuitId] = (int)(role.RewardedSuits.Contains(suit.SuitId) ? SuitStatus.REWARDED : completed.Contains(suit.SuitId) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED);
-            }
+            GetSelfBoardInfoRsp rsp = new GetSelfBoardInfoRsp { states = c.World.SuitStates(role) };
             foreach (var suit in role.CustomSuits)
             {
                 rsp.suits[suit.Key] = suit.Value;

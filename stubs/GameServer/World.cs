@@ -179,6 +179,20 @@ namespace GameServerStandIn
             return MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList").Where(s => s.SuitIds.Count > 0 && s.SuitIds.All(i => role.CountOf(i) > 0)).Select(s => s.SuitId).ToList();
         }
 
+        /// <summary>
+        /// Each suit's state for the role (SuitStatus by SuitDataDB id): rewarded, completed or not yet.
+        /// </summary>
+        public Dictionary<int, int> SuitStates(Role role)
+        {
+            List<int> completed = CompletedSuits(role);
+            Dictionary<int, int> states = new Dictionary<int, int>();
+            foreach (SuitData suit in MallPayHandlers.Rows<SuitData>("SuitDataDB", "SuitDataList"))
+            {
+                states[suit.SuitId] = (int)(role.RewardedSuits.Contains(suit.SuitId) ? SuitStatus.REWARDED : completed.Contains(suit.SuitId) ? SuitStatus.COMPLETED : SuitStatus.UNCOMPLETED);
+            }
+            return states;
+        }
+
         public string Version(int counter)
         {
             return Epoch + "." + counter;
