@@ -68,6 +68,7 @@ public class FriendRankUp : MonoBehaviour
 
         if (surpassList.Count != 0)
         {
+            gameObject.SetActive(true);
             PlayAnimation();
         }
     }

@@ -141,7 +141,7 @@ namespace GameServerStandIn
         /// The stage outfit of the level being played, scored in the level's main and secondary style (ten per point of
         /// World.OutfitScores); the grade is the first LevelGradeDB limit (S, A, B, C) it reaches, else F. Gold = a tenth
         /// of the score, experience = 10 per grade step; an S also gives the level's SR reward items (twice while the double drops run). A score above the
-        /// role's best on the level gets its new rank.
+        /// role's best on the level gets its new rank, with the friends it passes.
         /// </summary>
         static void OnCalculateScore(Connection c, Role role, CalculateScoreReq req)
         {
@@ -188,6 +188,17 @@ namespace GameServerStandIn
                 rank.rank = 1 + others.Count(s => s > total);
                 rank.percent = others.Count == 0 ? 100 : 100 * others.Count(s => s < total) / others.Count;
                 rsp.Ranking = rank.rank;
+                // The friends just passed, best first, with the place each held on the role's and her friends' board.
+                int old = Math.Max(best, role.PlayingScore);
+                List<Role> board = c.World.Accounts.Select(a => a.Role).Where(r => r == role || (r != null && role.Friends.Contains(r.Id) && r.LevelScores.ContainsKey(level.Id)))
+                    .OrderByDescending(r => r == role ? old : r.LevelScores[level.Id]).ToList();
+                for (int i = 0; i < board.Count; i++)
+                {
+                    if (board[i] != role && board[i].LevelScores[level.Id] >= old && board[i].LevelScores[level.Id] < total)
+                    {
+                        rank.friends.Add(new FriendRankInfo { rank = i + 1, name = board[i].Name, score = board[i].LevelScores[level.Id] });
+                    }
+                }
             }
             role.PlayingScore = Math.Max(role.PlayingScore, total);
             if (rsp.Grade > role.PlayingGrade)

@@ -49,11 +49,14 @@ public class DressTests
     [Fact]
     public void StageDressingIsScoredByTheServerAndGradedWithLevelUpRankUpAndReward()
     {
-        string[] s = Screens("click Hall/UI/Scenario\nwait 3\nclick Map/MapView/Levels/LevelItem_0\nwait 1\nclick Map/PlayView/Play\nwait 4\n"
+        // Erin, alice's friend, has 1800 on 1-1.
+        string[] s = PlayerRun.Run(server => server.World.FindAccount("erin").Role.LevelScores[1001] = 1800, "#pause\n" + PlayerRun.LoginAs("alice", "alice123")
+            + "click Hall/UI/Scenario\nwait 3\nclick Map/MapView/Levels/LevelItem_0\nwait 1\nclick Map/PlayView/Play\nwait 4\n"
             + "click Scenario/Next\nwait 1\nclick Scenario/Next\nwait 1\nclick Template_Tips/Yes\nwait 4\nshow\nclick Bag/UI/Save\nwait 11\nshow\n"
             + "click Grade/UI/Mark2\nwait 2\nshow\nclick Template_UpGround\nwait 0.5\nclick Grade/UI/Mark3\nwait 1\nshow\n"
-            + "click Grade/RankUp/Self\nwait 0.5\nshow\nclick AwardItem/Popup\nwait 0.3\nclick AwardItem/Popup\nwait 0.3\nclick AwardItem/Popup\nwait 1\n"
-            + "click Grade/UI/Mark4\nwait 3\nshow\n");
+            + "click Grade/RankUp/Self\nwait 0.5\nshow\nclick Grade/RankUp/Friend\nwait 0.5\nshow\n"
+            + "click AwardItem/Popup\nwait 0.3\nclick AwardItem/Popup\nwait 0.3\nclick AwardItem/Popup\nwait 1\nclick Grade/UI/Mark4\nwait 3\nshow\nquit\n")
+            .Split(new[] { "--- screen" }, StringSplitOptions.None);
         Assert.Contains("Bag/UI/LevelFunction/Theme: label \"First Day\"", s[1]);
         // Pure 700 + Grace 1200 = 1900 reaches S on 1-1; the comment is the grade's.
         Assert.Contains("Grade/UI/RightGrade: sprite S", s[2]);
@@ -65,8 +68,12 @@ public class DressTests
         Assert.Contains("Template_UpGround/LevelAfter: label \"14\"", s[3]);
         // 1900 beats alice's best 1760: second behind Carol's 2400.
         Assert.Contains("Grade/RankUp/Self/Rank: label \"2\"", s[4]);
-        Assert.Contains("AwardItem/Popup/Name: label \"White Dress\"", s[5]);
-        Assert.Contains("Scenario/Dialog/Content: label \"See you at the audition tomorrow!", s[6]);
+        // Then Erin passed: alice takes her place on the friends' board, Erin one down.
+        Assert.Contains("Grade/RankUp/Friend/Anim/Me/Rank: label \"2\"", s[5]);
+        Assert.Contains("Grade/RankUp/Friend/Anim/Passed/Name: label \"Erin\"", s[5]);
+        Assert.Contains("Grade/RankUp/Friend/Anim/Passed/Rank: label \"3\"", s[5]);
+        Assert.Contains("AwardItem/Popup/Name: label \"White Dress\"", s[6]);
+        Assert.Contains("Scenario/Dialog/Content: label \"See you at the audition tomorrow!", s[7]);
     }
 
     [Fact]
