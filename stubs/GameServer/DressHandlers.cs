@@ -194,9 +194,10 @@ namespace GameServerStandIn
                     .OrderByDescending(r => r == role ? old : r.LevelScores[level.Id]).ToList();
                 for (int i = 0; i < board.Count; i++)
                 {
-                    if (board[i] != role && board[i].LevelScores[level.Id] >= old && board[i].LevelScores[level.Id] < total)
+                    int score = board[i].LevelScores.GetValueOrDefault(level.Id);
+                    if (board[i] != role && score >= old && score < total)
                     {
-                        rank.friends.Add(new FriendRankInfo { rank = i + 1, name = board[i].Name, score = board[i].LevelScores[level.Id] });
+                        rank.friends.Add(new FriendRankInfo { rank = i + 1, name = board[i].Name, score = score });
                     }
                 }
             }
