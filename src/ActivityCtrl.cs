@@ -92,7 +92,11 @@ public class ActivityCtrl : NetworkBehaviour
     public void ShowActivity(ShowActivityType showType, int Id)
     {
         if (CheckIsTimeOut(Id))
+        {
+            if (showType == ShowActivityType.Push)
+                PlayActivityPushList();
             return;
+        }
 
         Protocols.ActivityType type = GetActivityType(Id);
         curId = Id;
@@ -128,7 +132,11 @@ public class ActivityCtrl : NetworkBehaviour
             activityItemCtrl = factory.Create(type);
 
             if (activityItemCtrl == null)
+            {
+                if (showType == ShowActivityType.Push)
+                    PlayActivityPushList();
                 return;
+            }
 
             curActivityItems.Add(Id, activityItemCtrl);
             mainView.SetActivityItemTrans(activityItemCtrl.transform);
@@ -373,8 +381,9 @@ public class ActivityCtrl : NetworkBehaviour
         {
             if (activityPushList.Count > 0)
             {
-                ShowActivity(ShowActivityType.Push, activityPushList[0].Id);
+                int pushId = activityPushList[0].Id;
                 activityPushList.RemoveAt(0);
+                ShowActivity(ShowActivityType.Push, pushId);
             }
         }
         else
