@@ -350,12 +350,14 @@ public class ActivityLocalData
     /// </summary>
     public DateTime StartDateTime
     {
-        // An unparseable or empty StartTime gives the current time, because TryParse writes over
-        // the out value with its own result.
+        // An unparseable or empty StartTime gives the current time.
         get
         {
             var time = DateTime.Now;
-            DateTime.TryParse(StartTime, out time);
+            if (!DateTime.TryParse(StartTime, out time))
+            {
+                time = DateTime.Now;
+            }
             return time;
         }
     }
@@ -368,7 +370,10 @@ public class ActivityLocalData
         get
         {
             var time = DateTime.Now;
-            DateTime.TryParse(EndTime, out time);
+            if (!DateTime.TryParse(EndTime, out time))
+            {
+                time = DateTime.Now;
+            }
             return time;
         }
     }
