@@ -253,6 +253,7 @@ public class ActivityRedPacketCtrl : ActivityItem
         // player is asked to pay first.
         if (info.RedPacket.CanDrawDouble)
         {
+            curProcess = RedPacketProcess.Double;
             SendToReceiveReq(ERedPacketType.DoubleDraw);
         }
         else
