@@ -175,13 +175,18 @@ public class ActivitySelectMainCtrl : ActivityItem
     {
         // The wait lets the grading animation play before rewards pop up.
         yield return new WaitForSeconds(2.5f);
-        // With no rewards no popup is shown, and the guess view is not refreshed here.
+        // With no rewards no popup is shown; only the remaining count is refreshed, and the round
+        // stays as it is so the other outfit can still be picked.
         if (currRewards.Count > 0)
         {
             AwardItemController.Show(currRewards, () =>
             {
                 selectClothesCtrl.ShowView(mSelectClothesInfo.SelectClothes);
             }, true, 6, false);
+        }
+        else
+        {
+            selectClothesCtrl.UpdateRemain(mSelectClothesInfo.SelectClothes.RemainSelectCount);
         }
     }
 
