@@ -409,7 +409,8 @@ public class AudioController : MonoBehaviour
 
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+            Instance = null;
         SpecialObjManager.Destroy(this);
     }
 }
