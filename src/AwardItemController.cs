@@ -142,6 +142,11 @@ public class AwardItemController : NetworkBehaviour, ITask
 
     private void ShowAward(List<RewardItem> rewards, System.Action onFinish)
     {
+        if (timerHandler != null)
+        {
+            timerHandler.RemoveTimer();
+            timerHandler = null;
+        }
         mOnFinish = onFinish;
         mRewards = rewards;
         mShowIndex = 0;
@@ -555,6 +560,7 @@ public class AwardItemController : NetworkBehaviour, ITask
             if (null != mCtrl)
             {
                 mCtrl.assetCache.Cache(AssetManage.AssetType.Prefab, TemplateName);
+                mCtrl.defaultAtlas = mCtrl.Icon.atlas;
             }
         }
         // The returned instance is left inactive for the caller to set up.
