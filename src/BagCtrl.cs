@@ -404,6 +404,7 @@ public class BagCtrl : UiLogicBase
         }
         else if (body != null)
         {
+            this.eventCamera.enabled = true;
             GlobalFunc.ShowNetworkError(body.ErrCode);
         }
     }
@@ -1527,8 +1528,8 @@ public class BagCtrl : UiLogicBase
             for (int i = datas.Count - 1; i >= 0; --i)
             {
                 info = GlobalFunc.GetFittingInfo(datas[i]);
-                // info is used here before the null check on the next line.
-                this.UpdateNewItemPrompt(info.GetItemData);
+                // A missing info is skipped here and by the check on the next line.
+                if (info != null) this.UpdateNewItemPrompt(info.GetItemData);
                 if (info != null && !GlobalFunc.ItemIsLost(info.itemid))
                 {
                     suitDic[info.type] = info;
@@ -1751,6 +1752,8 @@ public class BagCtrl : UiLogicBase
             else
             {
                 Logger.LogError("ItemBatchEquipRsp errCode = " + rsp.errCode);
+                this.eventCamera.enabled = true;
+                if (this.isSaveEquip == true) this.isSaveEquip = null;
             }
         }
         else
