@@ -253,8 +253,8 @@ public class BoyFriendInfo
             {
                 nums = new int[3];
                 nums[0] = (UnlockRequirementValue / 100000);
-                nums[1] = UnlockRequirementValue - nums[0] * 100000;
-                nums[2] = UnlockRequirementValue - nums[1] * 100000;
+                nums[1] = (UnlockRequirementValue - nums[0] * 100000) / 100;
+                nums[2] = UnlockRequirementValue % 100;
                 nums[0] -= 99;
                 nums[1] -= 100;
             }
@@ -347,8 +347,7 @@ public class BoyFriendInfo
     }
 
     /// <summary>
-    /// Motion is not written here, so a re-import of exported rows reads motion columns that are
-    /// not present.
+    /// Motion is written last, in the same layout that BoyFriendMotion.ImportData reads.
     /// </summary>
     public void ExportData(CSVReader reader)
     {
@@ -369,6 +368,14 @@ public class BoyFriendInfo
         TransPos.ExportData(reader);
         reader.AddColumn(XAxialRatio);
         reader.AddColumn(string.Join(";", new List<string>(Equips).ToArray()), true);
+        reader.AddColumn(Motion.MotionInterval);
+        reader.AddColumn(Motion.AniCtrlName, true);
+        reader.AddColumn(Motion.AnimDatas.Count);
+        foreach (AnimData data in Motion.AnimDatas)
+        {
+            reader.AddColumn(data.BodyAnimName, true);
+            reader.AddColumn(data.FaceAnimName, true);
+        }
     }
     #endregion
 }
