@@ -23,9 +23,9 @@ public sealed class BoyFriendNetworkDB : AspectBase
             {
 				return null;
             }
-            // Ascending by UnlockOrder, so the earliest unlocked focused companion is returned,
-            // e.g. orders 5 and 2 give the one with 2.
-            findValues.Sort((data, netData) => data.UnlockOrder - netData.UnlockOrder);
+            // Descending by UnlockOrder, so the latest unlocked focused companion is returned,
+            // e.g. orders 5 and 2 give the one with 5.
+            findValues.Sort((data, netData) => netData.UnlockOrder - data.UnlockOrder);
             return findValues[0];
         }
     }
@@ -53,6 +53,7 @@ public sealed class BoyFriendNetworkDB : AspectBase
         // entries.
         DateAreaInfos.Clear();
         BoyFriendList.Clear();
+        WorkFinishCount = 0;
 
         if (data != null && data.boyFriendDatas != null)
         {
@@ -63,7 +64,7 @@ public sealed class BoyFriendNetworkDB : AspectBase
                 boyfriendNetData.Serialize(protoBf.Value);
                 BoyFriendList.Add(boyfriendNetData);
                 // Each companion whose work is Incoming adds one to WorkFinishCount; the count is
-                // not reset first, so it keeps any earlier value across a full resync.
+                // reset first, so a full resync starts it from zero.
                 if (boyfriendNetData.WorkInfo.WorkState == EBoyFriendWorkState.Incoming)
                 {
                     UpdateWorkFinishCount(boyfriendNetData.WorkInfo);
