@@ -227,9 +227,8 @@ public class CameraController : MonoBehaviour
     {
         if (isRotate)
         {
-            // Stops within 0.5 degrees of the end yaw; eulerAngles stays in 0..360, so end yaws
-            // outside that range may not be matched.
-            if (Mathf.Abs(transform.eulerAngles.y - endRotate.y) > 0.5f)
+            // Stops within 0.5 degrees of the end yaw, comparing angles across the 0/360 wrap.
+            if (Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.y, endRotate.y)) > 0.5f)
             {
                 transform.RotateAround(rotatePoint, Vector3.up, rotateSpeed * Time.deltaTime);
             }
