@@ -13,6 +13,7 @@ public class CaptureScreenController : MonoBehaviour
     private UIRoot m_ParentUiroot;
     private int m_CurrentTweenId;
     private EventDelegate m_MiddleEventDel;
+    private bool m_Initialized;
 
     [SerializeField]
     private Dictionary<int, List<UITweener>> m_TweenerDir = new Dictionary<int, List<UITweener>>();//交互组动画播放集合类
@@ -23,8 +24,9 @@ public class CaptureScreenController : MonoBehaviour
 
     void Start()
     {
-        // Starts hidden. TakeCapScreenShot re-enables it, and Start then runs for the first time,
-        // after the caller has set the finish callback.
+        // Starts hidden. If TakeCapScreenShot has already initialised the state, nothing is done here.
+        if (m_Initialized) { return; }
+        m_Initialized = true;
         gameObject.SetActive(false);
         InitStatus();
         InitData();
@@ -70,6 +72,12 @@ public class CaptureScreenController : MonoBehaviour
     /// </summary>
     public void TakeCapScreenShot(Camera mTargetCamera, string mFileSaveName)
     {
+        if (!m_Initialized)
+        {
+            m_Initialized = true;
+            InitStatus();
+            InitData();
+        }
         Rect mTargetRect = new Rect(0f, 0f, m_ParentUiroot.manualWidth, m_ParentUiroot.activeHeight);
         // Plays the first group in the order list. The capture starts only when the first tweener
         // of that group finishes.
