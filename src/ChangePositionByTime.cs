@@ -16,7 +16,7 @@ public class ChangePositionByTime : MonoBehaviour
         transform.localPosition = new Vector3(transform.localPosition.x, StartPostion, transform.localPosition.z);
         // Step per tick, for example 0 to 60 over 30 ticks gives 2. A time of zero gives an
         // infinite or NaN speed.
-        speed = Mathf.Abs(EndPostion - StartPostion) / TotalTime;
+        speed = (EndPostion - StartPostion) / TotalTime;
         Timer.RegFixedSchedule(0, TotalTime, 1, UpdatePosition, null, null, OnFinish); 
     }
 
