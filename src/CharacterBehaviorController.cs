@@ -198,10 +198,10 @@ public class CharacterBehaviorController : MonoBehaviour
     {
         if (isRotating)
         {
-            // Eases the Euler angles as a vector toward the goal yaw and finishes when within the
-            // VectorEquals tolerance.
-            transform.eulerAngles = Vector3.RotateTowards(transform.eulerAngles, disRotate, Time.deltaTime * rotateSpeed, Time.deltaTime * rotateSpeed);
-            if (VectorEquals(transform.eulerAngles, disRotate))
+            // Turns toward the goal rotation and finishes when within one degree of it.
+            Quaternion goalRotation = Quaternion.Euler(disRotate);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, goalRotation, Time.deltaTime * rotateSpeed);
+            if (Quaternion.Angle(transform.rotation, goalRotation) <= 1f)
             {
                 isRotating = false;
                 ScenarioController.Instance.SetCommandDone(CommandType.Rotate);
