@@ -625,6 +625,12 @@ public class ChessGameController : NetworkBehaviour, IMiniGameCtrl
             return;
         }
 
+        // A card whose pair is already matched takes no further clicks.
+        if (openedSet.Contains(uI_ChessCardItem.data.Id))
+        {
+            return;
+        }
+
         if (currentId == -1)                                    //原先没有卡牌
         {
             OpenCard(uI_ChessCardItem);          //开启当前
