@@ -51,7 +51,8 @@ public class ClothTestCtrl : MonoBehaviour
 		if (Switcher >= SwitchObj.Length)
 			Switcher = 0;
 		// The outgoing object is moved to the origin to take it out of the display spot.
-		target.transform.position = Vector3.zero;
+		if (null != target)
+			target.transform.position = Vector3.zero;
 
 		GameObject go = SwitchObj[Switcher];
 		if (null != go)
@@ -72,7 +73,8 @@ public class ClothTestCtrl : MonoBehaviour
 			// Horizontal drag speed is clamped to ±maxSpeed, so a drag of 30 with the default
 			// maxSpeed of 12 turns by 12 × rotateSpeed degrees.
 			float velocity = pressPos.x > 0f ? Mathf.Min(maxSpeed, pressPos.x) : Mathf.Max(-maxSpeed, pressPos.x);
-			body.transform.Rotate(0, -rotateSpeed * velocity, 0);
+			if (null != body)
+				body.transform.Rotate(0, -rotateSpeed * velocity, 0);
 
 			if (null != DragEffect)
 			{
