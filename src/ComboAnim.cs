@@ -100,10 +100,10 @@ public class ComboAnim : MonoBehaviour {
 
 			AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo (0);
 
-            // Steps forward only when normalized time is at or past StopOffset and still below 1,
+            // Steps forward only when normalized time is at or past StopOffset,
             // and never during a transition, so the fading-out state cannot trigger a second step.
             // Example: StopOffset 0.9 on a 2 s clip advances at 1.8 s.
-            if (state.normalizedTime >= curAnimData.StopOffset && state.normalizedTime < 1 && !animator.IsInTransition(0))
+            if (state.normalizedTime >= curAnimData.StopOffset && !animator.IsInTransition(0))
 			{
 				ComboIndex++;
 
