@@ -36,6 +36,8 @@ public class CompetitionController : MonoBehaviour
         if (PlayerName)
             PlayerName.text = name;
 
+        currentPoint = 0;
+
         if (Score)
         {
             // Score must carry a TweenScale; its pulse stays off until ShowScoreText replays it.
