@@ -51,9 +51,12 @@ public class CustomFaceController : MonoBehaviour
     {
         // Assigning null first makes the same controller be applied again rather than left as it
         // was.
-        m_Animator.runtimeAnimatorController = null;
-        m_Animator.runtimeAnimatorController = m_AnimatorCtrl;
-        m_Animator.enabled = true;
+        if (m_Animator != null)
+        {
+            m_Animator.runtimeAnimatorController = null;
+            m_Animator.runtimeAnimatorController = m_AnimatorCtrl;
+            m_Animator.enabled = true;
+        }
 
         m_IdleCtrl.enabled = true;
         m_IdleCtrl.PlayIdle();
