@@ -159,11 +159,11 @@ public static class DatabaseMgr
 
             if (null != db)
             {
-                // The object is detached from the persistent parent before Destroy. Only the
-                // component is destroyed here, not its GameObject.
+                // The object is detached from the persistent parent before Destroy. Its whole
+                // GameObject is destroyed here, together with its children.
                 db.transform.parent = null;
 
-                UnityEngine.Object.Destroy(db);
+                UnityEngine.Object.Destroy(db.gameObject);
             }
 
             ResourceMgr.UnloadAsset(AssetType.Prefab, dbType.ToString());
