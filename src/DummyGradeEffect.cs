@@ -123,9 +123,9 @@ public class DummyGradeEffect : MonoBehaviour {
             // After every digit has spawned, digits are stopped one by one, moving in the
             // direction set by ifstopAtStart, and the finish callback fires once the last digit is
             // reached.
-            if (currentIndex >= numberarray.Length && CurrentEndIndex < allGradeEffect.Count-1)
+            if (currentIndex >= numberarray.Length && (CurrentEndIndex < allGradeEffect.Count-1 || numberarray.Length == 1))
             {
-                if (allGradeEffect[CurrentEndIndex].iffinished)
+                if (numberarray.Length > 1 && allGradeEffect[CurrentEndIndex].iffinished)
                 {
                     if (ifstopAtStart)
                     {
@@ -141,6 +141,7 @@ public class DummyGradeEffect : MonoBehaviour {
                 if ((ifstopAtStart && CurrentEndIndex <= 0)
                     || (!ifstopAtStart && CurrentEndIndex >= numberarray.Length-1))
                  {
+                     allGradeEffect[CurrentEndIndex].ifplay = false;
                      if (EndAction != null)
                      {
                          EndAction();
