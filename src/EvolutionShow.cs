@@ -111,7 +111,7 @@ public class EvolutionShow : MonoBehaviour
     }
 
     /// <summary>
-    /// An item missing from the package counts as enough; only a held stack below needCount fails.
+    /// An item missing from the package counts as none held; a held stack below needCount also fails.
     /// </summary>
     bool CheckMaterial(int itemId, int needCount)
     {
@@ -124,7 +124,7 @@ public class EvolutionShow : MonoBehaviour
             }
             return true;
         }
-        return true;
+        return needCount <= 0;
     }
 
     public void OnEvolutionClick()
