@@ -36,12 +36,17 @@ public class EvolutionWishCtrl : NetworkBehaviour
         int level = ShowCtrl.CurEvolutionData.EvolveLevel - 1;
         wishs = SingletonVirtualDataBase<EvolutionWishDB>.Instance.GetWishsByLevel(level);
         wishs.Sort(SortWish);
-        // Slots beyond the list length are not refreshed and keep earlier content.
+        // Slots beyond the list length are hidden.
         for (int i = 0; i < Wishs.Length; i++)
         {
             if (wishs.Count > i)
             {
+                Wishs[i].gameObject.SetActive(true);
                 Wishs[i].Show(wishs[i], UseItem, ShowSure, ShowCtrl.CurWishData);
+            }
+            else
+            {
+                Wishs[i].gameObject.SetActive(false);
             }
         }
     }
@@ -180,7 +185,7 @@ public class EvolutionWishCtrl : NetworkBehaviour
     {
         if (CheckTween())
         {
-            ShowTween.HideTweenControl(() => { gameObject.SetActive(true); });
+            ShowTween.HideTweenControl(() => { gameObject.SetActive(false); });
         }
     }
     public void OpenSure()
