@@ -153,6 +153,7 @@ public class EyesightGameCtrlVertical : NetworkBehaviour, IMiniGameCtrl
 
         HPDisplay.text = HP.ToString();
         HintNumberDisplay.text = hintNumber.ToString();
+        HintNumberDisplay.transform.parent.gameObject.SetActive(true);
         CountDownDisplay.text = levelCountDown.ToString();
         MaxScoreDisplay.text = maxScore.ToString();
         DiamondDisplay.text = GameMainController.Instance.MainActorAttr.Diamond.ToString();
