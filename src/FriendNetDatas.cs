@@ -265,12 +265,13 @@ public class FriendsNetDatas
         }
         //1.1对好友列表进行排序
         FriendsSort();
-        //1.2好友列表第一个就是自身Info
+        //1.2在好友列表中找到自身Info
         if (Friends.Count > 0)
         {
-            // rsp.clothes is attached to whichever entry sorts first. This relies on the current
-            // role ranking first under CompareTo.
-            Friends[0].Clothes = rsp.clothes;
+            // rsp.clothes is attached to the entry marked as the current role, wherever it sorts.
+            FriendNetInfo self = Friends.Find((FriendNetInfo netInfo) => { return netInfo.IsCurRole; });
+            if (self != null)
+                self.Clothes = rsp.clothes;
         }
         else
         {
