@@ -708,16 +708,19 @@ public class GradeController : UiLogicBase
             {
                 rankUpCtrl = GlobalFunc.GetRankUpCtrl(this.transform);
             }
-            // A rank of -1 with a valid percent falls through without calling onRankUpFinish. A
-            // valid rank with a percent of -1 does the same.
+            // A rank or percent of -1 skips the self rank-up display and finishes at once.
             if (mRankUpData.rank != -1)
             {
                 if (mRankUpData.percent != -1)
                 {
                     rankUpCtrl.ShowSelfRankUp(mRankUpData.rank, mRankUpData.percent, MaxRank, ShowFriendRankUp);
                 }
+                else
+                {
+                    RankUpFinish();
+                }
             }
-            else if (mRankUpData.percent == -1)
+            else
             {
                 RankUpFinish();
             }
