@@ -117,6 +117,8 @@ public class HallCtrlVertical : UiLogicBase
         else
             MailMaxCount = 50;
         int mailCount = 0;
+        AllMails.Clear();
+        OtherMails.Clear();
         // Reset on each full list; otherwise survey mails would be counted twice across refreshes.
         wenJuanCounter = 0;
         foreach (List<MailBriefBody> mailList in rsp.mails.Values)
