@@ -93,6 +93,10 @@ public abstract class ItemShowLogic<TCtrl, TData> where TCtrl : MonoBehaviour
         #endregion
 
         #region Event Init
+        if (bagUpdateInfo != null)
+        {
+            EventController.Instance.EventSystem.DetachHandler(bagUpdateInfo);
+        }
         bagUpdateInfo = EventController.Instance.EventSystem.RegisterHandler<EvtHandler<EventBagItemUpdateInfo>>
            (EventId.Event_BagItemUpdateUpdate, OnBagItemUpdate);
         #endregion
