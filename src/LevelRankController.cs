@@ -182,9 +182,9 @@ public class LevelRankController : MonoBehaviour
                 }
             }
 
-            if (FriendGrid)
+            if (FriendGrid && null != obj)
             {
-                // Unlike the overall list, obj is not checked for null here.
+                // As in the overall list, a row that failed to load is skipped.
                 FriendGrid.AddChild(obj.transform);
                 GlobalFunc.ResetTransform(obj.transform);
 
