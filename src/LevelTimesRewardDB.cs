@@ -44,10 +44,13 @@ public class LevelTimesRewardDB:AutoImportDatabase{
 	}
 
 	/// <summary>
-	/// This clears Instance whichever object is destroyed, even one that never set it.
+	/// This clears Instance only when the destroyed object is the one that set it.
 	/// </summary>
 	void OnDestroy(){
-		Instance = null;
+		if (Instance == this)
+		{
+			Instance = null;
+		}
 	}
 
 	/// <summary>
