@@ -14,6 +14,7 @@ namespace Library.Share
 		private Vector3 originPos;
 		private Transform playerTrans;
 		private float startTime;
+		private Coroutine moveRoutine;
 
 		public override void Forward()
 		{
@@ -22,13 +23,21 @@ namespace Library.Share
 			// The start position is captured on every Forward, so Reverse returns the player to
 			// where the last Forward began.
 			this.originPos = playerTrans.localPosition;
-			StartCoroutine(MoveTowards(originPos, targetPos));
+			if (moveRoutine != null)
+			{
+				StopCoroutine(moveRoutine);
+			}
+			moveRoutine = StartCoroutine(MoveTowards(originPos, targetPos));
 		}
 
 		public override void Reverse()
 		{
 			base.Reverse();
-			StartCoroutine(MoveTowards(targetPos, originPos, true));
+			if (moveRoutine != null)
+			{
+				StopCoroutine(moveRoutine);
+			}
+			moveRoutine = StartCoroutine(MoveTowards(targetPos, originPos, true));
 		}
 
 		private IEnumerator MoveTowards(Vector3 begin, Vector3 end, bool clear = false)
