@@ -370,7 +370,7 @@ public class MailController : NetworkBehaviour
             OpenQuestionnaireReq body = new OpenQuestionnaireReq();
             body.QuestionnaireId = this.MailID;
             NetworkLogic.SendProto(body, false);
-            string webUrl = weburl.Contains("http://") ? weburl : string.Format("http://{0}", weburl);
+            string webUrl = (weburl.Contains("http://") || weburl.Contains("https://")) ? weburl : string.Format("http://{0}", weburl);
             Application.OpenURL(webUrl);
         }
     }
