@@ -209,9 +209,8 @@ public class MallCartLogic
             // 更新当前购物车中所有交易（所需货币）的总金额
             Dictionary<RewardType, int> goodsPrices = this.GoodsPrices;
             RewardType key = cartData.Token;
-            // The full price is subtracted whether or not the entry is selected, though unselected
-            // entries were never added to the total.
-            goodsPrices[key] = goodsPrices[key] - cartData.TotalPrice;
+            // Only selected entries were added to the total, so only they are subtracted.
+            if (cartData.IsSelected) goodsPrices[key] = goodsPrices[key] - cartData.TotalPrice;
 
             curModeType = cartData.Token;
 
@@ -419,9 +418,9 @@ public class MallCartLogic
             {
                 Dictionary<RewardType, int> goodsPrices = this.GoodsPrices;
                 RewardType key = kVp.Value.Token;
-                // All entries are summed here, including unselected ones, while select and
-                // deselect update the total only for selected entries.
-                goodsPrices[key] = goodsPrices[key] + kVp.Value.TotalPrice;
+                // Only selected entries are summed here, matching select and deselect, which
+                // update the total only for selected entries.
+                if (kVp.Value.IsSelected) goodsPrices[key] = goodsPrices[key] + kVp.Value.TotalPrice;
                 this.allItemCount += kVp.Value.BuyCount;
                 _UpdatePriceLab(kVp.Value.Token, GoodsPrices[kVp.Value.Token]);
             }
