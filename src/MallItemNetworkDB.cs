@@ -317,9 +317,9 @@ public class MallNetworkDB : MallBaseNetworkDb
                 targetList = GetTypeDataList(showType);
                 if(targetList == null)
                 {
-                    // Returning here stops the whole build, so items after the first label that
-                    // maps to All or a non-leaf type are not added.
-                    return;
+                    // Labels that map to All or a non-leaf type are skipped; other labels and
+                    // items are still added.
+                    continue;
                 }
 
                 //如果数据已经生成，就直接分类添加到列表
