@@ -373,12 +373,18 @@ public class MallItemShowLogic : ItemShowLogic<UI_MallItem, MallItemData>
 
         FlyToCartSpark.transform.position = EffectStartTrans.position;
         FlyToCartSpark.SetActive(true);
-        EffectThridPart.SetActive(false);
+        if (EffectThridPart != null)
+        {
+            EffectThridPart.SetActive(false);
+        }
         Timer.RegSchedule(firstEffectTime, OnFlyToCartSparkFinished, false);
 
         Timer.RegSchedule(endEffectTime, () =>
         {
-            EffectThridPart.gameObject.SetActive(true);
+            if (EffectThridPart != null)
+            {
+                EffectThridPart.gameObject.SetActive(true);
+            }
         }, false);
     }
 
