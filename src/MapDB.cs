@@ -206,9 +206,8 @@ public class MapDB : AbsDatabase
 	public int GetPreMapId(int mapid)
 	{
 		int index = ChapterMaps.FindIndex(m => m.id == mapid);
-		// Returns -1 when the map is unknown. Because the test is greater than 0, the second map
-		// in the list also gets -1.
-		if (index - 1 > 0)
+		// Returns -1 when the map is unknown or is the first in the list.
+		if (index - 1 >= 0)
 		{
 			return ChapterMaps[index - 1].id;
 		}
