@@ -22,9 +22,10 @@ public class MatchClothShowController : MonoBehaviour
             child.gameObject.SetActive(false);
         }
 
+        int used = 0;
         for (int i = 0; i < cloths.Count; i++)
         {
-            // Ids below 5 are skipped, yet i still advances, so cache slots and numbers keep gaps
+            // Ids below 5 are skipped, yet i still advances, so numbers keep gaps
             // matching the list position.
             if (cloths[i] < 5)
             {
@@ -32,9 +33,9 @@ public class MatchClothShowController : MonoBehaviour
             }
 
             MatchClothShow obj = null;
-            if (i < cacheCloths.Count)
+            if (used < cacheCloths.Count)
             {
-                obj = cacheCloths[i];
+                obj = cacheCloths[used++];
             }
             else
             {
@@ -43,6 +44,7 @@ public class MatchClothShowController : MonoBehaviour
                 if (obj != null)
                 {
                     cacheCloths.Add(obj);
+                    used++;
                 }
                 else
                 {
