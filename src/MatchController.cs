@@ -109,6 +109,8 @@ public class MatchController : UiLogicBase
             else
             {
                 GlobalFunc.ShowNetworkError(ntf.error);
+                // Back to the main screen, as after a duel (MatchResultController ShowMainUI).
+                ReloadMainUI();
             }
         }
     }
