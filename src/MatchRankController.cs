@@ -157,6 +157,12 @@ public class MatchRankController : NetworkBehaviour
 		{
 			yield return null;
 		}
+		// A load of the same name already replaced the earlier model (RoleManager.AddRole);
+		// removing by name here would destroy this one.
+		if (tempPlayer != name)
+		{
+			RemoveTempPlayer();
+		}
 		showPlayer = loader.GetRole.Body;
 		tempPlayer = name;
 
@@ -332,6 +338,7 @@ public class MatchRankController : NetworkBehaviour
 		if (!string.IsNullOrEmpty(tempPlayer))
 		{
 			RoleManager.Instance.RemoveRole(tempPlayer);
+			tempPlayer = null;
 		}
 	}
 
