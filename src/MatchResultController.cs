@@ -131,10 +131,10 @@ public class MatchResultController : MonoBehaviour
 			case ClickScreenState.ShowNewFriendRank:
 				NewTitleUI.CloseRankUpUI();
 				ShowFirendRankUp();
-				// Unlike the other branches, this one picks the grade step when the grade is
-				// already at max. The callback in ShowFirendRankUp also sets the state again
+				// Like the other branches, this one picks the grade step only when the grade is
+				// not yet at max. The callback in ShowFirendRankUp also sets the state again
 				// later.
-				clickState = IsMaxGrade() ? ClickScreenState.ShowNewGrade : ClickScreenState.ShowReward;
+				clickState = !IsMaxGrade() ? ClickScreenState.ShowNewGrade : ClickScreenState.ShowReward;
 				break;
 			case ClickScreenState.ShowNewGrade:
 				NewTitleUI.ShowUpgradeTitleAnim();
@@ -164,7 +164,7 @@ public class MatchResultController : MonoBehaviour
 		EnableClick(false);
 		rankUpCtrl.ShowFriendRankUp(mRewardData.selfScore, mRewardData.friends,()=>
 		{
-			clickState = ClickScreenState.ShowNewGrade;
+			clickState = !IsMaxGrade() ? ClickScreenState.ShowNewGrade : ClickScreenState.ShowReward;
 			EnableClick(true);
 		});
 	}
@@ -237,7 +237,7 @@ public class MatchResultController : MonoBehaviour
 		{
 			if (MatchController.Instance.PKData.rank == 1)
 			{
-				clickState = CheckFriendRankUp() ? ClickScreenState.ShowNewFriendRank :ClickScreenState.ShowNewGrade;
+				clickState = CheckFriendRankUp() ? ClickScreenState.ShowNewFriendRank : (!IsMaxGrade() ? ClickScreenState.ShowNewGrade : ClickScreenState.ShowReward);
 			}
 			else
 			{
