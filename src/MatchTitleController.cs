@@ -89,9 +89,9 @@ public class MatchTitleController : MonoBehaviour
                 }
 
 
-                // The reward labels are filled only when there are at least two rewards; with one
-                // reward, the labels keep their old text.
-                if (data.rewards.Count > 1)
+                // The reward labels are filled only when there is at least one reward; with none,
+                // the labels keep their old text.
+                if (data.rewards.Count > 0)
                 {
                     for (int i = 0; i < data.rewards.Count; ++i)
                     {
