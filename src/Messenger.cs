@@ -97,18 +97,20 @@ internal static class Messenger<TKey>
             Action action = d as Action;
             if (action != null)
             {
-                try
+                foreach (Action handler in action.GetInvocationList())
                 {
-                    action();
-                }
-                catch (System.Exception ex)
-                {
-                    Logger.LogException(ex);
-                    // Removes only the handler instance that was invoked. For a multicast delegate
-                    // that is the whole chain, so every listener on the key is dropped, not just
-                    // the one that threw.
-                    RemoveListener(eventType, action); //callback exception. remove it.
-                    Logger.LogWarning(string.Format("[Messenger] Event<{0}> has been removed.", eventType));
+                    try
+                    {
+                        handler();
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Logger.LogException(ex);
+                        // Removes only the listener that threw; the other listeners on the key
+                        // stay registered.
+                        RemoveListener(eventType, handler); //callback exception. remove it.
+                        Logger.LogWarning(string.Format("[Messenger] Event<{0}> has been removed.", eventType));
+                    }
                 }
             }
         }
@@ -143,15 +145,18 @@ internal static class Messenger<TKey>
             Action<T> action = d as Action<T>;
             if (action != null)
             {
-                try
+                foreach (Action<T> handler in action.GetInvocationList())
                 {
-                    action(arg1);
-                }
-                catch (System.Exception ex)
-                {
-                    Logger.LogException(ex);
-                    RemoveListener(eventType, action); //callback exception. remove it.
-                    Logger.LogWarning(string.Format("[Messenger]T<{0}> Event<{1}> has been removed.", typeof(T), eventType));
+                    try
+                    {
+                        handler(arg1);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Logger.LogException(ex);
+                        RemoveListener(eventType, handler); //callback exception. remove it.
+                        Logger.LogWarning(string.Format("[Messenger]T<{0}> Event<{1}> has been removed.", typeof(T), eventType));
+                    }
                 }
             }
         }
@@ -185,15 +190,18 @@ internal static class Messenger<TKey>
             Action<T1, T2> action = d as Action<T1, T2>;
             if (action != null)
             {
-                try
+                foreach (Action<T1, T2> handler in action.GetInvocationList())
                 {
-                    action(arg1, arg2);
-                }
-                catch (System.Exception ex)
-                {
-                    Logger.LogException(ex);
-                    RemoveListener(eventType, action); //callback exception. remove it.
-                    Logger.LogWarning(string.Format("[Messenger]T1, T2<{0}, {1}> Event<{2}> has been removed.", typeof(T1), typeof(T2), eventType));
+                    try
+                    {
+                        handler(arg1, arg2);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        Logger.LogException(ex);
+                        RemoveListener(eventType, handler); //callback exception. remove it.
+                        Logger.LogWarning(string.Format("[Messenger]T1, T2<{0}, {1}> Event<{2}> has been removed.", typeof(T1), typeof(T2), eventType));
+                    }
                 }
             }
         }
