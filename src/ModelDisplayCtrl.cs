@@ -220,7 +220,7 @@ public class ModelDisplayCtrl : MonoBehaviour
             yield break;
         }
 
-        if (isInChanging)
+        while (isInChanging)
         {
             yield return null;
         }
@@ -255,13 +255,13 @@ public class ModelDisplayCtrl : MonoBehaviour
 
     private void ResetActorState()
     {
-        // While hidden, isInChanging is left set and the camera stays off.
+        // While hidden, isInChanging is cleared but the camera stays off.
+        isInChanging = false;
         if (isHide)
         {
             return;
         }
 
-        isInChanging = false;
         modelDisplayCtrl.modelCamera.enabled = true;
         modelDisplayCtrl.modelCamera.depth = camDeepth;
         suitModelActor.Body.transform.position = TarPlayPos;
