@@ -397,6 +397,7 @@ public class NetworkLogic : NetworkBehaviour
         // Cancelling first keeps a single repeating heartbeat. A zero delay sends the first one
         // immediately.
         CancelInvoke("SendHeartBeat");
+        RemoveTimeOutHandler(ProtoID.CMD_GATE_HEARTBEAT_INFO_RSP);
         InvokeRepeating("SendHeartBeat", 0, HeartbeatInterval);
     }
 
@@ -433,6 +434,12 @@ public class NetworkLogic : NetworkBehaviour
     }
     void SendHeartBeat()
     {
+        // While a heartbeat is still unanswered, later ones keep its start time.
+        if (protoTimes.ContainsKey(ProtoID.CMD_GATE_HEARTBEAT_INFO_RSP))
+        {
+            SendProto(heartbeatInfo);
+            return;
+        }
         // If the timeout handler runs, the flag makes the resulting Active disconnect trigger a
         // reconnect instead of being ignored.
         SendProto(heartbeatInfo, ProtoID.CMD_GATE_HEARTBEAT_INFO_RSP,
