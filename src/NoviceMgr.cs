@@ -608,17 +608,25 @@ public class NoviceMgr
     private IEnumerator RunStateCoroutine()
     {
         // The step waits frame by frame while the guide is hidden.
+        IEnumerator ownRunItor = runStateItor;
         while(!isNoviceShowing)
             yield return null;
 
         uiCtrl.StartGuide(curState);
-        stateItor = curState.StartGuide();
+        IEnumerator ownStateItor = curState.StartGuide();
+        stateItor = ownStateItor;
         // stateItor is kept separately because the inner coroutine runs on its own, so stopping
         // runStateItor alone would not end a guide already in progress.
         yield return Timer.StartCoroutine(stateItor);
 
-        stateItor = null;
-        runStateItor = null;
+        if (stateItor == ownStateItor)
+        {
+            stateItor = null;
+        }
+        if (runStateItor == ownRunItor)
+        {
+            runStateItor = null;
+        }
     }
 
     private void RunState()
