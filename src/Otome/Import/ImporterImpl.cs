@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Reflection;
 using System.Text;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Otome.Import
@@ -327,10 +328,10 @@ namespace Otome.Import
 				{
 					UnityEngine.Vector3 v = new UnityEngine.Vector3();
 					string[] splitted = val.Split(new char[]{','});
-					// Parsed with the current culture, as ValToString formats it.
-					v.x= (float)Convert.ToDouble(splitted[0]);
-					v.y= (float)Convert.ToDouble(splitted[1]);
-					v.z= (float)Convert.ToDouble(splitted[2]);
+					// Parsed with the invariant culture, as ValToString formats it.
+					v.x= (float)Convert.ToDouble(splitted[0], CultureInfo.InvariantCulture);
+					v.y= (float)Convert.ToDouble(splitted[1], CultureInfo.InvariantCulture);
+					v.z= (float)Convert.ToDouble(splitted[2], CultureInfo.InvariantCulture);
 					return v;
 				}
 				else if (properType == typeof(UnityEngine.Vector3[]))
@@ -342,9 +343,9 @@ namespace Otome.Import
 					string[] splitted = val.Split(new char[]{','});
 					if (splitted.Length == 3)
 					{
-						v.x= (float)Convert.ToDouble(splitted[0]);
-						v.y= (float)Convert.ToDouble(splitted[1]);
-						v.z= (float)Convert.ToDouble(splitted[2]);
+						v.x= (float)Convert.ToDouble(splitted[0], CultureInfo.InvariantCulture);
+						v.y= (float)Convert.ToDouble(splitted[1], CultureInfo.InvariantCulture);
+						v.z= (float)Convert.ToDouble(splitted[2], CultureInfo.InvariantCulture);
 					}
 					
 					vRet[0] = v;
@@ -418,12 +419,12 @@ namespace Otome.Import
 			if (obj.GetType() == typeof(UnityEngine.Vector3))
 			{
 				UnityEngine.Vector3 v = (UnityEngine.Vector3)obj;
-				return string.Format("{0},{1},{2}",v.x,v.y,v.z);
+				return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}",v.x,v.y,v.z);
 			}
 			else if (obj.GetType() == typeof(UnityEngine.Vector3[]))
 			{
 				UnityEngine.Vector3 v = (obj as UnityEngine.Vector3[])[0];
-				return string.Format("{0},{1},{2}",v.x,v.y,v.z);
+				return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}",v.x,v.y,v.z);
 			}
 			else if (obj.GetType().IsArray)
 			{
