@@ -258,7 +258,7 @@ public class OtomeButton : UIButton
             button.spriteName = spriteName;
             hoverSprite = spriteName;
             pressedSprite = spriteName;
-            hoverSprite = spriteName;
+            normalSprite = spriteName;
             disabledSprite = spriteName;
         }
     }
@@ -298,7 +298,10 @@ public class OtomeButton : UIButton
             }
         }
         // For types other than Normal and Main with no cached effect, ret is null here.
-        ret.SetActive(false);
+        if (ret != null)
+        {
+            ret.SetActive(false);
+        }
         return ret;
     }
 
@@ -310,12 +313,15 @@ public class OtomeButton : UIButton
             {
                 effect = GetUIEffectByType(EffectType);
             }
-            effect.SetActive(false);
-            effect.transform.parent = transform;
-            effect.transform.localPosition = Vector3.zero;
-            effect.SetActive(true);
-            yield return new WaitForSeconds(Duration);
-            effect.SetActive(false);
+            if (effect != null)
+            {
+                effect.SetActive(false);
+                effect.transform.parent = transform;
+                effect.transform.localPosition = Vector3.zero;
+                effect.SetActive(true);
+                yield return new WaitForSeconds(Duration);
+                effect.SetActive(false);
+            }
         }
         // Skipped when another button is already set as current, or this one was disabled during
         // the effect delay. The throttle is released either way.
@@ -428,7 +434,7 @@ public class OtomeButton : UIButton
         // The unlock status is re-evaluated before the tips are updated.
         InitSystemUnlockStatus();
         bool flag = updateInfo.ValueCout > 0;
-        // A count of zero or less leaves the tip objects as they were; nothing here hides them.
+        // A count of zero or less hides the tip objects.
         if (flag)
         {
             if (mCommonTipSprite != null)
@@ -456,6 +462,21 @@ public class OtomeButton : UIButton
                 {
                     mDesLabel.text = mDesString;
                 }
+            }
+        }
+        else
+        {
+            if (mCommonTipSprite != null)
+            {
+                mCommonTipSprite.gameObject.SetActive(false);
+            }
+            if (mNumberLabel != null)
+            {
+                mNumberLabel.gameObject.SetActive(false);
+            }
+            if (mDesLabel != null)
+            {
+                mDesLabel.gameObject.SetActive(false);
             }
         }
     }
