@@ -89,6 +89,7 @@ public class OtomeExpBar : MonoBehaviour
             if (expSlider.value >= aimValue)
             {
                  expSlider.value = aimValue;
+                 currentExp = aimExp;
                  isChange = false;
 
                 if (onFinish != null)
