@@ -22,8 +22,8 @@ public class OtomeLookAt : MonoBehaviour
 
 	void Update()
 	{
-		// Eyes are only re-aimed when the target has moved, which saves work each frame.
-		if ( null != Target && LastTarget != Target.position) {
+		// Eyes are re-aimed every frame so they follow both the target and the head.
+		if ( null != Target ) {
 			if ( ( bool )LeftEye ) {
 				LeftEye.LookAt( Target );
 				_ApplyEyeLimit( LeftEye );
@@ -44,17 +44,17 @@ public class OtomeLookAt : MonoBehaviour
 		if ( EnableLimit ) {
 			// Euler angles come back in 0 to 360, so a turn of minus 15 degrees reads as 345;
 			// values between the limit and 360 minus the limit are clamped to the nearer edge.
-			if ( eye.rotation.eulerAngles.y > horizontalLimit && eye.rotation.eulerAngles.y < (360-horizontalLimit) ) {
-				eye.rotation = Quaternion.Euler( eye.rotation.eulerAngles.x , ( eye.rotation.eulerAngles.y > 180 ) ?
-				                                (360-horizontalLimit):horizontalLimit , eye.rotation.eulerAngles.z );
+			if ( eye.localRotation.eulerAngles.y > horizontalLimit && eye.localRotation.eulerAngles.y < (360-horizontalLimit) ) {
+				eye.localRotation = Quaternion.Euler( eye.localRotation.eulerAngles.x , ( eye.localRotation.eulerAngles.y > 180 ) ?
+				                                (360-horizontalLimit):horizontalLimit , eye.localRotation.eulerAngles.z );
 			}
 
 			// The vertical clamp reads the rotation again after the horizontal clamp, so the order
 			// of the two checks matters.
-			if ( eye.rotation.eulerAngles.x > verticalityLimit && eye.rotation.eulerAngles.x < (360-verticalityLimit) ) {
-				eye.rotation = Quaternion.Euler( eye.rotation.eulerAngles.x > 180 ?
+			if ( eye.localRotation.eulerAngles.x > verticalityLimit && eye.localRotation.eulerAngles.x < (360-verticalityLimit) ) {
+				eye.localRotation = Quaternion.Euler( eye.localRotation.eulerAngles.x > 180 ?
 				                                (360-verticalityLimit):verticalityLimit ,
-				                                eye.rotation.eulerAngles.y , eye.rotation.eulerAngles.z );
+				                                eye.localRotation.eulerAngles.y , eye.localRotation.eulerAngles.z );
 			}
 		}
 	}
