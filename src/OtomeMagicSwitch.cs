@@ -95,6 +95,8 @@ public class OtomeMagicSwitch : MonoBehaviour
 		_PrepareRender();
 
 		_ResetCube();
+
+		this.EndAction = null;
 	}
 
 	public void StartSwitchEndMethod (GameObject from , GameObject to , MagicSwitchType specType , float swithLength, Action endAction)
@@ -125,21 +127,21 @@ public class OtomeMagicSwitch : MonoBehaviour
 		workedTime += Time.realtimeSinceStartup - lastUpdateTime;
 		lastUpdateTime = Time.realtimeSinceStartup;
 		
-		// After each period the elapsed time starts over; Once stops, and PingPong changes
-		// direction so the cut travels back down.
+		// After each period the elapsed time starts over; Once stops at the end of the period, and
+		// PingPong changes direction so the cut travels back down.
 		if ( workedTime > switchLength ) {
 			workedTime = 0;
 			if ( swithType == MagicSwitchType.Once ) {
 				working = false;
 
+				//The End method only be called once per, So once reverse = false, the method never could be called again, unless the workedTime = switchLength instead of zero
+				if (reverse == false)
+					workedTime = switchLength;
+				else
+					workedTime = 0;
+
 				if (EndAction != null) {
 					EndAction();
-
-					//The End method only be called once per, So once reverse = false, the method never could be called again, unless the workedTime = switchLength instead of zero
-					if (reverse == false)
-						workedTime = switchLength;
-					else
-						workedTime = 0;
 				}
 			} else if (swithType == OtomeMagicSwitch.MagicSwitchType.PingPong) {
 				reverse = !reverse;
