@@ -224,7 +224,7 @@ public class OtomeTrack : ISerializationCallbackReceiver
         get
         {
             // A selectindex of -1 means no action is selected.
-            if(getIndex() == -1)
+            if(getIndex() == -1 || getIndex() >= actions.Count)
             {
                 return null;
             }
