@@ -17,6 +17,7 @@ public class PKMatchingController : NetworkBehaviour
     public GameObject SearchCompletion;
 
     private SelectOppoRsp mOpponentData;
+    private Coroutine mCreateOpponentRoutine;
     /// <summary>
     /// Throws if read before the first successful opponent reply.
     /// </summary>
@@ -81,6 +82,11 @@ public class PKMatchingController : NetworkBehaviour
         {
             //备份已经展示的的名字 下次点击换一个需要移除
             RoleCreation.RoleManager.Instance.RemoveRole(mOpponentData.opponent);
+        }
+        if (mCreateOpponentRoutine != null)
+        {
+            StopCoroutine(mCreateOpponentRoutine);
+            mCreateOpponentRoutine = null;
         }
         //request opponent
         NetworkLogic.SendProto(new SelectOppoReq(), false);
@@ -164,7 +170,11 @@ public class PKMatchingController : NetworkBehaviour
         order.RoleName = oppoentName;
         // Dresses the order from the equipment ids before the role is built.
         order.TranslateCloths(equips);
-        StartCoroutine(CreteOpponent(order, equips));
+        if (mCreateOpponentRoutine != null)
+        {
+            StopCoroutine(mCreateOpponentRoutine);
+        }
+        mCreateOpponentRoutine = StartCoroutine(CreteOpponent(order, equips));
     }
 
     private IEnumerator CreteOpponent(RoleCreation.CharacterOrder order,
