@@ -158,10 +158,14 @@ public class PackageNetData : NetDataBase
         {
             newItems[curShowType].Add(currData.id);
         }
+        else
+        {
+            return;
+        }
         //获取类型对应的第一类类型
         ItemShowType curFirstClassShowType = ItemShowTypeDB.Instance.GetItemFirstClassShowType(currData.type);
-        // The first-class counter grows on every call, including when the id was already listed.
-        // It therefore counts calls, not distinct items.
+        // The first-class counter grows only when the id was not already listed.
+        // It therefore counts distinct items.
         if (!firstShowTypes.ContainsKey(curFirstClassShowType))
         {
             firstShowTypes[curFirstClassShowType] = 1;
@@ -206,7 +210,8 @@ public class PackageNetData : NetDataBase
             ItemShowType itemShowType = ItemShowTypeDB.Instance.GetItemShowType(curItem.type);
             if (newItems.ContainsKey(itemShowType))
             {
-                if (newItems[itemShowType].Contains(itemId))
+                bool wasNew = newItems[itemShowType].Contains(itemId);
+                if (wasNew)
                 {
                     //移除指定的新物品
                     newItems[itemShowType].Remove(itemId);
@@ -218,9 +223,8 @@ public class PackageNetData : NetDataBase
                 }
                 //处理存储类型的信息
                 ItemShowType firstClassShowType = ItemShowTypeDB.Instance.GetItemFirstClassShowType(curItem.type);
-                // This counter is decremented whenever the item's show type has marks, even if
-                // this particular id was not marked.
-                if (firstShowTypes.ContainsKey(firstClassShowType))
+                // This counter is decremented only when this particular id was marked.
+                if (wasNew && firstShowTypes.ContainsKey(firstClassShowType))
                 {
                     //正常移除
                     firstShowTypes[firstClassShowType] -= 1;
