@@ -36,7 +36,7 @@ public class PhyBoneHolder : MonoBehaviour
     {
         string path = t.name;
         Transform rootT = t.parent;
-        while (t.root != rootT)
+        while (rootT != null && t.root != rootT)
         {
             path = rootT.name + "/" + path;
             rootT = rootT.parent;
