@@ -111,7 +111,7 @@ public class PlayerDisplay : MonoBehaviour
         player = loader.GetRole as Actor;
         if (player != null)
         {
-            rawClothes = GlobalFunc.TranslateToDressDic(clothes);
+            rawClothes = GlobalFunc.TranslateToDressDic(clothes ?? DefaultClothes);
             player.CurrentCloths = rawClothes;
             motionCtrl = player.Body.GetComponent<MotionController>();
             ResetPosition();
@@ -171,15 +171,15 @@ public class PlayerDisplay : MonoBehaviour
     /// </summary>
     public IEnumerator DestroyModel()
     {
-        // Nothing was created, so there is nothing to remove.
-        if(player == null || order == null)
-        {
-            yield break;
-        }
         // Waits for any running create or show coroutine, so the role is not removed mid-load.
         while (IsProcessing)
         {
             yield return null;
+        }
+        // Nothing was created, so there is nothing to remove.
+        if(player == null || order == null)
+        {
+            yield break;
         }
         if (RoleManager.Instance != null)
         {
@@ -190,6 +190,10 @@ public class PlayerDisplay : MonoBehaviour
             // Without RoleManager the actor is destroyed directly.
             player.Destroy();
         }
+        player = null;
+        motionCtrl = null;
+        motionData = null;
+        IsCreated = false;
     }
 
     /// <summary>
