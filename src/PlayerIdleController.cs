@@ -146,7 +146,12 @@ public class PlayerIdleController : MonoBehaviour
         if (m_NeedEndCheck && m_PlayerAniCtrl != null && m_PlayerAniCtrl.bodyAnimator.layerCount > 0)
         {
             AnimatorStateInfo stateInfo = (m_PlayerAniCtrl.bodyAnimator as Animator).GetCurrentAnimatorStateInfo(BODY_LAYER);
-            // Once a non-idle body clip is past 90%, both animators blend back to idle.
+            // While the body rests in Stand, a clip inserted on the face is the one watched.
+            if (stateInfo.IsName(IDLE_STAND) && m_PlayerAniCtrl.faceAnimator != null && m_PlayerAniCtrl.faceAnimator.layerCount > 0)
+            {
+                stateInfo = (m_PlayerAniCtrl.faceAnimator as Animator).GetCurrentAnimatorStateInfo(BODY_LAYER);
+            }
+            // Once a non-idle body or face clip is past 90%, both animators blend back to idle.
             if (!stateInfo.IsName(IDLE_STAND)
                 && !stateInfo.IsName(IDLE_Face)
                 && (stateInfo.normalizedTime > ANIM_STOP_JUDGE))
