@@ -58,6 +58,7 @@ public class PopupMgr
                 ResourceMgr.UnloadAsset(AssetManage.AssetType.Prefab, popupName);
             }
             mgr.popupDic.Remove(popupName);
+            mgr.hideDic.Remove(popupName);
             if (isCurPopup)
             {
                 mgr.curPopup = null;
@@ -177,8 +178,8 @@ public class PopupMgr
         if (null == curPopup || curPopup == popup)
         {
             curPopup = null;
-            ShowPopup();
             view.EnableCamera = false;
+            ShowPopup();
         }
     }
 
