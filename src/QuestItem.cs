@@ -194,8 +194,12 @@ internal class QuestItem : MonoBehaviour
             AudioController.Instance.PlayUISoundEffect(SoundEffect.Click2);
             GlobalFunc.InvokeCallback(DrawMonthCardHandler);
         }
-        else if (data.Name == TaskType.VipDaysGift.ToString() && VipDaysGiftClick != null && VIPGrade > 0)
+        else if (data.Name == TaskType.VipDaysGift.ToString())
         {
+            if (VipDaysGiftClick == null || VIPGrade <= 0)
+            {
+                return;
+            }
             AudioController.Instance.PlayUISoundEffect(SoundEffect.Click2);
             // Cleared after sending so repeated clicks do nothing until InitItem sets it again.
             VipDaysGiftClick(data.Id, VIPGrade);
