@@ -315,7 +315,8 @@ namespace RoleCreation
             {
                 // Hair previews only show the head model; the item's own parts are hidden
                 // below unless their names match the type.
-                headGameObject.SetActive(true);
+                if (headGameObject != null)
+                    headGameObject.SetActive(true);
             }
             else if (curDisplayItemType == ItemType.Face)
             {
@@ -359,6 +360,8 @@ namespace RoleCreation
 
         private void DisplayDefaultMakeUp()
         {
+            if (null == makeupRenderer)
+                return;
             makeupRenderer.sharedMaterials = makeUpDefaultMatrials;
             makeupRenderer.enabled = true;
         }
