@@ -78,10 +78,9 @@ namespace RoleCreation
                             render.transform.rotation = rot;
                             render.updateWhenOffscreen = true;
                             render.useLightProbes = true;
-                            // The guard checks iClItmIdx but the lookup uses skinMeshIndex, which
-                            // only counts renderer objects. The two agree only while every earlier
-                            // entry has a renderer.
-                            if (iClItmIdx < boneNamesList.Count && boneNamesList[iClItmIdx] != null)
+                            // The guard and the lookup both use skinMeshIndex, which only counts
+                            // renderer objects.
+                            if (skinMeshIndex < boneNamesList.Count && boneNamesList[skinMeshIndex] != null)
                             {
                                 List<Transform> bones = new List<Transform>();
 
