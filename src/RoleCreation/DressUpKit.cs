@@ -213,7 +213,7 @@ namespace RoleCreation
 						component.updateWhenOffscreen = true;
 						component.useLightProbes = DressKitUtils.UseLightProbe;
 						component.gameObject.layer = renderLayer;
-						if (boneNames != null && i < boneNames.Count && boneNames[i] != null)
+						if (boneNames != null && num < boneNames.Count && boneNames[num] != null)
 						{
 							List<Transform> list = new List<Transform>();
 							string[] array = boneNames[num];
@@ -488,7 +488,7 @@ namespace RoleCreation
 				Material[] array = materials;
 				foreach (Material material in array)
 				{
-					if (material.shader.name.Contains("skin"))
+					if (material.shader.name.IndexOf("skin", StringComparison.OrdinalIgnoreCase) >= 0)
 					{
 						material.SetColor("_Color", skinColor);
 					}
@@ -867,7 +867,10 @@ namespace RoleCreation
 
 		public void ClearAllEffect()
 		{
-			this.playerEffect.ClearAllEffect();
+			if (null != this.playerEffect)
+			{
+				this.playerEffect.ClearAllEffect();
+			}
 		}
 
 		private void _AddPhysicalSkeleton(SkinExtractor extractor)
