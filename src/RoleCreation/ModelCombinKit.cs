@@ -81,7 +81,7 @@ namespace RoleCreation
                 {
                     body = (extractor as SkinExtractor).RawGameObject;
                 }
-                else if (!string.IsNullOrEmpty(order.HeadResName))
+                else if (!string.IsNullOrEmpty(order.HeadResName) && extractor is ModelExtractor)
                 {
                     headModel = (extractor as ModelExtractor).TotalModel;
                 }
