@@ -42,6 +42,11 @@ namespace RoleCreation
         /// </summary>
         private void AttachComponent(GameObject body, ModelOrder order)
         {
+            if (body == null)
+            {
+                Logger.LogError("Model body load faild the name is " + order.RoleName);
+                return;
+            }
             Animator animator = body.GetComponent<Animator>();
             if (!animator)
             {
