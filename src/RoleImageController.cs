@@ -53,11 +53,12 @@ public class RoleImageController : MonoBehaviour
         var data = ResourceMgr.LoadAsset<Charac2DView>(AssetManage.AssetType.Prefab, CharacTmp);
         // The prefab name is recorded so OnDestroy can unload it with the rest of the cache.
         assetCache.Cache(AssetManage.AssetType.Prefab, CharacTmp);
-        // The slot's old view is overwritten here without being destroyed.
+        // The slot's old view is destroyed before the new one takes its place.
         switch (position)
         {
             case ScenarioCharac2DPos.Left:
                 {
+                    if (left != null) Destroy(left.gameObject);
                     left = data;
                     ResetParent(data.transform, Left);
 
@@ -65,6 +66,7 @@ public class RoleImageController : MonoBehaviour
                 }
             case ScenarioCharac2DPos.Right:
                 {
+                    if (right != null) Destroy(right.gameObject);
                     right = data;
                     ResetParent(data.transform, Right);
                
@@ -72,6 +74,7 @@ public class RoleImageController : MonoBehaviour
                 }
             case ScenarioCharac2DPos.LeftPet:
                 {
+                    if (leftPet != null) Destroy(leftPet.gameObject);
                     leftPet = data;
                     ResetParent(data.transform, LeftPet);
                 
@@ -79,6 +82,7 @@ public class RoleImageController : MonoBehaviour
                 }
             case ScenarioCharac2DPos.RightPet:
                 {
+                    if (rightPet != null) Destroy(rightPet.gameObject);
                     rightPet = data;
                     ResetParent(data.transform, RightPet);
                     break;
