@@ -284,8 +284,8 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
     public void OnBuyTipsRsp(Protocol proto)
     {
         var rsp = proto.GetBody() as BuyDressTipsRsp;
-        // Replies that arrive before a level was loaded are dropped.
-        if (null == rsp || null == curOtomeLevel)
+        // Replies without a body are dropped.
+        if (null == rsp)
         {
             return;
         }
@@ -299,7 +299,8 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
         switch (rsp.tipsType)
         {
             case EDressTipsType.Fuzzy:
-                curOtomeLevel.HasBuyFuzzyTips = true;
+                if (null != curOtomeLevel)
+                    curOtomeLevel.HasBuyFuzzyTips = true;
                 PayTipsOne.SetActive(true);
                 // Colliders stay off until Update finishes the mask slide, blocking clicks
                 // mid-animation.
@@ -310,7 +311,8 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
                 break;
 
             case EDressTipsType.Primary:
-                curOtomeLevel.HasBuyPrimaryTips = true;
+                if (null != curOtomeLevel)
+                    curOtomeLevel.HasBuyPrimaryTips = true;
                 PayTipsTwo.SetActive(true);
                 secondBuyBtn.GetComponent<Collider>().enabled = false;
                 PayTipsTwo.GetComponent<Collider>().enabled = false;
@@ -319,7 +321,8 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
 
             case EDressTipsType.Advanced:
 
-                curOtomeLevel.HasBuyAdvancedTips = true;
+                if (null != curOtomeLevel)
+                    curOtomeLevel.HasBuyAdvancedTips = true;
                 PayTipsThree.SetActive(true);
                 thirdBuyBtn.GetComponent<Collider>().enabled = false;
                 PayTipsThree.GetComponent<Collider>().enabled = false;
