@@ -197,6 +197,7 @@ public class ScenarioController : UiLogicBase {
         {
             isCanEnterScenario = false;
             errorDes = string.Format(GameConstDB.Instance.GetConstByKey("CantnotfindLevelData"), levelId);
+            TipsManager.Instance.ShowTips(TipsType.Sure, errorDes, ExitScenario, null, true);
         }
 
         if (isCanEnterScenario)
@@ -277,6 +278,8 @@ public class ScenarioController : UiLogicBase {
 	        while (itor.MoveNext()) {
 		        yield return null;
 	        }
+            if (!isCanEnterScenario)
+                yield break;
             LevelData leveldata = SingletonVirtualDataBase<LevelDB>.Instance.GetLevelById(levelId);
             if (mUICtrl.ScenarioDesLabel != null)
             {
@@ -1216,7 +1219,8 @@ public class ScenarioController : UiLogicBase {
         SceneManager.CurScene = GameScene.Scenario;
         GameMainController.Instance.CurGameState = GameState.Scenario;
         mUICtrl.ResetBarrageBtnCool();
-        mUICtrl.InitScenarioBtnPart(!otomeLevelData.IsFirstTimeRemainScenario);
+        if (otomeLevelData != null)
+            mUICtrl.InitScenarioBtnPart(!otomeLevelData.IsFirstTimeRemainScenario);
         var itor = InitPart();
         while (itor.MoveNext())
         {
@@ -1345,10 +1349,10 @@ public class ScenarioController : UiLogicBase {
 
 	public void RemoveModel(string name) {
 		if (!string.IsNullOrEmpty(name)) {
-			// The model is destroyed but its entry stays in extraModels until ClearPrevScene
-			// clears the list.
+			// The model is destroyed and its entry is removed from extraModels.
 			GameObject go = extraModels.Find(m => m.name == name);
 			if (go) {
+				extraModels.Remove(go);
 				Destroy(go);
 			} else {
 				Logger.Log("You want to remove model is not found the name is " + name);
