@@ -104,11 +104,10 @@ public class ScoreBar : MonoBehaviour
                }
                Slider.value = 0;
                curPoints -= EachLayerPoint;
-               // If the leftover is still larger than one layer, progress goes above 1 and the
-               // slider stays capped at full without wrapping again.
+               // If the leftover is still larger than one layer, the bar fills and wraps again.
                progress = curPoints / EachLayerPoint;
-               isOver = false;
-               isMove = true;
+               isOver = curPoints > EachLayerPoint;
+               isMove = !isOver;
            }
        }
 
