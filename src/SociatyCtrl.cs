@@ -906,13 +906,11 @@ public class SociatyCtrl : UiLogicBase
 
     void DecoratorToJumboCourt()
     {
-        InitSociaty();
         ShowMall(SociatyMallCtrl.MallPage.JumpoCourt);
     }
 
     void DecoratorShowTaoleleView()
     {
-        InitSociaty();
         ShowMall(SociatyMallCtrl.MallPage.Taolele);
     }
 
