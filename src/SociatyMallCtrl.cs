@@ -159,6 +159,7 @@ public class SociatyMallCtrl : NetworkBehaviour
     private void BackAction()
     {
         ClearNetData();
+        curPage = MallPage.Main;
         mallMainView.HideMainPage();
         Messenger<MsgSociaty>.Broadcast(MsgSociaty.QuitModule);
     }
