@@ -66,7 +66,10 @@ public class SpaceTransform
 
         //将视平面坐标转换为空间坐标，并匹配到包含匹配目标的平面
         var pointInSpace = UnprojectToPlane(destPlane, camera, camera.ViewportToScreenPoint(viewport));
-        pointInSpace.z = pointInSpace.z * zFlag;
+        if (zFlag < 0)
+        {
+            pointInSpace = GetSymmetryPoint(AxialComponent.Z, pointInSpace, camera.transform.position);
+        }
         return pointInSpace;
     }
 
