@@ -251,6 +251,10 @@ public class Timer : MonoBehaviour
             get { return isPause; }
             set 
             { 
+                if (isPause == value)
+                {
+                    return;
+                }
                 isPause = value;
                 if (isPause)
                 {
