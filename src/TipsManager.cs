@@ -96,8 +96,10 @@ public class TipsManager : MonoBehaviour
             }
         }
 
-        // The index advances even if no tip could be loaded, and the call below then runs on a
-        // null controller.
+        // The index advances only when a tip could be loaded.
+        if (tips == null)
+            return null;
+
         m_CurIndex++;
 
         tips.SetTipsInfo(type, info, okHandler, cancelHandler, useScale, strOK, strCancel);
