@@ -253,6 +253,10 @@ public class TreasureBoxCtrl : UiLogicBase
                 GlobalFunc.ShowNetworkError(rsp.errCode);
             }
             Logger.LogError("TreasureBoxInfoRsp  is null or error.");
+            if (!isGetRsp)
+            {
+                NetworkLogic.SendProto(new TreasureBoxInfoReq(), true);
+            }
         }
     }
 
