@@ -268,8 +268,7 @@ public class TreasureBoxMallCtrl : UiLogicBase, IMallCtrl
         {
             tipMsg = GameConstDB.Instance.GetConstByKey("MallCartSelectNull");
         }
-        else if (GameMainController.Instance.MainActorAttr.TreasureBoxToken < cartLogic.CartTotalPrice(RewardType.FourClove)&&
-            GameMainController.Instance.MainActorAttr.TreasureBoxToken>0)
+        else if (GameMainController.Instance.MainActorAttr.TreasureBoxToken < cartLogic.CartTotalPrice(RewardType.FourClove))
         {
             tipMsg = GameConstDB.Instance.GetConstByKey("TokenNotEnough");
         }
