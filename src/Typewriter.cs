@@ -60,7 +60,7 @@ public class Typewriter : MonoBehaviour
                 // a partial tag never reaches the label.
                 if (mFullText[mCurrentOffset] == '[')
                 {
-                    while (true)
+                    while (mCurrentOffset + 1 < mFullText.Length)
                     {
                         ++mCurrentOffset;
                         currentText.Append(mFullText[mCurrentOffset]);
