@@ -35,6 +35,7 @@ public class UIBoyfriendWorkCtrlVertical : NetworkBehaviour
     [SerializeField]
     UILabel countdownLabel;
     public static WaitForSeconds RefreshInterval = new WaitForSeconds(0.2f);
+    Coroutine refreshRoutine;
     //incoming state
     GameObject incomingStateView;
     [SerializeField]
@@ -194,8 +195,10 @@ public class UIBoyfriendWorkCtrlVertical : NetworkBehaviour
 
     public void ShowBusyView()
     {
-        // Every call starts one more refresh coroutine; ShowView runs again on each work update.
-        StartCoroutine(_RefreshLabel());
+        // Each call replaces the running refresh coroutine; ShowView runs again on each work update.
+        if (null != refreshRoutine)
+            StopCoroutine(refreshRoutine);
+        refreshRoutine = StartCoroutine(_RefreshLabel());
 
         busyStateView.SetActive(true);
     }
