@@ -304,6 +304,11 @@ public class UIDateMapCtrlVertical : NetworkBehaviour, IMiniGameHolder, ITaskPla
             scenarioCtrl.FavorTipsCtrl = logicCtrl.FavorTipsCtrl;
             scenarioCtrl.ShowScenarioAward(awards, dsd.RewardFavorDegree, eventBlock);
         }
+        else
+        {
+            GlobalFunc.ShowNetworkError(rsp.ErrCode);
+            OnClickEventBlock();
+        }
     }
 
     private void _OnBuyDatingCountRsp(Protocol msgentry)
