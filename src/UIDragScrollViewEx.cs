@@ -108,13 +108,13 @@ public class UIDragScrollViewEx : MonoBehaviour
             // Past the limit, the content is moved back so the offset equals the limit exactly.
             // Dragging is skipped for this event. Each axis is corrected only if that axis exceeds
             // the limit.
-            if (offset.x <= -m_InverseLimit || offset.y <= -m_InverseLimit)
+            if (offset.x < -m_InverseLimit || offset.y < -m_InverseLimit)
             {
-                if (offset.x <= -m_InverseLimit)
+                if (offset.x < -m_InverseLimit)
                 {
                     mScroll.MoveRelative(new Vector2(offset.x + m_InverseLimit, 0f));
                 }
-                if (offset.y <= -m_InverseLimit)
+                if (offset.y < -m_InverseLimit)
                 {
                     mScroll.MoveRelative(new Vector2(0f, offset.y + m_InverseLimit));
                 }
@@ -123,13 +123,13 @@ public class UIDragScrollViewEx : MonoBehaviour
         }
         if(m_ForwardLimit != 0)
         {
-            if (offset.x >= m_ForwardLimit || offset.y >= m_ForwardLimit)
+            if (offset.x > m_ForwardLimit || offset.y > m_ForwardLimit)
             {
-                if (offset.x >= m_ForwardLimit)
+                if (offset.x > m_ForwardLimit)
                 {
                     mScroll.MoveRelative(new Vector2(offset.x - m_ForwardLimit, 0f));
                 }
-                if (offset.y >= m_ForwardLimit)
+                if (offset.y > m_ForwardLimit)
                 {
                     mScroll.MoveRelative(new Vector2(0f, offset.y - m_ForwardLimit));
                 }
