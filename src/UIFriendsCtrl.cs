@@ -49,6 +49,7 @@ public class UIFriendsCtrl : UiLogicBase
     [SerializeField]
     private UIFriendSearchView searchView;
     private bool isShowSearchResult;
+    private bool searchFailed;
 
     /// <summary>
     /// 好友申请界面
@@ -240,7 +241,7 @@ public class UIFriendsCtrl : UiLogicBase
 
         // The model must first exist and then finish processing before the loading screen is
         // hidden.
-        while (!player.IsCreated)
+        while (!player.IsCreated && !(waitSearchResult && searchFailed))
         {
             yield return null;
         }
@@ -685,6 +686,7 @@ public class UIFriendsCtrl : UiLogicBase
 
         // Set even on failure, so the wait in HandleItemSrcBack always ends once a reply arrives.
         isShowSearchResult = true;
+        searchFailed = rsp.error != Error.ErrorID.NoError;
         addView.HideMain();
         addView.SetNoApplyTipsFalse();
         ExitRecommend();
