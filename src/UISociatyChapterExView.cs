@@ -70,6 +70,7 @@ public class UISociatyChapterExView : MonoBehaviour
 
     void OnDestroy()
     {
+        DetachHanlder();
         assetCache.UnloadAll();
     }
 
