@@ -293,8 +293,8 @@ public class UIWrapGrid : UIGrid
         }
         else
         {
-            var yCount = maxPerLine > 0 ? ((count + maxPerLine - 1) / maxPerLine) : 1;
-            var xCount = maxPerLine > 0 ? Mathf.Min(maxPerLine, MaxValidRealIdx) : MaxValidRealIdx;
+            var xCount = maxPerLine > 0 ? ((count + maxPerLine - 1) / maxPerLine) : 1;
+            var yCount = maxPerLine > 0 ? Mathf.Min(maxPerLine, MaxValidRealIdx) : MaxValidRealIdx;
 
 
             v.x = Mathf.Lerp(0f, xCount * cellWidth, po.x);
