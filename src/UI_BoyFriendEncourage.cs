@@ -38,7 +38,16 @@ public class UI_BoyFriendEncourage : MonoBehaviour
 
     public void OnClickBlock()
     {
-        // The popup is hidden and CloseCallback fires only after the hide tween ends.
+        // Without a tween the popup is hidden at once; otherwise it is hidden and CloseCallback fires only after the hide tween ends.
+        if (m_TweenCtrl == null)
+        {
+            gameObject.SetActive(false);
+            if (CloseCallback != null)
+            {
+                CloseCallback();
+            }
+            return;
+        }
         m_TweenCtrl.HideTweenControl(() => 
         {
             gameObject.SetActive(false);
