@@ -61,9 +61,11 @@ public class UI_CommonDisplayItem : MonoBehaviour
         }
         else
         {
-            // A nonzero value is taken as the token amount itself; when value is zero the count is
-            // shown instead. For example value 50, count 1 shows 50.
-            int tokenCount = reawrdItem.value != 0 ? reawrdItem.value : reawrdItem.count;  //PK代币 直接返回的就是代币的量 来自关卡挑战里面获得的， 其他的 返回的count 是要乘以value的
+            // For PK points a nonzero value is taken as the token amount itself; for other tokens a
+            // nonzero value is multiplied by the count, a count of 0 counting as 1 as the server
+            // grants it. When value is zero the count is shown instead. For example value 50,
+            // count 3 shows 150.
+            int tokenCount = reawrdItem.value != 0 ? (reawrdItem.type == Protocols.RewardType.PKPoint ? reawrdItem.value : reawrdItem.value * Mathf.Max(1, reawrdItem.count)) : reawrdItem.count;  //PK代币 直接返回的就是代币的量 来自关卡挑战里面获得的， 其他的 返回的count 是要乘以value的
             InitTokenInfo(reawrdItem.type, tokenCount);  
         }
     }
