@@ -50,8 +50,7 @@ public class UI_OriginShow : NetworkBehaviour
         }
         
         this.itemSrcInfo = itemSrcInfo;
-        // srcData can be null here. ShowSrcState checks for that, but OnClickBtn switches on
-        // srcData.Scene without a null check.
+        // srcData can be null here. ShowSrcState and OnClickBtn both check for that.
         srcData = SourceDB.Instance.GetSourceData(itemSrcInfo.SrcScene);
 
         if (null == srcData)
@@ -394,7 +393,7 @@ public class UI_OriginShow : NetworkBehaviour
     /// </summary>
     public void OnClickBtn()
     {
-        if (!GlobalFunc.CheckField("UI_OriginShow.OnClickBtn", this.itemSrcInfo))
+        if (!GlobalFunc.CheckField("UI_OriginShow.OnClickBtn", this.itemSrcInfo) || null == srcData)
         {
             return;
         }
