@@ -18,6 +18,8 @@ public class UI_SpriteNumberController : MonoBehaviour
     private bool m_PixelPerfect;
 
     private string Inputstring;
+    private bool m_TitleOriginSaved;
+    private Vector3 m_TitleOrigin;
     #endregion
 
     #region function
@@ -104,8 +106,13 @@ public class UI_SpriteNumberController : MonoBehaviour
                 var titlelength = m_TitleLabelPrefab.width;
                 // Shifts the title left by half of digits width plus title width minus 80.
                 // Example: 3 digits of width 20 and a title of width 60 give (60 + 60 - 80) / 2 =
-                // 20. The shift accumulates on each call.
-                m_TitleLabelPrefab.transform.localPosition -= new Vector3(((float)framelength + (float)titlelength - 80)/2, 0, 0);
+                // 20. The shift is taken from the title's first position on each call.
+                if (!m_TitleOriginSaved)
+                {
+                    m_TitleOrigin = m_TitleLabelPrefab.transform.localPosition;
+                    m_TitleOriginSaved = true;
+                }
+                m_TitleLabelPrefab.transform.localPosition = m_TitleOrigin - new Vector3(((float)framelength + (float)titlelength - 80)/2, 0, 0);
             }
         }
         else
@@ -134,7 +141,7 @@ public class UI_SpriteNumberController : MonoBehaviour
 
     /// <summary>
     /// The title is kept in a field, so every later ShowNumber call on this instance shows it again
-    /// and moves the label once more.
+    /// and positions the label again.
     /// </summary>
     public void ShowNumberWithTitle(int num, string titlestring)
     {
