@@ -28,6 +28,21 @@ public class UI_itemskill : MonoBehaviour
 	private SkillItemdata nextSkillItemdata;
 	private string CannotUseBtnSpritename = "btn-sgrey";
 	private string useBtnSpriteName = "btn-sgreen";
+	private bool m_desDefaultsSaved;
+	private int m_desFontSize;
+	private Vector3 m_desPosition;
+
+	private void RestoreDesDefaults()
+	{
+		if (!m_desDefaultsSaved)
+		{
+			m_desFontSize = NeedSkilllevelDes.fontSize;
+			m_desPosition = NeedSkilllevelDes.transform.localPosition;
+			m_desDefaultsSaved = true;
+		}
+		NeedSkilllevelDes.fontSize = m_desFontSize;
+		NeedSkilllevelDes.transform.localPosition = m_desPosition;
+	}
 
 	private PlayerAttribute mplayerAttr
 	{
@@ -78,6 +93,7 @@ public class UI_itemskill : MonoBehaviour
 		m_ItemName.text = m_skillData.Name;
 		currentLevel.text = "Lv." + m_skillData.level;
 		CostType.gameObject.SetActive(true);
+		RestoreDesDefaults();
 		// Locked skills show only the player level needed to unlock them and return before the
 		// icon is set.
 		if (!m_skillData.ifunlock)
@@ -101,8 +117,8 @@ public class UI_itemskill : MonoBehaviour
 			NeedSkilllevelDes.gameObject.SetActive(true);
 			NeedSkilllevelDes.text = GameConstDB.Instance.GetConstByKey("HasFullLevel");
 			NeedSkilllevelDes.fontSize = 28;
-			// This offset adds up on each refresh of a tile at maximum level.
-			NeedSkilllevelDes.transform.localPosition += Vector3.up * 15f;
+			// This offset is applied from the label's original position on each refresh.
+			NeedSkilllevelDes.transform.localPosition = m_desPosition + Vector3.up * 15f;
 			return;
 		}
 		nextSkillItemdata = SkillDB.Instance.getSkillItemById(nextLevelID);
