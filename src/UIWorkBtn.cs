@@ -15,6 +15,7 @@ public class UIWorkBtn: MonoStateBase
     int curBoyFriendId;
 
     public static WaitForSeconds Interval = new WaitForSeconds(0.5f);
+    Coroutine refreshRoutine;
 
     /// <summary>
     /// Returns until OnEnable has read a positive partner id, so state pushed before that is
@@ -39,9 +40,10 @@ public class UIWorkBtn: MonoStateBase
         switch (info.WorkState)
         {
             case EBoyFriendWorkState.Busy:
-                // A new coroutine starts on each Busy notify while earlier ones keep running until
-                // their deadline passes.
-                StartCoroutine(RefreshLabel(info));
+                // Each Busy notify replaces the running countdown.
+                if (null != refreshRoutine)
+                    StopCoroutine(refreshRoutine);
+                refreshRoutine = StartCoroutine(RefreshLabel(info));
                 break;
             case EBoyFriendWorkState.Incoming:
                 canRecieveMark.SetActive(true);
