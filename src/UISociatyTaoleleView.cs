@@ -263,6 +263,14 @@ public class UISociatyTaoleleView : MonoBehaviour
         gameObject.SetActive(true);
     }
 
+    void OnDestroy()
+    {
+        if (itemUpdateTag != null)
+        {
+            EventController.Instance.EventSystem.DetachHandler(itemUpdateTag);
+        }
+    }
+
     public void HideView()
     {
         if (itemUpdateTag != null)
