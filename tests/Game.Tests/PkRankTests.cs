@@ -58,6 +58,15 @@ public class PkRankTests
     }
 
     [Fact]
+    public void AStartTheServerRefusesForAttemptsUsedUpWhileDressingLeadsBackToTheMainScreen()
+    {
+        string[] s = Screens("click Main/Start\nwait 4\nclick Completion/Dressing\nwait 3\nclick DebugUtilsController(Clone)/GMBtn\nwait 0.5\n"
+            + "type DebugUtilsController(Clone)/GMMenu/Input AddPKCount -5\nwait 1\nclick DebugUtilsController(Clone)/GMBtn\nwait 0.5\nclick Bag/UI/Save\nwait 8\nshow\n");
+        Assert.Contains("Match/Main/Times: label \"0/5\"", s[0]);
+        Assert.Contains("Match/Main/Back: button", s[0]);
+    }
+
+    [Fact]
     public void ThePkMallTakesPkPointsForItsGoodsAndShowsTheTipWhenTheyAreShort()
     {
         string[] s = Screens("click Main/MallBtn\nwait 5\nshow\nclick Detail/BuyNow\nwait 1\nclick BuyNow/Content/Sure\nwait 1\nshow\n"
