@@ -223,6 +223,15 @@ public class BoyfriendTests
                 {
                     matched.Add(a);
                     matched.Add(b);
+                    if (!win && matched.Count == 2)
+                    {
+                        // A matched pair takes no more clicks: turning it up again adds nothing to the score bar.
+                        string bar = Regex.Escape(Chess) + "Progress: progressbar .*";
+                        string before = Regex.Match(game.Show("wait 0.4\n"), bar).Value;
+                        screen = game.Show("click " + Chess + "Grid/Card_" + a + "\nwait 0.2\nclick " + Chess + "Grid/Card_" + b + "\nwait 0.6\n");
+                        Assert.NotEqual("", before);
+                        Assert.Equal(before, Regex.Match(screen, bar).Value);
+                    }
                 }
                 settle = "wait 0.4\n";
             }
