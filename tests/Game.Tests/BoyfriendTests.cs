@@ -167,6 +167,8 @@ public class BoyfriendTests
             // Four right picks (10 each on level 1), then the clock runs out: 40 is grade A.
             game.Show("click DateMap/Rank/Close\nwait 0.3\n");
             PlayEyesight(game, 4, 0);
+            // All three hints used up: the hint button goes, and comes back with the count in the next game.
+            Assert.DoesNotContain("EyesightGame(Clone)/Game/Hint", game.Show(string.Concat(Enumerable.Repeat("click EyesightGame(Clone)/Game/Hint\nwait 0.1\n", 3))));
             Assert.Contains("Template_Tips/Content: label \"You got A!\"", game.Show("wait 16\n"));
             Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_2", game.Show("click Template_Tips/OK\nwait 0.5\n"));
             string award = game.Show("wait 2\n");
@@ -180,6 +182,7 @@ public class BoyfriendTests
             game.Show("click DateMap/Map/Grid/Area_0\nwait 0.5\nclick Template_Tips/Yes\nwait 1\n");
             string lost = PlayEyesight(game, 0, 3);
             Assert.Contains("EyesightGame(Clone)/Game/Lives: label \"0\"", lost);
+            Assert.Contains("EyesightGame(Clone)/Game/Hint/Count: label \"3\"", lost);
             Assert.Contains("Template_Tips/Content: label \"You got F!\"", lost);
             Assert.Contains("FavorTips/Grid/Digit(Clone): sprite favor_num_5", game.Show("click Template_Tips/OK\nwait 0.5\n"));
             Assert.DoesNotContain("AwardItem/", game.Show("wait 2.5\n"));
