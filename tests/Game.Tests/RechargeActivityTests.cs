@@ -73,6 +73,17 @@ public class RechargeActivityTests
     }
 
     [Fact]
+    public void AfterTodaysRechargeTheRedPacketIsTakenDoubleAndItsPopupShowsTheDoubledDiamonds()
+    {
+        const string Packet = Items + "UI_RedPacket/Choose/";
+        string[] s = Screens(PlayerRun.Run(server => MallPayHandlers.MarkPaidForTest(server, "alice", 5), PlayerRun.LoginAs("alice", "alice123") + "show\n#pause\n" + Centre + Open(18)
+            + "click UI_RedPacket/Get/Take\nwait 2\nclick UI_RedPacket/Open/Open\nwait 2\nshow\nclick UI_RedPacket/Choose/Double\nwait 2\nshow\nquit\n"));
+        int gift = Label(s[2], Packet + "Diamonds");
+        Assert.Contains("AwardItem/Popup/Name: label \"" + gift * 2 + "Diamonds\"", s[3]);
+        Assert.Contains("PlayerInfoUI/Diamond: label \"" + (Label(s[2], "PlayerInfoUI/Diamond") + gift * 2) + "\"", s[3]);
+    }
+
+    [Fact]
     public void PaidActivitiesReachThePayCallOrTheRechargePanelAndStayUnclaimedWhileTheRedPacketIsTakenDirectly()
     {
         const string Packet = Items + "UI_RedPacket/Choose/";
