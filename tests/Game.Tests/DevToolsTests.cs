@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The GM panel (J64) as a tester uses it after login, and the import/export rules of the editor tooling (J65).
+/// The GM panel as a tester uses it after login, and the import/export rules of the editor tooling.
 /// </summary>
 [Collection("EngineHost")]
 public class DevToolsTests

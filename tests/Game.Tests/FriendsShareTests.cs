@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Friends (J31) from the Hall's friends button and the share popup (J37) from the dressing room's share button, as a
+/// Friends from the Hall's friends button and the share popup from the dressing room's share button, as a
 /// user runs them against the server stand-in's seed (alice: friends Carol and Erin, Dora has applied, Mia is neither).
 /// </summary>
 public class FriendsShareTests

@@ -8,7 +8,7 @@ using Xunit;
 using static Protocols.Error;
 
 /// <summary>
-/// The guild (J32-J36) as its members run it from the Hall's guild button: the seed guild "Rose Garden" (gwen
+/// The guild as its members run it from the Hall's guild button: the seed guild "Rose Garden" (gwen
 /// president, ivy vice president, jade member); alice has no guild.
 /// </summary>
 public class GuildTests

@@ -8,7 +8,7 @@ using Xunit;
 using static Protocols.Error;
 
 /// <summary>
-/// The workshop (J17-J19) as a user runs it, from the Hall's workshop menu; and the server's rules for it.
+/// The workshop as a user runs it, from the Hall's workshop menu; and the server's rules for it.
 /// </summary>
 public class ManufactureTests
 {

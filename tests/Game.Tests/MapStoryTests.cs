@@ -8,7 +8,7 @@ using Xunit;
 using static Protocols.Error;
 
 /// <summary>
-/// The story map and its levels (J13) and the story played from it (J14), as a user runs them from the Hall's story
+/// The story map and its levels and the story played from it, as a user runs them from the Hall's story
 /// button; and the server's rules for them.
 /// </summary>
 public class MapStoryTests

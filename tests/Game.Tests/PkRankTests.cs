@@ -7,7 +7,7 @@ using Xunit;
 using static Protocols.Error;
 
 /// <summary>
-/// The PK duel (J28), the PK mall (J29) and the leaderboards (J30) as a user runs them from the Hall's PK button; and
+/// The PK duel, the PK mall and the leaderboards as a user runs them from the Hall's PK button; and
 /// the server's rules for them.
 /// </summary>
 public class PkRankTests

@@ -4,7 +4,7 @@ using System.Text;
 using Xunit;
 
 /// <summary>
-/// The treasure box (J25) and its exchange mall (J26) as a user runs them, from the Hall's jewel button.
+/// The treasure box and its exchange mall as a user runs them, from the Hall's jewel button.
 /// </summary>
 public class TreasureBoxTests
 {
