@@ -218,17 +218,17 @@ public sealed class BoyFriendNetworkDB : AspectBase
     /// </summary>
     public Vector2 GetBFCollectRate()
     {
-        Vector2 vector2 = Vector2.zero;
+        Vector2 counts = Vector2.zero;
         foreach (var data in BoyFriendList)
         {
             switch (data.CurBoyFriendState)
             {
                 case EObjectLockState.Waiting: continue;
-                case EObjectLockState.Unlock: vector2.x++; break;
+                case EObjectLockState.Unlock: counts.x++; break;
             }
-            vector2.y++;
+            counts.y++;
         }
-        return vector2;
+        return counts;
     }
 
     public void UpdateWorkFinishCount(BoyFriendWorkInfo workInfo)

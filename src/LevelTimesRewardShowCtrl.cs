@@ -168,12 +168,12 @@ public class LevelTimesRewardShowCtrl : MonoBehaviour
 			{
 				childObj.SetActive(true);
 				TimeSpan timeSpan = dictionary[0].Value - DateTime.Now;
-				int num = UnityEngine.Mathf.Max(0, timeSpan.Days);
+				int days = UnityEngine.Mathf.Max(0, timeSpan.Days);
 				// Days fold into the hour field, e.g. 1 day 3 h 5 min 9 s shows as 27:05:09.
-				int minutes = UnityEngine.Mathf.Max(0, timeSpan.Hours) + num * 24;
-				int minutes2 = UnityEngine.Mathf.Max(0, timeSpan.Minutes);
+				int hours = UnityEngine.Mathf.Max(0, timeSpan.Hours) + days * 24;
+				int minutes = UnityEngine.Mathf.Max(0, timeSpan.Minutes);
 				int seconds = UnityEngine.Mathf.Max(0, timeSpan.Seconds);
-				TimeLab.text = string.Format("{0}:{1:D02}:{2:D02}", minutes, minutes2, seconds);
+				TimeLab.text = string.Format("{0}:{1:D02}:{2:D02}", hours, minutes, seconds);
 			}
 			else
 			{

@@ -70,9 +70,9 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
     /// Slide timers for the three masks; any value of 1 or more means idle, and a purchase resets
     /// it to 0.
     /// </summary>
-    private float isClick1 = 1.0f;
-    private float isClick2 = 1.0f;
-    private float isClick3 = 1.0f;
+    private float mask1SlideTime = 1.0f;
+    private float mask2SlideTime = 1.0f;
+    private float mask3SlideTime = 1.0f;
 
     /// <summary>
     /// 穿戴按钮
@@ -307,7 +307,7 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
                 firstBuyBtn.GetComponent<Collider>().enabled = false;
                 PayTipsOne.GetComponent<Collider>().enabled = false;
                 // Restarts the one-second slide in Update.
-                isClick1 = 0;
+                mask1SlideTime = 0;
                 break;
 
             case EDressTipsType.Primary:
@@ -316,7 +316,7 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
                 PayTipsTwo.SetActive(true);
                 secondBuyBtn.GetComponent<Collider>().enabled = false;
                 PayTipsTwo.GetComponent<Collider>().enabled = false;
-                isClick2 = 0;
+                mask2SlideTime = 0;
                 break;
 
             case EDressTipsType.Advanced:
@@ -326,7 +326,7 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
                 PayTipsThree.SetActive(true);
                 thirdBuyBtn.GetComponent<Collider>().enabled = false;
                 PayTipsThree.GetComponent<Collider>().enabled = false;
-                isClick3 = 0;
+                mask3SlideTime = 0;
                 break;
 
             default:
@@ -465,30 +465,30 @@ public class ScenarioBuyTipsControl : NetworkBehaviour
     {
         // The mask moves from x -490 to -60 in the first half second (t = 2 * timer, clamped at
         // 1), then rests for the other half before its collider comes back.
-        if (isClick1 < 1)
+        if (mask1SlideTime < 1)
         {
-            mask1.localPosition = new Vector3(Mathf.Lerp(-490.0f, -60.0f, 2.0f * isClick1), 0, 300);
-            isClick1 += Time.deltaTime;
+            mask1.localPosition = new Vector3(Mathf.Lerp(-490.0f, -60.0f, 2.0f * mask1SlideTime), 0, 300);
+            mask1SlideTime += Time.deltaTime;
         }
         else
         {
             PayTipsOne.GetComponent<Collider>().enabled = true;
         }
 
-        if (isClick2 < 1)
+        if (mask2SlideTime < 1)
         {
-            mask2.localPosition = new Vector3(Mathf.Lerp(-490.0f, -60.0f, 2.0f * isClick2), 0, 300);
-            isClick2 += Time.deltaTime;
+            mask2.localPosition = new Vector3(Mathf.Lerp(-490.0f, -60.0f, 2.0f * mask2SlideTime), 0, 300);
+            mask2SlideTime += Time.deltaTime;
         }
         else
         {
             PayTipsTwo.GetComponent<Collider>().enabled = true;
         }
 
-        if (isClick3 < 1)
+        if (mask3SlideTime < 1)
         {
-            mask3.localPosition = new Vector3(Mathf.Lerp(-490.0f, -60.0f, 2.0f * isClick3), 0, 300);
-            isClick3 += Time.deltaTime;
+            mask3.localPosition = new Vector3(Mathf.Lerp(-490.0f, -60.0f, 2.0f * mask3SlideTime), 0, 300);
+            mask3SlideTime += Time.deltaTime;
         }
         else
         {

@@ -267,10 +267,10 @@ public class SociatyMallCtrl : NetworkBehaviour
     private void RefreshDataClick()
     {
         var dataNtf = SociatyMallNetData.Instance.TaoMallData;
-        // Despite the name, true means free refreshes remain, so the request goes out without a
-        // diamond prompt. Null stock data falls through to the paid prompt.
-        var needDiamond = dataNtf != null && dataNtf.UsedRefreshTimes < dataNtf.MaxFreeRefreshTimes;
-        if(needDiamond)
+        // True means free refreshes remain, so the request goes out without a diamond prompt. Null
+        // stock data falls through to the paid prompt.
+        var hasFreeRefresh = dataNtf != null && dataNtf.UsedRefreshTimes < dataNtf.MaxFreeRefreshTimes;
+        if(hasFreeRefresh)
         {
             UpdateTaoMallListReq();
         }

@@ -78,10 +78,9 @@ public class UIShowTarget : MonoBehaviour
         if (null == scrollView || scrollView.panel == null)
             return Vector3.zero;
 
-        // These are local corners despite the variable name. Index 0 is bottom-left and index 2 is
-        // top-right, so their average is the clip centre.
-        var worldCorners = scrollView.panel.localCorners;
-        Vector3 panelCenter = (worldCorners[2] + worldCorners[0]) * 0.5f;
+        // Index 0 is bottom-left and index 2 is top-right, so their average is the clip centre.
+        var localCorners = scrollView.panel.localCorners;
+        Vector3 panelCenter = (localCorners[2] + localCorners[0]) * 0.5f;
         Vector3 worldOffset = (targetPosInPanel - panelCenter);
         if (!scrollView.canMoveHorizontally)
         {

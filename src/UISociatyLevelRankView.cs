@@ -49,11 +49,11 @@ public class UISociatyLevelRankView : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the parameter name, this receives the player's own rank entry.
+    /// Receives the player's own rank entry.
     /// </summary>
-    private void InitSelfInfo(GuildLevelPlayer firstPassPlayer)
+    private void InitSelfInfo(GuildLevelPlayer selfPlayer)
     {
-        selfRankInfo.InitInfo(firstPassPlayer);
+        selfRankInfo.InitInfo(selfPlayer);
     }
 
     private void UpdateRankListInfo(List<GuildLevelPlayer> rankPlayers)

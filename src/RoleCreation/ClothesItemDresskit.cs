@@ -91,10 +91,9 @@ namespace RoleCreation
         }
 
         /// <summary>
-        /// Despite its name, this loads the leg/sock display model. The first skin part becomes the
-        /// sock preview object.
+        /// Loads the leg/sock display model. The first skin part becomes the sock preview object.
         /// </summary>
-        private System.Collections.IEnumerator LoadHeadModel()
+        private System.Collections.IEnumerator LoadLegModel()
         {
             string legAssetPath = GameFileUtil.GetWWWLoadPath(GameFileType.AssetBundles, "Materials/" + SocksName + ".clh", GameFileUseType.Read);
             System.Collections.IEnumerator itor = ResourceMgr.LoadModelAsset(ModelResType.Skin, legAssetPath, 
@@ -123,10 +122,9 @@ namespace RoleCreation
         }
 
         /// <summary>
-        /// Despite its name, this loads the head model, synchronously, and parents it to the bone
-        /// root.
+        /// Loads the head model, synchronously, and parents it to the bone root.
         /// </summary>
-        private void LoadLegModel()
+        private void LoadHeadModel()
         {
             string headAssetPath = GameFileUtil.GetWWWLoadPath(GameFileType.AssetBundles, "Materials/" + headName + ".clh", GameFileUseType.Read);
             MakeUpExtractor extractor = ResourceMgr.LoadModelAsset(ModelResType.Model, headAssetPath);
@@ -186,7 +184,7 @@ namespace RoleCreation
         /// </summary>
         public System.Collections.IEnumerator InitKit()
         {
-            System.Collections.IEnumerator itor = LoadHeadModel();
+            System.Collections.IEnumerator itor = LoadLegModel();
             while (itor.MoveNext())
             {
                 yield return null;
@@ -196,7 +194,7 @@ namespace RoleCreation
             {
                 yield return null;
             }
-            LoadLegModel();
+            LoadHeadModel();
             HideAuxModels();
         }
 

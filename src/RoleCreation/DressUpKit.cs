@@ -482,9 +482,9 @@ namespace RoleCreation
 		/// </summary>
 		private void ChangeBodySkin(Color skinColor, List<SkinnedMeshRenderer> skinRenderList)
 		{
-			foreach (SkinnedMeshRenderer skinRenderList2 in skinRenderList)
+			foreach (SkinnedMeshRenderer skinRender in skinRenderList)
 			{
-				Material[] materials = skinRenderList2.materials;
+				Material[] materials = skinRender.materials;
 				Material[] array = materials;
 				foreach (Material material in array)
 				{
