@@ -1253,9 +1253,9 @@ public class BagCtrl : UiLogicBase
             {
                 if (data.SuitId == suitid)
                 {
-                    foreach (int num2 in data.SuitIds)
+                    foreach (int itemId in data.SuitIds)
                     {
-                        itemById = ItemDB.Instance.GetItemById(num2);
+                        itemById = ItemDB.Instance.GetItemById(itemId);
                         if (itemById != null)
                         {
                             list.Add(itemById);
@@ -1267,9 +1267,9 @@ public class BagCtrl : UiLogicBase
         else
         {
             SuitData suitData = SuitdataDB.Instance.GetSuitData(suitid);
-            foreach (int num2 in suitData.SuitIds)
+            foreach (int itemId in suitData.SuitIds)
             {
-                itemById = ItemDB.Instance.GetItemById(num2);
+                itemById = ItemDB.Instance.GetItemById(itemId);
                 if (itemById != null)
                 {
                     list.Add(itemById);

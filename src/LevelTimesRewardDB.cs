@@ -209,16 +209,16 @@ public class LevelTimesRewardDB:AutoImportDatabase{
 		{
 			return null;
 		}
-		List<TimeStartAndEndFlag> time2 = new List<TimeStartAndEndFlag>();
+		List<TimeStartAndEndFlag> endTimes = new List<TimeStartAndEndFlag>();
 		for(int i = 0;i < data.Count; i++)
 		{
 			if(DateTime.Compare(data[i].PreTimeEndDate,data[i].PreTimeStartDate)>0)
 			{
-				time2.Add(new TimeStartAndEndFlag(){time = data[i].PreTimeEndDate,CharacterId = data[i].Chapter });
+				endTimes.Add(new TimeStartAndEndFlag(){time = data[i].PreTimeEndDate,CharacterId = data[i].Chapter });
 			}
 		}
-		time2.Sort(new TimeStartAndEndFlagCompare());
-		return time2;
+		endTimes.Sort(new TimeStartAndEndFlagCompare());
+		return endTimes;
 	}
 }
 [System.Serializable]

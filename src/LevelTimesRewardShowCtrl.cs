@@ -108,9 +108,9 @@ public class LevelTimesRewardShowCtrl : MonoBehaviour
 					list.Add(item);
 				}
 			}
-			foreach (TimeStartAndEndFlag item2 in list)
+			foreach (TimeStartAndEndFlag passed in list)
 			{
-				levelTimesRewardTime.Remove(item2);
+				levelTimesRewardTime.Remove(passed);
 			}
 		}
 		if (startTime != null && endTime != null)
@@ -123,10 +123,10 @@ public class LevelTimesRewardShowCtrl : MonoBehaviour
 					expiredRanges.Add(startTime[i], endTime[i]);
 				}
 			}
-			foreach (KeyValuePair<TimeStartAndEndFlag, TimeStartAndEndFlag> item3 in expiredRanges)
+			foreach (KeyValuePair<TimeStartAndEndFlag, TimeStartAndEndFlag> expired in expiredRanges)
 			{
-				startTime.Remove(item3.Key);
-				endTime.Remove(item3.Value);
+				startTime.Remove(expired.Key);
+				endTime.Remove(expired.Value);
 			}
 			// CombainTime appends to and sorts startTime in place, so that list is no longer
 			// start-only afterwards.
@@ -205,24 +205,24 @@ public class LevelTimesRewardShowCtrl : MonoBehaviour
 		startTime.AddRange(endTime);
 		startTime.Sort(new TimeStartAndEndFlagCompare());
 		List<KeyValuePair<DateTime, DateTime>> list = new List<KeyValuePair<DateTime, DateTime>>();
-		List<TimeStartAndEndFlag> list2 = new List<TimeStartAndEndFlag>();
-		List<TimeStartAndEndFlag> list3 = new List<TimeStartAndEndFlag>();
+		List<TimeStartAndEndFlag> starts = new List<TimeStartAndEndFlag>();
+		List<TimeStartAndEndFlag> ends = new List<TimeStartAndEndFlag>();
 		for (int i = 0; i < startTime.Count; i++)
 		{
 			if (startTime[i].flag)
 			{
-				list2.Add(startTime[i]);
+				starts.Add(startTime[i]);
 			}
 			if (!startTime[i].flag)
 			{
-				list3.Add(startTime[i]);
+				ends.Add(startTime[i]);
 			}
-			if (list2.Count > 0 && list3.Count > 0 && list2.Count == list3.Count)
+			if (starts.Count > 0 && ends.Count > 0 && starts.Count == ends.Count)
 			{
-				KeyValuePair<DateTime, DateTime> item = new KeyValuePair<DateTime, DateTime>(list2[0].time, list3[list3.Count - 1].time);
+				KeyValuePair<DateTime, DateTime> item = new KeyValuePair<DateTime, DateTime>(starts[0].time, ends[ends.Count - 1].time);
 				list.Add(item);
-				list2.Clear();
-				list3.Clear();
+				starts.Clear();
+				ends.Clear();
 			}
 		}
 		return list;

@@ -83,9 +83,9 @@ public class OtomeTake
     public void addTranslationTrack(GameObject object_window,OtomeTrack.TrackType type)
     {        
         OtomeTrack t = addTrack(type,object_window);
-        OtomeCurveClip l1 = new OtomeCurveClip();
-        l1.parentTrack = t;
-        t.clips.Add(l1);
+        OtomeCurveClip clip = new OtomeCurveClip();
+        clip.parentTrack = t;
+        t.clips.Add(clip);
     }
 
     /// <summary>

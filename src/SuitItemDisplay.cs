@@ -137,7 +137,7 @@ public class SuitItemDisplay : NetworkBehaviour
 		{
 			isLastItem = true;
 		}
-		List<DisplayItemInfo> list2 = new List<DisplayItemInfo>();
+		List<DisplayItemInfo> displayItems = new List<DisplayItemInfo>();
 		Dictionary<int, int> dictionary = new Dictionary<int, int>();
 		if (list != null)
 		{
@@ -150,24 +150,24 @@ public class SuitItemDisplay : NetworkBehaviour
 		}
 		for (int j = 0; j < suitExchangeData.ItemsList.Count; j++)
 		{
-			DisplayItemInfo item2 = default(DisplayItemInfo);
-			item2.RewardType = RewardType.Item;
-			item2.itemId = suitExchangeData.ItemsList[j];
+			DisplayItemInfo displayItem = default(DisplayItemInfo);
+			displayItem.RewardType = RewardType.Item;
+			displayItem.itemId = suitExchangeData.ItemsList[j];
 			if (dictionary.ContainsKey(suitExchangeData.ItemsList[j]))
 			{
-				item2.Count = dictionary[suitExchangeData.ItemsList[j]];
+				displayItem.Count = dictionary[suitExchangeData.ItemsList[j]];
 			}
 			else
 			{
-				item2.Count = 0;
+				displayItem.Count = 0;
 			}
-			list2.Add(item2);
+			displayItems.Add(displayItem);
 		}
 		// Pieces beyond the number of serialized slots are dropped without a warning.
-		for (int k = 0; k < list2.Count && k < SuitExchangeDisplayItem.Length; k++)
+		for (int k = 0; k < displayItems.Count && k < SuitExchangeDisplayItem.Length; k++)
 		{
 			SuitExchangeDisplayItem[k].gameObject.SetActive(true);
-			SuitExchangeDisplayItem[k].InitItem(list2[k], suitExchangeData, GetReward);
+			SuitExchangeDisplayItem[k].InitItem(displayItems[k], suitExchangeData, GetReward);
 		}
 		suitItemGrid.Reposition();
 		// The detail panel starts closed; PlayForward re-enables it.

@@ -87,18 +87,18 @@ public class Template_SuitExchangeDisplayItem : NetworkBehaviour
 		ExchangeNum = num;
 		if ((bool)toolsIcon)
 		{
-			ItemData itemById2 = ItemDB.Instance.GetItemById(suitExchangeData.ConsumeItemId);
-			if (itemById2 != null)
+			ItemData consumeItemData = ItemDB.Instance.GetItemById(suitExchangeData.ConsumeItemId);
+			if (consumeItemData != null)
 			{
-				UIAtlas atlas = AtlasHolder.GetAtlas(itemById2.atlasName);
+				UIAtlas atlas = AtlasHolder.GetAtlas(consumeItemData.atlasName);
 				if (atlas != null)
 				{
 					toolsIcon.atlas = atlas;
-					toolsIcon.spriteName = itemById2.icoName;
+					toolsIcon.spriteName = consumeItemData.icoName;
 				}
 				else
 				{
-					Logger.LogError("[LevelFall] Load atlas failed the name is " + itemById2.atlasName);
+					Logger.LogError("[LevelFall] Load atlas failed the name is " + consumeItemData.atlasName);
 				}
 			}
 		}
@@ -151,8 +151,8 @@ public class Template_SuitExchangeDisplayItem : NetworkBehaviour
 			TipsManager.Instance.ShowSmallTips(GameConstDB.Instance.GetConstByKey("LevelFallExchangeNotItems"));
 			return;
 		}
-		ItemData itemById2 = ItemDB.Instance.GetItemById(GetItemId);
-		TipsManager.Instance.ShowTips(TipsType.YesNo, str + empty + itemById2.name, OnToChargeClick);
+		ItemData getItemData = ItemDB.Instance.GetItemById(GetItemId);
+		TipsManager.Instance.ShowTips(TipsType.YesNo, str + empty + getItemData.name, OnToChargeClick);
 	}
 
 	private void OnToChargeClick()

@@ -63,9 +63,7 @@ public class TipsController : MonoBehaviour
         buttonNo.SetActive(false);
         buttonOK.SetActive(false);
 
-        TipsType type2 = type;
-
-        switch (type2)
+        switch (type)
         { //different tips style
 
             case TipsType.Sure:

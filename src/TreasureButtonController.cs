@@ -296,7 +296,7 @@ public class TreasureButtonController : MonoBehaviour
             {
                 // The division is integer before the float conversion. A real cost of 80 on a base
                 // of 100 gives 8, and so does 85.
-                float pwe = realCostValue * 10 / costValue;
+                float discountTenths = realCostValue * 10 / costValue;
                 DateTime etime;
                 // The activity wording is used only while the end time parses and is still ahead
                 // of local time.
@@ -304,16 +304,16 @@ public class TreasureButtonController : MonoBehaviour
                 {
                     if (System.DateTime.Compare(etime, System.DateTime.Now) > 0)
                     {
-                        DiscountUI.text = string.Format(GameConstDB.Instance.GetConstByKey("ActivityDiscountNumber"), pwe);
+                        DiscountUI.text = string.Format(GameConstDB.Instance.GetConstByKey("ActivityDiscountNumber"), discountTenths);
                     }
                     else
                     {
-                        DiscountUI.text = string.Format(GameConstDB.Instance.GetConstByKey("DiscountNumber"), pwe);
+                        DiscountUI.text = string.Format(GameConstDB.Instance.GetConstByKey("DiscountNumber"), discountTenths);
                     }
                 }
                 else
                 {
-                    DiscountUI.text = string.Format(GameConstDB.Instance.GetConstByKey("DiscountNumber"), pwe);
+                    DiscountUI.text = string.Format(GameConstDB.Instance.GetConstByKey("DiscountNumber"), discountTenths);
                 }
                 DiscountGO.SetActive(true);
             }

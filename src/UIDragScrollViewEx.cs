@@ -43,8 +43,8 @@ public class UIDragScrollViewEx : MonoBehaviour
                 return Vector2.zero;
             }
             Bounds bounds = mScroll.bounds;
-            Vector3 vector3 = mScroll.panel.CalculateConstrainOffset(bounds.min, bounds.max);
-            return new Vector2(vector3.x, vector3.y);
+            Vector3 offset = mScroll.panel.CalculateConstrainOffset(bounds.min, bounds.max);
+            return new Vector2(offset.x, offset.y);
         }
     }
 

@@ -110,21 +110,21 @@ public class UI_ItemShow : MonoBehaviour, IWrapGridItem<ItemData>
 	public void InitItemInfo(iData itemData, BagCtrl bagCtrl, RoleCreation.Actor fitting, bool isSuit = false)
 	{
 		m_IsSuit = isSuit;
-		ItemData itemData2 = itemData as ItemData;
+		ItemData data = itemData as ItemData;
 		if (bagCtrl != null)
 		{
 			m_LogicCtrl = bagCtrl;
 		}
-		if (itemData2 != null)
+		if (data != null)
 		{
-			m_CurItemData = itemData2;
-			Show(itemData2);
+			m_CurItemData = data;
+			Show(data);
 			// Without an actor the fitting info is not built and the used state is not refreshed.
 			if (fitting == null)
 			{
 				return;
 			}
-			m_FittingInfo = new FittingItemInfo(itemData2.id);
+			m_FittingInfo = new FittingItemInfo(data.id);
 			UpdateItemUsedState(fitting.IsOnCloth(m_FittingInfo));
 		}
 	}

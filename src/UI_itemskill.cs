@@ -125,12 +125,12 @@ public class UI_itemskill : MonoBehaviour
 		refurshCostType();
 		// The button shows once the player level meets the next level's need. It is clickable only
 		// when the cost check also passes, otherwise it turns grey and its collider is disabled.
-		bool flag = mplayerAttr.Level >= nextSkillItemdata.NeedPlayerLevel;
-		NeedSkilllevelDes.gameObject.SetActive(!flag);
-		UpGradeBtn.gameObject.SetActive(flag);
+		bool levelReached = mplayerAttr.Level >= nextSkillItemdata.NeedPlayerLevel;
+		NeedSkilllevelDes.gameObject.SetActive(!levelReached);
+		UpGradeBtn.gameObject.SetActive(levelReached);
 		NeedSkilllevelDes.text = string.Format(GameConstDB.Instance.GetConstByKey("NeedPlayerLevel"), nextSkillItemdata.NeedPlayerLevel);
-		bool flag2 = ifcanPurchase();
-		if (flag && flag2)
+		bool canPurchase = ifcanPurchase();
+		if (levelReached && canPurchase)
 		{
 			UpGradeBtn.collider.enabled = true;
 			// These child names must exist under the button, or the lookup fails.

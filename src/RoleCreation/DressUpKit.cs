@@ -252,10 +252,10 @@ namespace RoleCreation
 				}
 				else
 				{
-					Transform transform2 = this.roleBoneTrans.Find(gameObject.name);
-					if (transform2 != null)
+					Transform bone = this.roleBoneTrans.Find(gameObject.name);
+					if (bone != null)
 					{
-						gameObject.transform.parent = transform2;
+						gameObject.transform.parent = bone;
 						gameObject.transform.localPosition = Vector3.zero;
 						gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
 						gameObject.transform.localScale = Vector3.one;
@@ -526,8 +526,8 @@ namespace RoleCreation
 			}
 			else
 			{
-				ModelResType type2 = (!this.modelConfig.IsExtraType(type)) ? ModelResType.Body : ModelResType.Model;
-				IEnumerator iEnumerator = ResourceMgr.LoadModelAsset(type2, resPath, delegate(MakeUpExtractor extor)
+				ModelResType resType = (!this.modelConfig.IsExtraType(type)) ? ModelResType.Body : ModelResType.Model;
+				IEnumerator iEnumerator = ResourceMgr.LoadModelAsset(resType, resPath, delegate(MakeUpExtractor extor)
 				{
 					if (extor == null)
 					{
@@ -586,14 +586,14 @@ namespace RoleCreation
 				return;
 			}
 			MakeUpExtractor makeUpExtractor = null;
-			MakeUpExtractor makeUpExtractor2 = null;
+			MakeUpExtractor attachedExtractor = null;
 			for (int i = 0; i < attachTypes.Count; i++)
 			{
 				ItemType itemType = attachTypes[i];
 				makeUpExtractor = this.cachedExtractors[itemType];
-				this.extractors.TryGetValue(itemType, out makeUpExtractor2);
+				this.extractors.TryGetValue(itemType, out attachedExtractor);
 				this.cachedExtractors.Remove(itemType);
-				this.DetachFromBone(itemType, makeUpExtractor2);
+				this.DetachFromBone(itemType, attachedExtractor);
 				if (this.modelConfig.IsExtraType(itemType))
 				{
 					ModelConfigData modelConfig = this.modelConfig.GetModelConfig(itemType);
@@ -606,7 +606,7 @@ namespace RoleCreation
 				{
 					this.AttachBodyToBone(itemType, makeUpExtractor as SkinExtractor, skinRenderList);
 				}
-				this.ReleaseBodyPart(itemType, makeUpExtractor2);
+				this.ReleaseBodyPart(itemType, attachedExtractor);
 				this.extractors[itemType] = makeUpExtractor;
 			}
 		}

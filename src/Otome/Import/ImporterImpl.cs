@@ -387,8 +387,8 @@ namespace Otome.Import
 						{
 							// Only fields listed in fieldNeedToSerialize are restored; each
 							// converts through ChangeType recursively.
-							SpeedUpRecorder rec1 = ReflectionSpeedUp.GetSpeedUpRecorder(eleType);
-							foreach( KeyValuePair<string, FieldInfo> fInfo in rec1.fieldNeedToSerialize)
+							SpeedUpRecorder eleRecorder = ReflectionSpeedUp.GetSpeedUpRecorder(eleType);
+							foreach( KeyValuePair<string, FieldInfo> fInfo in eleRecorder.fieldNeedToSerialize)
 							{
 								string strVal = null;
 								FieldInfo fField = fInfo.Value;
