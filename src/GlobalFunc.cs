@@ -619,7 +619,7 @@ public static class GlobalFunc
         GameObject item = cache.Find(go => go != null && !go.activeSelf);
         if (item == null)
         {
-            item = UnityEngine.Object.Instantiate(prefab) as GameObject;
+            item = UnityEngine.Object.Instantiate(prefab);
             cache.Add(item);
         }
         item.SetActive(true);

@@ -149,7 +149,7 @@ public class PlayerIdleController : MonoBehaviour
             // While the body rests in Stand, a clip inserted on the face is the one watched.
             if (stateInfo.IsName(IDLE_STAND) && m_PlayerAniCtrl.faceAnimator != null && m_PlayerAniCtrl.faceAnimator.layerCount > 0)
             {
-                stateInfo = (m_PlayerAniCtrl.faceAnimator as Animator).GetCurrentAnimatorStateInfo(BODY_LAYER);
+                stateInfo = m_PlayerAniCtrl.faceAnimator.GetCurrentAnimatorStateInfo(BODY_LAYER);
             }
             // Once a non-idle body or face clip is past 90%, both animators blend back to idle.
             if (!stateInfo.IsName(IDLE_STAND)

@@ -136,7 +136,7 @@ public static class ResourceMgr
                 if (null != asset)
                 {
                     string assetName = Path.GetFileName(wwwPath);
-                    GameObject model = Object.Instantiate(asset) as GameObject;
+                    GameObject model = Object.Instantiate(asset);
                     model.name = asset.name;
                     if (type == ModelResType.Body || type == ModelResType.Skin)
                     {
@@ -194,7 +194,7 @@ public static class ResourceMgr
         {
             return asset as T;
         }
-        GameObject go = Object.Instantiate(prefab) as GameObject;
+        GameObject go = Object.Instantiate(prefab);
         go.name = prefab.name;
         if (!typeof(Component).IsAssignableFrom(typeof(T)))
         {

@@ -53,7 +53,7 @@ public static class ScenarioUtils
 
     public static ScenarioController GenScenarioUI(ScenarioController scenarioPrefab)
     {
-        return Object.Instantiate(scenarioPrefab) as ScenarioController;
+        return Object.Instantiate(scenarioPrefab);
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class UICollocationView : MonoBehaviour
             m_GridInfo.InitCallback = (ctrl, data) => ctrl.InitItem(new SItemData()
             {
                 ItemName = data.name,
-                StarLevel = (int)data.level,
+                StarLevel = data.level,
                 Atals = data.atlas,
                 ItemSpriteName = data.icoName
             });

@@ -14,7 +14,7 @@ public static class UILabelRows
         {
             if (i >= rows.Count)
             {
-                UILabel row = UnityEngine.Object.Instantiate(prefab) as UILabel;
+                UILabel row = UnityEngine.Object.Instantiate(prefab);
                 grid.AddChild(row.transform);
                 row.transform.localScale = Vector3.one;
                 rows.Add(row);

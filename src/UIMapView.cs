@@ -33,7 +33,7 @@ public class UIMapView : MonoBehaviour
         {
             if (i >= m_AreaItems.Count)
             {
-                UI_AreaShow area = Instantiate(AreaPrefab) as UI_AreaShow;
+                UI_AreaShow area = Instantiate(AreaPrefab);
                 area.name = AreaPrefab.name + "_" + i;
                 AreaGrid.AddChild(area.transform);
                 area.transform.localScale = Vector3.one;
@@ -54,7 +54,7 @@ public class UIMapView : MonoBehaviour
         {
             if (i >= m_LevelItems.Count)
             {
-                UI_ChapterShow item = Instantiate(LevelItemPrefab) as UI_ChapterShow;
+                UI_ChapterShow item = Instantiate(LevelItemPrefab);
                 item.name = LevelItemPrefab.name + "_" + i;
                 item.transform.parent = LevelRoot;
                 item.transform.localScale = Vector3.one;

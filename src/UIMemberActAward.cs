@@ -29,7 +29,7 @@ public class UIMemberActAward : MonoBehaviour
         {
             if (i >= m_Rewards.Count)
             {
-                UI_GameItem item = Instantiate(RewardPrefab) as UI_GameItem;
+                UI_GameItem item = Instantiate(RewardPrefab);
                 RewardGrid.AddChild(item.transform);
                 item.transform.localScale = Vector3.one;
                 m_Rewards.Add(item);

@@ -67,7 +67,7 @@ public class UISociatyCreateView : MonoBehaviour
         {
             if (i >= m_BadgeItems.Count)
             {
-                UISprite item = Instantiate(BadgePrefab) as UISprite;
+                UISprite item = Instantiate(BadgePrefab);
                 BadgeGrid.AddChild(item.transform);
                 item.transform.localScale = Vector3.one;
                 int index = i;

@@ -78,7 +78,7 @@ public class UISociatyMemberView : MonoBehaviour
         {
             if (i >= m_MenuButtons.Count)
             {
-                UIButton button = Instantiate(MenuButtonPrefab) as UIButton;
+                UIButton button = Instantiate(MenuButtonPrefab);
                 MenuGrid.AddChild(button.transform);
                 button.transform.localScale = Vector3.one;
                 m_MenuButtons.Add(button);

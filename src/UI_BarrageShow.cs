@@ -68,7 +68,7 @@ public class UI_BarrageShow : MonoBehaviour
         {
             return;
         }
-        UILabel item = Instantiate(ItemPrefab) as UILabel;
+        UILabel item = Instantiate(ItemPrefab);
         item.transform.parent = ItemRoot;
         item.transform.localScale = Vector3.one;
         item.transform.localPosition = new Vector3(StartX, TopY - RowHeight * m_NextRow, 0);

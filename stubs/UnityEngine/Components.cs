@@ -96,7 +96,7 @@ namespace UnityEngine
                 {
                     m_Instances = new Material[m_SharedMaterials.Length];
                     for (int i = 0; i < m_Instances.Length; i++)
-                        m_Instances[i] = m_SharedMaterials[i] != null ? (Material)Instantiate(m_SharedMaterials[i]) : null;
+                        m_Instances[i] = m_SharedMaterials[i] != null ? Instantiate(m_SharedMaterials[i]) : null;
                     m_SharedMaterials = (Material[])m_Instances.Clone();
                 }
                 return (Material[])m_Instances.Clone();

@@ -40,7 +40,7 @@ public static class NGUITools
 
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
         if (parent != null)
         {
             Transform t = go.transform;
