@@ -287,7 +287,7 @@ namespace GameServerStandIn
                 LevelData level = levels.Find(l => l.Id == row.Id);
                 OtomeLevel played = role.Level(row.Id);
                 LevelRewardItem item = new LevelRewardItem { level = row.Id, enable = played != null && played.LevelState == State.passed };
-                (level != null && level.Difficulties == 2 ? ntf.rewardsB : ntf.rewardsA).Add(item);
+                (level != null && level.Difficulties == (int)EDifficulty.High ? ntf.rewardsB : ntf.rewardsA).Add(item);
             }
             return ntf;
         }

@@ -165,7 +165,7 @@ namespace GameServerStandIn
             rsp.Scores[EItemNomarlStyle.All] = total;
             LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == level.Id);
             int reached = limits != null ? Array.FindIndex(limits.MinScores, min => total >= min) : -1;
-            rsp.Grade = reached >= 0 ? (ScoreGrade)(5 - reached) : ScoreGrade.F;
+            rsp.Grade = reached >= 0 ? (ScoreGrade)((int)ScoreGrade.S - reached) : ScoreGrade.F;
             rsp.Gold = PassGold(total);
             rsp.Exp = PassExp(rsp.Grade);
             rsp.Rewards.Add(0);
@@ -232,7 +232,7 @@ namespace GameServerStandIn
         public static int GradeScore(int levelId, ScoreGrade grade)
         {
             LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("LevelGradeDB", "LevelGrades").Find(g => g.LevelId == levelId);
-            int index = 5 - (int)grade;
+            int index = (int)ScoreGrade.S - (int)grade;
             return limits != null && index < limits.MinScores.Length ? limits.MinScores[index] : 0;
         }
 

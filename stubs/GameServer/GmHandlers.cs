@@ -136,10 +136,10 @@ namespace GameServerStandIn
                     level.Progress = level.Progress == LevelProgressState.AwardCollected ? level.Progress : LevelProgressState.Pass;
                     level.Grade = level.Grade > ScoreGrade.A ? level.Grade : ScoreGrade.A;
                 }
-                map.MaidenState = map.Levels.Values.Any(l => l.Difficulties == 1) ? State.passed : map.MaidenState;
-                map.PrincessState = map.Levels.Values.Any(l => l.Difficulties == 2) ? State.passed : map.PrincessState;
+                map.MaidenState = map.Levels.Values.Any(l => l.Difficulties == (int)EDifficulty.Normal) ? State.passed : map.MaidenState;
+                map.PrincessState = map.Levels.Values.Any(l => l.Difficulties == (int)EDifficulty.High) ? State.passed : map.PrincessState;
             }
-            int last = MallPayHandlers.Rows<LevelData>("LevelDB", "levels").Where(l => l.Difficulties == 1 && !l.IsBranch).Select(l => l.Id).DefaultIfEmpty(0).Max();
+            int last = MallPayHandlers.Rows<LevelData>("LevelDB", "levels").Where(l => l.Difficulties == (int)EDifficulty.Normal && !l.IsBranch).Select(l => l.Id).DefaultIfEmpty(0).Max();
             c.Send(new MapListUpdataNtf { mapDatas = role.Maps });
             MallPayHandlers.Apply(c, role, new Dictionary<string, int> { { "PassLevelId", Math.Max(0, last - role.Attr("PassLevelId")) } }, new Dictionary<int, int>());
         }
@@ -169,7 +169,7 @@ namespace GameServerStandIn
             List<int> unlocked = new List<int>();
             foreach (LevelData row in MallPayHandlers.Rows<LevelData>("LevelDB", "levels"))
             {
-                bool wanted = which == -2 || (which == -1 ? row.Difficulties == 1 && !row.IsBranch : row.Id == which);
+                bool wanted = which == -2 || (which == -1 ? row.Difficulties == (int)EDifficulty.Normal && !row.IsBranch : row.Id == which);
                 if (!wanted || role.Level(row.Id) != null)
                 {
                     continue;
@@ -180,7 +180,7 @@ namespace GameServerStandIn
                     map = new OtomeMapData { MaidenState = State.unlocked };
                     role.Maps[row.ChapterId] = map;
                 }
-                if (row.Difficulties == 2 && map.PrincessState == State.locked)
+                if (row.Difficulties == (int)EDifficulty.High && map.PrincessState == State.locked)
                 {
                     map.PrincessState = State.unlocked;
                 }

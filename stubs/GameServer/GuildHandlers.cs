@@ -1104,7 +1104,7 @@ namespace GameServerStandIn
             rsp.Scores[EItemNomarlStyle.All] = total;
             LevelGradeData limits = MallPayHandlers.Rows<LevelGradeData>("SociatyLevelGradeDB", "LevelGrades").Find(x => x.LevelId == level.Id);
             int reached = limits != null ? Array.FindIndex(limits.MinScores, min => total >= min) : -1;
-            rsp.Grade = reached >= 0 ? (ScoreGrade)(5 - reached) : ScoreGrade.F;
+            rsp.Grade = reached >= 0 ? (ScoreGrade)((int)ScoreGrade.S - reached) : ScoreGrade.F;
             int bonus = role.GuildPrayEnd > DateTime.Now ? Statue(g).RewardAddition : 0;
             rsp.RewardToken = total / 100 * (100 + bonus) / 100;
             rsp.RewardStone = (int)rsp.Grade;

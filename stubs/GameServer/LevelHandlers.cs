@@ -46,7 +46,7 @@ namespace GameServerStandIn
 
         static bool Limited(LevelData row)
         {
-            return row.Difficulties == 2 || row.IsBranch;
+            return row.Difficulties == (int)EDifficulty.High || row.IsBranch;
         }
 
         static int Const(string key)
@@ -347,7 +347,7 @@ namespace GameServerStandIn
             }
             if (MallPayHandlers.Rows<LevelData>("LevelDB", "levels").Where(l => l.ChapterId == row.ChapterId && l.Difficulties == row.Difficulties).All(l => role.Level(l.Id) != null && role.Level(l.Id).LevelState == State.passed))
             {
-                if (row.Difficulties == 2)
+                if (row.Difficulties == (int)EDifficulty.High)
                 {
                     map.PrincessState = State.passed;
                 }
@@ -357,7 +357,7 @@ namespace GameServerStandIn
                 }
             }
             Dictionary<string, int> attrs = new Dictionary<string, int>();
-            if (row.Difficulties == 1 && !row.IsBranch && row.Id > role.Attr("PassLevelId"))
+            if (row.Difficulties == (int)EDifficulty.Normal && !row.IsBranch && row.Id > role.Attr("PassLevelId"))
             {
                 attrs["PassLevelId"] = row.Id - role.Attr("PassLevelId");
             }

@@ -15,8 +15,8 @@ using static Protocols.Error;
 public class ActivityTests
 {
     const string Items = "Hall/UI_Activity/View/Items/";
-    const string Close7 = "click UI_SevenDayLogin/Bg/Close\nwait 1\n";
-    const string Centre = Close7 + "click Hall/UI/Activity\nwait 2\n";
+    const string CloseSevenDayLogin = "click UI_SevenDayLogin/Bg/Close\nwait 1\n";
+    const string Centre = CloseSevenDayLogin + "click Hall/UI/Activity\nwait 2\n";
     const string Popup = "click AwardItem/Popup\nwait 1\n";
 
     static string[] Screens(string output)
@@ -120,7 +120,7 @@ public class ActivityTests
     public void TheDoubleDropsBadgeShowsOnThePrincessMapAndThePkScreenOpensTheActivityAndASweepThereDropsTwice()
     {
         const string Badge = "Map/MapView/Double/Badge";
-        string[] s = Screens(Run(Close7 + "click Hall/UI/Scenario\nwait 3\nshow\nclick Map/MapView/Princess\nwait 1\nshow\nclick Map/MapView/Levels/LevelItem_0\nwait 1\n"
+        string[] s = Screens(Run(CloseSevenDayLogin + "click Hall/UI/Scenario\nwait 3\nshow\nclick Map/MapView/Princess\nwait 1\nshow\nclick Map/MapView/Levels/LevelItem_0\nwait 1\n"
             + "click PlayView/Sweep/Once\nwait 4\nshow\nclick Map/QuickPass\nwait 1.5\nclick " + Badge + "\nwait 2\nshow\nclick UI_LevelTimesReward/Close\nwait 1\n"
             + "click Map/MapView/Back\nwait 3\nclick Hall/UI/PkMatch\nwait 4\nshow\n"));
         // LevelTimesRewardDB: the chapter's princess stages and PK, until the end of 2099.
