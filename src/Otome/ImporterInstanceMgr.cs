@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Otome
@@ -6,10 +7,10 @@ namespace Otome
 	{
 		static int instanceCount = 0;
 		/// <summary>
-		/// Holds strong references; an instance stays reachable until UnregisterInstance removes
-		/// it.
+		/// Holds weak references, so an instance nothing else holds is collected and its finalizer
+		/// unregisters it (on the finalizer's thread, hence the locks).
 		/// </summary>
-		static Dictionary<int, OtomeImporter> instanceDic = new Dictionary<int, OtomeImporter>();
+		static Dictionary<int, WeakReference> instanceDic = new Dictionary<int, WeakReference>();
 		/// <summary>
 		/// Ids start from 2: the first registration pre-increments from 1.
 		/// </summary>
@@ -23,21 +24,26 @@ namespace Otome
 		/// </summary>
 		public static void RegisterIntance( OtomeImporter imp)
 		{
-			imp.SetInstanceID(++instanceCount);
-			instanceDic.Add(imp.GetInstanceID(),imp);
+			lock (instanceDic)
+			{
+				imp.SetInstanceID(++instanceCount);
+				instanceDic.Add(imp.GetInstanceID(), new WeakReference(imp));
+			}
 		}
 
 		public static void UnregisterInstance( OtomeImporter imp)
 		{
-			instanceDic.Remove(imp.GetInstanceID());
+			lock (instanceDic)
+				instanceDic.Remove(imp.GetInstanceID());
 		}
 
 		public static OtomeImporter FindInstance(int instanceID)
 		{
 			// Null for an unknown or unregistered id.
-			OtomeImporter retOtoImp = null;
-			instanceDic.TryGetValue(instanceID, out retOtoImp);
-			return retOtoImp;
+			WeakReference retOtoImp = null;
+			lock (instanceDic)
+				instanceDic.TryGetValue(instanceID, out retOtoImp);
+			return retOtoImp != null ? retOtoImp.Target as OtomeImporter : null;
 		}
 	}
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Otome;
 using Otome.Import;
 using Protocols;
@@ -121,6 +123,19 @@ public class DevToolsTests
         Assert.Equal(4, part.backgroundIndex);
         Assert.False(part.Passage[1].isBreak);
         Assert.Equal("after", db.GetPartById(1).tag);
+        // A part that nothing holds any more is collected.
+        WeakReference dropped = ImportedAndDropped();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.False(dropped.IsAlive);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static WeakReference ImportedAndDropped()
+    {
+        DialogPart part = new DialogPart();
+        part.Import(new CSVReader("id:5|tag:gone\nPassage|id:0|speaker:Nina|content:Bye\n"));
+        return new WeakReference(part);
     }
 
     [Fact]
