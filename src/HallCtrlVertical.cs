@@ -404,7 +404,7 @@ public class HallCtrlVertical : UiLogicBase
         }
         else
         {
-            blockedActivity = sevenDayLoginCom.ActivityId;
+            blockedActivity = SingletonVirtualDataBase<ActivityLocalDB>.Instance.GetFirstTypeActivityId(ActivityType.SevenDayLogin);
         }
     }
 
