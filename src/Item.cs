@@ -172,8 +172,6 @@ public class GradeInfos
         {
             this.Score = rsp.Scores[0];
             this.PartScores = new int[] { rsp.Scores[1], rsp.Scores[2], rsp.Scores[3], rsp.Scores[4], rsp.Scores[5] };
-            // PartScores ends up as the full Scores array, including the total at index 0.
-            this.PartScores = rsp.Scores;
             this.Grade = rsp.Grade;
         }
     }
