@@ -119,14 +119,15 @@ public class MapRewardDataDB : AutoImportDatabase
 		if (mapRe == null)
 		{
 			Logger.LogError("Not Find  MapRewardData in MapRewardDataDB id =" + id);
+			return -1;
 		}
-		// Both lookups log before dereferencing, so an unknown id or the last map still throws
-		// after the log.
+		// An unknown id or the last map logs and returns -1, as GetSuitIdByMapId does.
 		int order = mapRe.Order + 1;
 		MapRewardData nextMapRe = list.Find(m => m.Order == order);
 		if (nextMapRe == null)
 		{
 			Logger.LogError("Not Find  GetFirstMapId in MapRewardDataDB Order =" + 1);
+			return -1;
 		}
 		return nextMapRe.Id;
 	}
