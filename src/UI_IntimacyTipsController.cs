@@ -71,6 +71,7 @@ public class UI_IntimacyTipsController : UI_SystemTipsController
 			{
 				// The portrait is shown only when the id is found in the database, otherwise it is
 				// hidden.
+				m_PortraitTex.mainTexture = ResourceMgr.LoadAsset<Texture>(AssetManage.AssetType.Texture, info.PortraitName);
 				m_PortraitTex.enabled = true;
 				m_PortraitTex.MakePixelPerfect();
 			}
