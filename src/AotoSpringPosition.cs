@@ -20,13 +20,13 @@ public class AotoSpringPosition : MonoBehaviour
     {
         // Reposition first so child positions are current before the offset is measured.
         table.Reposition();
-        scrollView.UpdateScrollbars();
         if (scrollView == null)
         {
             scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
             if (scrollView == null)
                 return;
         }
+        scrollView.UpdateScrollbars();
 
         if (scrollView.panel == null)
             return;
