@@ -45,6 +45,7 @@ public class AudioController : MonoBehaviour
     private string curBGM;
 
     private AssetNameCache assetCache = new AssetNameCache();
+    private AssetNameCache voiceCache = new AssetNameCache();
 
     /// <summary>
     /// Only one instance survives. Any AudioListener already in the scene is destroyed and a new
@@ -246,7 +247,7 @@ public class AudioController : MonoBehaviour
         {
             //find in assetbundle and cache it.
             clip = ResourceMgr.LoadAsset<AudioClip>(AssetType.Audio, resName);
-            assetCache.Cache(AssetType.Audio, resName);
+            (type == ResourcesType.Voice ? voiceCache : assetCache).Cache(AssetType.Audio, resName);
         }
 
 
@@ -397,9 +398,8 @@ public class AudioController : MonoBehaviour
 
         asd.audioSource.Stop();
 
-        // Frees every clip that _LoadAndPlay cached from a bundle, whether it was music, sound or
-        // voice.
-        assetCache.UnloadAll();
+        // Frees the voice clips that _LoadAndPlay cached from a bundle; music and sounds stay.
+        voiceCache.UnloadAll();
     }
 
     /// <summary>
