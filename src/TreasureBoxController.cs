@@ -52,6 +52,7 @@ public class TreasureBoxController : UiLogicBase
         AddNetworkHandler(ProtoID.CMD_TREASUREBOX_INFO_RSP, new NetworkEventHandler(OnTreasureBoxInitDataRsp));
         AddNetworkHandler(ProtoID.CMD_TREASUREBOX_COMPOUNDCLOVE_RSP, new NetworkEventHandler(OnExchangFourLeafRsp));
         AddNetworkHandler(ProtoID.CMD_TREASUREBOX_MALLLIST_RSP, new NetworkEventHandler(OnTreasureBoxMallListRsp));
+        AddNetworkHandler(ProtoID.CMD_TREASUREBOX_LUCKYDRAW_RSP, new NetworkEventHandler(OnDrawTreasureBoxRsp));
         // Both requests are sent as soon as handlers exist; page setup waits for the info response
         // rather than running here.
         NetworkLogic.SendProto(new TreasureBoxMallListReq());
@@ -156,6 +157,8 @@ public class TreasureBoxController : UiLogicBase
         if (compoundRsp != null && compoundRsp.errCode == Error.ErrorID.SUCCEED)
         {
             TipsManager.Instance.ShowSmallTips(GameConstDB.Instance.GetConstByKey("SynthFourLeafSuccess"));
+            PlayerAttribute attr = GameMainController.Instance.MainActorAttr;
+            m_UIControl.ExCurency.UpdataExChangeLeafPage(attr.TreasureBoxToken, attr.TreasureBoxTokenFragment);
         }
         else
         {
@@ -172,9 +175,24 @@ public class TreasureBoxController : UiLogicBase
         TreasureBoxLuckyDrawReq luckyDrawReq = new TreasureBoxLuckyDrawReq();
         luckyDrawReq.treasureBoxId = id;
         NetworkLogic.SendProto(luckyDrawReq);
-        // The callback and the draw flag are set after sending; nothing here clears them again.
+        // The callback and the draw flag are set after sending; the draw's reply clears them.
         m_DrawTreasureBoxCallBack = mCallBack;
         isPlayDrawAnim = true;
+    }
+
+    /// <summary>
+    /// 收到抽取宝盒返回协议回调
+    /// </summary>
+    private void OnDrawTreasureBoxRsp(Protocol proto)
+    {
+        TreasureBoxLuckyDrawRsp luckyDrawRsp = proto.GetBody() as TreasureBoxLuckyDrawRsp;
+        isPlayDrawAnim = false;
+        Action callBack = m_DrawTreasureBoxCallBack;
+        m_DrawTreasureBoxCallBack = null;
+        if (luckyDrawRsp != null && luckyDrawRsp.errCode == Error.ErrorID.SUCCEED && callBack != null)
+        {
+            callBack();
+        }
     }
 
     public void OnTreasureBoxMallListRsp(Protocol proto)
