@@ -29,9 +29,9 @@ public class UI_StyleTypeCtrl : MonoBehaviour {
         StyleData data = ItemDB.Instance.GetStyleDataByType(type);
         if (data != null)
         {
-            // The background sprite name comes from the style data's name. If no data is found,
-            // the old sprite stays.
-            m_BgSprite.spriteName = data.name;
+            // The background sprite comes from the style data. If no data is found, the old
+            // sprite stays.
+            m_BgSprite.spriteName = data.BgSpriteName;
             m_BgSprite.MakePixelPerfect();
         }
     }
