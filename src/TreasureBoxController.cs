@@ -157,8 +157,7 @@ public class TreasureBoxController : UiLogicBase
         if (compoundRsp != null && compoundRsp.errCode == Error.ErrorID.SUCCEED)
         {
             TipsManager.Instance.ShowSmallTips(GameConstDB.Instance.GetConstByKey("SynthFourLeafSuccess"));
-            PlayerAttribute attr = GameMainController.Instance.MainActorAttr;
-            m_UIControl.ExCurency.UpdataExChangeLeafPage(attr.TreasureBoxToken, attr.TreasureBoxTokenFragment);
+            m_UIControl.UpdateLeafCounts();
         }
         else
         {

@@ -21,8 +21,7 @@ public class UI_TreasureBox : MonoBehaviour
 
     public void InitTreasureBoxPageData()
     {
-        PlayerAttribute attr = GameMainController.Instance.MainActorAttr;
-        ExCurency.UpdataExChangeLeafPage(attr.TreasureBoxToken, attr.TreasureBoxTokenFragment);
+        UpdateLeafCounts();
         GameObject player = GameMainController.Instance.MainPlayer;
         if (player != null)
         {
@@ -31,6 +30,15 @@ public class UI_TreasureBox : MonoBehaviour
             player.SetActive(true);
             m_PlayerCreated = true;
         }
+    }
+
+    /// <summary>
+    /// The clover panel shows the role's clovers and fragments.
+    /// </summary>
+    public void UpdateLeafCounts()
+    {
+        PlayerAttribute attr = GameMainController.Instance.MainActorAttr;
+        ExCurency.UpdataExChangeLeafPage(attr.TreasureBoxToken, attr.TreasureBoxTokenFragment);
     }
 
     public bool IsCreatedPlayerItem()
